@@ -1,0 +1,11 @@
+using LorroTix.Collections.Observables;
+
+namespace LorroTix.PrismExtensions.Regions.CommandModel
+{
+  /// <summary>
+  /// A named closed type that the command model classes and markup can share.
+  /// </summary>
+  public class CommandModelCollection : BulkObservableCollection<CommandModelBase>
+  {
+  }
+}

@@ -1,0 +1,40 @@
+namespace Zalvetor.Common.Services.Common.Ufd
+{
+	/// <summary>
+	/// Represents supported UFD container types.
+	/// </summary>
+	public enum UfdType
+	{
+		/// <summary> Binary UFD file</summary>
+		Binary,
+
+		/// <summary> UFD zip container</summary>
+		ZIP,
+
+		/// <summary> UFD zip folder container</summary>
+		ZIPFolder,
+
+		/// <summary> UFD tar folder container - UNIX standard compression</summary>
+		TARFolder,
+
+		/// <summary> UFD plain folder container</summary>
+		Folder
+	}
+
+
+	/// <summary>
+	/// Supported hash functions for cryptographic computations.
+	/// </summary>
+	public enum HashFunction
+	{
+		/// <summary>
+		/// MD5 hash function
+		/// </summary>
+		MD5,
+
+		/// <summary>
+		/// SHA-256 hash function
+		/// </summary>
+		SHA256
+	}
+}

@@ -1,0 +1,14 @@
+namespace Common.Translation
+{
+    public enum TranslationResultState
+    {
+        /// <summary>
+        /// First member, so it is the default value of an unset State.
+        /// </summary>
+        Success,
+        UnknownError,
+        LanguagePairUnsupported,
+        UnknownSourceLanguage,
+        NoTranslationRequired
+    }
+}

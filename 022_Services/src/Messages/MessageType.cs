@@ -1,0 +1,15 @@
+namespace Services.Messages
+{
+    public enum MessageType
+    {
+        /// <summary>
+        /// Values are explicit, so code that stores or compares them as numbers depends on them
+        /// staying fixed.
+        /// </summary>
+        None = 0,
+        Question = 1,
+        Information = 2,
+        Warning = 3,
+        Error = 4,
+    }
+}

@@ -1,0 +1,18 @@
+namespace Services.Trace
+{
+    public delegate void TraceEventDelegate(TraceLevel level, string message);
+
+    /// <summary>
+    /// Trace comes after Fatal, so ordering by value does not rank it by severity.
+    /// </summary>
+    public enum TraceLevel
+    {
+        Debug,
+        Info,
+        Warning,
+        Error,
+        Fatal,
+        Trace
+    }
+
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Xml.Serialization;
+using Data.Settings;
+using Utils;
+
+namespace Data.Analytics
+{
+	public class AnalyticsActivitySkype : AnalyticsActivityOther
+	{
+		public AnalyticsActivitySkype()
+		{
+			// Fixes the type at construction, so each instance reports Skype without callers
+			// setting it.
+			Type = ActivityType.Skype;
+		}
+	}
+}

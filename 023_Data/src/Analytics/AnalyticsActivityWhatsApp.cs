@@ -1,0 +1,17 @@
+using System;
+using System.Xml.Serialization;
+using Data.Settings;
+using Utils;
+
+namespace Data.Analytics
+{
+	public class AnalyticsActivityWhatsApp : AnalyticsActivityOther
+	{
+		public AnalyticsActivityWhatsApp()
+		{
+			// Fixes the type at construction, so each instance reports WhatsApp without callers
+			// setting it.
+			Type = ActivityType.WhatsApp;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace Data.Models
+{
+    /// <summary>
+    /// Whether a selection targets a field or a model.
+    /// </summary>
+    public enum SelectTypes
+    {
+        Field,
+        Model
+    }
+}

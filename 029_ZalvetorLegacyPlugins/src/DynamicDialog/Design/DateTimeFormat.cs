@@ -1,0 +1,12 @@
+namespace Zalvetor.LegacyPlugins.DynamicDialog.Design
+{
+    /// <summary>
+    /// Chooses how a date field is displayed: long date, short date or time only.
+    /// </summary>
+    public enum DateTimeFormat
+    {
+        Long,
+        Short,
+        Time
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Logic.PluginVerify {
+    public class SignatureException : Exception {
+        public SignatureException(string s)
+            : base(s) { }
+    }
+}

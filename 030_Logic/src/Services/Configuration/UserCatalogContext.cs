@@ -1,0 +1,15 @@
+using Zalvetor.Physical.Chains;
+
+namespace Logic.Services.Configuration
+{
+	public class UserCatalogContext : CatalogContext
+	{
+		/// <summary>
+		/// Read-only access to the data manager held by CatalogContext.
+		/// </summary>
+		public ChainRepositoryDataManager ChainRepositoryDataManager
+        {
+		    get { return _chainRepositoryDataManager; }
+		}
+	}
+}

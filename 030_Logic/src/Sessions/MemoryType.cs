@@ -1,0 +1,15 @@
+using System;
+
+namespace Logic.Sessions
+{
+    /// <summary>
+    /// Tells what a SessionMemory's offsets refer to; File is the default value.
+    /// </summary>
+    [Serializable]
+    public enum MemoryType
+    {
+        File,
+        MemoryNode,
+        ImageNode
+    }
+}

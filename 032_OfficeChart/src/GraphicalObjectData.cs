@@ -1,0 +1,9 @@
+namespace Office.Chart
+{
+  /// <summary>
+  /// Has no members.
+  /// </summary>
+  internal class GraphicalObjectData
+  {
+  }
+}

@@ -1,0 +1,9 @@
+namespace Office.Drawing
+{
+    /// <summary>
+    /// Has no members, so it holds nothing on read or write.
+    /// </summary>
+    class EffectStyleList
+    {
+    }
+}

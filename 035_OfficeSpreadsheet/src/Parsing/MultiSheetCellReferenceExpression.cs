@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using Office.Spreadsheet.Expressions;
+using System.Collections;
+using Office.Spreadsheet.Parsing;
+
+namespace Office.Spreadsheet.Parsing
+{
+    internal class MultiSheetCellReferenceExpression : MultiSheetExpression
+    {
+        private readonly CellReferenceToken _token;
+        public MultiSheetCellReferenceExpression(List<Worksheet> worksheets, CellReferenceToken token)
+            : base(worksheets)
+        {
+            _token = token;
+        }
+
+        public override IEnumerable<Expression> GetSubExpressions()
+        {
+            // A leaf with no sub-expressions.
+            yield break;
+        }
+
+        public override string GetText(TextContext context)
+        {
+            // Uses the first sheet's workbook naming convention, so the worksheet list must be
+            // non-empty.
+            return WorksheetsText + "!" + _worksheets[0].Workbook.NamingConvention.GetText(_token);
+        }
+
+        public override IEnumerable<IDependencyNode> GetPrecedents(EvaluationContext context)
+        {
+            // One precedent per sheet: the same cell address projected onto each worksheet in
+            // turn.
+            foreach (var worksheet in _worksheets)
+                yield return _token.Project(worksheet).Cell;
+        }
+    }
+
+    internal class InternalParsingException : ApplicationException
+    {
+        public InternalParsingException()
+            : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using Office.Core.Serialization;
+
+namespace Office.Spreadsheet.PivotTable
+{
+    internal class MeasureGroup : IOfficeXmlSerializable
+    {
+        public void ReadXml(ReadContext context)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void WriteXml(WriteContext context)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

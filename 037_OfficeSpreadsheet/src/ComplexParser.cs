@@ -1,0 +1,154 @@
+namespace Office.Spreadsheet
+{
+    using System.Globalization;
+    using System.Text;
+    using System;
+
+    /// <summary>
+    /// Parses text such as "3+4i", "-2.5j" or "7" into a Complex; not thread safe, since text and
+    /// position are per-instance state.
+    /// </summary>
+    class ComplexParser
+    {
+        private string text;
+        private int position;
+
+        /// <summary>
+        /// Every character other than signs, 'e', 'i', 'j', '.' and digits is dropped first, and
+        /// commas are removed, so "1,000+2i" parses as 1000+2i.
+        /// </summary>
+        public bool TryParse( string text, out Complex result )
+        {
+            try
+            {
+                var sb = new StringBuilder();
+                foreach ( var ch in text )
+                {
+                    switch ( ch )
+                    {
+                        case '+':
+                        case '-':
+                        case 'e':
+                        case 'i':
+                        case 'j':
+                        case '.':
+                            sb.Append( ch );
+                            break;
+
+                        case ',':
+                            break;
+                        
+                        default:
+                            if ( char.IsNumber( ch ) )
+                                sb.Append( ch );
+                            break;
+                    }
+                }
+
+                this.text = sb.ToString();
+                // GetInverted returns a sign factor of +1 or -1 and consumes the sign if present.
+                double num1 = GetInverted();
+                double num2 = GetNumber();
+                char imag = CurrentChar();
+                switch ( imag )
+                {
+                    case 'i':
+                    case 'j':
+                        // A bare "i" or "-j" has no digits, so the coefficient defaults to 1; "-i"
+                        // yields 0 - 1i.
+                        if ( double.IsNaN( num2 ) )
+                            num2 = 1.0;
+                        num2 = num1 * num2;
+                        result = new Complex( 0.0, num2, imag );
+                        return HasNoMoreData();
+
+                    // End of text after the first number means a purely real value, recorded with
+                    // suffix 'i'.
+                    case '\x0000':
+                        num2 = num1 * num2;
+                        result = new Complex( num2, 0.0, 'i' );
+                        return HasNoMoreData();
+                    // Otherwise the first number is the real part and a second signed number must
+                    // follow; "3-4j" gives real 3 and imaginary -4 with suffix 'j'.
+                    default:
+                        num2 *= num1;
+                        num1 = GetInverted();
+                        double num3 = GetNumber();
+                        if ( double.IsNaN( num3 ) )
+                            num3 = 1.0;
+                        num3 = num1 * num3;
+                        switch ( CurrentChar() )
+                        {
+                            case 'i':
+                                result = new Complex( num2, num3, 'i' );
+                                return HasNoMoreData();
+
+                            case 'j':
+                                result = new Complex( num2, num3, 'j' );
+                                return HasNoMoreData();
+                        }
+                        break;
+                }
+            }
+            catch ( Exception )
+            {
+            }
+            result = new Complex();
+            return false;
+        }
+
+        /// <summary>
+        /// True when at most one character remains unread, which permits the trailing imaginary
+        /// suffix.
+        /// </summary>
+        private bool HasNoMoreData()
+        {
+            return position >= text.Length - 1;
+        }
+
+        private int GetInverted()
+        {
+            switch ( text[position] )
+            {
+                case '+':
+                    position++;
+                    return 1;
+                case ',':
+                    return 1;
+                case '-':
+                    position++;
+                    return -1;
+                default:
+                    return 1;
+            }
+        }
+
+        /// <summary>
+        /// Reads a run of digits and dots in invariant culture; returns NaN when none are present
+        /// so callers can apply the implicit coefficient of 1.
+        /// </summary>
+        private double GetNumber()
+        {
+            var sb = new StringBuilder();
+            while ( char.IsNumber( CurrentChar() ) || CurrentChar() == '.' )
+            {
+                sb.Append( CurrentChar() );
+                position++;
+            }
+            if ( sb.Length == 0 )
+                return double.NaN;
+            return double.Parse( sb.ToString(), CultureInfo.InvariantCulture );
+        }
+
+        /// <summary>
+        /// Returns the null character past the end so callers can test for end of text without
+        /// bounds checks.
+        /// </summary>
+        private char CurrentChar()
+        {
+            if ( position < text.Length )
+                return text[position];
+            return '\x0000';
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using Data;
+using Reports.NewDocumentReport.Elements;
+using Reports.NewDocumentReport.Elements.Strings;
+using Reports.NewDocumentReport.Elements.Tables;
+using Reports.NewDocumentReport.Generators.Tables;
+using Common.Resources;
+
+namespace Reports.NewDocumentReport.Columns
+{
+    /// <summary>
+    /// Back-link column for bookmark rows, linking back to the star that points here.
+    /// </summary>
+    public class GoToColumn : TableColumn<EntityBookmark, IElement>
+    {
+        public GoToColumn()
+            : base(
+                ResourceService.GetString("GlobalBack"),
+                GetGotoElement, 50, CellAlignment.Center)
+        {
+        }
+
+        /// <summary>
+        /// Matches the literal 50 passed to the base constructor; change both together.
+        /// </summary>
+        public const int WIDTH = 50;
+
+        private static IElement GetGotoElement(EntityBookmark g)
+        {
+            if (g != null)
+            {
+                var iconElement2 = new IconElement(null, "goto");
+
+                // Id "entity_N" is the target of the star's link, and the reference goes back to
+                // "goto_N"; PageIndex is fixed at 1.
+                var elem = new InternalReference(iconElement2, "goto_" + g.BookmarkId)
+                    {
+                        Id="entity_"+g.BookmarkId,
+                        PageIndex = 1
+                    };
+                
+                return elem;
+            }
+
+            // A null bookmark gives a single-space cell instead of a link.
+            return new StringElement(" ");
+
+
+        }
+    }
+}

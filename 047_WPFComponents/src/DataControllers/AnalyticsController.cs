@@ -1,0 +1,9 @@
+namespace WPFComponents.DataControllers
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class AnalyticsController
+    {
+    }
+}

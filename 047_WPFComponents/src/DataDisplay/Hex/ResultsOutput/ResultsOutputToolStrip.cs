@@ -1,0 +1,11 @@
+using WPFComponents.CommandStrip;
+
+namespace WPFComponents.DataDisplay.Hex.ResultsOutput
+{
+    /// <summary>
+    /// Tool strip type the result panels require.
+    /// </summary>
+    internal class ResultsOutputToolStrip : ToolStripBase
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using Data;
+using Data.Models;
+using Data.Models.LogEntryModels;
+
+namespace WPFComponents.ImageTable.AdvancedSearch
+{
+	/// <summary>
+	/// Empty type with no members or base class.
+	/// </summary>
+	class LogEntrySearchField
+	{
+	}
+}

@@ -1,0 +1,148 @@
+#region Using Directives
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DataStore;
+using Infrastructure.Interfaces.Data;
+using Infrastructure;
+using Infrastructure.Interfaces.Plugin;
+using Infrastructure.Menu;
+using Infrastructure.Attributes;
+using Infrastructure.Commands;
+using Common.Resources;
+using Utils.DebugUtils;
+using Logic.DataContent;
+using Infrastructure.Services.Tree;
+using WPFComponents.Presenters;
+using WPFComponents.ModelPresenter;
+using WPFComponents.Helpers;
+using WPFComponents.ViewModels.Tables;
+using Utils.Logging;
+using WPFComponents.Converters;
+using System.Windows;
+using Infrastructure.Events;
+using WPFComponents.DataBinding.Models;
+using WPFComponents.ModelPresenter.DataPresenter;
+using Microsoft.Practices.Prism.Events;
+using Infrastructure.Events.Project;
+using Infrastructure.Events.Cases;
+using WPFComponents.Usefull_Classes.Converters;
+using WPFComponents.WPFGrid;
+using Data;
+using Data.Analytics;
+using Utils;
+using Utils.Collections;
+#endregion
+
+namespace WPFComponents.ViewModels.Tree
+{
+    /// <summary>
+    /// Tree node for the project's overall activity analytics; its children (phones, e-mails, chat
+    /// apps) are added by ProjectAnalyticsNode, not here.
+    /// </summary>
+    public class ActivityAnalyticsNode : CollectionNode
+    {
+        private ProjectState _projectState;
+
+        public ActivityAnalyticsNode(ProjectState project, BaseNode parent)
+            : base(project.Guid, project.DataStore.AnalyticsActivities, parent, ResourceService.GetString("ActivityAnalytics"), "pack://application:,,,/WPFComponents;component/Resources/Images/Tree/ActivityAnalytics.png")
+        {
+            _projectState = project;
+        }
+
+        #region public Properties
+
+        public override bool CanBeOpened
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        #endregion
+
+        #region public methods
+
+        /// <summary>
+        /// Returns all the Data contents this node presents
+        /// </summary>
+        /// <param name="displayMethod">The method that will be used to display the data contents</param>
+        /// <returns>An enumberable holding the Data Contents</returns>
+        public override IEnumerable<IDataContent> GetDataContents(DisplayMethod displayMethod)
+        {
+            if (displayMethod == DisplayMethod.Documents)
+            {
+                var table = GetTable(_projectState);
+                if (table != null)
+                {
+                    // The table is built before the yield and the lambda only hands it back, so
+                    // opening the document does not rebuild it.
+                    yield return new LazyLoadDataContent<WPFComponents.WPFGrid.ITableData>("WPFTable", () => table);
+                }
+            }
+        }
+        #endregion
+
+        #region private methods
+        public static ITableData GetTable(ProjectState projectState)
+        {
+            // First lets convert the activity analytics to a model that we can easily display
+            int i = 0;
+            // The counter is bumped inside the lambda, so rows are numbered 1, 2, 3 in enumeration
+            // order; ToList forces a single pass, so the numbering runs only once per call.
+            var modelList = projectState.DataStore.AnalyticsActivities.Select(a => AnalyticsActivityModelVM.FromAnalyticsActivity(a, ++i)).ToList();
+            //Again if we have nothing we have no table
+            if (!modelList.Any())
+            {
+                // An empty activity list yields no table at all rather than an empty one, so
+                // callers must handle null.
+                return null;
+            }
+
+            // Now lets Bind the model to a table
+            var tableData = ModelBinder.BindAnalyticsActivityTable(projectState.Guid, modelList);
+            return tableData;
+        }
+
+        /// <summary>
+        /// Same row numbering and empty rule as GetTable, but bound through the filter variant of
+        /// the table.
+        /// </summary>
+        public static ITableData GetFilterTable(ProjectState projectState)
+        {
+            // First lets convert the activity analytics to a model that we can easily display
+            int i = 0;
+            var modelList = projectState.DataStore.AnalyticsActivities.Select(a => AnalyticsActivityModelVM.FromAnalyticsActivity(a, ++i)).ToList();
+            //Again if we have nothing we have no table
+            if (!modelList.Any())
+            {
+                return null;
+            }
+
+            // Now lets Bind the model to a table
+            var tableData = ModelBinder.BindAnalyticsActivityFilterTable(projectState.Guid, modelList);
+            return tableData;
+        }
+        #endregion
+
+        #region Protected Methods
+        protected override void OnDispose(bool disposing)
+        {
+            if (IsDisposed)
+            {
+                return;
+            }
+
+            // On the finalizer path only the reference is dropped; no events are unhooked here.
+            if (!disposing)
+            {
+                _projectState = null;
+            }
+
+            base.OnDispose(disposing);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,72 @@
+#region Using Directives
+
+using System.Linq;
+using System;
+using DataStore;
+using Infrastructure.Interfaces.Data;
+using Infrastructure;
+using Infrastructure.Interfaces.Plugin;
+using Infrastructure.Menu;
+using Infrastructure.Attributes;
+using Infrastructure.Commands;
+using Common.Resources;
+using Utils.DebugUtils;
+using Logic.DataContent;
+using Infrastructure.Services.Tree;
+using WPFComponents.Presenters;
+using WPFComponents.ModelPresenter;
+using WPFComponents.Helpers;
+using WPFComponents.ViewModels.Tables;
+using System.Collections.ObjectModel;
+using Utils.Logging;
+using WPFComponents.Converters;
+using System.Collections.Generic;
+using System.Windows;
+using Infrastructure.Events;
+using WPFComponents.DataBinding.Models;
+using WPFComponents.ModelPresenter.DataPresenter;
+using Microsoft.Practices.Prism.Events;
+using Infrastructure.Events.Project;
+using Infrastructure.Events.Cases;
+using WPFComponents.Usefull_Classes.Converters;
+using WPFComponents.WPFGrid;
+using Data.Analytics;
+using Data;
+#endregion
+
+namespace WPFComponents.ViewModels.Tree
+{
+    /// <summary>
+    /// Node listing per-contact phone activity from the project's AnalyticsPhones.
+    /// </summary>
+    public class ActivityAnalyticsPhonesNode : CollectionNode
+    {
+        public ActivityAnalyticsPhonesNode(ProjectState projectState, BaseNode parent)
+            : base(projectState.Guid, projectState.DataStore.AnalyticsPhones, parent, ResourceService.GetString("ContactPhones"), "pack://application:,,,/WPFComponents;component/Resources/Images/Tree/CallLog.png")
+        {
+        }
+
+        #region public methods
+        public override IEnumerable<IDataContent> GetDataContents(DisplayMethod displayMethod)
+        {
+            if (displayMethod == DisplayMethod.Documents)
+            {
+                // First lets convert the phone analytics to a phone analytics model that we can easily display
+                int i = 0;
+                // Collection must be a List of AnalyticsActivityPhone for this cast to work; rows
+                // are numbered 1, 2, 3 in list order.
+                var modelList = (Collection as List<AnalyticsActivityPhone>).Select(p => AnalyticsActivityPhoneModelVM.FromAnalyticsPhone(p, ++i)).ToList();
+                //If soneone doesn't have any phone analytics he probably won't have any table
+                if (modelList.Any())
+                {
+                    // Now lets Bind the model to a table
+                    var tableData = ModelBinder.BindAnalyticsActivityPhonesTable(ProjectId, modelList);
+
+                    // Built eagerly above; the lazy wrapper just returns the ready table.
+                    yield return new LazyLoadDataContent<ITableData>("WPFTable", () => tableData);
+                }
+            }
+        }
+        #endregion
+    }
+}

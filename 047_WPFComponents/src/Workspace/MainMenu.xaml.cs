@@ -1,0 +1,26 @@
+using System.Windows;
+using System.Windows.Controls;
+using WPFComponents.Core;
+using Services.Trace;
+using Logic.Services.Project;
+using Common.Commands;
+using Infrastructure.Events.Project;
+using ManualAnalysis;
+using Services.UILocalization;
+using Logic.Services.SettingsModule;
+using Microsoft.Practices.Prism.Commands;
+using Microsoft.Practices.Prism.Regions;
+
+namespace WPFComponents.Workspace
+{
+    public partial class MainMenu : UserControl
+    {        
+        /// <summary>
+        /// The menu items are declared in the XAML; this constructor only loads it.
+        /// </summary>
+        public MainMenu()
+        {
+            InitializeComponent();
+        }
+    }
+}
