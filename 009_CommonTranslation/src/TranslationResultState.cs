@@ -6,9 +6,9 @@ namespace Common.Translation
         /// First member, so it is the default value of an unset State.
         /// </summary>
         Success,
-        UnknownError,
-        LanguagePairUnsupported,
-        UnknownSourceLanguage,
+        Error,
+        LanguagePairNotSupported,
+        SourceLanguageNotSpecified,
         NoTranslationRequired
     }
 }
