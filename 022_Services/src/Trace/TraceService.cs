@@ -40,7 +40,7 @@ namespace Services.Trace
 
         public static void Trace(TraceLevel level, string message)
         {
-            LoggerService.Write(level, "Trace: " + message);
+            LoggerService.Write((LogLevel)level, "Trace: " + message);
             // Reads the field twice, so a concurrent remove between check and call could leave it
             // null.
             if (cb != null)
