@@ -6,6 +6,7 @@ using FluentNHibernate.Cfg;
 using NHibernate;
 using FluentNHibernate.Cfg.Db;
 using System.Data;
+using System.Data.Common;
 using Zalvetor.Physical.Chains.Domain;
 using FluentNHibernate.Automapping;
 using System.Reflection;
@@ -97,7 +98,7 @@ namespace Zalvetor.Physical.Chains
 
         public IEnumerable<DeviceDefinition> GetDevicesUsingDecodingMethod(DecodingMethodDefinition decodingMethodDefinition)
         {
-            var decodingMethods = Session.QueryOver<DeviceDefinition>().Where(c => c.DecodingMethods.FirstOrDefault(d => d.DecodingMethodDefinition == decodingMethodDefinition) != null).List();
+            var decodingMethods = Session.Query<DeviceDefinition>().Where(c => c.DecodingMethods.FirstOrDefault(d => d.DecodingMethodDefinition == decodingMethodDefinition) != null).ToList();
             return decodingMethods;
         }
 
@@ -139,9 +140,14 @@ namespace Zalvetor.Physical.Chains
             {
                 databaseConfiguration = Fluently.Configure().Database(
                     SQLiteConfiguration.Standard
-                    .ConnectionString(_dbPath)                    
+                    .ConnectionString(WithoutPassword(_dbPath))                    
                 );
             }
+
+            // The maps join-fetch several bags of one entity, which NHibernate refuses ("Cannot
+            // simultaneously fetch multiple bags"); with no join depth those collections load by
+            // their own selects instead.
+            databaseConfiguration.ExposeConfiguration(c => c.SetProperty(NHibernate.Cfg.Environment.MaxFetchDepth, "0"));
 
             // When true, existing tables are dropped and recreated. When false, the schema is only
             // extended.
@@ -179,6 +185,18 @@ namespace Zalvetor.Physical.Chains
             }
 
             return returnValue;
+        }
+
+        /// <summary>
+        /// The catalog password in the connection strings is scrubbed, and the SQLite provider here
+        /// (System.Data.SQLite on the system's sqlite3) has no encryption, so the Password key is
+        /// dropped: catalogs are opened without one.
+        /// </summary>
+        private static string WithoutPassword(string connectionString)
+        {
+            var builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
+            builder.Remove("Password");
+            return builder.ConnectionString;
         }
 
         private static AutoPersistenceModel CreateMappings()
