@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Interop;
 using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace LorroTix.PrismExtensions.TriggerActions
 {

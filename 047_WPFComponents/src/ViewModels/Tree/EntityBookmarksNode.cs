@@ -7,7 +7,7 @@ using Infrastructure.Interfaces.Data;
 using Infrastructure.Interfaces.Infrastructure;
 using Logic.DataContent;
 using Logic.Services.Project;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Utils.Collections;
 using Zalvetor.Common.Services.Infrastructure;
 using System;
