@@ -133,6 +133,15 @@ namespace LorroTix.UI.Dialogs
 			InitializeComponent();
 		}
 
+		/// <summary>
+		/// Each button shows one MessageBoxResult; pressing it makes that the result, which closes
+		/// the window.
+		/// </summary>
+		private void OnButtonClick(object sender, RoutedEventArgs e)
+		{
+			Result = (MessageBoxResult)((FrameworkElement)sender).DataContext;
+		}
+
 		public static MessageBoxResult Show(
 			Window owner,
 			string message,

@@ -1,4 +1,4 @@
-namespace LorroTix.LorroTix.PrismExtensions.Properties {
+namespace LorroTix.PrismExtensions.Properties {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>

@@ -1,4 +1,4 @@
-namespace LorroTix.LorroTix.WpfComponents.Properties {
+namespace LorroTix.WpfComponents.Properties {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
