@@ -7,6 +7,10 @@ namespace Zalvetor.LegacyPlugins.DynamicDialog.Design
     {
         Long,
         Short,
-        Time
+        Time,
+        // The same three formats under the names the dialog switches on.
+        LongDate = Long,
+        ShortDate = Short,
+        ShortTime = Time
     }
 }
