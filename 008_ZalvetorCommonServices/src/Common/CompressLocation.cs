@@ -10,7 +10,7 @@ namespace Zalvetor.Common.Services.Common
         {
             if (String.IsNullOrWhiteSpace(directory))
                 throw new ArgumentNullException("directory");
-            if (String.IsNullOrWhiteSpace(directory))
+            if (String.IsNullOrWhiteSpace(applicationName))
                 throw new ArgumentNullException("applicationName");
             Directory = directory;
             ApplicationName = applicationName;

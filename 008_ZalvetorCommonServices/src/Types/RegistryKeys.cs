@@ -13,6 +13,11 @@ namespace Zalvetor.Common.Services.Types
 		/// <summary>
 		/// Full Physical Analyzer registry key
 		/// </summary>
-		PhysicalAnalyzer
+		PhysicalAnalyzer,
+
+		/// <summary>
+		/// Link Analysis under its short name
+		/// </summary>
+		LKA = LinkAnalisys
 	};
 }
