@@ -138,7 +138,7 @@ namespace Common.WPF.Services
         /// Online means the HEAD request got a response within TimeoutGrace. HTTP error statuses
         /// surface as a WebException and count as offline.
         /// </summary>
-        private static bool CheckNetworkStatus()
+        public static bool CheckNetworkStatus()
         {
             var request = (HttpWebRequest)WebRequest.Create(InternetConnectivityProxyPingSite);
             request.UserAgent = "Zalvetor-Forensic-App-Keep-Alive";

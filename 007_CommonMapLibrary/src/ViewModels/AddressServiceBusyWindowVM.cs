@@ -1,12 +1,14 @@
 namespace Common.MapLibrary.ViewModels
 {
+    using LorroTix;
+
     using Microsoft.Practices.Prism.Commands;
 
     /// <summary>
     /// View model for the busy dialog shown while addresses are looked up. A DialogResult of true
     /// means the owner closed the dialog through Close. False means the user cancelled.
     /// </summary>
-    public class AddressServiceBusyWindowVM : NotifyPropertyChanged
+    public class AddressServiceBusyWindowVM : NotifyPropertyChangedBase
     {
         #region [  Ctors  ]
         public AddressServiceBusyWindowVM()

@@ -2,6 +2,8 @@ namespace Common.MapLibrary.ViewModels
 {
     using Common.MapLibrary.Controls;
 
+    using LorroTix;
+
     using System.Collections.ObjectModel;
     using System.Windows;
 
@@ -9,7 +11,7 @@ namespace Common.MapLibrary.ViewModels
     /// One map marker that groups one or more location items. Location is the single point where
     /// the whole group is drawn.
     /// </summary>
-    public class LocationItemViewModel : NotifyPropertyChanged
+    public class LocationItemViewModel : NotifyPropertyChangedBase
     {
         #region [  Ctors  ]
         internal LocationItemViewModel(object locationItem, Point point)

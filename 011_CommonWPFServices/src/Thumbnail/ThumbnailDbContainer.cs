@@ -248,8 +248,8 @@ namespace Common.WPF.Services.Thumbnail
         }
 
         /// <summary>
-        /// A close with no matching open is ignored. The last close closes and disposes the
-        /// connection.
+        /// A close with no matching open is ignored. The last close closes the connection, and the
+        /// next open opens it again.
         /// </summary>
         private void CloseConnection()
         {
@@ -263,7 +263,6 @@ namespace Common.WPF.Services.Thumbnail
                 if (_openConnectionCount == 0)
                 {
                     _connection.Close();
-                    _connection.Dispose();
                 }
             }
         }

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Common.Infrastructure.Types;
+using LorroTix;
 
 namespace Common.WPF.UI.Helpers
 {

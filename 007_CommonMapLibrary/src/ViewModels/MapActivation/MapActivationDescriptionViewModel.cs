@@ -2,6 +2,8 @@ namespace Common.MapLibrary.ViewModels.MapActivation
 {
     using Common.MapLibrary.Services;
 
+    using LorroTix;
+
     using Microsoft.Practices.Prism.Commands;
 
     using System.Windows;
@@ -11,7 +13,7 @@ namespace Common.MapLibrary.ViewModels.MapActivation
     /// First step of the activation flow. DialogResult true means the user chose Activate, false
     /// means Cancel, and both choices are logged.
     /// </summary>
-    public class MapActivationDescriptionViewModel : NotifyPropertyChanged
+    public class MapActivationDescriptionViewModel : NotifyPropertyChangedBase
     {
         #region [  Ctors  ]
         public MapActivationDescriptionViewModel()

@@ -2,6 +2,8 @@ namespace Common.MapLibrary.ViewModels.MapActivation
 {
     using Common.MapLibrary.Services;
 
+    using LorroTix;
+
     using Microsoft.Practices.Prism.Commands;
 
     using System;
@@ -14,7 +16,7 @@ namespace Common.MapLibrary.ViewModels.MapActivation
     /// State to Runing starts an attempt on a background task, so construction starts the first
     /// attempt and Retry starts each later one.
     /// </summary>
-    public class MapActivationProccessViewModel : NotifyPropertyChanged
+    public class MapActivationProccessViewModel : NotifyPropertyChangedBase
     {
         #region [  Ctors  ]
         public MapActivationProccessViewModel(string id)

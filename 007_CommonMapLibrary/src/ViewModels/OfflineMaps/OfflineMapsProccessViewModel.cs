@@ -7,6 +7,8 @@ namespace Common.MapLibrary.ViewModels.OfflineMaps
     using Common.MapLibrary.Services;
     using Common.Resources;
 
+    using LorroTix;
+
     using Microsoft.Practices.Prism.Commands;
 
     using System;
@@ -21,7 +23,7 @@ namespace Common.MapLibrary.ViewModels.OfflineMaps
     /// class returns State to Idle, so after one install starts, both pickers stay disabled for
     /// this instance.
     /// </summary>
-    public class OfflineMapsProccessViewModel : NotifyPropertyChanged
+    public class OfflineMapsProccessViewModel : NotifyPropertyChangedBase
     {
         private const string SourceFileExtension = "zip";
         #region [  Ctors  ]
