@@ -30,9 +30,9 @@ namespace Office.Spreadsheet.StandardAddIn {
             }
             // Dates are converted to serial numbers so they sort with numbers.
             if (v1 is DateTime)
-                v1 = DateTimeConverter.DateTimeToDouble((DateTime)v1, Office.Spreadsheet.Extensibility.DateTimeOrigin.MacDate);
+                v1 = DateTimeConverter.DateTimeToDouble((DateTime)v1, DateTimeOrigin.Origin1904);
             if (v2 is DateTime)
-                v2 = DateTimeConverter.DateTimeToDouble((DateTime)v2, Office.Spreadsheet.Extensibility.DateTimeOrigin.MacDate);
+                v2 = DateTimeConverter.DateTimeToDouble((DateTime)v2, DateTimeOrigin.Origin1904);
             if (v1 is double) {
                 if (v2 is double)
                     return ((double)v1).CompareTo((double)v2);

@@ -67,7 +67,7 @@ namespace Office.Spreadsheet.StandardAddIn
                 {
                     continue;
                 }
-                if (obj3.Type != Office.Spreadsheet.StandardAddIn.ErrorType.Na)
+                if (obj3.Type != Office.Spreadsheet.ErrorType.NA)
                 {
                     return true;
                 }
@@ -102,7 +102,7 @@ namespace Office.Spreadsheet.StandardAddIn
         public static bool IsNa(object s)
         {
             var obj2 = s as Error;
-            return ((obj2 != null) && (obj2.Type == Office.Spreadsheet.StandardAddIn.ErrorType.Na));
+            return ((obj2 != null) && (obj2.Type == Office.Spreadsheet.ErrorType.NA));
         }
 
         public static bool IsNonText(object value)

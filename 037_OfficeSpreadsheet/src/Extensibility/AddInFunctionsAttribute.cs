@@ -72,6 +72,13 @@ namespace Office.Spreadsheet.Extensibility
         #region Initialization methods
 
         /// <summary>
+        /// Constructor for an optional parameter whose default value is null
+        /// </summary>
+        public OptionalAttribute()
+        {
+        }
+
+        /// <summary>
         /// Constructor
         /// </summary>
         /// <param name="value">An optional value</param>

@@ -25,6 +25,8 @@ namespace Office.Spreadsheet.Extensibility
         ArgumentOnly = 1,
         ReferenceOnly = 2,
         ArgumentOrReference = 3,
+        ValueOnly = ArgumentOnly,
+        IgnoreAll = ArgumentOrReference,
     }
 
     /// <summary>

@@ -11,8 +11,7 @@ namespace Office.Spreadsheet.StandardAddIn.Statistics
 
         public LogNormalDistribution(double mean, double standardDeviation)
         {
-            // The second argument is the squared standard deviation.
-            this.normal = new NormalDistribution(mean, standardDeviation * standardDeviation);
+            this.normal = new NormalDistribution(mean, standardDeviation);
         }
 
         public double Mean { get; set; }

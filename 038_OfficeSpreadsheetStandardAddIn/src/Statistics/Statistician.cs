@@ -133,12 +133,11 @@ namespace Office.Spreadsheet.StandardAddIn.Statistics
         }
 
         /// <summary>
-        /// erf(x) = P(0.5, x^2). Abs makes the result non-negative for every x, so a negative x
-        /// gives the same value as its magnitude.
+        /// erf(x) = P(0.5, x^2) for x >= 0; erf is odd, so a negative x gives the negated value.
         /// </summary>
         public static double ErrorFunction(double x)
         {
-            return Math.Abs(RegularizedGammaP(0.5, x * x, 1E-15, 10000));
+            return Math.Sign(x) * RegularizedGammaP(0.5, x * x, 1E-15, 10000);
         }
 
         /// <summary>

@@ -1,0 +1,34 @@
+using Office.Spreadsheet.AnalysisToolPak;
+using Office.Spreadsheet.StandardAddIn;
+using Xunit;
+
+namespace Office.Spreadsheet.Tests
+{
+    /// <summary>
+    /// Worksheet functions of the analysis add-in, some of which run on the standard add-in's code.
+    /// </summary>
+    public class AnalysisToolPakTests
+    {
+        [Fact]
+        public void Convert_ChangesUnitsOfOneDimensionOnly()
+        {
+            Assert.Equal(20, (double)EngineeringFunctions.Convert(68, "F", "C"), 9);
+            Assert.Equal(5280, (double)EngineeringFunctions.Convert(1, "mi", "ft"), 9);
+            Assert.Equal(Errors.NaError, EngineeringFunctions.Convert(1, "mi", "nonsense"));
+        }
+
+        [Fact]
+        public void Pmt_PaysOffTheLoanAtEndOrStartOfPeriod()
+        {
+            Assert.Equal(-1037.032, FinancialFunctions.Pmt(0.08 / 12, 10, 10000, 0, PaymentType.EndOfPeriod), 3);
+            Assert.Equal(-1030.164, FinancialFunctions.Pmt(0.08 / 12, 10, 10000, 0, PaymentType.StartOfPeriod), 3);
+        }
+
+        [Fact]
+        public void Erf_UsesTheStandardAddInErrorFunction()
+        {
+            Assert.Equal(0.7079289, (double)EngineeringFunctions.Erf(0.745, double.NaN), 6);
+            Assert.Equal(1 - 0.7079289, (double)EngineeringFunctions.ErfC(0.745), 6);
+        }
+    }
+}
