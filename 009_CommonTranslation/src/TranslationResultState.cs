@@ -9,6 +9,8 @@ namespace Common.Translation
         Error,
         LanguagePairNotSupported,
         SourceLanguageNotSpecified,
-        NoTranslationRequired
+        NoTranslationRequired,
+        Pending,
+        Cancelled
     }
 }

@@ -5,8 +5,18 @@ namespace Data
     /// </summary>
     public enum EventDirection
     {
-        Outgoing,
-        Incoming,
-        Unknown
+        // Other parts' names for the same members stand among them, placed so that ToString
+        // still gives each value its own name.
+        Out = Outgoing,
+        Outgoing = 0,
+        In = Incoming,
+        Incoming = 1,
+        Undefined = Unknown,
+        Unknown = 2,
+
+        /// <summary>
+        /// The item the event came from is deleted.
+        /// </summary>
+        Deleted
     };
 }

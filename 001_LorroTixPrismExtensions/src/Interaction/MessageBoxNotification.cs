@@ -20,7 +20,7 @@ namespace LorroTix.PrismExtensions.Interaction
         /// <summary>
         /// Leaves Content and Title unset for the caller to fill in.
         /// </summary>
-        public MessageBoxNotification(MessageBoxImage image, MessageBoxButton buttons, MessageBoxResult defaultResult = MessageBoxResult.None, MessageBoxOptions? options = null)
+        public MessageBoxNotification(MessageBoxImage image, MessageBoxButton buttons = MessageBoxButton.OK, MessageBoxResult defaultResult = MessageBoxResult.None, MessageBoxOptions? options = null)
         {
             _image = image;
             _buttons = buttons;

@@ -41,7 +41,7 @@ namespace Services.Configuration {
 		public bool MultipleLines { get; set; }
 
 		public static string GetLocalizedKeyByType(AdditionalFieldType type) {
-			if (type == AdditionalFieldType.Undefined) {
+			if (type == AdditionalFieldType.None) {
 				return string.Empty;
 			}
 

@@ -1,7 +1,6 @@
 using Zalvetor.Common.Services.Infrastructure;
 using Services.Application;
 using Services.Configuration.Interprocess;
-using Services.Configuration.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using Services.Configuration.Interfaces;
 using System;
 using System.Collections.Generic;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Zalvetor.Common.Services.Infrastructure;
 using Services.Application;
-using Services.Configuration.Interfaces;
 
 namespace Services.Configuration
 {

@@ -2,7 +2,6 @@ namespace Services.Configuration
 {
     using System.Collections.Generic;
     using System.Linq;
-    using Zalvetor.Services.Configuration;
 
     using System.Configuration;
 

@@ -6,7 +6,6 @@ namespace Services.Configuration
     using System.Data.SQLite;
     using System.IO;
 
-    using Common.Services.Application;
 
     using Services.Application;
     using Services.Configuration.Readers;
@@ -14,7 +13,6 @@ namespace Services.Configuration
     using Services.Db;
     using Services.Db.Queries;
 
-    using Zalvetor.Services.Configuration.Db;
 
     public class SettingsContext : AbstractDbContext
     {

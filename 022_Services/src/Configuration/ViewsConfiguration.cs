@@ -5,7 +5,6 @@ namespace Services.Configuration
 
     using Common.MapLibrary.Services;
 
-    using Zalvetor.Services.Configuration;
 
     [ConfigurationSection("Views")]
     public class ViewsConfiguration : ConfigurationSection

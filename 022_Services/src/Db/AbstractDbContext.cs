@@ -46,11 +46,27 @@ namespace Services.Db
             // Only connections not already closed are disposed here.
             foreach (var connection in _connections)
             {
-                if (connection.State != ConnectionState.Closed)
+                if (!IsClosed(connection))
                 {
                     connection.Close();
                     connection.Dispose();
                 }
+            }
+        }
+
+        /// <summary>
+        /// A connection that a using block has already disposed is closed; System.Data.SQLite
+        /// throws when the State of a disposed connection is read.
+        /// </summary>
+        private static bool IsClosed(IDbConnection connection)
+        {
+            try
+            {
+                return connection.State == ConnectionState.Closed;
+            }
+            catch (ObjectDisposedException)
+            {
+                return true;
             }
         }
 

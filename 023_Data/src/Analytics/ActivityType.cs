@@ -1,6 +1,5 @@
 using Data.Fields;
 using Data.Models;
-using Data.Models.EmailModels;
 
 namespace Data.Analytics
 {
@@ -9,8 +8,16 @@ namespace Data.Analytics
     /// </summary>
     public enum ActivityType
     {
-        WhatsApp,
+        // Other parts' names for the same members stand among them, placed so that ToString
+        // still gives each value its own name.
+        Whatsapp = WhatsApp,
+        WhatsApp = 0,
         Skype,
-        BlackBerryMessenger
+        BlackBerryMessenger,
+        BlackBerry = BlackBerryMessenger,
+        BB = BlackBerryMessenger,
+        ThirdParty = Skype,
+        Messenger_BB = BlackBerryMessenger,
+        Bbm = BlackBerryMessenger
     }
 }

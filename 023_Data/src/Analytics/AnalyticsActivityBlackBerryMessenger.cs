@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Data.Settings;
 using Utils;
 
 namespace Data.Analytics

@@ -5,10 +5,16 @@ namespace Data.EntityKey
     /// </summary>
     public enum AnalyticsActivityType
     {
+        // Other parts' names for the same members stand among them, placed so that ToString
+        // still gives each value its own name.
         Unknown,
         AnalyticsActivity,
-        AnalyticsActivityEmail,
-        AnalyticsActivityPhone,
-        AnalyticsActivityOther
+        WebHistory = AnalyticsActivity,
+        Emails = AnalyticsActivityEmail,
+        AnalyticsActivityEmail = 2,
+        MessagesAndCalls = AnalyticsActivityPhone,
+        AnalyticsActivityPhone = 3,
+        AnalyticsActivityOther,
+        Other = AnalyticsActivityOther
     }
 }

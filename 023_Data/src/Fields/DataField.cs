@@ -6,7 +6,6 @@ using Utils.Search;
 using System.Collections.Generic;
 using Data.Models;
 using System.Linq;
-using Data.Extraction;
 
 namespace Data.Fields
 {

@@ -83,7 +83,7 @@ namespace Data.Fields
 
         public static SourceValuePair<string> JoinStringFields(IList strings, IList sources, string sep)
         {
-            var tuples = new IronPython.Runtime.List();
+            var tuples = new IronPython.Runtime.PythonList();
             // Pairs items by index. Extra items in the longer list are dropped.
             for (int i = 0; i < Math.Min(strings.Count, sources.Count); i++)
             {

@@ -177,6 +177,14 @@ namespace Data.Fields
             }
         }
 
+        /// <summary>
+        /// The records, with any records of the same type held inside them.
+        /// </summary>
+        public IEnumerable<T> GetValues(bool isRecursive)
+        {
+            return GetValues<T>(isRecursive);
+        }
+
         public IEnumerable<TV> GetValues<TV>(bool isRecursive = true)
 		{
 			// Collects records that are themselves TV, plus the matching field values inside each
@@ -281,7 +289,7 @@ namespace Data.Fields
 		{
 		    // Only watch-list changes are relayed. Other field changes are not.
 		    if (e.PropertyName == "HasWatchListMatch")
-		        OnPropertyChange("HasWatchListMatch");
+		        OnPropertyChanged("HasWatchListMatch");
 		}
 
 		public override string ToString()

@@ -182,6 +182,22 @@ namespace Data.Fields
 			get { return typeof (T); }
 		}
 
+		/// <summary>
+		/// A field without a model sorts before one with a model; two models compare as
+		/// Model.CompareTo does. Anything that is not a single model field sorts before this one.
+		/// </summary>
+		public int CompareTo(object obj)
+		{
+			var other = obj as ISingleModelField;
+			if (other == null)
+				return 1;
+			if (other.Value == null)
+				return _model == null ? 0 : 1;
+			if (_model == null)
+				return -1;
+			return _model.CompareTo(other.Value);
+		}
+
 		public bool IgnoreCompare { get; set; }
 	}
 }

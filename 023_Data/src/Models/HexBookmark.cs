@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Data.Cache;
 using Data.Core;
 using Data.Fields;
 using Data.Memory;

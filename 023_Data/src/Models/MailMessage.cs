@@ -9,7 +9,6 @@ using System.Net.Mail;
 using Data.ModelAttributes;
 using Utils.Types;
 using Common.Resources;
-using Data.Extraction;
 
 namespace Data.Models
 {

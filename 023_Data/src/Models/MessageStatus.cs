@@ -6,10 +6,18 @@ namespace Data.Models
     /// </summary>
     public enum MessageStatus
     {
-        Default,
+        // Other parts' names for the same members stand among them, placed so that ToString
+        // still gives each value its own name.
+        None = Default,
+        NotSet = Default,
+        Default = 0,
         Sent,
         Unsent,
         Read,
-        Unread
+        Unread,
+        Draft,
+        Received,
+        Sending,
+        SendFailed
     }
 }

@@ -286,14 +286,19 @@ namespace Data.Models
         {
             // Cached per concrete type and built on first request. Later models of the same type
             // reuse the compiled delegates.
+            // Models are made on several threads at once (parsers run in the background), so the
+            // cache is read and filled under a lock.
             List<PropertyInfoEx> res;
 
-            if (!FieldProperties.TryGetValue(T, out res))
+            lock (FieldProperties)
             {
-                var newRes = CreateProperties(T);
-                FieldProperties.Add(T, newRes);
+                if (!FieldProperties.TryGetValue(T, out res))
+                {
+                    var newRes = CreateProperties(T);
+                    FieldProperties.Add(T, newRes);
 
-                return newRes;
+                    return newRes;
+                }
             }
 
             return res;

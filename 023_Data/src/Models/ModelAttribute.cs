@@ -12,10 +12,17 @@ namespace Data.Models
         /// The default is an outer model. Inherited is false, so every model class must carry its
         /// own attribute rather than getting it from a base.
         /// </summary>
-        public ModelAttribute(bool isInnerModel = false)
+        public ModelAttribute(bool isInnerModel = false, bool hasHitFields = true)
         {
             IsInnerModel = isInnerModel;
+            HasHitFields = hasHitFields;
         }
+
+        /// <summary>
+        /// Whether the model has fields that searches can hit; models that only point at other
+        /// data (a map, a card, a usage record) say no.
+        /// </summary>
+        public bool HasHitFields { get; private set; }
 
         /// <summary>
         /// Determines whether a model is an inner model.

@@ -2,7 +2,6 @@ using Data.Fields;
 using Data.Memory;
 using Data.Models.ContactModels;
 using Data.Models.LocationModels;
-using Data.Serialization;
 using Services;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using Data.Fields;
-using Data.Serialization;
 using Data.Memory;
 using Utils;
 using Utils.Types;

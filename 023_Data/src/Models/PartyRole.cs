@@ -5,8 +5,15 @@ namespace Data.Models
     /// </summary>
     public enum PartyRole
     {
+        // Other parts' names for the same members stand among them, placed so that ToString
+        // still gives each value its own name.
+        Other = General,
+        Unknown = General,
+        None = General,
         General = 0,
+        Callee = To,
         To = 1,
-        From = 2
+        From = 2,
+        Caller = From
     }
 }

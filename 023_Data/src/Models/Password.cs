@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Data.ModelAttributes;
 using Data.Fields;
-using Data.Resources;
 
 namespace Data.Models
 {

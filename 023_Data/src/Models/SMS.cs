@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Data.Fields;
 using Data.Memory;
-using Data.Serialization;
 using Utils.Types;
 
 namespace Data.Models

@@ -7,6 +7,7 @@ namespace Data.Models
     {
         Unknown = 0, 
         Incoming = 1, 
-        Outgoing = 2
+        Outgoing = 2,
+        BiDirectional = 3
     }
 }

@@ -5,13 +5,26 @@ namespace Data.Models
     /// </summary>
     public enum TimeLineFields
     {
-        TimeStamp,
-        TableDescription,
-        GraphicDescription,
-        Direction,
+        // Other parts' names for the same members stand among them, placed so that ToString
+        // still gives each value its own name.
+        TL_TimeStamp = TimeStamp,
+        Time = TimeStamp,
+        Timestamp = TimeStamp,
+        TimeStampType = TimeStamp,
+        TimeStamp = 0,
+        Description = TableDescription,
+        TableDescription = 1,
+        TL_Description = TableDescription,
+        GraphicDescription = 2,
+        TL_Direction = Direction,
+        Direction = 3,
         Position,
         PositionAddress,
         Attachments,
-        Party
+        TL_Attachments = Attachments,
+        Party = 7,
+        Parties = Party,
+        TL_Position = Position,
+        TL_Party = Party
     }
 }

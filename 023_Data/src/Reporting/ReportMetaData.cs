@@ -17,8 +17,13 @@ namespace Data.Reporting
         /// </summary>
         public enum Product : byte
         {
+            // Other parts' names for the same members stand among them, placed so that ToString
+            // still gives each value its own name.
+            Unknown = 0,
+            UFED = UFED_PA,
             UFED_PA = 1,
-            UFED_Reader,
+            UFDRVerifier = UFED_Reader,
+            UFED_Reader = 2,
             QA_Test = 255
         };
         private const int CurrentVersion = 1;

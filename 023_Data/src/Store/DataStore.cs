@@ -34,13 +34,13 @@ namespace Data.Store
             ManualEvidenceFileSystems = new FileSystemCollection(this);
 
             ManualEvidence = new Dictionary<ManualEvidenceType, ObservableCollection<ManualEvidence>>();
-            // One manual-evidence file system per enum name and one evidence list per enum value,
-            // so both follow ManualEvidenceType.
-            foreach (var name in Enum.GetNames(typeof (ManualEvidenceType)))
+            // One manual-evidence file system and one evidence list per enum value, so both follow
+            // ManualEvidenceType; a value with several names counts once, under its ToString name.
+            foreach (var name in Enum.GetValues(typeof (ManualEvidenceType)).Cast<ManualEvidenceType>().Distinct().Select(t => t.ToString()))
             {
                 ManualEvidenceFileSystems.Add(new FileSystem(name));
             }
-            foreach (ManualEvidenceType type in Enum.GetValues(typeof (ManualEvidenceType)))
+            foreach (ManualEvidenceType type in Enum.GetValues(typeof (ManualEvidenceType)).Cast<ManualEvidenceType>().Distinct())
             {
                 ManualEvidence.Add(type, new ObservableCollection<ManualEvidence>());
             }
@@ -163,6 +163,14 @@ namespace Data.Store
         public DeviceInfo DeviceInfo { get; private set; }
 
         #endregion
+
+        /// <summary>
+        /// The UTC offset of the chosen time zone; zero while none is chosen.
+        /// </summary>
+        public TimeSpan UtcTimeOffset
+        {
+            get { return _timeZoneInfo != null ? _timeZoneInfo.BaseUtcOffset : TimeSpan.Zero; }
+        }
 
         #region Shifting time stamps
 

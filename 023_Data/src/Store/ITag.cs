@@ -8,7 +8,7 @@ namespace Data.Store
     /// <summary>
     /// A named group of file nodes, readable only, that reports property changes.
     /// </summary>
-    public interface ITag : IReadOnlyCollection<Node>, INotifyPropertyChanged
+    public interface ITag : Utils.Collections.IReadOnlyCollection<Node>, INotifyPropertyChanged
     {
         string Name { get; }
         System.Guid Guid { get; }

@@ -7,13 +7,23 @@ using Data.Models;
 using Utils.Collections;
 using Utils.Streams;
 using Data.Memory;
-using Utils.Timing;
 
 namespace Data.Store
 {
     public partial class ModelCollection<T> : ObservableSortedList<T>, IModelCollection
         where T : Model
     {
+        /// <summary>
+        /// The collection keeps the comparer's order; without a comparer, the order of adding.
+        /// </summary>
+        public ModelCollection(DataStore dataStore, IComparer<T> comparer)
+            : base(comparer)
+        {
+            DataStore = dataStore;
+            Id = Guid.NewGuid();
+            CollectionChanged += OnCollectionChanged;
+        }
+
         /// <summary>
         /// Keeps each record's back-reference to its collection. A removal clears it only if it
         /// still points here, so a record that has since moved keeps its new collection.
@@ -77,7 +87,7 @@ namespace Data.Store
 
         #region IEnumerable Members
 
-        public IEnumerator<Model> GetEnumerator()
+        private IEnumerator<Model> GetEnumerator()
         {
             return Items.Cast<Model>().GetEnumerator();
         }

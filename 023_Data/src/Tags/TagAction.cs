@@ -5,7 +5,13 @@ namespace Data.Tags
     /// </summary>
     public enum TagAction
     {
-        Add,
-        Remove
+        // Other parts' names for the same members stand among them, placed so that ToString
+        // still gives each value its own name.
+        Tag = Add,
+        Added = Add,
+        Add = 0,
+        Untag = Remove,
+        Remove = 1,
+        Removed = Remove
     }
 }

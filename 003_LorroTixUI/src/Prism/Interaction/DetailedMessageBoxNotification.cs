@@ -30,7 +30,7 @@ namespace LorroTix.UI.Prism.Interaction
             DetailsExpanded = !string.IsNullOrEmpty(details);
         }
 
-        public DetailedMessageBoxNotification(object content, string title, string details, MessageBoxImage image, MessageBoxButton buttons, MessageBoxResult defaultResult = MessageBoxResult.None, MessageBoxOptions? options = null)
+        public DetailedMessageBoxNotification(object content, string title, string details, MessageBoxImage image, MessageBoxButton buttons = MessageBoxButton.OK, MessageBoxResult defaultResult = MessageBoxResult.None, MessageBoxOptions? options = null)
             : base(content, title, image, buttons, defaultResult, options)
         {
             Details = details;

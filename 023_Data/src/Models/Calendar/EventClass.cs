@@ -8,6 +8,7 @@ namespace Data.Models.Calendar
         Normal = 0,
         Personal = 1,
         Private = 2,
-        Confidential = 3
+        Confidential = 3,
+        Public = Normal
     }
 }

@@ -11,6 +11,7 @@ namespace Data.Models.Calendar
         Unknown,
         Low,
         Normal,
-        High
+        High,
+        None = Unknown
     }
 }

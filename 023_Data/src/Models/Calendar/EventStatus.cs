@@ -18,6 +18,10 @@ namespace Data.Models.Calendar
         Completed,
         Delegated,
         InProgress,
-        WaitingOnInfo
+        WaitingOnInfo,
+
+        // The same states under the names other parts use for them.
+        Incomplete = NeedsAction,
+        Waiting = WaitingOnInfo
     }
 }

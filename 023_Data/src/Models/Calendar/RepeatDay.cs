@@ -9,6 +9,13 @@ namespace Data.Models.Calendar
     [Flags]
     public enum RepeatDay
     {
+        // Other parts' names for the same days come first: ToString of a flags value gives the
+        // last of its names, so each value keeps its own name.
+        FirstInMonth = First,
+        SecondInMonth = Second,
+        ThirdInMonth = Third,
+        FourthInMonth = Fourth,
+        LastInMonth = Last,
         None = 0,
         Sunday = 1,
         Monday = 2,

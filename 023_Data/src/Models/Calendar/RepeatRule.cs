@@ -5,10 +5,16 @@ namespace Data.Models.Calendar
     /// </summary>
     public enum RepeatRule
     {
+        // Other parts' names for the same members stand among them, placed so that ToString
+        // still gives each value its own name.
         None,
         Daily,
-        Weekly,
-        Monthly,
-        Yearly
+        Day = Daily,
+        Week = Weekly,
+        Weekly = 2,
+        Month = Monthly,
+        Monthly = 3,
+        Yearly,
+        Year = Yearly
     }
 }

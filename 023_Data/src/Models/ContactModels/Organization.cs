@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Data.Fields;
-using Data.Serialization;
 
 namespace Data.Models.ContactModels
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Data.Fields;
-using Data.Serialization;
 
 namespace Data.Models.ContactModels
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Data.Fields;
 using System.Globalization;
-using Data.Extraction;
 
 namespace Data.Models.LocationModels
 {

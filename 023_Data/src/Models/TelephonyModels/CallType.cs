@@ -13,6 +13,11 @@ namespace Data.Models.TelephonyModels
         ReceivedMessages,
         Hotlist,
         Conference,
-        Rejected
+        Rejected,
+        Received,
+        Dialed,
+        ConferenceIn,
+        ConferenceOut,
+        Transfer
     }
 }
