@@ -4,7 +4,6 @@ using System.Text;
 using Data.Models;
 using Utils;
 using Utils.Collections;
-using Utils.Drawing;
 using ViewModels.Resources;
 using System.Drawing;
 

@@ -3,7 +3,6 @@ using Utils;
 using Utils.Collections;
 using System.Drawing;
 using Data.Models.LocationModels;
-using Utils.Drawing;
 
 namespace ViewModels
 {

@@ -8,7 +8,6 @@ using System.Windows.Media;
 using Data;
 using Data.ViewModels;
 using Utils;
-using Utils.Storage;
 using Services.Trace;
 using Services.Logger;
 using Data.Models;
