@@ -46,9 +46,9 @@ namespace Parser
 
         /// <summary>
         /// This is set after the discard patterns above, so it is still null when they are
-        /// formatted.
+        /// formatted. It matches CRLF and LF line ends alike, whatever the platform's own.
         /// </summary>
-        protected static String NewLinePattern = Environment.NewLine.ToString();
+        protected static String NewLinePattern = @"\r?\n";
 
         protected static readonly String[] EntryDiscardPattern = new[]
                        {
@@ -58,7 +58,7 @@ namespace Parser
 
         public delegate int ParseDelegate(String entry, int idx, out String type, out String data);
 
-        public static IList<KeyValuePair<String, String>> FetchSubEntryDataType(String subEntryData, int startIdx)
+        public static IList<KeyValuePair<String, String>> FetchSubEntryDataType(String subEntryData, int startIdx = 0)
         {
             return FetchDataType(subEntryData, startIdx, ParseSubEntry);
         }

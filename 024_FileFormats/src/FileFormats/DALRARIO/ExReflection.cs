@@ -77,7 +77,7 @@ namespace FileFormats.DALRARIO
         /// <param name="obj">object</param>
         /// <param name="name">property name</param>
         /// <returns>the property corresponding to name</returns>
-        public static object GetNestedProperty(object obj, string name)
+        public static object GetNestedProperty(this object obj, string name)
         {
             object oObj; PropertyInfo pi;
             if (GetPropertyInfo(obj, name, out pi, out oObj))
@@ -94,7 +94,7 @@ namespace FileFormats.DALRARIO
         /// <param name="obj">object</param>
         /// <param name="name">property name</param>
         /// <param name="value">the set value</param>
-        public static void SetNestedProperty(object obj, string name, object value)
+        public static void SetNestedProperty(this object obj, string name, object value)
         {
             object oObj; PropertyInfo pi;
             if (GetPropertyInfo(obj, name, out pi, out oObj))

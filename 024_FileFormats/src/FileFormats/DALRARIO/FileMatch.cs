@@ -16,6 +16,11 @@ namespace FileFormats.DALRARIO {
 		/// <summary>
 		/// Indicates that file matches very loosely.
 		/// </summary>
-		VeryLooseMatch
+		VeryLooseMatch,
+
+		/// <summary>
+		/// No looser match: the search stops after the exact-name pass.
+		/// </summary>
+		None = -1
 	}
 }

@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using Data.Memory;
 
 namespace FileFormats.ZIP {
 
@@ -126,5 +128,114 @@ namespace FileFormats.ZIP {
 		/// Represents directory.
 		/// </summary>
 		Directory
+	}
+
+	/// <summary>
+	/// Represents ZIP archive entry, as read from the central directory of its archive.
+	/// </summary>
+	public class ArchiveEntry {
+		/// <summary>
+		/// Archive the entry belongs to; its data is read from there.
+		/// </summary>
+		private readonly Archive archive;
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="ArchiveEntry"/> class.
+		/// </summary>
+		/// <param name="archive"> Archive holding the entry. </param>
+		/// <param name="name"> Entry name, '/' separating its folders. </param>
+		/// <param name="versionNeededToExtract"> Version needed to extract. </param>
+		/// <param name="versionMadeBy"> Version made by. </param>
+		/// <param name="method"> Compression method. </param>
+		public ArchiveEntry( Archive archive, string name, ushort versionNeededToExtract, ushort versionMadeBy, CompressionMethod method ) {
+			this.archive = archive;
+			Name = name;
+			CompressionMethod = method;
+		}
+
+		/// <summary>
+		/// Gets the entry name.
+		/// </summary>
+		public string Name { get; private set; }
+
+		/// <summary>
+		/// Gets the compression method.
+		/// </summary>
+		public CompressionMethod CompressionMethod { get; private set; }
+
+		/// <summary>
+		/// Gets or sets the CRC-32 of the uncompressed data.
+		/// </summary>
+		public uint Crc { get; set; }
+
+		/// <summary>
+		/// Gets or sets the uncompressed size.
+		/// </summary>
+		public long Size { get; set; }
+
+		/// <summary>
+		/// Gets or sets the compressed size.
+		/// </summary>
+		public long CompressedSize { get; set; }
+
+		/// <summary>
+		/// Gets or sets the general purpose flags (see <see cref="GeneralBitFlags"/>).
+		/// </summary>
+		public int Flags { get; set; }
+
+		/// <summary>
+		/// Gets or sets the modification time in MS-DOS format.
+		/// </summary>
+		public uint DosTime { get; set; }
+
+		/// <summary>
+		/// Gets or sets the number of the disk the entry starts on.
+		/// </summary>
+		public uint DiskNumber { get; set; }
+
+		/// <summary>
+		/// Gets or sets the offset of the local header on its disk.
+		/// </summary>
+		public long Offset { get; set; }
+
+		/// <summary>
+		/// Gets or sets the external file attributes.
+		/// </summary>
+		public uint ExternalFileAttributes { get; set; }
+
+		/// <summary>
+		/// Gets the entry type: a name ending in a separator is a directory.
+		/// </summary>
+		public ArchiveEntryType Type {
+			get {
+				return Name.EndsWith( "/" ) || Name.EndsWith( "\\" ) ? ArchiveEntryType.Directory : ArchiveEntryType.File;
+			}
+		}
+
+		/// <summary>
+		/// Gets the modification time decoded from <see cref="DosTime"/>; fields out of range are
+		/// brought to the nearest valid value.
+		/// </summary>
+		public DateTime ModifyTime {
+			get {
+				int second = (int)Math.Min( 59, 2 * ( DosTime & 0x1f ) );
+				int minute = (int)Math.Min( 59, ( DosTime >> 5 ) & 0x3f );
+				int hour = (int)Math.Min( 23, ( DosTime >> 11 ) & 0x1f );
+				int month = (int)Math.Max( 1, Math.Min( 12, ( DosTime >> 21 ) & 0xf ) );
+				int year = (int)( ( DosTime >> 25 ) & 0x7f ) + 1980;
+				int day = Math.Max( 1, Math.Min( DateTime.DaysInMonth( year, month ), (int)( ( DosTime >> 16 ) & 0x1f ) ) );
+				return new DateTime( year, month, day, hour, minute, second );
+			}
+		}
+
+		/// <summary>
+		/// Gets the entry data: stored data in place in the archive, deflated data inflated anew on
+		/// each read.
+		/// </summary>
+		public MemoryRange Memory {
+			get {
+				return archive.GetData( this );
+			}
+		}
 	}
 }

@@ -164,9 +164,9 @@ namespace Parser.Calendar
                 if (int.TryParse(dataString, out iEt))
                     switch ((EventType)iEt)
                     {
-                        case EventType.Reminder:
+                        case EventType.Note: // reminder
                         case EventType.Task:
-                        case EventType.Appointment:
+                        case EventType.Calendar: // appointment
                             eventType = (EventType)iEt;
                             return true;
                         default:

@@ -64,7 +64,7 @@ namespace Parser.Context
         public eAttType Type
         {
             get {
-                if (_Type == eAttType.None) {
+                if (_Type == eAttType.Other) {
                     // Path.GetExtension throws on a null or invalid path in .NET 4.0, so Location
                     // should be set before Type is read when no inline text exists.
                     if (!string.IsNullOrEmpty(_Text) || 0 == string.Compare(Path.GetExtension(Location), ".txt", StringComparison.OrdinalIgnoreCase)) {

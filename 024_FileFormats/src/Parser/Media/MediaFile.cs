@@ -3,7 +3,6 @@ using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using ICSharpCode.SharpZipLib.Zip;
 using FileFormats;
-using Services.DataManager;
 
 namespace Parser.Media
 {

@@ -97,16 +97,16 @@ namespace Parser.SMS
             get {
                 SMSIcon eIco = SMSIcon.Draft;
                 if (Folder == FolderType.Drafts && Folder !=null) {
-                    eIco = Status == StatusType.Unread || Status == StatusType.Unsent ? SMSIcon.DraftUnRead : SMSIcon.DraftRead ;
+                    eIco = Status == StatusType.Unread || Status == StatusType.Unsent ? SMSIcon.UnprocessedDraft : SMSIcon.Draft ;
                 } else if (Folder == FolderType.Archive && Folder != null) {
                     eIco = SMSIcon.Archived;
                 } else {
                     switch (Type) {
                         case SMsType.Incoming:
-                            eIco = Status == StatusType.Unread ? SMSIcon.Incomming: SMSIcon.IncommingRead;
+                            eIco = Status == StatusType.Unread ? SMSIcon.UnreadIncoming: SMSIcon.Incoming;
                             break;
                         case SMsType.Outgoing:
-                            eIco = Status == StatusType.Unsent ? SMSIcon.OutgoingUnSent: SMSIcon.Outgoing;
+                            eIco = Status == StatusType.Unsent ? SMSIcon.UnsentOutgoing: SMSIcon.Outgoing;
                             break;
                     }
                 }
@@ -140,7 +140,7 @@ namespace Parser.SMS
     }
 
     #region Read Parser
-    public class ReadParser : Parser.SMS.BaseParser
+    public class ReadParser : BaseParser
     {
         public static IList<SMsDataInfo> ItemsRead(Node file)
         {
