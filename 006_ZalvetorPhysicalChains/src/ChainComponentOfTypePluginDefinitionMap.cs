@@ -9,7 +9,9 @@ namespace Zalvetor.Physical.Chains
     {
         public void Override(AutoMapping<ChainComponentOfTypePluginDefinition> mapping)
         {
-            mapping.References(c => c.PluginDefinition).Fetch.Join().Cascade.All();
+            // Not lazy: with join fetching off (see ChainRepositoryService) a lazy reference is a
+            // proxy of the base PluginDefinition, and callers tell plugin kinds apart by their type.
+            mapping.References(c => c.PluginDefinition).Not.LazyLoad().Fetch.Join().Cascade.All();
             // AllDeleteOrphan: removing a parameter from this collection deletes its row. The
             // parameter's own reference writes the key column.
             mapping.HasMany(c => c.Parameters).KeyColumn("ChainComponentOfTypePluginDefinitionId").LazyLoad().

@@ -109,7 +109,78 @@ namespace Zalvetor.Physical.Chains
                 Session.Delete(entity);
                 trans.Commit();
             }
+            foreach (System.Collections.IList list in _lists.Values)
+            {
+                list.Remove(entity);
+            }
         }
+
+        /// <summary>
+        /// Each Get...() list is read once and then kept: records added to it (or through the Add...
+        /// methods) are found by later lookups, and deleted ones leave it.
+        /// </summary>
+        private readonly Dictionary<Type, System.Collections.IList> _lists = new Dictionary<Type, System.Collections.IList>();
+
+        private IList<T> GetList<T>() where T : Entity
+        {
+            System.Collections.IList list;
+            if (!_lists.TryGetValue(typeof(T), out list))
+            {
+                list = GetAllEntities<T>().ToList();
+                _lists[typeof(T)] = list;
+            }
+            return (IList<T>)list;
+        }
+
+        private long AddToList<T>(T entity) where T : Entity
+        {
+            long id = UpdateEntity(entity);
+            if (!GetList<T>().Contains(entity))
+            {
+                GetList<T>().Add(entity);
+            }
+            return id;
+        }
+
+        public IList<ChainDefinition> GetChains() { return GetList<ChainDefinition>(); }
+
+        public IList<PluginDefinition> GetPlugins() { return GetList<PluginDefinition>(); }
+
+        public IList<DeviceDefinition> GetDevices() { return GetList<DeviceDefinition>(); }
+
+        public IList<DecodingMethodDefinition> GetDecodingMethods() { return GetList<DecodingMethodDefinition>(); }
+
+        public IList<ExtractionMethodDefinition> GetExtractionMethodDefinitions() { return GetList<ExtractionMethodDefinition>(); }
+
+        public IList<MetaDataDefinition> GetMetaDataDefinitions() { return GetList<MetaDataDefinition>(); }
+
+        public IList<SupportedApplicationDefinition> GetSupportedApplicationDefinitions() { return GetList<SupportedApplicationDefinition>(); }
+
+        public IList<SupportedPhoneFeatureDefinition> GetSupportedPhoneFeatureDefinitions() { return GetList<SupportedPhoneFeatureDefinition>(); }
+
+        public PluginsVersionDefinition GetVersionDefinition() { return GetList<PluginsVersionDefinition>().FirstOrDefault(); }
+
+        public ChainDefinition GetChain(long id) { return GetChains().FirstOrDefault(c => c.Id == id); }
+
+        public long AddChainDefinition(ChainDefinition chain) { return AddToList(chain); }
+
+        public long AddPluginDefinition(PluginDefinition plugin) { return AddToList(plugin); }
+
+        public long AddDeviceDefinition(DeviceDefinition device) { return AddToList(device); }
+
+        public long AddDecodingMethod(DecodingMethodDefinition decodingMethod) { return AddToList(decodingMethod); }
+
+        public void DeletePluginDefinition(PluginDefinition plugin) { DeleteEntity(plugin); }
+
+        public IEnumerable<DeviceDefinition> DevicesUsingChain(ChainDefinition chain)
+        {
+            return GetDevices().Where(d => d.DecodingMethods.Any(m => m.DecodingMethodDefinition != null &&
+                m.DecodingMethodDefinition.Chains.Any(c => c.ChainDefinition == chain))).ToList();
+        }
+
+        public IEnumerable<ChainDefinition> GetChainsUsingPlugin(PluginDefinition plugin) { return plugin.GetHoldingChains().ToList(); }
+
+        public IEnumerable<ChainDefinition> GetChainsUsingChain(ChainDefinition chain) { return chain.GetHoldingChains().ToList(); }
 
         public T GetEntity<T>(long entityId) where T : Entity
         {

@@ -6,7 +6,7 @@ namespace Plugins
         /// <summary>
         /// Values follow order, Shell 0 to PAPlugin 3; append new members.
         /// </summary>
-        Shell, RunScript, UserPlugin, PAPlugin
+        Shell, RunScript, UserPlugin, PAPlugin, Unspecified, Encrypted
     }
 
     public class ScriptExecutionSourceHelper

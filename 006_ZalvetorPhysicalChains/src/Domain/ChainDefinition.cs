@@ -22,6 +22,7 @@ namespace Zalvetor.Physical.Chains.Domain
         {
             Calls = new List<ChainComponentDefinition>();
             DecodingMethods = new List<DecodingMethodChainConnector>();
+            ChainComponents = new List<ChainComponentOfTypeChainDefinition>();
         }
 
         /// <summary>

@@ -38,7 +38,42 @@ namespace Zalvetor.Physical.Chains.Domain
         /// <summary>
         /// The phone evidence.
         /// </summary>
-        PhoneEvidence
+        PhoneEvidence,
+
+        /// <summary>
+        /// An extraction whose type is not given (empty or "Unknown" in the .ufd file).
+        /// </summary>
+        Unknown,
+
+        /// <summary>
+        /// The device's default decoding method, used when none matches the extraction type.
+        /// </summary>
+        Undefined,
+
+        /// <summary>
+        /// Manually gathered evidence.
+        /// </summary>
+        ManualEvidence,
+
+        /// <summary>
+        /// A cloud extraction.
+        /// </summary>
+        Cloud,
+
+        /// <summary>
+        /// An analyzer project: decoded without a device chain.
+        /// </summary>
+        Anaylzer,
+
+        /// <summary>
+        /// A Galileo project: decoded without a device chain.
+        /// </summary>
+        Galileo,
+
+        /// <summary>
+        /// A single file.
+        /// </summary>
+        File
     }
 
     /// <summary>

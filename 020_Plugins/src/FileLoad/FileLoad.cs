@@ -19,12 +19,13 @@ namespace Plugins.FileLoad
     public class FileLoaderAttribute : PluginAttribute
     {
         /// <summary>
-        /// Priority defaults to 5.0.
+        /// Priority defaults to 5.0. Without a feature name no licence feature is needed; without
+        /// availableInViewer the loader is not offered in the reader.
         /// </summary>
-        public FileLoaderAttribute(string name, string fileExtensions, string loaderGuid, string requiredFeatureName, bool availableInViewer)
+        public FileLoaderAttribute(string name, string fileExtensions, string loaderGuid, string requiredFeatureName = null, bool availableInViewer = false)
             : this(name, fileExtensions, loaderGuid, 5.0f, requiredFeatureName, availableInViewer) { }
 
-        public FileLoaderAttribute(string name, string fileExtensions, string loaderGuid, float priority, string requiredFeatureName, bool availableInViewer)
+        public FileLoaderAttribute(string name, string fileExtensions, string loaderGuid, float priority, string requiredFeatureName = null, bool availableInViewer = false)
             : base(name)
         {
             FileExtensions = fileExtensions;

@@ -16,5 +16,10 @@ namespace Services.Configuration
         ExaminerName,
         Department,
         Location,
+
+        /// <summary>
+        /// A free-text field the user added; several may exist in one project.
+        /// </summary>
+        String,
     }
 }

@@ -12,7 +12,15 @@ namespace Services.Trace
         Warning,
         Error,
         Fatal,
-        Trace
+        Trace,
+
+        /// <summary>
+        /// Names some callers use for the levels above; they are cast to the logger's levels, so
+        /// they take the same values.
+        /// </summary>
+        Verbose = Trace,
+        Alert = Warning,
+        Critical = Fatal
     }
 
 }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Logic.Chains;
 using Services.Db;
-using Utils.Linq;
 
 #endregion
 

@@ -1,6 +1,5 @@
 using System;
 using Zalvetor.Physical.Chains.Domain;
-using Utils.Linq;
 
 namespace Logic.Chains
 {

@@ -128,7 +128,7 @@ namespace Logic.Core
 
                 // A Calling task runs its action inside the lock, so a Stop from another thread
                 // waits until the action returns.
-                if (_operationThread == OperationThread.Calling)
+                if (_operationThread == OperationThread.CallingThread)
                     StartCalling();
                 else if (_operationThread == OperationThread.Async)
                     StartAsync();

@@ -10,6 +10,18 @@ namespace Logic.PluginVerify
 
         ContinueOnBadSignature,
 
-        TestPlugin
+        TestPlugin,
+
+        /// <summary>
+        /// Added to a behavior: a plugin signed by the vendor is accepted too. A bad signature is
+        /// then not fatal, since the behavior is no longer exactly Release.
+        /// </summary>
+        VendorPlugin = 4,
+
+        /// <summary>
+        /// The names callers give the default behavior, which fails on a bad signature.
+        /// </summary>
+        Default = FailOnBadSignature,
+        Release = FailOnBadSignature
     }
 }

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
+using Logic.ECVerify;
 
 namespace Logic.PluginVerify
 {

@@ -6,7 +6,6 @@ using Services.Configuration;
 using System.Security.Cryptography;
 using Services.Translation;
 using Data.EntityKey;
-using Services.Security;
 
 namespace Logic.Sessions
 {

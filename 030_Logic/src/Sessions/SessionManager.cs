@@ -1466,7 +1466,7 @@ namespace Logic.Sessions
 				var nodeKeyGroup = sessionToRestore.ExcludedIndexes.Where(i => i.Type == typeof(Node)).GroupBy(g => g.Tag);
 				foreach (var keysOfNode in nodeKeyGroup)
 				{
-				    IReadOnlyCollection<Node> nodes = null;
+				    Utils.Collections.IReadOnlyCollection<Node> nodes = null;
 				    var name = keysOfNode.Key;
 					if (name.StartsWith("Carved"))
 					{

@@ -18,7 +18,19 @@ namespace Zalvetor.Common.Services.Common.Ufd
 		TARFolder,
 
 		/// <summary> UFD plain folder container</summary>
-		Folder
+		Folder,
+
+		/// <summary> UFD zip container holding only selected files</summary>
+		SelectiveZip,
+
+		/// <summary> The name .ufd files and the loaders give Binary</summary>
+		Image = Binary,
+
+		/// <summary> The name .ufd files and the loaders give ZIP</summary>
+		Zip = ZIP,
+
+		/// <summary> The name .ufd files and the loaders give TARFolder</summary>
+		Tar = TARFolder
 	}
 
 

@@ -136,9 +136,9 @@ namespace Logic.Services.CaseInformation
             // starts, and again on every new enumeration. With no matching recent file, every
             // default is an empty string.
             yield return new AdditionalFieldConfiglet { LocalizedKey = CaseNumber, IsSystem = true, Name = CaseNumber, Required = false, FieldType = AdditionalFieldType.CaseNumber, DefaultValue = recentFile != null ? recentFile.CaseNumber : string.Empty};
-            yield return new AdditionalFieldConfiglet { LocalizedKey = CaseName, IsSystem = true, Name = CaseName, Required = false, FieldType = AdditionalFieldType.EvidanceNumber, DefaultValue = recentFile != null ? recentFile.EvidenceNumber : string.Empty };
+            yield return new AdditionalFieldConfiglet { LocalizedKey = CaseName, IsSystem = true, Name = CaseName, Required = false, FieldType = AdditionalFieldType.EvidenceNumber, DefaultValue = recentFile != null ? recentFile.EvidenceNumber : string.Empty };
             yield return new AdditionalFieldConfiglet { LocalizedKey = EvidenceNumber, IsSystem = true, Name = EvidenceNumber, Required = false, FieldType = AdditionalFieldType.CaseName, DefaultValue = recentFile != null ? recentFile.CaseName : string.Empty };
-            yield return new AdditionalFieldConfiglet { LocalizedKey = Notes, IsSystem = true, Name = Notes, Required = false, FieldType = AdditionalFieldType.CaseNotes, DefaultValue = recentFile != null ? recentFile.Notes : string.Empty, MultipleLines = true};
+            yield return new AdditionalFieldConfiglet { LocalizedKey = Notes, IsSystem = true, Name = Notes, Required = false, FieldType = AdditionalFieldType.Notes, DefaultValue = recentFile != null ? recentFile.Notes : string.Empty, MultipleLines = true};
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace Logic.Services.CaseInformation
         {
             // Fields are paired by FieldType, not Name. This lookup must use the same type that
             // GetDefaults gives the CaseName entry, and the same applies to the other getters.
-            var configlet = projectState.CaseInformationFields.FirstOrDefault(c => c.FieldType == AdditionalFieldType.EvidanceNumber);
+            var configlet = projectState.CaseInformationFields.FirstOrDefault(c => c.FieldType == AdditionalFieldType.EvidenceNumber);
 
             if (configlet != null)
             {
@@ -193,7 +193,7 @@ namespace Logic.Services.CaseInformation
         /// </summary>
         public static string GetNotes(ProjectState projectState)
         {
-            var configlet = projectState.CaseInformationFields.FirstOrDefault(c => c.FieldType == AdditionalFieldType.CaseNotes);
+            var configlet = projectState.CaseInformationFields.FirstOrDefault(c => c.FieldType == AdditionalFieldType.Notes);
 
             if (configlet != null)
             {

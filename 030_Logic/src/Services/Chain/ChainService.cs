@@ -110,7 +110,7 @@ namespace Logic.Services.Chain
 		/// </summary>
 		static DeviceDefinition GetDevice(ProjectState projectState)
 		{
-			var crdm = ServiceManager.Get<ChainRepositoryDataManager>();
+			var crdm = ServiceManager.Get<ChainRepositoryService>();
 			var device = crdm.GetDeviceByName(projectState.Device);
 
 			// Update the full device name 
@@ -137,7 +137,7 @@ namespace Logic.Services.Chain
                                             Cast<PostChainPluginConfigletV2>().
                                             Select(p => p.PlugName);
 
-            var crdm = ServiceManager.Get<ChainRepositoryDataManager>();
+            var crdm = ServiceManager.Get<ChainRepositoryService>();
 		    foreach (string name in configuredPluginsNames)
             {
                 PluginDefinition plugin = crdm.GetPlugins().FirstOrDefault(c => c.Name == name);
@@ -216,7 +216,7 @@ namespace Logic.Services.Chain
 			catch (Exception)
 			{
 				// Refresh data from repository
-				var crdm = ServiceManager.Get<ChainRepositoryDataManager>();
+				var crdm = ServiceManager.Get<ChainRepositoryService>();
 				crdm.Lock(device);
 				deviceMethods = device.DecodingMethods.ToArray();
 			}

@@ -8,12 +8,8 @@ using Zalvetor.Common.Services.Infrastructure;
 using System.IO;
 using Logic.Chains;
 using Logic.ChainPlugins;
-using Services.FileDataManager;
-using DataAccess;
 using Utils;
 using Services.Trace;
-using Services.UI;
-using ModelInterfaces.Services.Interfaces;
 
 namespace Logic.Services.Configuration
 {
@@ -26,7 +22,7 @@ namespace Logic.Services.Configuration
         /// Resolved from ServiceManager when the context is created; every read and write in this
         /// class goes through this one data manager.
         /// </summary>
-        protected ChainRepositoryDataManager _chainRepositoryDataManager = ServiceManager.Get<ChainRepositoryDataManager>();
+        protected ChainRepositoryService _chainRepositoryDataManager = ServiceManager.Get<ChainRepositoryService>();
         /// <summary>
         /// Keyed by the exact runtime type of a stored plugin record. CreatePlugin looks entries up
         /// with GetType(), so a record subtype not listed here makes the dictionary indexer throw
@@ -966,19 +962,19 @@ namespace Logic.Services.Configuration
             // record is the enum's default.
             if (paramDef.Type == typeof(bool))
             {
-                parameterDefinition.Type = ParameterTypeEnum.boolean;
+                parameterDefinition.Type = ParameterTypeEnum.Boolean;
             }
             else if (paramDef.Type == typeof(int))
             {
-                parameterDefinition.Type = ParameterTypeEnum.integer;
+                parameterDefinition.Type = ParameterTypeEnum.Int32;
             }
             else if (paramDef.Type == typeof(long))
             {
-                parameterDefinition.Type = ParameterTypeEnum.longint;
+                parameterDefinition.Type = ParameterTypeEnum.Int64;
             }
             else if (paramDef.Type == typeof(string))
             {
-                parameterDefinition.Type = ParameterTypeEnum.text;
+                parameterDefinition.Type = ParameterTypeEnum.String;
             }
             // The value is stored as text. For example, true becomes "True" and 12 becomes "12".
             // SetParameterDefaultValue parses these back, and Boolean.Parse ignores case.
@@ -1000,16 +996,16 @@ namespace Logic.Services.Configuration
             // An enum value not listed here gives a null Type.
             switch (type)
             {
-                case ParameterTypeEnum.boolean:
+                case ParameterTypeEnum.Boolean:
                     paramType = typeof(bool);
                     break;
-                case ParameterTypeEnum.integer:
+                case ParameterTypeEnum.Int32:
                     paramType = typeof(int);
                     break;
-                case ParameterTypeEnum.longint:
+                case ParameterTypeEnum.Int64:
                     paramType = typeof(long);
                     break;
-                case ParameterTypeEnum.text:
+                case ParameterTypeEnum.String:
                     paramType = typeof(string);
                     break;
             }
@@ -1032,19 +1028,19 @@ namespace Logic.Services.Configuration
             {
                 switch (type)
                 {
-                    case ParameterTypeEnum.boolean:
+                    case ParameterTypeEnum.Boolean:
                         // Parse throws FormatException for text that does not fit the type, and
                         // the integer cases throw OverflowException when out of range. For
                         // example, "3000000000" overflows integer but fits longint.
                         parameterValue = Boolean.Parse(value);
                         break;
-                    case ParameterTypeEnum.integer:
+                    case ParameterTypeEnum.Int32:
                         parameterValue = Int32.Parse(value);
                         break;
-                    case ParameterTypeEnum.longint:
+                    case ParameterTypeEnum.Int64:
                         parameterValue = Int64.Parse(value);
                         break;
-                    case ParameterTypeEnum.text:
+                    case ParameterTypeEnum.String:
                         parameterValue = value;
                         break;
                 }
@@ -1102,7 +1098,7 @@ namespace Logic.Services.Configuration
                         {
                             if (!target.PhoneFeatures.Select(c => c.Feature).Contains(feature))
                             {
-                                target.AddPhoneFeature(feature);
+                                target.AddPhoneFeature(feature, 0);
                             }
                         }
                         else
@@ -1117,7 +1113,7 @@ namespace Logic.Services.Configuration
                             // Features and applications already on the target are not added twice.
                             if (!target.Applications.Select(c => c.Application).Contains(application))
                             {
-                                target.AddApplication(application);
+                                target.AddApplication(application, 0);
                             }
                         }
                     }

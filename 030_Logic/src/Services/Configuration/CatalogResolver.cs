@@ -11,7 +11,6 @@ using Services.Db;
 using Services.Db.Interfaces;
 using Services.IsolatedStorage;
 using Services.Logger;
-using Services.Security;
 using Services.Trace;
 using Logic.Chains;
 using Logic.ChainPlugins;

@@ -7,7 +7,7 @@ namespace Logic.Services.Configuration
 		/// <summary>
 		/// Read-only access to the data manager held by CatalogContext.
 		/// </summary>
-		public ChainRepositoryDataManager ChainRepositoryDataManager
+		public ChainRepositoryService ChainRepositoryDataManager
         {
 		    get { return _chainRepositoryDataManager; }
 		}

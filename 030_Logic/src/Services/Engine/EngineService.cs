@@ -3,7 +3,6 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Zalvetor.Common.Services.Infrastructure;
-using Zalvetor.Common.Services.Interfaces.Security;
 using Zalvetor.Common.Services.Security;
 
 namespace Logic.Services.Engine

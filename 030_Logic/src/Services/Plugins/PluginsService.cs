@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using Zalvetor.Common.Services.Infrastructure;
 using Zalvetor.Common.Services.Security;
 using Zalvetor.Physical.Chains.Domain;
-using Common.Services;
 using Logic.Plugins;
 using Logic.PluginVerify;
 using Plugins;
@@ -196,6 +195,14 @@ namespace Logic.Services.Plugins
             }
 
             return Activator.CreateInstance(type) as T;
+        }
+
+        /// <summary>
+        /// The type's first attribute of type T, inherited ones included; null when it has none.
+        /// </summary>
+        public static T GetPluginAttribute<T>(System.Type type) where T : PluginAttribute
+        {
+            return type.GetCustomAttributes(typeof(T), true).OfType<T>().FirstOrDefault();
         }
 
         /// <summary>

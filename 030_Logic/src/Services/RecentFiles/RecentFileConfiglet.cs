@@ -100,7 +100,7 @@ namespace Logic.Services.RecentFiles
                     return _deviceFullName;
                 }
 
-                var deviceDefinition = ServiceManager.Get<ChainRepositoryDataManager>().GetDeviceByName(DeviceName);
+                var deviceDefinition = ServiceManager.Get<ChainRepositoryService>().GetDeviceByName(DeviceName);
 
                 return _deviceFullName = deviceDefinition != null
                     ? deviceDefinition.GetDeviceFullName()

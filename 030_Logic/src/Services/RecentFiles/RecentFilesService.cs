@@ -71,7 +71,7 @@ namespace Logic.Services.RecentFiles
         {
             if (String.IsNullOrEmpty(state.FilePath))
                 return;
-            var chainRepostioryDataManager = Zalvetor.Common.Services.Infrastructure.ServiceManager.Get<ChainRepositoryDataManager>();
+            var chainRepostioryDataManager = Zalvetor.Common.Services.Infrastructure.ServiceManager.Get<ChainRepositoryService>();
             string deviceFullName = "";
             if (state.DeviceFullName == null)
             {

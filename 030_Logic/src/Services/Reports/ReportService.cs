@@ -8,12 +8,12 @@ using Data.Analytics;
 using Data.Core;
 using Data.Device;
 using Data.Files;
-using Data.Files.Serialization;
 using Data.Models;
 using Data.Store;
 using Interfaces;
 using Interfaces.Services;
 using ReportBase;
+using ReportSet = ReportBase.ReportSet;
 using Services.Logger;
 using ViewModels;
 

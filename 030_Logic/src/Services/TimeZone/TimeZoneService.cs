@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Zalvetor.Common.Services.Infrastructure;
 using Data;
 using Infrastructure.Events.Project;
-using Interfaces.Properties;
 using Logic.Services.Project;
 using Services.Application;
 using Services.Configuration;

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Threading;
 using Zalvetor.Common.Services.Infrastructure;
 using Zalvetor.LegacyPlugins;
-using Helpers.Synchronization;
 
 namespace Logic.Services.UserPlugins
 {

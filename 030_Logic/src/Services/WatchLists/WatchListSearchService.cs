@@ -5,10 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using Data.Models;
-using Logic.Services.Bookmarks;
 using Logic.Services.Project;
 using Logic.Services.Search;
-using Physical.DataEngine;
 using Services.WatchLists;
 using Utils.Search;
 

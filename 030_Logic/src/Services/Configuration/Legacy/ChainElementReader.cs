@@ -5,6 +5,7 @@ using System.Xml.Linq;
 using Logic.Chains;
 using Services.Db;
 using Services.Db.Interfaces;
+using Zalvetor.Common.Services.Security;
 
 namespace Logic.Services.Configuration.Legacy
 {

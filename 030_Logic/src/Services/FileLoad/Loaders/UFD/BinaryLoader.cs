@@ -1,10 +1,8 @@
 using System;
 using Zalvetor.Common.Services.Common.Ufd;
-using Common.Ufd;
 using Data.Files;
 using Data.Memory;
 using Utils.Streams;
-using Zalvetor.Common.Services.Common.DataModel;
 using System.Collections.Generic;
 
 namespace Logic.Services.FileLoad.Loaders.UFD

@@ -2,18 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Zalvetor.Common.Services.Common.Ufd;
-using Common.Ufd;
 using Data;
 using Data.Files;
-using Data.Files.Cookers.UidCookers;
-using Data.ModelNodesDTO;
-using Data.ModelNodesDTO.OperatingSystem;
 using Services.Trace;
 using Trace = Zalvetor.Logger.LoggerService;
+using Data.Memory;
 using Utils.LongPaths;
 using Utils.Streams;
 using Node = Data.Files.Node;
-using Zalvetor.Common.Services.Common.DataModel;
 
 namespace Logic.Services.FileLoad.Loaders.UFD {
     class FolderLoader : IUfdLoader {
