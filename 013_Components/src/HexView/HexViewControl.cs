@@ -153,17 +153,44 @@ namespace Components.HexView
         #region Caret
 
         #region Imports
-        [DllImport("user32.dll", SetLastError = true)]
-        protected static extern bool CreateCaret(IntPtr hWnd, IntPtr hBitmap, int width, int height);
+        [DllImport("user32.dll", SetLastError = true, EntryPoint = "CreateCaret")]
+        private static extern bool NativeCreateCaret(IntPtr hWnd, IntPtr hBitmap, int width, int height);
 
-        [DllImport("user32.dll", SetLastError = true)]
-        protected static extern bool ShowCaret(IntPtr hWnd);
+        [DllImport("user32.dll", SetLastError = true, EntryPoint = "ShowCaret")]
+        private static extern bool NativeShowCaret(IntPtr hWnd);
 
-        [DllImport("user32.dll", SetLastError = true)]
-        protected static extern bool DestroyCaret();
+        [DllImport("user32.dll", SetLastError = true, EntryPoint = "DestroyCaret")]
+        private static extern bool NativeDestroyCaret();
 
-        [DllImport("user32.dll", SetLastError = true)]
-        protected static extern bool SetCaretPos(int x, int y);
+        [DllImport("user32.dll", SetLastError = true, EntryPoint = "SetCaretPos")]
+        private static extern bool NativeSetCaretPos(int x, int y);
+
+        /// <summary>
+        /// The system caret is Win32's. Elsewhere (Mono on Linux has no user32) the caret calls
+        /// below do nothing, and the view works without a blinking caret; the data mark is still
+        /// drawn.
+        /// </summary>
+        private static readonly bool HasWin32Caret = Environment.OSVersion.Platform == PlatformID.Win32NT;
+
+        protected static bool CreateCaret(IntPtr hWnd, IntPtr hBitmap, int width, int height)
+        {
+            return HasWin32Caret && NativeCreateCaret(hWnd, hBitmap, width, height);
+        }
+
+        protected static bool ShowCaret(IntPtr hWnd)
+        {
+            return HasWin32Caret && NativeShowCaret(hWnd);
+        }
+
+        protected static bool DestroyCaret()
+        {
+            return HasWin32Caret && NativeDestroyCaret();
+        }
+
+        protected static bool SetCaretPos(int x, int y)
+        {
+            return HasWin32Caret && NativeSetCaretPos(x, y);
+        }
         #endregion
 
         private void ShowCaret()

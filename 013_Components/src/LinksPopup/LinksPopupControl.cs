@@ -8,6 +8,8 @@ using Components.PopupWindow;
 
 namespace Components.LinksPopup
 {
+	using PictureBox = System.Windows.Forms.PictureBox;
+
 	/// <summary>
 	/// Pop-up with a text label, three buttons at the top right and one row per link below a
 	/// separator line.

@@ -8,7 +8,6 @@ using Logic.PluginVerify;
 using Services;
 using Services.Logger;
 using Services.Trace;
-using Infrastructure.UI.Converters;
 
 
 namespace Components.PluginStatus
@@ -180,17 +179,17 @@ namespace Components.PluginStatus
                     var sp = new SignedPlugin(p.PackagePath);
                     var verifyResult = sp.VerifySignature();
 
-                    // Only VerifyResult.Verified maps to Signed. Probable, Failed and any other
-                    // result all show as Bad.
+                    // Only VerifyResult.GoodSignature maps to Signed. BadSignature, FailedToVerify
+                    // and any other result all show as Bad.
                     switch (verifyResult)
                     {
-                        case VerifyResult.Verified:
+                        case VerifyResult.GoodSignature:
                             VerifyState = VerifyState.Signed;
                             break;
-                        case VerifyResult.Probable:
+                        case VerifyResult.BadSignature:
                             VerifyState = VerifyState.Bad;
                             break;
-                        case VerifyResult.Failed:
+                        case VerifyResult.FailedToVerify:
                             VerifyState = VerifyState.Bad;
                             break;
                         default:
