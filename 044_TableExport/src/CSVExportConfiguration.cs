@@ -1,5 +1,4 @@
 using Services.Configuration;
-using Services.Core;
 
 namespace TableExport
 {
