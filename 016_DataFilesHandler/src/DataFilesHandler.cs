@@ -28,6 +28,7 @@ namespace DataFilesHandler
     using Utils.Collections;
     using Utils.Streams;
     using Utils.Types;
+    using GenericImage = Logic.Services.Media.Codecs.GenericImage;
 
     [DataPlugin("DataFilesHandler", false, true)]
     public class DataFilesHandler : PluginBase
@@ -153,8 +154,8 @@ namespace DataFilesHandler
 
                     // Cells shorter than this threshold (the smaller of the largest header and
                     // footer max offsets) are not scanned for signatures.
-                    if (content.Length >= Math.Min(_signatureDict.Max(pair => pair.Key.HeaderMaxOffset ?? 0),                       
-                        _signatureDict.Max(pair => pair.Key.FooterMaxOffset ?? 0)))
+                    if (content.Length >= Math.Min(_signatureDict.Max(pair => pair.Key.HeaderMaxOffset),                       
+                        _signatureDict.Max(pair => pair.Key.FooterMaxOffset)))
                     {
                         var data = content.Value as byte[];
                         if (data != null)

@@ -1,4 +1,3 @@
-using Office.Core.Schema;
 using Office.Core.Serialization;
 
 namespace Office.Chart

@@ -1,7 +1,6 @@
 using Office.Core;
 using Office.Core.Serialization;
 using System.Collections.Generic;
-using Office.Core.Properties;
 
 namespace Office.Chart
 {

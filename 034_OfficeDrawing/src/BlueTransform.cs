@@ -2,7 +2,7 @@ using System.Windows.Media;
 namespace Office.Drawing
 {
     /// <summary>
-    /// Only the element name differs. Reading, writing and Apply all come from PercentTransform.
+    /// Reading and writing come from PercentTransform.
     /// </summary>
     public class BlueTransform : PercentTransform
     {
@@ -12,6 +12,14 @@ namespace Office.Drawing
             {
                 return "blue";
             }
+        }
+
+        /// <summary>
+        /// Sets the linear blue component to the ratio.
+        /// </summary>
+        public override Color Apply(Color c)
+        {
+            return Color.FromScRgb(c.ScA, c.ScR, c.ScG, (float)Ratio);
         }
     }
 }

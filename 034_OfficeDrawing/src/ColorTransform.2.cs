@@ -7,31 +7,9 @@ namespace Office.Drawing
     /// <summary>
     /// Represents a color transformation
     /// </summary>
-    public abstract class ColorTransform : IOfficeXmlSerializable
+    public abstract partial class ColorTransform : IOfficeXmlSerializable
     {
-        #region Public Interface
-        /// <summary>
-        /// Apply the transform to the specified color
-        /// </summary>
-        /// <param name="c">The color</param>
-        /// <returns>The resulting color</returns>
-        public abstract Color Apply(Color c);
-        #endregion
-
         #region IOfficeSerializable Members
-
-        internal abstract void ReadXmlCore(ReadContext context);
-        internal abstract void WriteXmlCore(WriteContext context);
-
-        void IOfficeXmlSerializable.ReadXml(ReadContext context)
-        {
-            this.ReadXmlCore(context);
-        }
-
-        void IOfficeXmlSerializable.WriteXml(WriteContext context)
-        {
-            this.WriteXmlCore(context);
-        }
 
         /// <summary>
         /// Builds the transform named by the current element; each case lets the new instance read

@@ -11,7 +11,7 @@ namespace Office.Drawing
 	/// and the last child element is applied last.
 	/// </remarks>
 	/// <para>ECMA-376 Part 1:20.1.2.3.1</para>
-	public abstract class ColorTransform : IOfficeXmlSerializable
+	public abstract partial class ColorTransform : IOfficeXmlSerializable
 	{
 		/// <summary>
 		/// Applies the color transform to a supplied color.

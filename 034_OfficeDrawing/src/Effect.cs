@@ -40,6 +40,21 @@ namespace Office.Drawing
                 this.Color = ColorBase.ReadColor(c);
             }
         }
+        /// <summary>
+        /// The preset's own shape is not drawn: the shadow falls in the colour, direction and
+        /// distance given, like a plain outer shadow.
+        /// </summary>
+        public override System.Windows.Media.Effects.BitmapEffect BitmapEffect(ColorScheme colorScheme)
+        {
+            return new System.Windows.Media.Effects.DropShadowBitmapEffect() {
+                Color = Color.ResolveColor(colorScheme),
+                Direction = Direction,
+                Noise = 0,
+                Softness = 0,
+                ShadowDepth = Distance
+            };
+        }
+
         internal override void WriteXmlCore(WriteContext context)
         {
             using (var c = context.Write("prstShdw")) {

@@ -77,16 +77,16 @@ namespace Office.Drawing
         private double width;
         private double height;
 
-	    public Geometry GetResource( int resourceId )
+	    public System.Windows.Media.Geometry GetResource( int resourceId )
 	    {
             // The index is passed straight to the collection indexer, so an index outside the
             // collection throws.
-            Geometry g = this.GeometryCollection[ resourceId ];
+            System.Windows.Media.Geometry g = this.GeometryCollection[ resourceId ];
             // Freezing makes the stored geometry read-only; later changes to it then throw.
             g.Freeze();
 		    // The geometry is combined with itself in Exclude mode with an empty transform group,
 		    // and the result is returned in place of the stored one.
-		    g = Geometry.Combine(g, g, GeometryCombineMode.Exclude, new TransformGroup());
+		    g = System.Windows.Media.Geometry.Combine(g, g, GeometryCombineMode.Exclude, new TransformGroup());
 		    return g;
 	    }
 

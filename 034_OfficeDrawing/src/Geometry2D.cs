@@ -270,6 +270,14 @@ namespace Office.Drawing
         protected override string XmlName {
             get { return "alphaOff"; }
         }
+
+        /// <summary>
+        /// Adds the ratio to alpha.
+        /// </summary>
+        public override Color Apply(Color c)
+        {
+            return Color.FromArgb(HslColor.ToByte(c.A / 255.0 + Ratio), c.R, c.G, c.B);
+        }
     }
 }
 

@@ -1,3 +1,4 @@
+using System.Windows.Media;
 namespace Office.Drawing
 {
 	/// <summary>
@@ -15,6 +16,14 @@ namespace Office.Drawing
 			{
 				return "green";
 			}
+		}
+
+		/// <summary>
+		/// Sets the linear green component to the ratio.
+		/// </summary>
+		public override Color Apply(Color c)
+		{
+			return Color.FromScRgb(c.ScA, c.ScR, (float)Ratio, c.ScB);
 		}
 	}
 }

@@ -10,6 +10,14 @@ namespace Office.Drawing
 	{
 		#region Protected Methods
 
+		/// <summary>
+		/// The shape takes the fill of its group, so it has no brush of its own.
+		/// </summary>
+		internal override Brush ToBrush(ColorScheme colorScheme)
+		{
+			return null;
+		}
+
 		internal override void ReadXmlCore( ReadContext context)
 		{
 			// The context is opened only to consume the "grpFill" element; nothing inside it is

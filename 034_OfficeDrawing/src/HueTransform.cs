@@ -33,5 +33,15 @@ namespace Office.Drawing
 				p.SetInteger("val", Angle);
 			}
 		}
+
+        /// <summary>
+        /// Sets the hue to Angle, read in 60000ths of a degree.
+        /// </summary>
+        public override Color Apply(Color c)
+        {
+            HslColor hslColor = c;
+            hslColor.H = Angle / 60000.0;
+            return hslColor;
+        }
     }
 }

@@ -8,6 +8,14 @@ namespace Office.Drawing
 	/// </summary>
 	internal class Path2DClose : PathElement
 	{
+		/// <summary>
+		/// Closing draws no segment of its own: whoever draws the path closes the figure.
+		/// </summary>
+		public override PathSegment Segment
+		{
+			get { return null; }
+		}
+
 		internal override void ReadXmlCore(ReadContext context)
 		{
 			using (context.Read("close"))

@@ -16,6 +16,11 @@ namespace Office.Drawing
         AdjPoint2D pt1;
         AdjPoint2D pt2;
         #endregion // Member Variables
+        public override PathSegment Segment
+        {
+            get { return new QuadraticBezierSegment(this.pt1.ToPoint(), this.pt2.ToPoint(), true); }
+        }
+
         internal override void ReadXmlCore(ReadContext context)
         {
             using(var rc  = context.Read(Path2DQuadBezierTo.xmlName))

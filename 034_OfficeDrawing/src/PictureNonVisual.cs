@@ -1,5 +1,4 @@
 using Office.Core.Serialization;
-using Office.Media;
 using Office.Core;
 using Office.Drawing.Serialization;
 

@@ -1,5 +1,4 @@
 using Office.Core.Serialization;
-using Office.Media;
 using System.Xml.Serialization;
 using Office.Drawing;
 using System.Xml.Schema;

@@ -14,5 +14,13 @@ namespace Office.Drawing
                 return "redOff";
             }
         }
+
+        /// <summary>
+        /// Adds the ratio to the linear red component.
+        /// </summary>
+        public override Color Apply(Color c)
+        {
+            return Color.FromScRgb(c.ScA, c.ScR + (float)Ratio, c.ScG, c.ScB);
+        }
     }
 }

@@ -38,6 +38,14 @@ namespace Office.Drawing
 		public RectAlignment Algn { get { return algn; } set { algn = value; } }
 
 		public bool RotateWithShape { get { return rotWithShape; } set { rotWithShape = value; } }
+
+		/// <summary>
+		/// WPF has no bitmap effect that draws a reflection, so there is none.
+		/// </summary>
+		public override System.Windows.Media.Effects.BitmapEffect BitmapEffect(ColorScheme colorScheme)
+		{
+			return null;
+		}
 		
 		internal override void ReadXmlCore (ReadContext context)
 		{

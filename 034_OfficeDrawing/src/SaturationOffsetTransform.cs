@@ -20,5 +20,15 @@ namespace Office.Drawing
 			// element cannot be read back as this type.
 			get { return "satOff"; }
 		}
+
+		/// <summary>
+		/// Adds the ratio to the saturation.
+		/// </summary>
+		public override Color Apply(Color c)
+		{
+			HslColor hslColor = c;
+			hslColor.S = hslColor.S + Ratio;
+			return hslColor;
+		}
 	}
 }

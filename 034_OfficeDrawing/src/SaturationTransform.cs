@@ -15,5 +15,15 @@ namespace Office.Drawing
 			// This must equal the "sat" case in ColorTransform.ReadTransform.
 			get { return "sat"; }
 		}
+
+		/// <summary>
+		/// Sets the saturation to the ratio.
+		/// </summary>
+		public override Color Apply(Color c)
+		{
+			HslColor hslColor = c;
+			hslColor.S = Ratio;
+			return hslColor;
+		}
 	}
 }

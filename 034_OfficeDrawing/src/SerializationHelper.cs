@@ -9,14 +9,14 @@ namespace Office.Drawing
         /// <summary>
         /// Markup stores percentages in thousandths, so 50000 reads back as 50.
         /// </summary>
-        public static double GetOptionalPercent(ReadContext c, string name, int defaultValue)
+        public static double GetOptionalPercent(this ReadContext c, string name, int defaultValue)
         {
             double val = c.GetOptionalInteger(name, defaultValue);
             return val / 1000;
         }
 
 
-        public static void SetOptionalPercent(WriteContext c, string name, double value, int defaultValue)
+        public static void SetOptionalPercent(this WriteContext c, string name, double value, int defaultValue)
         {
             // Rounds to the nearest thousandth of a percent; 12.3456 is written as 12346.
             int intVal = (int)Math.Round(value * 1000);
@@ -38,7 +38,7 @@ namespace Office.Drawing
         /// <summary>
         /// Angles are stored in sixty-thousandths of a degree, so 5400000 reads as 90.
         /// </summary>
-        internal static double GetOptionalPositiveFixedAngle(ReadContext c, string attributeName, int defaultValue)
+        internal static double GetOptionalPositiveFixedAngle(this ReadContext c, string attributeName, int defaultValue)
         {
             double val = c.GetOptionalInteger(attributeName, defaultValue);
             return val / 60000;
@@ -53,7 +53,7 @@ namespace Office.Drawing
         }
 
 
-        internal static void SetOptionalPositiveFixedAngle(WriteContext c, string attributeName, double direction, int defaultValue)
+        internal static void SetOptionalPositiveFixedAngle(this WriteContext c, string attributeName, double direction, int defaultValue)
         {
             c.SetOptionalInteger(attributeName, (int)Math.Round(direction * 60000), defaultValue);
         }

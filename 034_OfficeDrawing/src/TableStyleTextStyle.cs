@@ -41,7 +41,7 @@ namespace Office.Drawing
 			}
 		}
 
-		private string xmlName;
+		private string xmlName = "tcTxStyle";
 		private FontCollection font;
 		private FontReference fontRef;
 		private ColorBase color;

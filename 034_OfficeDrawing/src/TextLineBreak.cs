@@ -19,6 +19,20 @@ namespace Office.Drawing
             }
         }
 
+        /// <summary>
+        /// A WPF line break, with the break's character properties when it has some.
+        /// </summary>
+        internal override System.Windows.Documents.Inline Inline
+        {
+            get
+            {
+                var lineBreak = new System.Windows.Documents.LineBreak();
+                if (rPr != null)
+                    rPr.ApplyTo(lineBreak);
+                return lineBreak;
+            }
+        }
+
         internal override void ReadXmlCore(Office.Core.Serialization.ReadContext context)
         {
             using (var c = context.Read("br"))

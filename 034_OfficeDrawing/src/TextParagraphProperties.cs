@@ -8,7 +8,6 @@ namespace Office.Drawing {
 
 	using Office.Core.Serialization;
 	using Office.Drawing.Internals;
-	using Office.Core.Utils;
     using System.Collections.ObjectModel;
 
 	/// <summary>

@@ -6,7 +6,6 @@ using Office.Core;
 using System.IO.Packaging;
 using System.IO;
 using System.Xml;
-using Office.Core.Drawing;
 using Office.Core.Serialization;
 using Office.Drawing.Serialization;
 using System.ComponentModel;

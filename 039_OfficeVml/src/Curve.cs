@@ -9,6 +9,8 @@ namespace Office.Vml
     /// </summary>
     class Curve :ShapeBase
     {
+        internal const string xmlName = "curve";
+
         string _from;
         string _control1;
         string _control2;

@@ -9,6 +9,8 @@ namespace Office.Vml
 	/// </summary>
 	class Image : ShapeBase
 	{
+		internal const string xmlName = "image";
+
 		private readonly ImageAttributes _imageAttributes = new ImageAttributes();
 
 		public override void ReadXml(ReadContext context)

@@ -10,6 +10,8 @@ namespace Office.Vml
     /// </summary>
     internal class Line : ShapeBase
     {
+        internal const string xmlName = "line";
+
         private string from;
         private string to;
 

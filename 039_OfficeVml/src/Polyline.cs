@@ -8,6 +8,8 @@ namespace Office.Vml
 {
     internal class Polyline : ShapeBase
     {
+        internal const string xmlName = "polyline";
+
         private string _points;
 
         /// <summary>

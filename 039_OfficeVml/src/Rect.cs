@@ -9,6 +9,8 @@ namespace Office.Vml
     /// </summary>
     class Rect :ShapeBase
     {
+        internal const string xmlName = "rect";
+
         public override void ReadXml(ReadContext context)
         {
             using (var rc = context.Read(VmlConstants.VmlNamespace + "rect"))

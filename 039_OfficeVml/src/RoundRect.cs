@@ -8,6 +8,8 @@ namespace Office.Vml
     /// </summary>
     class RoundRect :ShapeBase
     {
+        internal const string xmlName = "roundrect";
+
         public override void ReadXml(ReadContext context)
         {
             using (ReadContext element = context.Read(VmlConstants.VmlNamespace + "roundrect"))

@@ -54,6 +54,8 @@ namespace Office.Vml {
 	/// write.
 	/// </summary>
 	internal class Arc : ShapeBase {
+		internal const string xmlName = "arc";
+
 		public override void ReadXml( ReadContext context ) {
 			using ( ReadContext c = context.Read( VmlConstants.VmlNamespace + "arc" ) ) {
 				this._startAngle = c.GetOptionalDouble( "startAngle" );

@@ -43,7 +43,7 @@ namespace Office.Vml
 			var partUri = PackUriHelper.ResolvePartUri(c.Part.Uri, relationship.TargetUri);
 			var part = c.Part.Package.GetPart(partUri);
 
-			var ext = Path.GetExtension(partUri.ToString());
+			var ext = System.IO.Path.GetExtension(partUri.ToString());
 
 			var stream = part.GetStream();
 

@@ -22,7 +22,7 @@ using Data.Models;
 using Data.Models.Calendar;
 using Data.Models.ContactModels;
 using Data.Models.LocationModels;
-using Data.Models.PoweringEvent;
+using static Data.Models.PoweringEvent;
 using Data.Models.TelephonyModels;
 using Data.Reporting;
 using Data.Store;
@@ -44,6 +44,7 @@ using Utils.Collections;
 using Utils.LongPaths;
 using Utils.Streams;
 using Utils.Types;
+using ApplicationService = Services.Application.ApplicationService;
 
 namespace ReportReader
 {

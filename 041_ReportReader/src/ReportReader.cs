@@ -22,6 +22,8 @@ namespace ReportReader
     using Data.Models.Calendar;
     using Data.Models.ContactModels;
     using Data.Models.TelephonyModels;
+    using Attachment = Data.Models.Attachment;
+    using MailMessage = Data.Models.MailMessage;
 
     using Plugins.Data;
 

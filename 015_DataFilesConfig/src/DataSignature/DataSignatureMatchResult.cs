@@ -5,6 +5,10 @@ namespace DataFilesConfig.DataSignature
     /// </summary>
     public class DataSignatureMatchResult
     {
+        public DataSignatureMatchResult()
+        {
+        }
+
         public DataSignatureMatchResult(long offset, long length)
         {
             Offset = offset;

@@ -34,6 +34,11 @@ namespace DataFilesConfig.DataSignature
       private const Int32 DEFAULT_FOOTER_OFFSET = 0;
 
       /// <summary>
+      /// Buffer size for the streams that MatchSignature reads, a few bytes at a time.
+      /// </summary>
+      public const Int32 MaxMatchLength = 4096;
+
+      /// <summary>
       /// Default Data Signature descriptor name
       /// </summary>
       private static readonly String DEFAULT_DESCRIPTOR_NAME =

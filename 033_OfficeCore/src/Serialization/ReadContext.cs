@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -388,6 +389,18 @@ namespace Office.Core.Serialization
         }
 
         /// <summary>
+        /// Like ReadElements, but null when the list element is absent.
+        /// </summary>
+        public ObservableCollection<T> ReadOptionalCollection<T>(string listName, string itemName) where T : IOfficeXmlSerializable, new()
+        {
+            if (ReaderLocalName != listName)
+            {
+                return null;
+            }
+            return new ObservableCollection<T>(ReadElements<T>(listName, itemName));
+        }
+
+        /// <summary>
         /// Text content of the named child element, which is then passed.
         /// </summary>
         public string ReadElementString(string name)
@@ -575,6 +588,13 @@ namespace Office.Core.Serialization
             return s == null ? defaultValue : ParseDouble(s);
         }
 
+        public double? ReadOptionalElementDoubleAttribute(string elementName, string attributeName)
+        {
+            bool present;
+            string s = ReadOptionalElementAttribute(elementName, attributeName, out present);
+            return s == null ? (double?)null : ParseDouble(s);
+        }
+
         public string ReadOptionalElementStringAttribute(string elementName, string attributeName)
         {
             bool present;
@@ -585,6 +605,13 @@ namespace Office.Core.Serialization
         {
             bool present;
             string s = ReadOptionalElementAttribute(elementName, "val", out present);
+            return s == null ? (T?)null : ParseEnum<T>(s);
+        }
+
+        public T? ReadOptionalElementEnumAttribute<T>(string elementName, string attributeName) where T : struct
+        {
+            bool present;
+            string s = ReadOptionalElementAttribute(elementName, attributeName, out present);
             return s == null ? (T?)null : ParseEnum<T>(s);
         }
 
@@ -732,9 +759,9 @@ namespace Office.Core.Serialization
             return s == null ? (bool?)null : ParseBoolean(s);
         }
 
-        public bool GetOptionalBoolean(string name, bool defaultValue)
+        public bool GetOptionalBoolean(string name, bool defVal)
         {
-            return GetOptionalBoolean(name) ?? defaultValue;
+            return GetOptionalBoolean(name) ?? defVal;
         }
 
         public bool GetOptionalBoolean(XmlQualifiedName qualifiedName, bool defaultValue)
@@ -759,9 +786,9 @@ namespace Office.Core.Serialization
             return s == null ? (int?)null : XmlConvert.ToInt32(s);
         }
 
-        public int GetOptionalInteger(string name, int defaultValue)
+        public int GetOptionalInteger(string name, int defVal)
         {
-            return GetOptionalInteger(name) ?? defaultValue;
+            return GetOptionalInteger(name) ?? defVal;
         }
 
         public long GetInteger64(string name)
@@ -866,9 +893,9 @@ namespace Office.Core.Serialization
             return s == null ? (T?)null : ParseEnum<T>(s);
         }
 
-        public T GetOptionalEnum<T>(string name, T defaultValue) where T : struct
+        public T GetOptionalEnum<T>(string name, T defVal) where T : struct
         {
-            return GetOptionalEnum<T>(name) ?? defaultValue;
+            return GetOptionalEnum<T>(name) ?? defVal;
         }
 
         /// <summary>
@@ -937,6 +964,21 @@ namespace Office.Core.Serialization
         {
             relationship = _part.GetRelationship(relationshipId);
             return _part.Package.GetPart(PackUriHelper.ResolvePartUri(relationship.SourceUri, relationship.TargetUri));
+        }
+
+        /// <summary>
+        /// Opens the part this part relates to by the id as a document context in the given
+        /// namespace; disposing it closes the part.
+        /// </summary>
+        public RelatedReadContext OpenRelatedContext(string relationshipId, string namespaceUri)
+        {
+            return OpenRelatedContext(_part.GetRelationship(relationshipId), namespaceUri);
+        }
+
+        public RelatedReadContext OpenRelatedContext(PackageRelationship relationship, string namespaceUri)
+        {
+            PackagePart part = _part.Package.GetPart(PackUriHelper.ResolvePartUri(relationship.SourceUri, relationship.TargetUri));
+            return new RelatedReadContext(this, part, part.GetStream(), relationship, namespaceUri);
         }
 
         /// <summary>

@@ -379,9 +379,9 @@ namespace Office.Core.Serialization
         /// <summary>
         /// Booleans are written as "1"/"0". Nothing is written when the value equals the default.
         /// </summary>
-        public void SetOptionalBoolean(string attributeName, bool value, bool defaultValue)
+        public void SetOptionalBoolean(string attributeName, bool value, bool defVal)
         {
-            if (value == defaultValue)
+            if (value == defVal)
             {
                 return;
             }
@@ -437,9 +437,9 @@ namespace Office.Core.Serialization
             return d.ToString(CultureInfo.InvariantCulture);
         }
 
-        public void SetOptionalEnum<T>(string name, T value, T defaultValue) where T : struct
+        public void SetOptionalEnum<T>(string name, T value, T defVal) where T : struct
         {
-            if (value.Equals(defaultValue))
+            if (value.Equals(defVal))
             {
                 return;
             }
@@ -528,9 +528,9 @@ namespace Office.Core.Serialization
             SetString(attributeName, doubleToString(value));
         }
 
-        public void SetOptionalInteger(string name, int value, int defaultValue)
+        public void SetOptionalInteger(string name, int value, int defVal)
         {
-            if (value == defaultValue)
+            if (value == defVal)
             {
                 return;
             }
@@ -566,6 +566,16 @@ namespace Office.Core.Serialization
         public void WriteElementAs(IOfficeXmlSerializableAs element, string name)
         {
             element.WriteXmlAs(name, this);
+        }
+
+        public void WriteElementAs<T>(T element, string name) where T : IOfficeXmlSerializableAs
+        {
+            element.WriteXmlAs(name, this);
+        }
+
+        public void WriteOptionalElementAs<T>(T element, string name) where T : class, IOfficeXmlSerializableAs
+        {
+            WriteOptionalElementAs((IOfficeXmlSerializableAs)element, name);
         }
 
         public void WarnIf(params string[] name)

@@ -9,6 +9,8 @@ namespace Office.Vml.Drawing
     /// </summary>
     public class Diagram : IOfficeXmlSerializable
     {
+        internal const string xmlName = "diagram";
+
         private Ext? _ext;
         private int? _dgmstyle;
         private bool? _autoformat;

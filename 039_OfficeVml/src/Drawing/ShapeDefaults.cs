@@ -27,7 +27,7 @@ namespace Office.Vml.Drawing
         ColorMru _colormru;
         ColorMenu _colormenu;
         Stroke _stroke;
-        Fill _fill;
+        Office.Vml.Fill _fill;
 
         public void ReadXml(ReadContext context)
         {
@@ -54,7 +54,7 @@ namespace Office.Vml.Drawing
                     switch (element.ReaderLocalName)
                     {
                         case "fill":
-                            _fill = element.ReadElement<Fill>();
+                            _fill = element.ReadElement<Office.Vml.Fill>();
                             break;
                         case "stroke":
                             _stroke = element.ReadElement<Stroke>();
