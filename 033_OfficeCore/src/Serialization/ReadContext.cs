@@ -38,7 +38,7 @@ namespace Office.Core.Serialization
             }
         }
 
-        internal readonly XmlReader _reader;
+        internal XmlReader _reader;
         private readonly PackagePart _part;
         private readonly Scope _scope;
         private readonly string _prefix;
@@ -65,6 +65,16 @@ namespace Office.Core.Serialization
             _namespaceUri = namespaceUri;
             _scope = new Scope(-1, true);
             _values = new Dictionary<object, object>();
+        }
+
+        /// <summary>
+        /// Starts this document context again on a new reader, before the first root element.
+        /// </summary>
+        protected void Restart(XmlReader reader)
+        {
+            _reader = reader;
+            _scope.Entered = true;
+            _scope.Empty = false;
         }
 
         private ReadContext(ReadContext parent, Scope scope, string prefix, string namespaceUri, bool qualifiedAttributes)

@@ -11,16 +11,32 @@ namespace Office.Core.Serialization
     /// </summary>
     public class RelatedReadContext : ReadContext
     {
-        private readonly Stream stream;
+        private Stream stream;
         private readonly PackageRelationship rel;
 
         internal RelatedReadContext(ReadContext parent, PackagePart part, Stream stream, PackageRelationship relationship,
                                     string namespaceUri)
-            : base(XmlReader.Create(stream, new XmlReaderSettings { XmlResolver = null }), part, namespaceUri)
+            : base(CreateReader(stream), part, namespaceUri)
         {
             this.stream = stream;
             this.rel = relationship;
             CopyDataFrom(parent);
+        }
+
+        private static XmlReader CreateReader(Stream stream)
+        {
+            return XmlReader.Create(stream, new XmlReaderSettings { XmlResolver = null });
+        }
+
+        /// <summary>
+        /// Goes back to the start of the part, so it can be read again from its root element.
+        /// </summary>
+        public void Reset()
+        {
+            Reader.Close();
+            stream.Close();
+            stream = Part.GetStream();
+            Restart(CreateReader(stream));
         }
 
         /// <summary>

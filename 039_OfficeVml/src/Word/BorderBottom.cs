@@ -1,0 +1,10 @@
+namespace Office.Vml.Word
+{
+	class BorderBottom : BorderBase
+	{
+		internal override string Name
+		{
+			get { return "borderbottom"; }
+		}
+	}
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Linq;
+using System.Xml.Linq;
+using Office.Chart;
+using Office.Core.Serialization;
+using Xunit;
+
+namespace Office.Drawing.Tests
+{
+    /// <summary>
+    /// The data of chart series: categories and values given as cell references with their
+    /// cached values, or as literal data.
+    /// </summary>
+    public class ChartTests
+    {
+        private const string C = "http://schemas.openxmlformats.org/drawingml/2006/chart";
+
+        private const string References =
+            "<c:cat><c:strRef><c:f>Sheet1!$A$1:$A$2</c:f><c:strCache><c:ptCount val='2'/><c:pt idx='0'><c:v>North</c:v></c:pt>" +
+            "<c:pt idx='1'><c:v>South</c:v></c:pt></c:strCache></c:strRef></c:cat>" +
+            "<c:val><c:numRef><c:f>Sheet1!$B$1:$B$2</c:f><c:numCache><c:formatCode>General</c:formatCode><c:ptCount val='2'/>" +
+            "<c:pt idx='0'><c:v>3</c:v></c:pt><c:pt idx='1'><c:v>4.5</c:v></c:pt></c:numCache></c:numRef></c:val>";
+
+        private const string Literals =
+            "<c:cat><c:strLit><c:ptCount val='1'/><c:pt idx='0'><c:v>Total</c:v></c:pt></c:strLit></c:cat>" +
+            "<c:val><c:numLit><c:formatCode>0.0</c:formatCode><c:ptCount val='1'/><c:pt idx='0'><c:v>7.5</c:v></c:pt></c:numLit></c:val>";
+
+        private static LineSeries ReadSeries(string data)
+        {
+            return XmlAssert.Read<LineSeries>("<c:ser xmlns:c='" + C + "'><c:idx val='0'/><c:order val='0'/>" + data + "</c:ser>");
+        }
+
+        /// <summary>
+        /// The cat and val elements of the written series, which also writes a default title and
+        /// shape properties.
+        /// </summary>
+        private static string WrittenData(LineSeries series)
+        {
+            XElement written = XElement.Parse(XmlAssert.Write(series, new XmlNamespace("c", C, false)));
+            XNamespace c = C;
+            return "<c:data xmlns:c='" + C + "'>" + written.Element(c + "cat") + written.Element(c + "val") + "</c:data>";
+        }
+
+        [Fact]
+        public void Series_CellReferences_AreReadAndWrittenBackWithTheirCaches()
+        {
+            LineSeries series = ReadSeries(References);
+
+            Assert.Equal("Sheet1!$A$1:$A$2", Assert.IsAssignableFrom<StringReference>(series.Categories).Formula);
+            Assert.Equal("Sheet1!$B$1:$B$2", Assert.IsAssignableFrom<NumericReference>(series.Values).Formula);
+            XmlAssert.SameXml("<c:data xmlns:c='" + C + "'>" + References + "</c:data>", WrittenData(series));
+        }
+
+        [Fact]
+        public void Series_LiteralData_IsReadAsLiterals()
+        {
+            LineSeries series = ReadSeries(Literals);
+
+            Assert.Equal("Total", Assert.IsType<StringData>(series.Categories).StringValues.Single().Value);
+            Assert.Equal("0.0", Assert.IsType<NumericLiteral>(series.Values).FormatCode);
+            XmlAssert.SameXml("<c:data xmlns:c='" + C + "'>" + Literals + "</c:data>", WrittenData(series));
+        }
+
+        [Fact]
+        public void Series_CategoriesOfAnUnknownKind_AreRefused()
+        {
+            Assert.Throws<NotSupportedException>(() => ReadSeries("<c:cat><c:dateRef/></c:cat>"));
+        }
+    }
+}
