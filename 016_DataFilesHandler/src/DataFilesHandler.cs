@@ -394,7 +394,7 @@ namespace DataFilesHandler
             return count;
         }
 
-        private readonly MediaService _mediaService = ServiceManager.Get<MediaService>();
+        private readonly MediaService _mediaService = (MediaService)ServiceManager.Get<Interfaces.Services.IMediaService>();
         private readonly HashSet<string> _locationHashSet = new HashSet<string>();
 
         /// <summary>

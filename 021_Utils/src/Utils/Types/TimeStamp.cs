@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Globalization;
 
 namespace Utils.Types
@@ -9,6 +10,7 @@ namespace Utils.Types
     /// DeleteShifting restores the value as read. A stamp read without an offset (NoOffset) keeps
     /// its wall-clock time and is never shifted. Comparison and equality go by the instant.
     /// </summary>
+    [TypeConverter(typeof(TimeStampConverter))]
     public class TimeStamp : IComparable, IComparable<TimeStamp>, IEquatable<TimeStamp>
     {
         public enum ValueFormat
