@@ -4,12 +4,12 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using Office.Core;
-using Office.Core.Serialization.Spreadsheet;
 using Office.Spreadsheet.Collections;
 using Office.Spreadsheet.Expressions;
 using Office.Spreadsheet.Extensibility;
 using Office.Spreadsheet.Office2003;
 using Office.Spreadsheet.Parsing;
+using Expression = Office.Spreadsheet.Expressions.Expression;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -17,8 +17,7 @@ using System.ComponentModel;
 using System.Reflection;
 using Office.Core.Serialization;
 using Office.Spreadsheet.Functions;
-using Office.Core.Math;
-using Office.Core.Drawing;
+using Office.Drawing.Internals;
 
 namespace Office.Spreadsheet {
 
@@ -1395,7 +1394,7 @@ namespace Office.Spreadsheet {
 			}
 			if (Format == null) {
 				if (value is DateTime) {
-					return getFormatedValue(Formats.General, Value, maxCount);
+					return getFormatedValue(Office.Core.Formats.General, Value, maxCount);
 				}
 				return value.ToString();
 			}
@@ -1712,10 +1711,10 @@ namespace Office.Spreadsheet {
 			get {
 				if (StyleRecord != null) {
 					if (StyleRecord.Format == null)
-						return Formats.General;
+						return Office.Core.Formats.General;
 					return StyleRecord.Format;
 				}
-				return Formats.General;
+				return Office.Core.Formats.General;
 			}
 			set {
 				StyleRecord r = newStyleRecord();

@@ -29,7 +29,7 @@ namespace Office.Spreadsheet
                         if (double.TryParse(numberPart, out allValue))
                         {
                             cell.Value = allValue;
-                            cell.Format = Formats.Currency;
+                            cell.Format = Office.Core.Formats.Currency;
                             return true;
                         }
                     }
@@ -124,9 +124,9 @@ namespace Office.Spreadsheet
                     // Only the plain Percent format is switched to DecimalPercent, and only when
                     // the stored value has a fractional part.
                     if (Math.Floor(vvalue) != vvalue &&
-                        cell.Format == Formats.Percent)
+                        cell.Format == Office.Core.Formats.Percent)
                     {
-                        cell.Format = Formats.DecimalPercent;
+                        cell.Format = Office.Core.Formats.DecimalPercent;
                     }
                     cell.Value = vvalue;
                     return true;
@@ -137,11 +137,11 @@ namespace Office.Spreadsheet
                 // Otherwise an existing format is kept.
                 if (s.Contains("e") || s.Contains("E"))
                 {
-                    cell.Format = Formats.Scientific;
+                    cell.Format = Office.Core.Formats.Scientific;
                 }
                 else if (cell.Format == null)
                 {
-                    cell.Format = Formats.Number;
+                    cell.Format = Office.Core.Formats.Number;
                 }
 
                 return true;

@@ -4,7 +4,6 @@ using System.Windows.Media;
 
 using Office.Core;
 using Office.Core.Serialization;
-using Office.Spreadsheet.Pipeline;
 
 namespace Office.Spreadsheet
 {

@@ -1,10 +1,9 @@
 using System.IO;
 using Office.Core.Serialization;
-using Office.Spreadsheet.Serialization;
 
 namespace Office.Spreadsheet
 {
-    internal class ChartSheetPageSetup : IOfficeXmlSerializable
+    public class ChartSheetPageSetup : IOfficeXmlSerializable
     {
         const string xmlName = "pageSetup";
 

@@ -5,7 +5,6 @@ using System.Windows.Media.Imaging;
 using Office.Core.Serialization;
 using Office.Drawing;
 using Office.Spreadsheet.Drawing;
-using Office.Spreadsheet.Serialization;
 using Office.Vml;
 
 #endregion
@@ -23,7 +22,7 @@ namespace Office.Spreadsheet
 		private ChartsheetProperties _sheetPr;
 		private ChartsheetProtection _sheetProtection;
 		private PageMargins _pageMargins;
-		private ChartsheetPageSetup _pageSetup;
+		private ChartSheetPageSetup _pageSetup;
 		private HeaderFooter _headerFooter;
 		private Drawing.Drawing _drawing;
 		private BitmapSource _picture;
@@ -104,7 +103,7 @@ namespace Office.Spreadsheet
 
 				PageMargins = chartsheetContext.ReadOptionalElement<PageMargins>
 					("pageMargins");
-				PageSetup = chartsheetContext.ReadOptionalElement<ChartsheetPageSetup>
+				PageSetup = chartsheetContext.ReadOptionalElement<ChartSheetPageSetup>
 					("pageSetup");
 				HeaderFooter = chartsheetContext.ReadOptionalElement<HeaderFooter>
 					("headerFooter");
@@ -270,7 +269,7 @@ namespace Office.Spreadsheet
 			}
 		}
 
-		public ChartsheetPageSetup PageSetup
+		public ChartSheetPageSetup PageSetup
 		{
 			get
 			{

@@ -1,4 +1,3 @@
-using Office.Spreadsheet.IO;
 using Office.Core.Serialization;
 
 namespace Office.Spreadsheet
@@ -57,6 +56,21 @@ namespace Office.Spreadsheet
             {
                 _cellColor = value;
             }
+        }
+
+        /// <summary>
+        /// A cell passes when its fill (or, for a font colour filter, its font colour) is the one
+        /// the style record gives. A filter without a record lets every cell pass.
+        /// </summary>
+        internal override bool GetValue(Cell cell)
+        {
+            if (_differentialStyleRecord == null)
+                return true;
+            if (_cellColor)
+                return object.Equals(cell.ActualBackground, _differentialStyleRecord.Background);
+            if (_differentialStyleRecord.Font == null)
+                return true;
+            return object.Equals(cell.ActualForeground, _differentialStyleRecord.Font.Foreground);
         }
 
         /// <summary>

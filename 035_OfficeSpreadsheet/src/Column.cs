@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Office.Core.Serialization;
 using Office.Core;
+using Office.Drawing.Internals;
 
 namespace Office.Spreadsheet
 {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using Office.Core.Serialization;
+using Office.Drawing.Internals;
 using Office.Spreadsheet.Internals;
 using Office.Spreadsheet.Office2003;
 

@@ -1,6 +1,4 @@
 using System.Text;
-using Office.Schemas.Spreadsheet;
-using Office.DrawingML;
 using Office.Core;
 using Office.Core.Serialization;
 

@@ -1,8 +1,6 @@
 using System;
 using Office.Core;
 using Office.Core.Serialization;
-using Office.DrawingML;
-using Office.Schemas.Spreadsheet;
 
 namespace Office.Spreadsheet
 {

@@ -1,6 +1,5 @@
 using System;
 using Office.Core.Serialization;
-using Office.Spreadsheet.Serialization;
 
 namespace Office.Spreadsheet {
 	class DataBar : IOfficeXmlSerializable {
@@ -27,9 +26,9 @@ namespace Office.Spreadsheet {
 		} }
 
 		public ConditionalFormatValueObject ValueObject1 { get { return _valueObject1; } private set { _valueObject1 = value; } }
-		ConditionalFormatValueObject _valueObject1 = new ConditionalFormatValueObject(ConditionalFormatValueObjectType.Minimum, "0");
+		ConditionalFormatValueObject _valueObject1 = new ConditionalFormatValueObject(CfvoType.min, "0");
 		public ConditionalFormatValueObject ValueObject2 { get { return _valueObject2; } private set { _valueObject2 = value; } }
-		ConditionalFormatValueObject _valueObject2 = new ConditionalFormatValueObject(ConditionalFormatValueObjectType.Maximum, "0");
+		ConditionalFormatValueObject _valueObject2 = new ConditionalFormatValueObject(CfvoType.max, "0");
 		public SpreadsheetColor Color { get; set; }
 		public int MinimumLength {
 			get { return _minimumLength; }

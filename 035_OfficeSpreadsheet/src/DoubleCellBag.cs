@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Office.Core.Calculation;
 
 namespace Office.Spreadsheet {
 	/// <summary>

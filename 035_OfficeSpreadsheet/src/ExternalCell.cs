@@ -2,7 +2,6 @@ using System;
 using Office.Core.Serialization;
 using Core = Office.Core;
 
-using Factory = Office.Spreadsheet.CellFactory;
 using System.Globalization;
 
 namespace Office.Spreadsheet

@@ -2,7 +2,6 @@ using System.IO.Packaging;
 using System.Windows;
 using System.Xml.Serialization;
 using Office.Core.Serialization;
-using Office.Spreadsheet.Formulas;
 using System.Collections.Generic;
 
 namespace Office.Spreadsheet

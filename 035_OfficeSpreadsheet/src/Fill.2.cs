@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Office.Core.Serialization;
-using Office.Spreadsheet.Serialization;
 
 namespace Office.Spreadsheet {
 	/// <summary>
@@ -92,6 +91,15 @@ namespace Office.Spreadsheet {
 					return false;
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// The copy has its own list of stops; the stops themselves are shared.
+		/// </summary>
+		internal override Fill Clone() {
+			var fill = new GradientFill { GradientType = GradientType, Degree = Degree, Left = Left, Right = Right, Top = Top, Bottom = Bottom };
+			fill.Stops.AddRange(Stops);
+			return fill;
 		}
 
 		internal override void ReadXmlCore(ReadContext context) { using(var c = context.Read("gradientFill")) {

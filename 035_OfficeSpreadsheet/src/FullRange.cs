@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Office.Spreadsheet.Expressions;
 using Office.Spreadsheet.Extensibility;
 using System.Windows.Documents;

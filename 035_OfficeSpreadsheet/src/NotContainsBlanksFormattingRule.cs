@@ -1,4 +1,3 @@
-using Office.Spreadsheet.Serialization;
 
 namespace Office.Spreadsheet
 {

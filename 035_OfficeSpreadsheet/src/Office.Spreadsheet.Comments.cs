@@ -157,9 +157,9 @@ namespace Office.Spreadsheet {
             clientData.Row = _cell.Row.Index;
             clientData.Column = _cell.Column.Index;
 
-            var fill = shape.GetElement<Fill>();
+            var fill = shape.GetElement<Office.Vml.Fill>();
             if (fill == null) {
-                fill = new Fill();
+                fill = new Office.Vml.Fill();
                 shape.Elements.Add(fill);
             }
             fill.Color2 = "#ffffe1";

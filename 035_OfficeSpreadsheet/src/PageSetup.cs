@@ -4,7 +4,6 @@ using System.IO;
 
 using Office.Core;
 using Office.Core.Serialization;
-using Office.Spreadsheet.Serialization;
 using System.ComponentModel;
 
 namespace Office.Spreadsheet {

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using Office.Core.Serialization;
-using Office.Diagrams;
+using Office.Drawing.Internals;
 using Office.Spreadsheet.Extensibility;
 
 namespace Office.Spreadsheet

@@ -368,14 +368,22 @@ namespace Office.Spreadsheet
 			return Contains(cell.Address);
 		}
 
+		/// <summary>
+		/// A range that takes in the merged cells it touches.
+		/// </summary>
+		internal static Range Create(Worksheet worksheet, RangeAddress rangeAddress)
+		{
+			return Create(worksheet, rangeAddress, true);
+		}
+
 		internal static Range Create(Worksheet worksheet, RangeAddress rangeAddress, Boolean adjust)
 		{
 			if (rangeAddress.IsFullColumn)
 			{
 				if (rangeAddress.IsFullRow)
-					return new FullColumnRange(worksheet.Columns[rangeAddress.TopLeft.Column],
-					                           worksheet.Columns[rangeAddress.BottomRight.Column]);
-				return new FullWorksheetRange(worksheet);
+					return new FullWorksheetRange(worksheet);
+				return new FullColumnRange(worksheet.Columns[rangeAddress.TopLeft.Column],
+				                           worksheet.Columns[rangeAddress.BottomRight.Column]);
 			}
 			if (rangeAddress.IsFullRow)
 				return new FullRowRange(worksheet.Rows[rangeAddress.TopLeft.Row],
@@ -1176,6 +1184,14 @@ namespace Office.Spreadsheet
 		}
 		#endregion
 		#region Projected
+		/// <summary>
+		/// The same range on another worksheet.
+		/// </summary>
+		internal Range Projected(Worksheet worksheet)
+		{
+			return Projected(worksheet, new CellRelativeAddress(0, 0));
+		}
+
 		internal Range Projected(Worksheet worksheet, CellRelativeAddress range)
 		{
 			SimpleRange simple = this as SimpleRange;

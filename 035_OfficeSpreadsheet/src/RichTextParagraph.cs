@@ -156,7 +156,7 @@ namespace Office.Spreadsheet
             using (var c = context.Write(name))
             {
                 foreach (var run in Runs)
-                    context.WriteElement(run);
+                    c.WriteElement(run);
             }
         }
 

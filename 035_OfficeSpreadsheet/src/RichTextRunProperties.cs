@@ -1,5 +1,6 @@
 using System;
 using Office.Core.Serialization;
+using FontSchemeType = Office.Drawing.FontCollectionIndex;
 
 namespace Office.Spreadsheet {
   /// <summary>

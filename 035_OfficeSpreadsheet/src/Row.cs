@@ -7,6 +7,7 @@ namespace Office.Spreadsheet {
 
     using Office.Core;
     using Office.Core.Serialization;
+    using Office.Drawing.Internals;
     using Office.Spreadsheet.Office2003;
 
     /// <summary>
@@ -458,6 +459,10 @@ namespace Office.Spreadsheet {
 
         internal override string LengthSrid {
             get { return StringTable.RowHeight; }
+        }
+
+        internal override Dimension GetOffseted(CellRelativeAddress address) {
+            return this.Worksheet.Rows[this.Index + address.Row];
         }
 
         /// <summary>

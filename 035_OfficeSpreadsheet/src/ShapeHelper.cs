@@ -4,12 +4,7 @@ using System.Windows;
 using Office.Chart;
 using Office.Core.Serialization;
 using Office.Drawing;
-using Office.Spreadsheet.Formatting;
-using Size = Office.Drawing.Size;
-using Point = Office.Drawing.Point;
 using System.Windows.Media;
-using Office.Vml;
-using Office.Drawing.Chart;
 
 namespace Office.Spreadsheet
 {

@@ -12,7 +12,6 @@ namespace Office.Spreadsheet {
     using Office.Spreadsheet.AnalysisToolPak;
     using Office.Spreadsheet.StandardAddIn;
     using Office.Spreadsheet.Extensibility;
-    using Office.Spreadsheet.Serialization;
 
 
     /// <summary>

@@ -105,7 +105,7 @@ namespace Office.Spreadsheet
 							case XmlSpreadsheetConstants.YesNo:
 							case XmlSpreadsheetConstants.TrueFalse:
 							case XmlSpreadsheetConstants.OnOff:
-								Format = Formats.General;
+								Format = Office.Core.Formats.General;
 								break;
 							default:
 								Format = Format.Parse(formatString);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Resources;
 using System.Text;
 using Office.Core.Serialization;
-using Office.Core.Themes;
  
 namespace Office.Spreadsheet
 {

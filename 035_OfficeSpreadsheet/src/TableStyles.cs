@@ -3,7 +3,6 @@ using System.IO;
 using System.IO.Packaging;
 using System.Xml;
 using Office.Core.Serialization;
-using Office.Spreadsheet.OpenXml;
 
 namespace Office.Spreadsheet {
 	/// <summary>

@@ -1,4 +1,3 @@
-using Office.Spreadsheet.IO;
 using Office.Core.Serialization;
 
 namespace Office.Spreadsheet

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Office.Core;
 using Office.Core.Serialization;
-using Office.Core.Drawing;
-using Office.Core.ExtendedProperties;
 using Office.Spreadsheet.Collections;
-using Office.Core.Charts;
 
 namespace Office.Spreadsheet
 {

@@ -20,7 +20,6 @@ using Office.Spreadsheet.Extensibility;
 using Office.Spreadsheet.Office2003;
 using Office.Spreadsheet.Parsing;
 using Office.Spreadsheet.PivotTable;
-using Office.Spreadsheet.Serialization;
 using Office.Vml.Serialization;
 
 namespace Office.Spreadsheet

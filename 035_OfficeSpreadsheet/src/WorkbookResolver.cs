@@ -1,4 +1,3 @@
-using Office.Collections.Generic;
 using Office.Spreadsheet.Expressions;
 using System;
 using System.Collections.Generic;

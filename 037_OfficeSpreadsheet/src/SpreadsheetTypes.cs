@@ -9,6 +9,11 @@ namespace Office.Spreadsheet
     {
         Origin1900 = 0,
         Origin1904 = 1,
+        // The names the workbook reads its date1904 setting into. Excel1900 is the 1900 system
+        // with its missing 1900-02-29, which Origin1900 already follows.
+        Gregorian1900 = Origin1900,
+        Excel1900 = Origin1900,
+        Gregorian1904 = Origin1904,
     }
 
     /// <summary>

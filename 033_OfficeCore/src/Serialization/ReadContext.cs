@@ -108,6 +108,15 @@ namespace Office.Core.Serialization
             get { return new XmlNamespace(_prefix, _namespaceUri, _qualifiedAttributes); }
         }
 
+        /// <summary>
+        /// False once the reader can go no further: it ended the document, was closed or met an
+        /// error, so nothing more of the element can be read.
+        /// </summary>
+        public bool IsValid
+        {
+            get { return _reader.ReadState == ReadState.Initial || _reader.ReadState == ReadState.Interactive; }
+        }
+
         #region Position
 
         /// <summary>
@@ -742,6 +751,11 @@ namespace Office.Core.Serialization
             return GetAttribute(qualifiedName);
         }
 
+        public string GetOptionalString(string name, string defaultValue)
+        {
+            return GetAttribute(name) ?? defaultValue;
+        }
+
         public string GetString(string name)
         {
             return Required(GetAttribute(name), name);
@@ -799,6 +813,11 @@ namespace Office.Core.Serialization
         public int GetOptionalInteger(string name, int defVal)
         {
             return GetOptionalInteger(name) ?? defVal;
+        }
+
+        public int GetOptionalInteger(XmlQualifiedName qualifiedName, int defaultValue)
+        {
+            return GetOptionalInteger(qualifiedName) ?? defaultValue;
         }
 
         public long GetInteger64(string name)
@@ -906,6 +925,11 @@ namespace Office.Core.Serialization
         public T GetOptionalEnum<T>(string name, T defVal) where T : struct
         {
             return GetOptionalEnum<T>(name) ?? defVal;
+        }
+
+        public T GetOptionalEnum<T>(XmlQualifiedName qualifiedName, T defaultValue) where T : struct
+        {
+            return GetOptionalEnum<T>(qualifiedName) ?? defaultValue;
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Office.Chart;
-using Office.Core.PresetValues;
 using Office.Core.Serialization;
 using ExtensionElement = Office.Core.Serialization.ExtensionElement;
 

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using Office.Core.Serialization;
 using Office.Spreadsheet.Data;
@@ -317,9 +317,10 @@ namespace Office.Spreadsheet.Data {
 		internal static DataConnection ReadConnection(ReadContext context) {
 			DataConnection connection = null;
 			ConnectionAttributes attributes = new ConnectionAttributes();
-			// This must happen before Read("connection") moves past the attributes.
-			attributes.ReadAttributes(context);
 			using(ReadContext c = context.Read("connection")) {
+				// Read on the connection's own context, before its first child moves the reader
+				// into the content.
+				attributes.ReadAttributes(c);
 				// The checks run in the order dbPr, olapPr, webPr, textPr. After each child is
 				// read, the next check sees the following element, so this sequence must match the
 				// order the children appear in. When several are present they nest: dbPr followed

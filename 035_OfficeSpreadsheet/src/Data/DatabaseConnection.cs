@@ -1,5 +1,4 @@
 using System;
-using Office.Core.Opc;
 using Office.Core.Serialization;
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Controls;
 using Office.Core.Serialization;
-using Office.Spreadsheet.Scaffolding;
 using System.Windows;
 using Office.Chart;
 using Office.Drawing;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Office.Core.Serialization;
-using Office.Spreadsheet.Serialization;
 
 namespace Office.Spreadsheet.Data {
 	public class QueryTableRefresh : IOfficeXmlSerializable {

@@ -1,6 +1,5 @@
 using Office.Core.Serialization;
 using Office.Drawing;
-using Office.Spreadsheet.Serialization;
 
 namespace Office.Spreadsheet.Drawing {
 
@@ -102,8 +101,8 @@ namespace Office.Spreadsheet.Drawing {
         internal override void WriteXmlCore(WriteContext context) {
             using (WriteContext c = context.Write(SpreadsheetConstants.SpreadsheetDrawingNamespace + "oneCellAnchor")) {
                 var f = new Marker{ Row = this.Cell.Row, Column = this.Cell.Column};
-                f.ColumnOffset = f.ColumnOffset;
-                f.RowOffset = f.RowOffset;
+                f.ColumnOffset = this.ColumnOffset;
+                f.RowOffset = this.RowOffset;
                 c.WriteElementAs(f, "from");
                 c.WriteElementAs(ext, "ext");
                 c.WriteElement((IOfficeXmlSerializable)Content);

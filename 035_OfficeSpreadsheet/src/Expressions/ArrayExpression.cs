@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Office.Spreadsheet.TextCalculation;
-using Office.Spreadsheet.Changes;
 
 
 namespace Office.Spreadsheet.Expressions {

@@ -31,6 +31,22 @@ namespace Office.Spreadsheet.Expressions
         {
             return new RangeIntersectionExpression(left, right);
         }
+
+        /// <summary>
+        /// The cells both ranges share; #NULL! when they share none.
+        /// </summary>
+        protected override ICellEnumerator CreateCellsValue(ICellEnumerator enumerator, ICellEnumerator cellEnumerator)
+        {
+            IRange left = enumerator.ToRange();
+            IRange right = cellEnumerator.ToRange();
+            int top = Math.Max(left.RowIndex, right.RowIndex);
+            int leftColumn = Math.Max(left.ColumnIndex, right.ColumnIndex);
+            int bottom = Math.Min(left.RowIndex + left.RowSpan, right.RowIndex + right.RowSpan) - 1;
+            int rightColumn = Math.Min(left.ColumnIndex + left.ColumnSpan, right.ColumnIndex + right.ColumnSpan) - 1;
+            if (top > bottom || leftColumn > rightColumn || left.Worksheet != right.Worksheet)
+                return new CellError(Errors.NullError);
+            return CellsRange.Create((Worksheet)left.Worksheet, new RangeAddress(new CellAddress(top, leftColumn), new CellAddress(bottom, rightColumn)));
+        }
     }
 
     internal class BoundingRangeExpression : BinaryRangeExpression

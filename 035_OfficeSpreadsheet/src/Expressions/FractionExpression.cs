@@ -1,6 +1,6 @@
 namespace Office.Spreadsheet.Expressions {
 	internal class FractionExpression : ConstantExpression {
-		private Office.Core.Fraction f = null;
+		private Office.Core.Fraction f;
 
 		public FractionExpression(Office.Core.Fraction f) {
 			this.f = f;

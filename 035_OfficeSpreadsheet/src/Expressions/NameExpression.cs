@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Office.Spreadsheet.Attachments;
 using Office.Spreadsheet.Extensibility;
 using Office.Spreadsheet.Parsing;
 

@@ -8,6 +8,53 @@ namespace Office.Spreadsheet.Expressions
     {
         private readonly List<ReferenceToken> _tokens;
 
+        public RangeReferenceInfo(List<ReferenceToken> tokens)
+        {
+            _tokens = tokens;
+        }
+
+        /// <summary>
+        /// The tokens joined by colons in A1 notation, such as "A1:B2".
+        /// </summary>
+        public string Label
+        {
+            get
+            {
+                StringBuilder sb = new StringBuilder();
+                foreach (ReferenceToken token in _tokens)
+                {
+                    if (sb.Length > 0)
+                        sb.Append(':');
+                    sb.Append(token.GetText(CellNamingConventions.A1NamingConvention));
+                }
+                return sb.ToString();
+            }
+        }
+
+        /// <summary>
+        /// The range the tokens describe on the given worksheet: one token as it stands, two cells
+        /// as opposite corners, or else the rectangle bounding all of them.
+        /// </summary>
+        public RangeReference Project(Worksheet worksheet)
+        {
+            SingleWorksheetRangeFactory factory = new SingleWorksheetRangeFactory(worksheet, worksheet, CellReferenceMode.Dynamic);
+            if (_tokens.Count == 2 && _tokens[0] is CellReferenceToken && _tokens[1] is CellReferenceToken)
+                return new MultiCellsRangeReference(factory.GetCellReference((CellReferenceToken)_tokens[0]), factory.GetCellReference((CellReferenceToken)_tokens[1]));
+            RangeReference result = null;
+            foreach (ReferenceToken token in _tokens)
+            {
+                RangeReference reference = factory.GetRangeReference(token);
+                if (result == null)
+                {
+                    result = reference;
+                    continue;
+                }
+                RangeAddress bounds = new RangeAddress(result.Range.Address.TopLeft, result.Range.Address.BottomRight).Extend(reference.Range.Address.TopLeft).Extend(reference.Range.Address.BottomRight);
+                result = Range.Create(worksheet, bounds).ToReference();
+            }
+            return result;
+        }
+
         /// <summary>
         /// Returns the list itself, so changes made by callers are seen here.
         /// </summary>

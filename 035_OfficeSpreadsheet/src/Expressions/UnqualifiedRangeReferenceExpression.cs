@@ -27,7 +27,7 @@ namespace Office.Spreadsheet.Expressions
         ReferenceToken singleToken = Tokens[0];
         CellReferenceToken singleCell = singleToken as CellReferenceToken;
         if (singleCell != null)
-          return factory.GetCellReferenceExpression(singleCell);
+          return (CellEnumeratorExpression)factory.GetCellReferenceExpression(singleCell);
       }
 
       // Otherwise the tokens fold left, so A1:B2:C3 becomes the bounding range of (A1, B2) and C3.

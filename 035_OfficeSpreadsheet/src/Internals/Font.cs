@@ -7,6 +7,7 @@ namespace Office.Spreadsheet.Internals
 
     using Office.Core.Serialization;
     using Office.Spreadsheet.Office2003;
+    using FontSchemeType = Office.Drawing.FontCollectionIndex;
 
     /// <summary>
     /// Cell font model. Only Size, Foreground, FontWeight, FontStyle, Underline and FontFamily

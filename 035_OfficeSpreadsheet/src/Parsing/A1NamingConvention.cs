@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using Office.Core;
 using Office.Spreadsheet.Expressions;
-using Office.Spreadsheet.Formulas;
 
 namespace Office.Spreadsheet.Parsing
 {

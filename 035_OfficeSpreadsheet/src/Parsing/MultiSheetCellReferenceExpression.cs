@@ -35,6 +35,32 @@ namespace Office.Spreadsheet.Parsing
             foreach (var worksheet in _worksheets)
                 yield return _token.Project(worksheet).Cell;
         }
+
+        /// <summary>
+        /// The cell on every sheet, as one range of several parts.
+        /// </summary>
+        protected internal override ICellEnumerator GetCellsValue(EvaluationContext context)
+        {
+            var cells = new List<SimpleRange>();
+            foreach (var worksheet in _worksheets)
+                cells.Add(new SingleCellRange(_token.Project(worksheet).Offset(context.Offset).Cell));
+            return new CompositeRange(cells);
+        }
+
+        /// <summary>
+        /// The unlocked parts of the cell move; the sheets stay.
+        /// </summary>
+        public override Expression Offset(CellRelativeAddress a)
+        {
+            int row = _token.LockRow ? _token.Row : _token.Row + a.Row;
+            int column = _token.LockColumn ? _token.Column : _token.Column + a.Column;
+            return new MultiSheetCellReferenceExpression(_worksheets, new CellReferenceToken(row, _token.LockRow, column, _token.LockColumn));
+        }
+
+        internal override Expression Transposed(Cell target)
+        {
+            throw new NotImplementedException();
+        }
     }
 
     internal class InternalParsingException : ApplicationException

@@ -1,21 +1,7 @@
 using System;
 
-using Office.Spreadsheet.Formatting;
 using Office.Spreadsheet.Functions;
 using Office.Spreadsheet.Expressions;
-using Office.Spreadsheet.Statistics;
-using Office.Spreadsheet.Info;
-using Office.Spreadsheet.Logical;
-using Office.Spreadsheet.Text;
-using Office.Spreadsheet.MathAndTrig;
-using Office.Spreadsheet.Engineering;
-using Office.Spreadsheet.Financial;
-using Office.Spreadsheet.DateAndTime;
-using Office.Spreadsheet.Lookup;
-using Office.Spreadsheet.Database;
-using Office.Spreadsheet.Compatibility;
-using Office.Spreadsheet.Cube;
-using Office.Spreadsheet.Web;
 using Office.Spreadsheet.AnalysisToolPak;
 namespace Office.Spreadsheet.Parsing {
 	/// <summary>

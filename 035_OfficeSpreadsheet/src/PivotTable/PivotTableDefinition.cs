@@ -147,7 +147,7 @@ namespace Office.Spreadsheet.PivotTable
                 _cacheId = childContext.GetUIntegerAsInteger("cacheId");
                 _dataOnRows = childContext.GetOptionalBoolean("dataOnRows", false);
                 _dataPosition = childContext.GetOptionalInteger("dataPosition");
-                agAutoFormat.ReadXml(context);
+                agAutoFormat.ReadXml(childContext);
                 _dataCaption = childContext.GetString("dataCaption");
                 _grandTotalCaption = childContext.GetOptionalString("grandTotalCaption");
                 _errorCaption = childContext.GetOptionalString("errorCaption");

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Office.Core.Serialization;
+using RowColumnIndex = Office.Spreadsheet.Data.Index;
 
 namespace Office.Spreadsheet.PivotTable
 {

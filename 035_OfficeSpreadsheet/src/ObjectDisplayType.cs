@@ -1,0 +1,17 @@
+using System.Xml.Serialization;
+
+namespace Office.Spreadsheet
+{
+	/// <summary>
+	/// How objects are shown in the workbook.
+	/// </summary>
+	public enum ObjectDisplayType
+	{
+		[XmlEnum("all")]
+		All,
+		[XmlEnum("placeholders")]
+		Placeholders,
+		[XmlEnum("none")]
+		None
+	}
+}

@@ -1,0 +1,11 @@
+namespace Office.Spreadsheet
+{
+	/// <summary>
+	/// Selects the rows or the columns of a range.
+	/// </summary>
+	public enum RowOrColumn
+	{
+		Row,
+		Column
+	}
+}
