@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using Common.Resources;
 using Data.EntityKey;
 using Services;
 using Utils.Types;
@@ -73,6 +74,19 @@ namespace Data
             {
                 _lastModifiedDate = value;
                 OnPropertyChanged("LastModifiedDate");
+            }
+        }
+
+        /// <summary>
+        /// The bookmark as its tooltip shows it and as the grids search it: "Name: ... \nDescription:
+        /// ..." with localized labels.
+        /// </summary>
+        public string Format
+        {
+            get
+            {
+                return string.Format("{0}: {1} \n{2}: {3}", ResourceService.GetString("GlobalName"), Name,
+                    ResourceService.GetString("GlobalDescription"), Description);
             }
         }
 

@@ -30,6 +30,14 @@ namespace Layouts
         /// <summary>
         /// a cell with button to be clicked
         /// </summary>
-        Button
+        Button,
+
+        /// <summary>
+        /// cells of text, of dates and of numbers; long text (e.g. cookie values) shows as text
+        /// </summary>
+        String,
+        Date,
+        Number,
+        LongText
     }
 }

@@ -34,6 +34,11 @@ namespace VisualHint.SmartPropertyGrid
 		/// </summary>
 		internal bool ManuallyDisabled { get; set; }
 
+		/// <summary>
+		/// Whether the rows below this one are shown; set by ExpandAllProperties.
+		/// </summary>
+		internal bool Expanded { get; set; } = true;
+
 		public string DisplayName
 		{
 			get { return _displayName; }

@@ -15,7 +15,11 @@ namespace VisualHint.SmartPropertyGrid
 			/// <summary>
 			/// Read-only values are drawn in ReadOnlyForeColor.
 			/// </summary>
-			Color
+			Color,
+			/// <summary>
+			/// The same as Color.
+			/// </summary>
+			Colored
 		}
 
 		public enum ImageSources
@@ -40,6 +44,7 @@ namespace VisualHint.SmartPropertyGrid
 		private bool _syncing;
 		private Color _gridColor = SystemColors.Control;
 		private Color _readOnlyForeColor = SystemColors.GrayText;
+		private double _labelColumnWidthRatio = 0.4;
 
 		public event EventHandler<PropertySelectedEventArgs> PropertySelected;
 		public event EventHandler<PropertyEnabledEventArgs> PropertyEnabled;
@@ -172,6 +177,66 @@ namespace VisualHint.SmartPropertyGrid
 		public PropertyEnumerator SelectedPropertyEnumerator
 		{
 			get { return LevelOf(_selected); }
+		}
+
+		/// <summary>
+		/// Walks the shown root rows, from the first.
+		/// </summary>
+		public PropertyEnumerator FirstDisplayedProperty
+		{
+			get
+			{
+				Property first = null;
+				foreach (var row in _root.ChildProperties)
+				{
+					if (row.Visible)
+					{
+						first = row;
+						break;
+					}
+				}
+				return new PropertyEnumerator(PropertyEnumerator.Walk.VisibleSibling, _root, first, _root);
+			}
+		}
+
+		/// <summary>
+		/// The share of the width the label column takes, 0.4 at first.
+		/// </summary>
+		public double LabelColumnWidthRatio
+		{
+			get { return _labelColumnWidthRatio; }
+			set
+			{
+				_labelColumnWidthRatio = value;
+				FitColumns();
+			}
+		}
+
+		/// <summary>
+		/// Shows or hides the rows below every row.
+		/// </summary>
+		public void ExpandAllProperties(bool expand)
+		{
+			SetExpanded(_root, expand);
+			RebuildRows();
+		}
+
+		private static void SetExpanded(Property parent, bool expand)
+		{
+			foreach (var row in parent.ChildProperties)
+			{
+				row.Expanded = expand;
+				SetExpanded(row, expand);
+			}
+		}
+
+		/// <summary>
+		/// Appends a category below the given row.
+		/// </summary>
+		public PropertyEnumerator AppendSubCategory(PropertyEnumerator parentEnum, int id, string name)
+		{
+			var parent = RowOf(parentEnum);
+			return Add(parent, parent.ChildProperties.Count, new SubCategory(this, id, name));
 		}
 
 		public PropertyEnumerator AppendRootCategory(int id, string name)
@@ -455,7 +520,10 @@ namespace VisualHint.SmartPropertyGrid
 				{
 					item.Selected = true;
 				}
-				AddItems(row, depth + 1);
+				if (row.Expanded)
+				{
+					AddItems(row, depth + 1);
+				}
 			}
 		}
 
@@ -498,7 +566,7 @@ namespace VisualHint.SmartPropertyGrid
 			int width = _list.ClientSize.Width;
 			if (width > 0)
 			{
-				_list.Columns[0].Width = width * 2 / 5;
+				_list.Columns[0].Width = (int)(width * _labelColumnWidthRatio);
 				_list.Columns[1].Width = width - _list.Columns[0].Width;
 			}
 		}

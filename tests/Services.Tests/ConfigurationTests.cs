@@ -53,7 +53,7 @@ namespace Services.Tests
             Assert.Equal("de", stored.TranslationLanguage.Name);
             // Each save replaces the section's rows: one row per saved property, however often it
             // is saved.
-            Assert.Equal(10, CountRows("Views"));
+            Assert.Equal(11, CountRows("Views"));
 
             // An unsaved change is dropped by UndoChanges, and the next GetSection reads the stored
             // value again.

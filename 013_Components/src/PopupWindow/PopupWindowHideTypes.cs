@@ -16,6 +16,11 @@ namespace Components.PopupWindow {
         /// <summary>
         /// Hide if mouse pointer is not over
         /// </summary>
-        IfNotHovering = 4
+        IfNotHovering = 4,
+
+        // Other names callers use for the same flags.
+        Clip = Force,
+        Cursor = Fade,
+        Window = IfNotHovering
     }
 }

@@ -52,6 +52,16 @@ namespace Services.Configuration
             set { _offlineMapHost = value; OnPropertyChanged(); }
         }
 
+        /// <summary>
+        /// True until the user has chosen how maps are shown (online or offline).
+        /// </summary>
+        [PropertySettings(true)]
+        public bool AskMapsViewMode
+        {
+            get { return _askMapsViewMode; }
+            set { _askMapsViewMode = value; OnPropertyChanged(); }
+        }
+
         [PropertySettings(true)]
         public bool ShowOfflineMapsInaccessible
         {

@@ -17,7 +17,14 @@ namespace Services.JumpService
     {
         Ok,
         FailedUnknown,
-        ItemFiltered
+        ItemFiltered,
+
+        // Other names callers use for the same results.
+        OK = Ok,
+        Success = Ok,
+        NoData = FailedUnknown,
+        NeedRemoveFiltering = ItemFiltered,
+        CleanFilter = ItemFiltered
     }
     public enum JumpTargetType
     {
@@ -32,6 +39,11 @@ namespace Services.JumpService
         /// <summary>
         /// Jumps to the corresponding File System and select the item's file.
         /// </summary>
-        DataFile
+        DataFile,
+
+        // Other names callers use for the same targets.
+        DataStore = Model,
+        Source = Model,
+        Media = DataFile
     }
 }

@@ -11,5 +11,10 @@ namespace Services.Messages
         Information = 2,
         Warning = 3,
         Error = 4,
+
+        // Other names callers use for the same kinds.
+        Info = Information,
+        Confirmation = Question,
+        Alert = Warning
     }
 }

@@ -400,7 +400,7 @@ namespace Data.Models
         /// prefix and recurses. A multi model recurses with ".Name+0", ".Name+1" and so on, counted
         /// from zero. A null model yields nothing.
         /// </summary>
-        public static IEnumerable<KeyValuePair<string, TranslationData>> GetTranslations(Model model, string prefix)
+        public static IEnumerable<KeyValuePair<string, TranslationData>> GetTranslations(Model model, string prefix = "")
         {
             if (model == null)
                 yield break;

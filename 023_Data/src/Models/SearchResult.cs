@@ -12,6 +12,18 @@ namespace Data.Models
         /// </summary>
         public object Item { get; set; }
         /// <summary>
+        /// The Id of the item matched (a model, file or field), or null for an item without one
+        /// (manual evidence).
+        /// </summary>
+        public Guid? ItemId
+        {
+            get
+            {
+                var identifiable = Item as global::Services.IIdentifiable;
+                return identifiable != null ? identifiable.Id : (Guid?)null;
+            }
+        }
+        /// <summary>
         /// a collection of string matches found. the collection is empty if this search result was not caused by the string watchlist.
         /// </summary>
         public List<SearchMatch> Matches { get; set; }

@@ -8,6 +8,11 @@ namespace Logic.Core
         /// </summary>
         CallingThread,
 
-        Async
+        Async,
+
+        // Other names callers use for running on a thread of its own.
+        Background = Async,
+        LongOperationThread = Async,
+        Worker = Async
     }
 }

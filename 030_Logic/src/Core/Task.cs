@@ -93,7 +93,11 @@ namespace Logic.Core
             /// <summary>
             /// Task has been finished with error
             /// </summary>
-            FinishedWithError
+            FinishedWithError,
+
+            // Other names callers use for the same states.
+            Running = Started,
+            Faulted = FinishedWithError
         }
         
         /// <summary>

@@ -22,6 +22,12 @@ namespace Logic.PluginVerify
         /// The names callers give the default behavior, which fails on a bad signature.
         /// </summary>
         Default = FailOnBadSignature,
-        Release = FailOnBadSignature
+        Release = FailOnBadSignature,
+        Throw = FailOnBadSignature,
+
+        /// <summary>
+        /// The name callers give reading a test plugin, whose signature is not checked.
+        /// </summary>
+        Skip = TestPlugin
     }
 }

@@ -10,6 +10,10 @@ namespace Logic.Sessions
     {
         File,
         MemoryNode,
-        ImageNode
+        ImageNode,
+
+        // Other names callers use for the same kinds.
+        MemoryRange = MemoryNode,
+        Image = ImageNode
     }
 }

@@ -8,6 +8,10 @@ namespace Logic.Sessions
         /// <summary>
         /// Node is the only member, so it is also the default value.
         /// </summary>
-        Node
+        Node,
+
+        // Other names callers use for a file node.
+        File = Node,
+        FileNode = Node
     }
 }

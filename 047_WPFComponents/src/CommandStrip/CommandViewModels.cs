@@ -1,5 +1,4 @@
 using System.Windows;
-using Infrastructure.Commands;
 using WPFComponents.Utils.MVVM;
 
 namespace WPFComponents.CommandStrip

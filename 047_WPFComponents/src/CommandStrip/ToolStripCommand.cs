@@ -33,6 +33,15 @@ namespace WPFComponents.CommandStrip
         private bool _availableInViewer;
 
         /// <summary>
+        /// A button that runs the command when clicked, with no licence feature required and
+        /// available in the viewer.
+        /// </summary>
+        public ToolStripCommand(string text, Image image, CommandItemStatusEvaluatorDelegate statusEvaluator, ICommand command)
+            : this(text, image, statusEvaluator, command == null ? null : new EventHandler((o, e) => command.Run()), null, true)
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the WPFComponents.CommandStrip.ToolStripCommand class
         /// </summary>
         /// <param name="text">the text of the new command button</param>

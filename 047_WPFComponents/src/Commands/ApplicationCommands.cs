@@ -3,15 +3,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Zalvetor.Common.Services.Infrastructure;
-using WPFComponents.ActivationSubscribers;
 using WPFComponents.Commands.Triggers;
 using WPFComponents.Commands.Triggers.Base;
-using WPFComponents.FileSystemDumper.View;
-using WPFComponents.ImageCarving.View;
-using WPFComponents.Plugins.View;
-using WPFComponents.Plugins.View.AddRemovePlugin;
 using WPFComponents.Services.FileSystemDump;
-using WPFComponents.StringCarving.View;
 using WPFComponents.Traces;
 using WPFComponents.Workspace;
 using WPFComponents.Workspace.Command;
@@ -963,7 +957,7 @@ namespace WPFComponents.Commands
                         // The width is fixed at 600. Because SizeToContent is Height, the height
                         // follows the content up to the 500 cap set by MaxHeight. With
                         // ResizeMode.NoResize, the user cannot change either dimension.
-                        Windows.GenericWindow window = new Windows.GenericWindow()
+                        var window = new global::Common.MapLibrary.Windows.GenericWindow()
                         {
                             Width = 600,
                             MaxHeight = 500,

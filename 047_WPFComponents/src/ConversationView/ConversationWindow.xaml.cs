@@ -12,7 +12,7 @@ namespace WPFComponents.ConversationView
         /// <summary>
         /// Participants are joined with ", " into the localized window title, e.g. "Ann, Bob".
         /// </summary>
-        public ConversationWindow(ViewModels.Conversation conversation)
+        public ConversationWindow(global::ViewModels.Conversation conversation)
         {
             DataContext = conversation;
             Title = ResourceService.GetString("WPFComponentsConversationViewConversationWindowTitle", string.Join(", ", conversation.Participants.ToArray()));

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Zalvetor.Common.Services.Infrastructure;
-using Infrastructure.Context;
 using Infrastructure.Events.Document;
 using Infrastructure.Events;
 using Microsoft.Practices.Prism.Events;

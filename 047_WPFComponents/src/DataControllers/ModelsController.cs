@@ -7,14 +7,12 @@ using WPFComponents.DataControllers.Settings;
 using WPFComponents.DataControllers.DataContainers;
 using Infrastructure;
 using Logic.DataContent;
-using Infrastructure.Interfaces.DataContent;
 using Data.Fields;
 using Data.Extensions.MultiFields;
 using Data.Memory;
 using Infrastructure.Interfaces.Data;
 using Data.Models;
 using Data.Models.LocationModels;
-using Infrastructure.Interfaces.Logic;
 using WPFComponents.DataControllers.Configurations;
 
 namespace WPFComponents.DataControllers

@@ -7,12 +7,6 @@ using Data;
 using Services;
 namespace WPFComponents.DataVirtualization
 {
-    /// <summary>
-    /// Returns the group key of an item for the named description. Keys are ordered with the
-    /// default comparer, so they must be comparable or enumerating the groups throws.
-    /// </summary>
-    public delegate object GroupHandler(string module, object item);
-
     public class BaseItemsProvider<T> : BaseViewModel, IItemsProvider, IDisposable
         where T : class
     {

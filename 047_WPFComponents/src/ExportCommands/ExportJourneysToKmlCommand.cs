@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using Zalvetor.Common.Services.Infrastructure;
 using Common.Resources;
 using Data;

@@ -7,6 +7,7 @@ namespace WPFComponents.ExportCommands
     using System.IO;
     using System.Linq;
     using System.Windows.Input;
+    using ICommand = System.Windows.Input.ICommand;
 
     using Zalvetor.Common.Services.Infrastructure;
 

@@ -6,10 +6,11 @@ using System.Windows.Data;
 using Common.Resources;
 using Data.Fields;
 using Data.Models;
-using Data.Tabular;
 
 namespace WPFComponents.MessageConversationView
 {
+    using ViewModels = global::ViewModels;
+
     /// <summary>
     /// Builds the conversation title from a single model, choosing the counterpart by model type.
     /// </summary>
@@ -158,8 +159,8 @@ namespace WPFComponents.MessageConversationView
             catch (Exception ex)
             {
                 // Any exception is traced and logged, and the title becomes empty.
-                Services.Trace.TraceService.Trace(Services.Trace.TraceLevel.Warning, "{0}: {1}", ex.GetType().Name, ex.Message);
-                Services.Logger.ServiceLog.Error(ex);
+                global::Services.Trace.TraceService.Trace(global::Services.Trace.TraceLevel.Warning, "{0}: {1}", ex.GetType().Name, ex.Message);
+                global::Services.Logger.ServiceLog.Error(ex);
                 return "";
             }
         }

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using Data.Tabular;
 using Data.Models;
 using Data.Conversation;
 using System.Linq;
@@ -76,8 +75,8 @@ namespace WPFComponents.MessageConversationView
             catch (Exception ex)
             {
                 // Any exception is traced and logged, and the label falls back to empty text.
-                Services.Trace.TraceService.Trace(Services.Trace.TraceLevel.Warning, "{0}: {1}", ex.GetType().Name, ex.Message);
-                Services.Logger.ServiceLog.Error(ex);
+                global::Services.Trace.TraceService.Trace(global::Services.Trace.TraceLevel.Warning, "{0}: {1}", ex.GetType().Name, ex.Message);
+                global::Services.Logger.ServiceLog.Error(ex);
                 return "";
             }
 

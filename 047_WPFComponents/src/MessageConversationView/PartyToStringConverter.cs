@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using Data.Tabular;
 using Data.Models;
 
 namespace WPFComponents.MessageConversationView
@@ -47,8 +46,8 @@ namespace WPFComponents.MessageConversationView
             {
                 // Exceptions are traced and logged rather than passed to the binding, which then
                 // shows empty text.
-                Services.Trace.TraceService.Trace(Services.Trace.TraceLevel.Warning, "{0}: {1}", ex.GetType().Name, ex.Message);
-                Services.Logger.ServiceLog.Error(ex);
+                global::Services.Trace.TraceService.Trace(global::Services.Trace.TraceLevel.Warning, "{0}: {1}", ex.GetType().Name, ex.Message);
+                global::Services.Logger.ServiceLog.Error(ex);
                 return "";
             }
         } 

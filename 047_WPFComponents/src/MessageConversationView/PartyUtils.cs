@@ -190,8 +190,8 @@ namespace WPFComponents.MessageConversationView
             }
             catch (Exception ex)
             {
-                Services.Trace.TraceService.Trace(Services.Trace.TraceLevel.Error, "GetConversationWith<T> error: {1}", new object[] { ex.Message });
-                Services.Logger.ServiceLog.Error(ex.StackTrace);
+                global::Services.Trace.TraceService.Trace(global::Services.Trace.TraceLevel.Error, "GetConversationWith<T> error: {1}", new object[] { ex.Message });
+                global::Services.Logger.ServiceLog.Error(ex.StackTrace);
                 // On any failure the conversation shrinks to the converser alone, so the view
                 // still shows something.
                 return new List<T> { converser };
@@ -248,8 +248,8 @@ namespace WPFComponents.MessageConversationView
             }
             catch (Exception ex)
             {
-                Services.Trace.TraceService.Trace(Services.Trace.TraceLevel.Error, "GetConversationWith<T> error: {1}", new object[] { ex.Message });
-                Services.Logger.ServiceLog.Error(ex.StackTrace);
+                global::Services.Trace.TraceService.Trace(global::Services.Trace.TraceLevel.Error, "GetConversationWith<T> error: {1}", new object[] { ex.Message });
+                global::Services.Logger.ServiceLog.Error(ex.StackTrace);
                 return new List<T> { converser };
             }
         }

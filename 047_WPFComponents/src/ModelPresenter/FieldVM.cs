@@ -5,6 +5,7 @@ using Data;
 using Data.Fields;
 using Data.Memory;
 using Services.Translation;
+using Zalvetor.Common.Utils.WPF.MVVM;
 
 namespace WPFComponents.ModelPresenter
 {

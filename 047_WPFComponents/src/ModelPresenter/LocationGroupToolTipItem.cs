@@ -2,6 +2,7 @@ namespace WPFComponents.ModelPresenter
 {
     using System.ComponentModel;
     using Data;
+    using Zalvetor.Common.Utils.WPF.MVVM;
 
     public class LocationGroupToolTipItem : BaseVM
     {

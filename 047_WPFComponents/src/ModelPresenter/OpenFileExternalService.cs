@@ -31,7 +31,7 @@ namespace WPFComponents.ModelPresenter
                 Open(node.Name, node.Data.Unique, node.Data);
         }
 
-        public static void Open(string fileName, int id, Stream stream)
+        public static void Open(string fileName, System.Guid id, Stream stream)
         {
             // The stream is first written to a temp file, since an external program needs a path
             // on disk.

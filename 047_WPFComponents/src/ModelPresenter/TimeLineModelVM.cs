@@ -16,7 +16,6 @@ using Data.DataExtraction;
 using Data.Fields;
 using Data.Modifications;
 using Logic.Services.FileSave;
-using Services.Utils;
 using Utils;
 using Utils.Helpers;
 using Utils.Types;

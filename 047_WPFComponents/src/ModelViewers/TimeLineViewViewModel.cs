@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using Common.TimelineLibrary.Controls;
 using Logic.DataContent;
 using WPFComponents.Core;
@@ -13,6 +14,7 @@ using WPFComponents.Services.Document;
 using WPFComponents.Views;
 using WPFComponents.ViewModels;
 using WPFComponents.Utils.MVVM;
+using BaseViewModel = WPFComponents.Utils.MVVM.BaseViewModel;
 using WPFComponents.WPFGrid;
 
 namespace WPFComponents.ModelViewers

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Input;
 using Logic.Services.Project;
 using WPFComponents.Utils.MVVM;
+using BaseViewModel = WPFComponents.Utils.MVVM.BaseViewModel;
 using WPFComponents.ViewModels;
 using WPFComponents.Workspace;
 

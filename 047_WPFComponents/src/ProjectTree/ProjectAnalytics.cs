@@ -46,7 +46,7 @@ namespace WPFComponents.ProjectTree
 
             // Views of every descendant are closed before the nodes are cleared, since their Guids
             // are lost once the nodes go away.
-            foreach (ProjectNode node in this.FlattenHierarchy(n => n.Nodes.OfType<ProjectNode>()))
+            foreach (ProjectNode node in this.FlattenHierarchy<ProjectNode>(n => n.Nodes.OfType<ProjectNode>()))
             {
                 DocumentService.CloseView(node.Guid);
             }

@@ -1,6 +1,5 @@
 using Data;
 using Logic.Services.Project;
-using Services.Extraction;
 using System;
 using System.Text;
 using System.Windows.Forms;

@@ -10,14 +10,9 @@ using Data;
 using Data.Models;
 using Data.Store;
 using Infrastructure;
-using Infrastructure.Constants;
-using Infrastructure.Enums;
 using Infrastructure.Events.Project;
 using Infrastructure.Interfaces.Data;
-using Infrastructure.Interfaces.EventArgsProviders;
-using Logic.Data;
 using Microsoft.Practices.Prism;
-using ValueProviders = Common.Services.ValueProviders;
 using WPFComponents.DataBinding.Models;
 using Data.Memory;
 

@@ -5,7 +5,6 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using Common.Extensions;
 using Common.Resources;
 using Data;
 using Data.Files;
@@ -14,12 +13,10 @@ using Data.Store;
 using Data.Tags;
 using WPFComponents.DataBinding.WatchListResults;
 using Infrastructure;
-using Infrastructure.Events.Hash;
 using Infrastructure.Events.Project;
 using Infrastructure.Interfaces;
 using Infrastructure.Interfaces.Data;
 using Logic;
-using Logic.Bookmarks;
 using Logic.DataContent;
 using Logic.Services.Project;
 using Logic.Services.WatchLists;
@@ -224,7 +221,7 @@ namespace WPFComponents.ProjectTree
                                 // so each RemoveAt leaves the indexes still to be removed
                                 // unchanged. For example, matches at 1 and 4 are removed as 4,
                                 // then 1; removing 1 first would shift the second match to 3.
-                                elements.AddRange(pwatchList.WatchListData.Results.Select((item, index) => new { Item = item, Index = index }).Where(r => r.Item.Item.Id == eventArgs.Node.Id).OrderByDescending(i => i.Index).Select(i => i.Index));
+                                elements.AddRange(pwatchList.WatchListData.Results.Select((item, index) => new { Item = item, Index = index }).Where(r => r.Item.ItemId == eventArgs.Node.Id).OrderByDescending(i => i.Index).Select(i => i.Index));
                                 foreach (int id in elements)
                                 {
                                     pwatchList.WatchListData.Results.RemoveAt(id);
@@ -329,7 +326,7 @@ namespace WPFComponents.ProjectTree
 
                                 // Every result whose item has the removed model's Id is dropped,
                                 // highest index first, for the reason given in OnTagAction.
-                                elements.AddRange(pwatchList.WatchListData.Results.Select((item, index) => new { Item = item, Index = index }).Where(r => r.Item.Item.Id == id).OrderByDescending(i => i.Index).Select(i => i.Index));
+                                elements.AddRange(pwatchList.WatchListData.Results.Select((item, index) => new { Item = item, Index = index }).Where(r => r.Item.ItemId == id).OrderByDescending(i => i.Index).Select(i => i.Index));
                                 foreach (int number in elements)
                                 {
                                     pwatchList.WatchListData.Results.RemoveAt(number);
@@ -407,7 +404,7 @@ namespace WPFComponents.ProjectTree
                     // with no results.
                     var results = WatchListSearchService.SearchModelByTerms(model, pwatchList.Terms, _project);
                     var elements = new List<int>();
-                    elements.AddRange(pwatchList.WatchListData.Results.Select((item, index) => new { Item = item, Index = index }).Where(r => r.Item.Item.Id == model.Id).OrderByDescending(i => i.Index).Select(i => i.Index));
+                    elements.AddRange(pwatchList.WatchListData.Results.Select((item, index) => new { Item = item, Index = index }).Where(r => r.Item.ItemId == model.Id).OrderByDescending(i => i.Index).Select(i => i.Index));
                     foreach (int id in elements)
                     {
                         pwatchList.WatchListData.Results.RemoveAt(id);
@@ -460,7 +457,7 @@ namespace WPFComponents.ProjectTree
                     var results = WatchListSearchService.SearchNodeByTerms(node, pwatchList.Terms, _project);
 
                     var elements = new List<int>();
-                    elements.AddRange(pwatchList.WatchListData.Results.Select((item, index) => new { Item = item, Index = index }).Where(r => r.Item.Item.Id == node.Id).OrderByDescending(i => i.Index).Select(i => i.Index));
+                    elements.AddRange(pwatchList.WatchListData.Results.Select((item, index) => new { Item = item, Index = index }).Where(r => r.Item.ItemId == node.Id).OrderByDescending(i => i.Index).Select(i => i.Index));
                     foreach (int id in elements)
                     {
                         pwatchList.WatchListData.Results.RemoveAt(id);

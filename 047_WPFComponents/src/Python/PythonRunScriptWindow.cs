@@ -35,7 +35,7 @@ namespace WPFComponents.Python
                     Thread.Sleep(500);
                     try
                     {
-                        var plugin = new PythonDataPlugin(fileName, debug, PythonDataPlugin.RunMode.Silent, ScriptExecutionSource.External);
+                        var plugin = new PythonDataPlugin(fileName, debug, PythonDataPlugin.RunMode.Script, ScriptExecutionSource.RunScript);
                         plugin.Init(state.DataStore, new Data.Core.Parameters(), new Data.Core.Environment());
                         using (var scriptWrapper = plugin.Debug())
                         {

@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.IO;
 using System.Windows.Input;
-using Zalvetor.Common.Utils.WPF.Commands;
+using WPFComponents.Utils.MVVM;
 using Common.Resources;
 using Zalvetor.Common.UI.WPF.Dialogs;
 using Data;

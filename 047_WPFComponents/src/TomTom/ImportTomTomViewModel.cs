@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Windows.Input;
-using Zalvetor.Common.Utils.WPF.Commands;
+using WPFComponents.Utils.MVVM;
 using Microsoft.Win32;
 
 namespace WPFComponents.TomTom

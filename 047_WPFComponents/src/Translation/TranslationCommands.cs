@@ -9,7 +9,7 @@ using System.Windows;
 using System.Windows.Input;
 using Common.Resources;
 using Zalvetor.Common.Services.Infrastructure;
-using Zalvetor.Common.Utils.WPF.Commands;
+using WPFComponents.Utils.MVVM;
 using Zalvetor.Logger;
 using ICSharpCode.SharpZipLib.Zip;
 using Services.Application;
@@ -155,7 +155,7 @@ namespace WPFComponents.Translation
                     }
 
                     IEnumerable<TranslationRequestResult> noLicensedResults = vm.Result.Where(r =>
-                        r.TranslationResultStatus == TranslationResultStatus.NoAvailableLicensedLanguage);
+                        r.TranslationResultStatus == TranslationResultStatus.NoLicenseForSource);
                     if (noLicensedResults.Any())
                     {
                         var noLicencedLanguages = noLicensedResults.Select(a => a.DetectedLanguage.DisplayName).Distinct();

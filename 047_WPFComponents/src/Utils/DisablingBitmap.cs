@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using WPFComponents.Utils.Converters;
+using WPFComponents.Controls;
 
 namespace WPFComponents.Utils
 {

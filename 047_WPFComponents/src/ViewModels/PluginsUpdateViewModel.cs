@@ -14,7 +14,7 @@ using System.Xml.Serialization;
 using Zalvetor.Common.Services.Infrastructure;
 using Zalvetor.Common.Services.Interfaces;
 using Zalvetor.Common.Services.Interfaces.Licensing;
-using Zalvetor.Common.Utils.WPF.Commands;
+using WPFComponents.Utils.MVVM;
 using Zalvetor.Common.Utils.WPF.MVVM;
 using Zalvetor.Physical.Chains;
 using Zalvetor.Physical.Chains.Domain;
@@ -27,6 +27,7 @@ using Common.WPF.Services;
 using Services.Application;
 using Services.Logger;
 using WPFComponents.Windows;
+using Common.MapLibrary.Windows;
 using WPFComponents.Workspace;
 using WPFComponents.Workspace.Command;
 
@@ -307,7 +308,7 @@ namespace WPFComponents.ViewModels
                     return false;
                 }
                 ReleaseNotes = _updateVersion.ReleaseNotes;
-                PluginsVersionDefinition definition = ServiceManager.Get<ChainRepositoryDataManager>().GetVersionDefinition();
+                PluginsVersionDefinition definition = ServiceManager.Get<ChainRepositoryService>().GetVersionDefinition();
                 bool isPluginVersionHigher = definition != null && (definition.CurrentVersion < _updateVersion.Version && definition.CurrentVersion.Major == _updateVersion.Version.Major && definition.CurrentVersion.Minor == _updateVersion.Version.Minor && definition.CurrentVersion.Build == _updateVersion.Version.Build);
                 return isPluginVersionHigher;
             }

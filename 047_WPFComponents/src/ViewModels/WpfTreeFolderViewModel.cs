@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Zalvetor.Common.Services.Infrastructure;
-using Infrastructure.Interfaces.Collections;
 using Logic.Services.Reports;
 using Microsoft.Practices.Prism.Commands;
 using WPFComponents.WPFTreeView;

@@ -4,6 +4,7 @@ using Data;
 using WPFComponents.Utils.MVVM;
 using WPFComponents.Workspace.Command;
 using WPFComponents.iOS;
+using Zalvetor.Common.Utils.WPF.MVVM;
 
 namespace WPFComponents.ViewModels
 {

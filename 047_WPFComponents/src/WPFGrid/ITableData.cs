@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Data.Tags;
-using LorroTix.Common;
 
 namespace WPFComponents.WPFGrid
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using Zalvetor.Common.Services.Infrastructure;
 using Zalvetor.Common.Services.Interfaces.Licensing;
 using Infragistics.Windows.DockManager;
-using Infragistics.Windows.OutlookBar;
 using Interfaces.Services;
 using WPFComponents.Controls;
 using WPFComponents.Core;
@@ -12,7 +11,6 @@ using Logic.Services.FileLoad;
 using WPFComponents.Services.DataDisplay;
 using WPFComponents.Services.Document;
 using WPFComponents.Services.Session;
-using WPFComponents.Services.Status;
 using WPFComponents.Workspace.Trace;
 using WPFComponents.ViewModels;
 
@@ -24,7 +22,6 @@ namespace WPFComponents.Workspace
     using Errors;
     using Logic.Services.Project;
     using global::Services.Application;
-    using ITraceService = global::Services.Trace.ITraceService;
     using TraceLevel = global::Services.Trace.TraceLevel;
     using TraceService = global::Services.Trace.TraceService;
 

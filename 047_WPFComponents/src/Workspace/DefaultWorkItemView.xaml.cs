@@ -5,7 +5,6 @@ using WPFComponents.Core;
 using WPFComponents.Controls;
 using WPFComponents.Services;
 using WPFComponents.Utils;
-using Infragistics.Controls.Menus;
 using Logic.Services.Project;
 using Services.Trace;
 using Services.UILocalization;
@@ -13,7 +12,6 @@ using ManualAnalysis;
 using Common.Resources;
 using System.Windows.Shell;
 using WPFComponents.Phone.Services;
-using Logic.Services.License;
 
 namespace WPFComponents.Workspace
 {

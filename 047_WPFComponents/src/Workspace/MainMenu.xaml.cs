@@ -7,7 +7,6 @@ using Common.Commands;
 using Infrastructure.Events.Project;
 using ManualAnalysis;
 using Services.UILocalization;
-using Logic.Services.SettingsModule;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 

@@ -7,7 +7,6 @@ using Logic.Services.Project;
 using Model.Case;
 using Common.Commands;
 using Infrastructure.Events.Project;
-using Logic.Services.ManualAnalysis;
 using Common.Services.Ufdr;
 using WPFComponents.GlobalSearchBox;
 using Common.Services;

@@ -18,10 +18,7 @@ using Common.Services.Settings;
 using WPFComponents.SplashScreen;
 
 using WPFComponents.Workspace.AdvanceOpen;
-using Logic.AdvanceOpen;
 using WPFComponents.Phone.Services;
-using Logic.Services.License;
-using Logic.Services.Command;
 
 using WPFComponents.General;
 using System.Windows.Shell;
@@ -32,7 +29,6 @@ using WPFComponents.Utils;
 using Logic.Services.RecentFiles;
 using Model.Settings;
 using WPFComponents.Communication;
-using Logic.Services.ReportGenerator;
 using Common.Services;
 
 namespace WPFComponents.Workspace

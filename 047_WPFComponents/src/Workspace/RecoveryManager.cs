@@ -14,22 +14,15 @@ using Data.Files;
 using Data.Memory;
 using Data.Models;
 using Data.Store;
-using Logic.Services.Conversation;
 using Logic.Services.Project;
 using Logic.Sessions;
-using Logic.Workspace;
 using Services.Configuration;
 using Services.Logger;
 using Services.Messages;
 using Services.Trace;
-using Services.Trace.Message;
 using Utils.Collections;
 using Zalvetor.Common.ProjectModel;
 using Zalvetor.Common.Services;
-using Zalvetor.Common.Services.ProjectService;
-using Zalvetor.Common.Services.ProjectService.Builders;
-using Zalvetor.Common.Services.Project.WorkLoad;
-using Zalvetor.Common.Services.TextLog;
 using Zalvetor.Common.WCF.FileTransfer;
 using Zalvetor.Common.WCF.Interfaces.Instances;
 using Zalvetor.Common.WCF.Interfaces.Instances.Client;
@@ -48,11 +41,9 @@ using Common.MessageHandlers;
 using Common.Utils.WPF.Dockable;
 using Common.Utils.WPF.Services;
 using Common.WPF;
-using Infragistics.Collections;
 using Infrastructure;
 using Infrastructure.Interfaces.Tree;
 using Services;
-using Services.Trace.Message;
 using Ufed.Common;
 using Ufed.Communication;
 using Ufed.Communication.Locale;
@@ -65,7 +56,6 @@ using WPFComponents.DataDisplay.Hex.ResultsOutput;
 using WPFComponents.DataDisplay.Hex.Search;
 using WPFComponents.DataDisplay.Hex.Search.String;
 using WPFComponents.ModelPresenter.FactoryVM;
-using WPFComponents.Models.Carving.Images.NodeViewModel;
 using WPFComponents.ProjectTree;
 using WPFComponents.Services.ConversationService;
 using WPFComponents.Services.Document;
@@ -413,14 +403,14 @@ namespace WPFComponents.Workspace
         {
             if (string.IsNullOrWhiteSpace(nodeCategory))
             {
-                return TreeNodeCategories.None;
+                return TreeNodeCategories.Unknown;
             }
 
             TreeNodeCategories category;
 
             if (!Enum.TryParse(nodeCategory, out category))
             {
-                return TreeNodeCategories.None;
+                return TreeNodeCategories.Unknown;
             }
 
             return category;
@@ -761,7 +751,7 @@ namespace WPFComponents.Workspace
             // Get node category for session
             TreeNodeCategories category = GetNodeCategory(sessionViewContent.TreeNodeCategory);
 
-            if (category != TreeNodeCategories.None)
+            if (category != TreeNodeCategories.Unknown)
             {
                 // Retreiving root node for the session content
                 ITreeNode root = _projectTreeService.GetNode(project.Guid, category);
@@ -785,7 +775,7 @@ namespace WPFComponents.Workspace
         {
             // Get node category for session
             TreeNodeCategories category = GetNodeCategory(sessionViewContent.TreeNodeCategory);
-            if (category != TreeNodeCategories.None)
+            if (category != TreeNodeCategories.Unknown)
             {
                 // Retreiving root node for the session content
                 ITreeNode root = _projectTreeService.GetNode(project.Guid, category);
@@ -856,7 +846,7 @@ namespace WPFComponents.Workspace
 
                 if (shouldOpen)
                 {
-                    var projectNode = node as ProjectNode;
+                    var projectNode = node as WPFComponents.ProjectTree.ProjectNode;
                     if (projectNode == null)
                     {
                         break;

@@ -20,7 +20,7 @@ namespace WPFComponents.Workspace
             MessageService.MessageEvent += OnMessageEvent;
         }
 
-        private static MessageResponse OnMessageEvent(Message message)
+        private static MessageResponse OnMessageEvent(global::Services.Messages.Message message)
         {
             // Message boxes must run on the UI thread; calls from other threads re-enter this
             // method through the workspace dispatcher and return its response.

@@ -285,7 +285,7 @@ namespace WPFComponents.Workspace
             {
                 UnloadApplication();
 
-                TraceService.Trace(TraceLevel.Information, string.Format("Program End {0}", DateTime.Now.ToString("dd-MMM-yy HH:mm:ss")));
+                TraceService.Trace(TraceLevel.Info, string.Format("Program End {0}", DateTime.Now.ToString("dd-MMM-yy HH:mm:ss")));
 
                 if (RestartRequired)
                 {

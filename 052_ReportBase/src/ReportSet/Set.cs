@@ -22,6 +22,27 @@ namespace ReportBase.ReportSet
 
         public ProjectState Project { get; private set; }
 
+        /// <summary>
+        /// Whether translated text is written beside the original.
+        /// </summary>
+        public bool IncludeTranslations { get; set; }
+
+        /// <summary>
+        /// Whether the SHA-256 of each reported file is written.
+        /// </summary>
+        public bool CalculateSha256 { get; set; }
+
+        /// <summary>
+        /// Whether the MD5 of each reported file is written.
+        /// </summary>
+        public bool CalculateMd5 { get; set; }
+
+        /// <summary>
+        /// Whether the reader program is put beside the report (for the kinds that are opened
+        /// with it).
+        /// </summary>
+        public bool IncludeUfedReader { get; set; }
+
         public IEnumerable<ISetGroup> Groups
         {
             get { return _groups; }
@@ -43,6 +64,14 @@ namespace ReportBase.ReportSet
         public IEnumerable<TaggedNodeGroup> ActiveTaggedNodeGroups
         {
             get { return _groups.OfType<TaggedNodeGroup>().Where(g => g.Active); }
+        }
+
+        /// <summary>
+        /// The manual evidence groups that are reported.
+        /// </summary>
+        public IEnumerable<ManualEvidenceGroup> ActiveManualEvidenceGroups
+        {
+            get { return _groups.OfType<ManualEvidenceGroup>().Where(g => g.Active); }
         }
 
         public void AddSetGroup(ISetGroup group)

@@ -20,6 +20,10 @@ namespace Components.PropertiesView.Model {
 		/// <summary>
 		/// Property isn't editable.
 		/// </summary>
-		Disabled = 2
+		Disabled = 2,
+
+		// Other names callers use: a deleted property is shown read-only, any other is editable.
+		ReadOnly = Deleted,
+		Editable = None
 	}
 }

@@ -27,5 +27,12 @@ namespace Components.TableView.Model {
 		public string Text { get; set; }
 
 		public string ImageKey { get; set; }
+
+		/// <summary>
+		/// Called when the cell becomes selected; multiValueIndex is the value chosen in a
+		/// multi-value cell, 0 otherwise.
+		/// </summary>
+		protected virtual void OnSelect(int multiValueIndex) {
+		}
 	}
 }

@@ -11,6 +11,9 @@ namespace Components.TableView.Model {
         Image,
         TextAndImage,
         BoundImage,
-        Button
+        Button,
+        String,
+        Date,
+        Number
     }
 }

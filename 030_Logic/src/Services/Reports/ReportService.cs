@@ -299,6 +299,35 @@ namespace Logic.Services.Reports
 		    }
 		}
 
+	    /// <summary>
+	    /// The examiner's manual evidence, a group per kind (camera, phone), media type and model
+	    /// type, in that order; excluded files are left out, and kinds without evidence give no
+	    /// group.
+	    /// </summary>
+	    public IEnumerable<ReportSet.ManualEvidenceGroup> GenerateManualEvidenceGroups(ProjectState projectState)
+	    {
+	        var groups = new List<ReportSet.ManualEvidenceGroup>();
+	        if (projectState.DataStore.ManualEvidence == null)
+	            return groups;
+
+	        foreach (var evidenceOfType in projectState.DataStore.ManualEvidence.OrderBy(p => p.Key))
+	        {
+	            if (evidenceOfType.Value == null)
+	                continue;
+	            var byMedia = evidenceOfType.Value
+	                .Where(e => e.Node != null && !ExclusionManager.IsExcluded(e.Node.Id))
+	                .GroupBy(e => new { e.FileType, e.ModelType })
+	                .OrderBy(g => g.Key.FileType)
+	                .ThenBy(g => g.Key.ModelType == null ? string.Empty : g.Key.ModelType.Name);
+	            foreach (var media in byMedia)
+	            {
+	                groups.Add(new ReportSet.ManualEvidenceGroup(projectState, evidenceOfType.Key, media.Key.FileType, media.Key.ModelType,
+	                                                             media.Select(e => new ManualEvidenceExportedNode(e)).ToList()));
+	            }
+	        }
+	        return groups;
+	    }
+
 	    public ReportSet.ISetGroup GenerateEntityBookmarksGroups(ProjectState projectState, bool defaultSortings = false)
 	    {
             //Selecting to ordering

@@ -120,7 +120,7 @@ namespace Logic.Services.Reports
         /// <param name="categoryField">category field</param>
         /// <returns></returns>
         public static List<SortTableViewDescription> GetSortDescriptions(Guid projectGuid, Type modelType,
-                                                                         string categoryName, string categoryField)
+                                                                         string categoryName = null, string categoryField = null)
         {
             // All three keys must match exactly; a null categoryName or categoryField matches only
             // entries stored with null.
@@ -143,7 +143,7 @@ namespace Logic.Services.Reports
         /// <param name="categoryField">category field</param>
         /// <returns></returns>
         public static List<SortTableViewDescription> GetReportSortDescriptions(Guid projectGuid, Type modelType,
-                                                                               string categoryName, string categoryField)
+                                                                               string categoryName = null, string categoryField = null)
         {
             if (!ProjectSortings.ContainsKey(projectGuid))
                 return null;

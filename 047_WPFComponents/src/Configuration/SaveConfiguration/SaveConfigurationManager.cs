@@ -481,7 +481,7 @@ namespace WPFComponents.Configuration.SaveConfiguration
                     Required = saving.Required,
                     Options = saving.Options,
                     DefaultValue = saving.DefaultValue,
-                    FieldType = result ? fieldType : AdditionalFieldType.Text,
+                    FieldType = result ? fieldType : AdditionalFieldType.String,
                     IsSystem = saving.IsSystem
                 };
         }

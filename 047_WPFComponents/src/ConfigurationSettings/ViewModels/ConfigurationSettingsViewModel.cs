@@ -8,7 +8,6 @@ using WPFComponents.Utils.MVVM;
 using WPFComponents.Workspace;
 using Zalvetor.Common.Services.Infrastructure;
 using Zalvetor.Common.Services.Interfaces.Licensing;
-using Logic.Configurations;
 using Logic.Services.ApplicationConfiguration;
 using Logic.Services.Project;
 using Services.Application;
@@ -215,7 +214,7 @@ namespace WPFComponents.ConfigurationSettings.ViewModels
                 }
 
                 ApplicationConfigurationService.Save();
-                ApplicationConfigurationService.UpdateApplication(ConfigurationUpdateSource.Configuration);
+                ApplicationConfigurationService.UpdateApplication(ConfigurationUpdateSource.UserConfigurationPages);
             }
             catch (Exception e)
             {

@@ -166,7 +166,7 @@ namespace WPFComponents.ConfigurationSettings.ViewModels
 			// next save.
 			var names = config.Plugins.Where(c => c is PostChainPluginConfigletV2).Select(p => ((PostChainPluginConfigletV2)p).PlugName);
 
-			var manager = ServiceManager.Get<ChainRepositoryDataManager>();
+			var manager = ServiceManager.Get<ChainRepositoryService>();
 			// Configured names with no plugin in the repository are left out; the list follows the
 			// repository's order.
 			var intersection = manager.GetPlugins().Where(c => names.Contains(c.Name));
@@ -188,7 +188,7 @@ namespace WPFComponents.ConfigurationSettings.ViewModels
 			if (AddPluginsNotice != null)
 			{
 				var notice = new NotificationEventArgs<IEnumerable<PluginDefinition>, IEnumerable<PluginDefinition>>();
-				var manager = ServiceManager.Get<ChainRepositoryDataManager>();
+				var manager = ServiceManager.Get<ChainRepositoryService>();
 				var allPlugins = manager.GetPlugins();
 				// Only user-defined plugins not already listed are offered; the view answers
 				// through Completed, which adds the chosen ones.

@@ -54,7 +54,7 @@ namespace WPFComponents.DataBinding.DeviceInfo
                 var deviceInfo = MetaDataField.Owner as Data.Device.DeviceInfo;
                 if (deviceInfo != null)
                 {
-                    DocumentService.AppendData(DeviceInfoController.GetDataContents(MetaDataField, DisplayMethod.Grid), deviceInfo.DataStore.ProjectState.Guid);
+                    DocumentService.AppendData(DeviceInfoController.GetDataContents(MetaDataField, DisplayMethod.Append), deviceInfo.DataStore.ProjectState.Guid);
                 }
             }
             base.OnClick();

@@ -130,12 +130,12 @@ namespace WPFComponents.DataBinding.EntityBookmark
 
             // Tables are matched on the short type name only, and the first match wins. A
             // placeholder is a grouping node whose children are searched one level down.
-            foreach (BaseNode datasource in _projectTreeService.GetNode(project.Guid, TreeNodeCategories.Datasources).Nodes)
+            foreach (BaseNode datasource in _projectTreeService.GetNode(project.Guid, TreeNodeCategories.AnalyzedData).Nodes)
             {
                 var modelCollection = datasource.Data as IModelCollection;
                 if (modelCollection == null)
                 {
-                    if (datasource.NodeCategory == TreeNodeCategories.Placeholder)
+                    if (datasource.NodeCategory == TreeNodeCategories.Unknown)
                     {
                         requestedNode =
                             datasource.Nodes.FirstOrDefault(

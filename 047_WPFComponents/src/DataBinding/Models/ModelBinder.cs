@@ -344,7 +344,7 @@ namespace WPFComponents.DataBinding.Models
         {
             if (Model.ModelCollection != null && Model.ModelCollection.DataStore != null)
             {
-                DocumentService.AppendData(ModelsController.GetDataContents(Field, multiValueIndex), Model.ModelCollection.DataStore.ProjectState.Guid);
+                DocumentService.AppendData(ModelsController.GetDataContents(Field, multiValueIndex, DisplayMethod.Append), Model.ModelCollection.DataStore.ProjectState.Guid);
             }
 
             base.OnSelect(multiValueIndex);

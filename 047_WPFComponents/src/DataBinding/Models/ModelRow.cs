@@ -71,7 +71,7 @@ namespace WPFComponents.DataBinding.Models
             // Selection only pushes details to the document view when the model belongs to a
             // collection with a data store, because the project guid comes from there.
             if (Model.ModelCollection != null && Model.ModelCollection.DataStore != null)
-                DocumentService.AppendData(ModelsController.GetDataContents(Model, DisplayMethod.Table), Model.ModelCollection.DataStore.ProjectState.Guid);
+                DocumentService.AppendData(ModelsController.GetDataContents(Model, DisplayMethod.Append), Model.ModelCollection.DataStore.ProjectState.Guid);
             base.OnSelect();
         }
 

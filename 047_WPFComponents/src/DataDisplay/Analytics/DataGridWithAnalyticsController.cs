@@ -1,5 +1,6 @@
 using WPFComponents.Core;
 using WPFComponents.DataDisplay.WPFTables;
+using WPFComponents.WPFGrid;
 
 namespace WPFComponents.DataDisplay.Analytics
 {

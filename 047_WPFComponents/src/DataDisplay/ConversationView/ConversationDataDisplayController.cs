@@ -4,6 +4,7 @@ using WPFComponents.Core;
 using Infrastructure;
 using Infrastructure.Interfaces.Data;
 using Services;
+using JumpService = Services.JumpService;
 
 #endregion
 

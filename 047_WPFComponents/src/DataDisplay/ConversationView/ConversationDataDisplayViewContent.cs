@@ -21,7 +21,7 @@ namespace WPFComponents.DataDisplay.ConversationView
 		public ConversationDataDisplayViewContent()
 		{
 			Title = ResourceService.GetString("ConversationDataDisplayViewContentTitle");
-			Icon = Resources.Document.ToImageSource();
+			Icon = Properties.Resources.Document.ToImageSource();
 
 			_conversationWindow = new ConversationControl();
 			Content = _conversationWindow;

@@ -107,7 +107,7 @@ namespace WPFComponents.DataDisplay.DatabaseView
         {
             get
             {
-                return _csvConfig.ExportEncoding == CSVEncoding.Unicode ? System.Text.Encoding.Unicode : System.Text.Encoding.UTF8;
+                return _csvConfig.ExportEncoding == CSVEncoding.UTF16 ? System.Text.Encoding.Unicode : System.Text.Encoding.UTF8;
             }
         }
 

@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using System.Collections.Generic;
 using Zalvetor.Common.Services.Infrastructure;
 using Data;
@@ -66,7 +67,7 @@ namespace WPFComponents.DataDisplay.ExtractionData
 
             _projectId = projectState.Guid;
 
-            var node = ServiceManager.Get<ProjectTreeService>().GetNode(projectState.Guid, TreeNodeCategories.Files);
+            var node = ServiceManager.Get<ProjectTreeService>().GetNode(projectState.Guid, TreeNodeCategories.DataFiles);
 
             var fileNode = node.Nodes
                 .OfType<DataFileNode>()

@@ -3,7 +3,6 @@ using Infrastructure;
 using Services.JumpService;
 using WPFComponents.Core;
 using Zalvetor.Common.Services.Infrastructure;
-using Infrastructure.Events.Webview;
 
 namespace WPFComponents.DataDisplay.ExtractionData
 {

@@ -15,6 +15,7 @@ using Logic.Services.CaseInformation;
 using ReportBase;
 using Services.Configuration;
 using Services.Trace;
+using TraceLevel = Services.Trace.TraceLevel;
 using Data;
 using Data.Core;
 using Data.Files;

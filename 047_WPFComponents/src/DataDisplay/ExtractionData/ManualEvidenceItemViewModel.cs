@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using System.Windows.Media.Imaging;
 using Zalvetor.Common.Services.Infrastructure;
 using Zalvetor.Logger;
@@ -13,7 +14,6 @@ using Data.ViewModels;
 using Infrastructure;
 using Infrastructure.Interfaces.Data;
 using Infrastructure.Interfaces.Tree;
-using Infrastructure.Utils;
 using ReportBase.ReportSet;
 using WPFComponents.Core;
 using WPFComponents.DataControllers;
@@ -77,15 +77,15 @@ namespace WPFComponents.DataDisplay.ExtractionData
 
             //Get the corresponding node from the ProjectTree (if exists) and set its GUID (the id)
             ITreeNode manualEvidenceCategoryNode;
-            // EvidenceMedia is looked up under its own tree category; every other evidence type is
-            // looked up under CloudMedia.
+            // EvidenceMedia is looked up under the camera evidence category; every other evidence
+            // type is looked up under the phone evidence category.
             if (manualEvidenceType == ManualEvidenceType.EvidenceMedia)
             {
-                manualEvidenceCategoryNode = ServiceManager.Get<ProjectTreeService>().GetNode(projectState.Guid, TreeNodeCategories.EvidenceMedia, null);
+                manualEvidenceCategoryNode = ServiceManager.Get<ProjectTreeService>().GetNode(projectState.Guid, TreeNodeCategories.CameraEvidence, null);
             }
             else
             {
-                manualEvidenceCategoryNode = ServiceManager.Get<ProjectTreeService>().GetNode(projectState.Guid, TreeNodeCategories.CloudMedia, null);
+                manualEvidenceCategoryNode = ServiceManager.Get<ProjectTreeService>().GetNode(projectState.Guid, TreeNodeCategories.PhoneEvidence, null);
             }
 
             // The path is category node, then the node with the same model type, then the node

@@ -2,7 +2,6 @@ using Infrastructure;
 using Infrastructure.Interfaces.Data;
 using WPFComponents.Core;
 using Services.JumpService;
-using Infrastructure.Interfaces.Data.Types.Geo;
 
 namespace WPFComponents.DataDisplay.Map
 {

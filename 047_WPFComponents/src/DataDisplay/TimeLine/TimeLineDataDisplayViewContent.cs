@@ -3,7 +3,6 @@ using System.Windows;
 using Common.Resources;
 using Data.Models;
 using Infrastructure;
-using Infrastructure.Events.Search;
 using Infrastructure.Interfaces.Data;
 using Logic.DataContent;
 using WPFComponents.Core;

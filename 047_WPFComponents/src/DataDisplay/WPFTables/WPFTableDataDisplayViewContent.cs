@@ -12,13 +12,11 @@ using Data.Models;
 using Logic;
 using Logic.DataContent;
 using Logic.Services;
-using Logic.Services.EventFlags;
 using Logic.Services.Media;
 using Logic.Services.Project;
 using Logic.Services.WatchLists;
 using Services.JumpService;
 using Services.Logger;
-using Services.Thread;
 using Services.WatchLists;
 using Utils;
 using WPFComponents;
@@ -26,7 +24,6 @@ using WPFComponents.Core;
 using WPFComponents.ModelPresenter;
 using WPFComponents.ModelViewers.WpfDataGrid;
 using WPFComponents.WPFGrid;
-using Point = Data.Point;
 
 namespace WPFComponents.DataDisplay.WPFTables
 {

@@ -6,7 +6,6 @@ using Data.Models;
 using Infrastructure;
 using Infrastructure.Interfaces.Data;
 using Infrastructure.Interfaces.Tree;
-using Infrastructure.Models;
 using Logic.DataContent;
 using Logic.Services.Project;
 using WPFComponents.Services.Document;
@@ -50,7 +49,7 @@ namespace WPFComponents.DataDisplay.WatchListResults
                 if (mediaType == null)
                     return;
 
-                var dataFilesNode = _projectTreeService.GetNode(project.Guid, TreeNodeCategories.TreeFiles);
+                var dataFilesNode = _projectTreeService.GetNode(project.Guid, TreeNodeCategories.DataFiles);
                 // The cast in the loop assumes every child of the files node is a DataFileNode;
                 // the first one whose media type matches wins.
                 foreach (DataFileNode child in dataFilesNode.Nodes)
@@ -68,7 +67,7 @@ namespace WPFComponents.DataDisplay.WatchListResults
                 if (model == null)
                     return;
 
-                var modelsNode = _projectTreeService.GetNode(project.Guid, TreeNodeCategories.TreeModels);
+                var modelsNode = _projectTreeService.GetNode(project.Guid, TreeNodeCategories.AnalyzedData);
                 // The collection is looked up again by id in the project's own store, so a model
                 // whose collection is not in this store opens nothing.
                 var collection = project.DataStore.Models.FirstOrDefault(c => c.Id == model.ModelCollection.Id);

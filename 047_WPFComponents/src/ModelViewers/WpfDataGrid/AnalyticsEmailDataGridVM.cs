@@ -5,6 +5,7 @@ using WPFComponents.ModelPresenter;
 using Logic.Services.Reports;
 using Data.Analytics;
 using WPFComponents.ImageTable.AdvancedSearch;
+using WPFComponents.WPFGrid;
 
 namespace WPFComponents.ModelViewers.WpfDataGrid
 {

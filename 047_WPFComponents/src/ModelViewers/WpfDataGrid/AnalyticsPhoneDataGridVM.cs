@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using WPFComponents.ImageTable.AdvancedSearch;
 using WPFComponents.ModelPresenter;
-using WPFComponents.ModelViewers.Layout;
 using WPFComponents.WPFGrid;
 
 namespace WPFComponents.ModelViewers.WpfDataGrid

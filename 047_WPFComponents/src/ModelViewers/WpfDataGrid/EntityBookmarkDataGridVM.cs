@@ -4,6 +4,7 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows.Input;
+    using ICommand = System.Windows.Input.ICommand;
 
     using WPFComponents.Utils.MVVM;
     using WPFComponents.WPFGrid;
@@ -23,7 +24,6 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
     using Logic.Services.Reports;
     using global::Utils.Collections;
     using Logic.Services.Project;
-    using Infragistics.Windows.Editors;
     using global::Services.Messages;
     using MessageInput = global::Services.Messages.MessageInput;
     using MessageResponse = global::Services.Messages.MessageResponse;
@@ -184,7 +184,7 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
                         return;
                     }
 
-                    EntityBookmarkWindow.EntityBookmarkWindow bookmarkWindow = new EntityBookmarkWindow.EntityBookmarkWindow(entityBookmark.Entity, false);
+                    EntityBookmarkWindow bookmarkWindow = new EntityBookmarkWindow(entityBookmark.Entity, false);
                     WorkspaceManager.SetMainFormAsOwner(bookmarkWindow);
                     var ok = bookmarkWindow.ShowDialog();
 

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using Zalvetor.Common.Services.Interfaces;
 using Zalvetor.Common.Services.Infrastructure;
 using WPFComponents.Core;

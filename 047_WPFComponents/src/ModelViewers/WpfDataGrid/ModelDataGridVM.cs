@@ -42,6 +42,7 @@ using WPFComponents.Services.ConversationService;
 using WPFComponents.Services.Document;
 using WPFComponents.Utils;
 using WPFComponents.Utils.MVVM;
+using WPFComponents.Utils.Extensions;
 using WPFComponents.ViewModels;
 using WPFComponents.WPFGrid;
 using WPFComponents.WPFGrid.Rules;

@@ -8,7 +8,6 @@ using Common.Resources;
 using Data.Models;
 using Logic.Services.Project;
 using Logic.Services.Reports;
-using Logic.Services.Reports.Base.CategoryTable;
 using Services;
 using WPFComponents.DataVirtualization;
 using WPFComponents.ImageTable.AdvancedSearch;
@@ -341,8 +340,8 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
             if(searchField.Name == "TL_Position")
             {
                 var searchMode = string.IsNullOrEmpty(timelineVm.Position)
-                                     ? LocationsSearchMode.NoLocations
-                                     : LocationsSearchMode.HasLocations;
+                                     ? LocationsSearchMode.Without
+                                     : LocationsSearchMode.With;
                 return ((LocationsSearchField) searchField).Filter(searchMode);
             }
 

@@ -46,7 +46,7 @@ namespace WPFComponents.Plugins.AddRemovePlugins
         private void UninstallPlugins(IEnumerable<PluginDefinition> plugs)
         {
             var plugsToRemove = plugs.Where(c => c is UserDefinedPluginDefinition);
-            ChainRepositoryDataManager dataman = ServiceManager.Get<ChainRepositoryDataManager>();
+            ChainRepositoryService dataman = ServiceManager.Get<ChainRepositoryService>();
 
             foreach (PluginDefinition p in plugsToRemove)
             {
@@ -215,7 +215,7 @@ namespace WPFComponents.Plugins.AddRemovePlugins
                 return null;
             }
 
-            ChainRepositoryDataManager dataman = ServiceManager.Get<ChainRepositoryDataManager>();
+            ChainRepositoryService dataman = ServiceManager.Get<ChainRepositoryService>();
             dataman.AddPluginDefinition(installedPlugin);
 
             listPlugins.RefreshItems();

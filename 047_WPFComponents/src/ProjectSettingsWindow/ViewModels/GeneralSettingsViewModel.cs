@@ -9,6 +9,7 @@ using Logic.Services.TimeZone;
 using WPFComponents.Utils.MVVM;
 using WPFComponents.ViewModels;
 using WPFComponents.Windows;
+using Common.MapLibrary.Windows;
 using WPFComponents.Workspace;
 
 namespace WPFComponents.ProjectSettingsWindow.ViewModels

@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Data;
 using WPFComponents.ProjectSettingsWindow.ViewModels;
+using WPFComponents.Utils;
 using WPFComponents.Utils.MVVM;
 
 namespace WPFComponents.ProjectSettingsWindow.ViewModels

@@ -424,8 +424,6 @@ namespace WPFComponents.PythonShell.Language
                         return CommonImage.EventPublic;
                     if (Type == typeof(ReflectedField))
                         return CommonImage.FieldPublic;
-                    if (Type == typeof(OldClass))
-                        return CommonImage.ClassPublic;
                     if (Type == typeof(BuiltinFunction))
                         return CommonImage.MethodPublic;
                     if (Type.IsEnum)

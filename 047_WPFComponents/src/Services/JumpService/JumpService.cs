@@ -53,7 +53,7 @@ namespace WPFComponents.Services.JumpService
 				// "Map" data key instead of "WPFTableSelection".
 				if (type == typeof(Location))
 				{
-					node = _projectTreeService.GetNode(projectByEntity.Guid, TreeNodeCategories.Maps);
+					node = _projectTreeService.GetNode(projectByEntity.Guid, TreeNodeCategories.DeviceLocations);
 					isMapEntity = true;
 					break;
 				}
@@ -63,7 +63,7 @@ namespace WPFComponents.Services.JumpService
 					return;
 				}
 				bool isInstantMessage = type == typeof(InstantMessage);
-				ITreeNode tableNode = _projectTreeService.GetNode(projectByEntity.Guid, TreeNodeCategories.Table);
+				ITreeNode tableNode = _projectTreeService.GetNode(projectByEntity.Guid, TreeNodeCategories.AnalyzedData);
 				// A model held inside a multi-model field is shown within its owner's table, so
 				// the owner's type picks the table and the selection is sent as a search match.
 				if (model.ModelCollection is IMultiModelField multiModelField)
@@ -116,7 +116,7 @@ namespace WPFComponents.Services.JumpService
 				{
 					return;
 				}
-				ITreeNode mediaNode = _projectTreeService.GetNode(projectByEntity.Guid, TreeNodeCategories.Media);
+				ITreeNode mediaNode = _projectTreeService.GetNode(projectByEntity.Guid, TreeNodeCategories.DataFiles);
 				{
 					// Every child of the media node is cast to DataFileNode, so any other node
 					// type there throws.
@@ -133,7 +133,7 @@ namespace WPFComponents.Services.JumpService
 			}
 			// Every other target type, timeline included, opens the timeline node.
 			default:
-				node = _projectTreeService.GetNode(projectByEntity.Guid, TreeNodeCategories.Timeline);
+				node = _projectTreeService.GetNode(projectByEntity.Guid, TreeNodeCategories.TimeLine);
 				break;
 			}
 			if (node == null)

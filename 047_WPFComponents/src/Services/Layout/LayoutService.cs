@@ -16,6 +16,9 @@ using WPFComponents.Workspace;
 
 namespace WPFComponents.Services.Layout
 {
+    // The namespace WPFComponents.Services.TableLayout would hide the type otherwise.
+    using TableLayout = WPFComponents.ModelPresenter.TableLayout;
+
     /// <summary>
     /// Loads and saves the dock arrangement; Initialize must run before any load or save.
     /// </summary>

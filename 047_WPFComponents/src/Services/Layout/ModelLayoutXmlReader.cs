@@ -13,13 +13,15 @@ using Services.Logger;
 
 using Common.Resources;
 using WPFComponents.ModelPresenter;
-using WPFComponents.ViewContent;
 using WPFComponents.WPFGrid;
 using WPFComponents.Workspace;
 
 
 namespace WPFComponents.Services.Layout
 {
+    // The namespace WPFComponents.Services.TableLayout would hide the type otherwise.
+    using TableLayout = WPFComponents.ModelPresenter.TableLayout;
+
     /// <summary>
     /// Reads and writes per-model column and pane settings in a user XML file that is seeded from
     /// the embedded defaults. All public access runs under ThreadSafeLock.

@@ -137,12 +137,12 @@ namespace WPFComponents.Services.ProjectTree
                 return null;
             }
 
-            ITreeNode root = GetNode(phoneState.Guid, TreeNodeCategories.RangeMemory);
+            ITreeNode root = GetNode(phoneState.Guid, TreeNodeCategories.MemoryRanges);
             return GetFromMemoryNode(root, memoryNode);
         }
 
         /// <summary>
-        /// Tries the FileSystem, ManualFileSystem and ExtractedFileSystem subtrees in that order,
+        /// Tries the file system, camera evidence and phone evidence subtrees in that order,
         /// and the first match wins.
         /// </summary>
         public ITreeNode GetFileSystemNodeFromNode(Node node)
@@ -175,7 +175,7 @@ namespace WPFComponents.Services.ProjectTree
                 return null;
             }
 
-            ITreeNode projectNode = GetNode(projectState.Guid, TreeNodeCategories.FileSystem);
+            ITreeNode projectNode = GetNode(projectState.Guid, TreeNodeCategories.FileSystems);
             ITreeNode ret = projectNode == null ? null : GetProjectNode(projectNode, node);
 
             if (ret != null)
@@ -183,7 +183,7 @@ namespace WPFComponents.Services.ProjectTree
                 return ret;
             }
 
-            projectNode = GetNode(projectState.Guid, TreeNodeCategories.ManualFileSystem);
+            projectNode = GetNode(projectState.Guid, TreeNodeCategories.CameraEvidence);
 
             if (projectNode != null)
             {
@@ -194,7 +194,7 @@ namespace WPFComponents.Services.ProjectTree
                 }
             }
 
-            projectNode = GetNode(projectState.Guid, TreeNodeCategories.ExtractedFileSystem);
+            projectNode = GetNode(projectState.Guid, TreeNodeCategories.PhoneEvidence);
 
             return projectNode == null ? null : GetProjectNode(projectNode, node);
         }

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Interactivity;
-using Microsoft.Scripting.Utils;
+using System.Collections.Generic;
 
 namespace WPFComponents.Utils.Behaviors
 {

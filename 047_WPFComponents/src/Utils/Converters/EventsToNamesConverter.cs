@@ -5,10 +5,8 @@ using System.Linq;
 using System.Windows.Data;
 using Common.Resources;
 using Common.Services;
-using Common.Utils.Images;
 using Data;
 using Data.Models;
-using Logic.ValueConverters.Utils;
 using Utils.Collections;
 
 namespace WPFComponents.Utils.Converters

@@ -60,7 +60,7 @@ namespace WPFComponents.Utils.MVVM
             set
             {
                 _scriptWrapper = value;
-                _scriptWrapper.Scope.SetVariable("executionSource", ScriptExecutionSource.QueryRunner);
+                _scriptWrapper.Scope.SetVariable("executionSource", ScriptExecutionSource.Shell);
                 UpdateScopeWithSelectedProject();
                 if (OnScriptUpdated != null) OnScriptUpdated(_scriptWrapper);
             }

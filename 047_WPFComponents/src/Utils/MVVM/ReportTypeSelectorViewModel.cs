@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.ComponentModel;
-using Logic.Services.Data;
 using Zalvetor.Common.Services.Infrastructure;
 using Common.Resources;
 using Logic.Services.Reports;

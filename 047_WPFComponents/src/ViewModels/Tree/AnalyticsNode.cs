@@ -4,18 +4,12 @@ using System;
 using DataStore;
 using Infrastructure.Interfaces.Data;
 using Infrastructure;
-using Infrastructure.Interfaces.Plugin;
-using Infrastructure.Menu;
-using Infrastructure.Attributes;
-using Infrastructure.Commands;
 using Common.Resources;
 using Utils.DebugUtils;
 using Logic.DataContent;
-using Infrastructure.Services.Tree;
 using WPFComponents.Presenters;
 using WPFComponents.ModelPresenter;
 using WPFComponents.Helpers;
-using WPFComponents.ViewModels.Tables;
 using Utils.Logging;
 using WPFComponents.Converters;
 using System.Windows;
@@ -24,9 +18,9 @@ using WPFComponents.DataBinding.Models;
 using WPFComponents.ModelPresenter.DataPresenter;
 using Microsoft.Practices.Prism.Events;
 using Infrastructure.Events.Project;
-using Infrastructure.Events.Cases;
 using WPFComponents.Usefull_Classes.Converters;
 using Data.Analytics;
+using Data;
 
 #endregion
 
@@ -42,7 +36,7 @@ namespace WPFComponents.ViewModels.Tree
         {
             IsExpanded = true;
             IsMainNode = true;
-            NodeCategory = TreeNodeCategories.AnalyticsMain;
+            NodeCategory = TreeNodeCategories.Analytics;
 
             // First lets create a project node
             var projectAnalyticsNode = new ProjectAnalyticsNode(project, this);

@@ -14,7 +14,7 @@ namespace WPFComponents.ViewModels.Tree
             : base(projectState.Guid, projectState, parent, ResourceService.GetString("GlobalCarving"), "pack://application:,,,/WPFComponents;component/Resources/Images/Tree/Carving.png")
         {
             IsExpanded = true;
-            NodeCategory = TreeNodeCategories.MainFilesCarving;
+            NodeCategory = TreeNodeCategories.Carving;
             Nodes.Add(new ImageCarvingNode(projectState, this));
         }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using Common.Resources;
-using Common.Utils.Extensions;
 using Data.Files;
 using Data.Tags;
 using Infrastructure;

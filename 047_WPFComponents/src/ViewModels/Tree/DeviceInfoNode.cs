@@ -20,7 +20,7 @@ namespace WPFComponents.ViewModels.Tree
         public DeviceInfoNode(Guid projectId, DeviceInfo devideInfo, BaseNode parent)
             : base(projectId, devideInfo, parent, ResourceService.GetString("GlobalDeviceInfo"), "pack://application:,,,/WPFComponents;component/Resources/phone.png")
         {
-            NodeCategory = Infrastructure.TreeNodeCategories.Report;
+            NodeCategory = Infrastructure.TreeNodeCategories.DeviceInfo;
         }
 
         public override bool CanBeOpened

@@ -8,7 +8,6 @@ using Infrastructure.Events.Project;
 using Infrastructure.Interfaces.Data;
 using Infrastructure.Interfaces.Tree;
 using Logic.DataContent;
-using Logic.Services.Dialog;
 using Logic.Services.Reports;
 using Microsoft.Practices.Prism.Events;
 using Utils.Collections;
@@ -38,7 +37,7 @@ namespace WPFComponents.ViewModels.Tree
             // loading.
             Title = string.Format("{0} (...)", LocalizedTitle);
 
-            NodeCategory = TreeNodeCategories.Location;
+            NodeCategory = TreeNodeCategories.DeviceLocations;
             IsMainNode = false;
             LocalizedName = LocalizedTitle;
 

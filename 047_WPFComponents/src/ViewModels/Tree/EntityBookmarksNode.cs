@@ -4,7 +4,6 @@ using Data.Store;
 using Infrastructure;
 using Infrastructure.Events.Project;
 using Infrastructure.Interfaces.Data;
-using Infrastructure.Interfaces.Infrastructure;
 using Logic.DataContent;
 using Logic.Services.Project;
 using CommonServiceLocator;

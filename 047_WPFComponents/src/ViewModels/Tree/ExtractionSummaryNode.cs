@@ -18,7 +18,7 @@ namespace WPFComponents.ViewModels.Tree
         public ExtractionSummaryNode(ProjectState projectState, BaseNode parent)
             : base(projectState.Guid, projectState, parent, ResourceService.GetString(@"PresentationProjectTreeProjectExtractionDataExtractionData"), "pack://application:,,,/WPFComponents;component/Resources/ExtractionSummary.png")
         {
-            NodeCategory = Infrastructure.TreeNodeCategories.Overview;
+            NodeCategory = Infrastructure.TreeNodeCategories.ExtractionSummary;
         }
 
         public override bool CanBeOpened

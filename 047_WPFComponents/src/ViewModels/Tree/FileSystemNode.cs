@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Diagnostics.CodeAnalysis;
-using LorroTix.UI.Utils;
 using Common.Resources;
 using Common.Utils;
 using Data.Files;
@@ -20,7 +19,6 @@ using Utils.Collections;
 using WPFComponents.Commands;
 using WPFComponents.DataControllers;
 using WPFComponents.Services.FileSystemDump;
-using WPFComponents.Services.Notificator;
 using WPFComponents.Services.StatusBar;
 
 namespace WPFComponents.ViewModels.Tree

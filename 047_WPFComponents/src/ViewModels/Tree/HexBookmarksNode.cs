@@ -17,7 +17,7 @@ namespace WPFComponents.ViewModels.Tree
         public HexBookmarksNode(ProjectState project, BaseNode parent)
             : base(project.Guid, project.DataStore.Models[typeof(HexBookmark)], parent, ResourceService.GetString("HexBookmarks"), "pack://application:,,,/WPFComponents;component/Resources/Images/Tree/hexbookmark_32.png")
         {
-            NodeCategory = TreeNodeCategories.HexBookmarks;
+            NodeCategory = TreeNodeCategories.Bookmarks;
         }
 
         /// <summary>

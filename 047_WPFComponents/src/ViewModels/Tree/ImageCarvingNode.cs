@@ -18,6 +18,7 @@ using Services.Logger;
 using Services.Trace;
 using System.Linq;
 using ApplicationCommands = WPFComponents.Commands.ApplicationCommands;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace WPFComponents.ViewModels.Tree
 {

@@ -4,7 +4,6 @@ using System.IO;
 using Data.Files;
 using Infrastructure;
 using Infrastructure.Interfaces.Data;
-using Logic.Services.GoToReference;
 using WPFComponents.DataControllers;
 using Data.Memory;
 

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Common.Resources;
 using Data.Store;
 using Infrastructure;
-using Logic.Services.GoToReference;
 
 namespace WPFComponents.ViewModels.Tree
 {
@@ -19,7 +18,7 @@ namespace WPFComponents.ViewModels.Tree
         {
             Collection = imageCollection;
             IsCountVisible = false;
-            NodeCategory = TreeNodeCategories.Multimedia;
+            NodeCategory = TreeNodeCategories.Images;
         }
 
         public override bool CanBeOpened

@@ -27,11 +27,11 @@ namespace WPFComponents.ViewModels.Tree
 		{
 			if (type == ManualEvidenceType.Camera)
 			{
-				NodeCategory = TreeNodeCategories.ManualCameras;
+				NodeCategory = TreeNodeCategories.CameraEvidence;
 			}
 			else
 			{
-				NodeCategory = TreeNodeCategories.ManualScans;
+				NodeCategory = TreeNodeCategories.PhoneEvidence;
 			}
 
 			KeepNodesSorted = true;

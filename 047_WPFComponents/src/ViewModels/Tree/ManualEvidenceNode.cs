@@ -12,7 +12,7 @@ namespace WPFComponents.ViewModels.Tree
 	public class ManualEvidenceNode : CollectionNode
 	{
 		public ManualEvidenceNode(Guid projectId, IList collection, BaseNode parent, string mediaType, string image)
-			: base(projectId, collection, parent, Data.Tags.MediaTags.GetLocalizedName(mediaType), image)
+			: base(projectId, collection, parent, global::Data.Tags.MediaTags.GetLocalizedName(mediaType), image)
 		{
 			MediaType = mediaType;
 		}
@@ -23,7 +23,7 @@ namespace WPFComponents.ViewModels.Tree
 		{
 			// The cast goes through object, so the collection must really implement
 			// IList<ManualEvidence>. Otherwise the cast throws at runtime.
-			return ManualEvidenceController.GetDataContents((IList<Data.Store.ManualEvidence>)(object)Collection, displayMethod, MediaType, ProjectId);
+			return ManualEvidenceController.GetDataContents((IList<global::Data.Store.ManualEvidence>)(object)Collection, displayMethod, MediaType, ProjectId);
 		}
 	}
 }

@@ -6,18 +6,12 @@ using System.Linq;
 using DataStore;
 using Infrastructure.Interfaces.Data;
 using Infrastructure;
-using Infrastructure.Interfaces.Plugin;
-using Infrastructure.Menu;
-using Infrastructure.Attributes;
-using Infrastructure.Commands;
 using Common.Resources;
 using Utils.DebugUtils;
 using Logic.DataContent;
-using Infrastructure.Services.Tree;
 using WPFComponents.Presenters;
 using WPFComponents.ModelPresenter;
 using WPFComponents.Helpers;
-using WPFComponents.ViewModels.Tables;
 using Utils.Logging;
 using WPFComponents.Converters;
 using System.Windows;
@@ -26,11 +20,9 @@ using WPFComponents.DataBinding.Models;
 using WPFComponents.ModelPresenter.DataPresenter;
 using Microsoft.Practices.Prism.Events;
 using Infrastructure.Events.Project;
-using Infrastructure.Events.Cases;
 using WPFComponents.Usefull_Classes.Converters;
 using Data;
 using WPFComponents.Services.Document;
-using Infrastructure.Services.MenuItem;
 using Utils.Collections;
 using System.Threading;
 using Data.Analytics;
@@ -50,7 +42,7 @@ namespace WPFComponents.ViewModels.Tree
             : base(project.Guid, project, parent, ResourceService.GetString("ProjectAnalytics"), "pack://application:,,,/WPFComponents;component/Resources/Images/Tree/Analytics.png")
         {
             IsExpanded = true;
-            NodeCategory = TreeNodeCategories.AnalyticsProject;
+            NodeCategory = TreeNodeCategories.ProjectAnalitics;
             _projectState = project;
 
             // These data store events can fire off the UI thread; the handlers below marshal to

@@ -10,6 +10,7 @@ using Infrastructure.Interfaces.Tree;
 using Logic.Services.Carving;
 using Logic.Services.Project;
 using WPFComponents.Commands;
+using ApplicationCommands = WPFComponents.Commands.ApplicationCommands;
 
 namespace WPFComponents.ViewModels.Tree {
 
@@ -35,7 +36,7 @@ namespace WPFComponents.ViewModels.Tree {
             SyncNewItems = true;
 
             Collection = projectState.Reports;
-            NodeCategory = TreeNodeCategories.ReportInfo;
+            NodeCategory = TreeNodeCategories.Reports;
 
             // These handlers are static-style service events, so every subscription here must be
             // removed on closing or dispose to let the node be collected.

@@ -12,7 +12,6 @@ using Infrastructure.Interfaces.Data;
 using Infrastructure.Interfaces.Tree;
 using WPFComponents.DataBinding.Models;
 using WPFComponents.Docking;
-using WPFComponents.ProjectTree.TimeLine;
 using WPFComponents.Workspace;
 using WPFComponents.WPFGrid;
 
@@ -54,7 +53,7 @@ namespace WPFComponents.ViewModels.Tree
             // Shows "(...)" until the project finishes loading, then the plain title is restored
             // in ProjectLoaded.
             Title = string.Format("{0} (...)", Title);
-            NodeCategory = TreeNodeCategories.Timeline;
+            NodeCategory = TreeNodeCategories.TimeLine;
             _modelStore = modelStore;
             _modelCollections = new List<IModelCollection>();
             IsCountVisible = true;

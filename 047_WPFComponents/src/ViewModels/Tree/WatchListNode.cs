@@ -141,7 +141,7 @@ namespace WPFComponents.ViewModels.Tree
                                         
                 // Uses the first data content, which is always the single watch-list results
                 // content.
-                controller.Display(GetDataContents(DisplayMethod.TableView).FirstOrDefault());
+                controller.Display(GetDataContents(DisplayMethod.TableView).FirstOrDefault(), DisplayMethod.TableView);
                 search = controller.ViewContent;
             }
             defaultWorkitem.ShowView(search, WPFComponents.Core.ViewStyle.Docking, DockingState.DockBottom, true);
@@ -157,7 +157,7 @@ namespace WPFComponents.ViewModels.Tree
             var viewContent = defaultWorkitem.ViewContents.FirstOrDefault(v => v.Guid == this.Id);
 
             if (viewContent != null)
-                viewContent.Close();
+                viewContent.Close(false);
 
             ProjectService.ProjectClosed -= OnProjectClosed;
         }

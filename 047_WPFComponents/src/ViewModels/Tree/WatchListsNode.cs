@@ -10,7 +10,6 @@ using Data.Models;
 using Data.Store;
 using Data.Tags;
 using Infrastructure;
-using Infrastructure.Events.Commands;
 using Infrastructure.Events.Project;
 using Infrastructure.Interfaces.Data;
 using Infrastructure.Interfaces.Tree;
@@ -58,7 +57,7 @@ namespace WPFComponents.ViewModels.Tree
             Collection = project.ActiveWatchLists;
             NodeCategory = TreeNodeCategories.WatchLists;
             EventAggregator.GetEvent<TagActionEvent>().Subscribe(OnTagAction);
-            EventAggregator.GetEvent<Services.Translation.TranslationChangedEvent>().Subscribe(OnTranslationChanged, ThreadOption.UIThread);
+            EventAggregator.GetEvent<global::Services.Translation.TranslationChangedEvent>().Subscribe(OnTranslationChanged, ThreadOption.UIThread);
             // Only the store-level event is hooked here; per-collection handlers are attached when
             // the store raises Add or Reset.
             _project.DataStore.Models.CollectionChanged += ModelStoreCollectionChanged;
@@ -69,7 +68,7 @@ namespace WPFComponents.ViewModels.Tree
             WatchListSearchService.AddActiveWatchLists(_project);
         }
 
-        private void OnTranslationChanged(Services.Translation.TranslationChangedEventArgs e)
+        private void OnTranslationChanged(global::Services.Translation.TranslationChangedEventArgs e)
         {
             // Nothing to refresh until at least one watch list child exists, which skips the full
             // walk of every model collection.
@@ -165,7 +164,7 @@ namespace WPFComponents.ViewModels.Tree
                             eventArgs.Node.PropertyChanged -= NodePropertyChanged;
                             // Untagging drops every result for that node in this list, whatever
                             // term produced it.
-                            wl.WatchListData.Results.RemoveWhere(r => r.Item.Id == eventArgs.Node.Id);
+                            wl.WatchListData.Results.RemoveWhere(r => r.ItemId == eventArgs.Node.Id);
                             break;
                     }
                 }
@@ -241,7 +240,7 @@ namespace WPFComponents.ViewModels.Tree
                                     // The Id is copied to a local before the lambda captures it.
                                     var id = item.Id;
                                     item.PropertyChanged -= ModelPropertyChanged;
-                                    wl.WatchListData.Results.RemoveWhere(r => r.Item.Id == id);
+                                    wl.WatchListData.Results.RemoveWhere(r => r.ItemId == id);
                             }
                             break;
                     }
@@ -282,7 +281,7 @@ namespace WPFComponents.ViewModels.Tree
             }
             catch (Exception ex)
             {
-                Services.Logger.ServiceLog.Error(ex);
+                global::Services.Logger.ServiceLog.Error(ex);
             }
         }
 
@@ -310,7 +309,7 @@ namespace WPFComponents.ViewModels.Tree
                     // is still in the list are dropped.
                     if (!results.Any())
                     {
-                        wl.WatchListData.Results.RemoveWhere(r => r.Item.Id == model.Id && r.ProjectId == _project.Guid &&
+                        wl.WatchListData.Results.RemoveWhere(r => r.ItemId == model.Id && r.ProjectId == _project.Guid &&
                                                                   terms.Select(t => t.SearchString).Contains(r.SearchTerm.SearchString));
                     }
                     else
@@ -320,7 +319,7 @@ namespace WPFComponents.ViewModels.Tree
                             var term = result.SearchTerm;
                             // Existing results are updated in place by matching item and term, so
                             // the view keeps the same entries and only Matches changes.
-                            var oldResult = wl.WatchListData.Results.FirstOrDefault(r => r.Item.Id == model.Id && r.SearchTerm.Equals(term));
+                            var oldResult = wl.WatchListData.Results.FirstOrDefault(r => r.ItemId == model.Id && r.SearchTerm.Equals(term));
                             if (oldResult != null)
                             {
                                 oldResult.Matches = result.Matches;
@@ -332,7 +331,7 @@ namespace WPFComponents.ViewModels.Tree
                         }
                         // After the update, results for this model whose term is no longer in the
                         // list are removed.
-                        wl.WatchListData.Results.RemoveWhere(r => r.Item.Id == model.Id && r.ProjectId == _project.Guid &&
+                        wl.WatchListData.Results.RemoveWhere(r => r.ItemId == model.Id && r.ProjectId == _project.Guid &&
                                                                   !terms.Select(t => t.SearchString).Contains(r.SearchTerm.SearchString));
                     }
                 }
@@ -362,7 +361,7 @@ namespace WPFComponents.ViewModels.Tree
                     var found = WatchListSearchService.SearchNodeByTerms(node, wl.Terms, _project);
                     // Old results are removed before the new search results are added, so
                     // re-running never leaves duplicates for this node.
-                    wl.WatchListData.Results.RemoveWhere(r => r.Item.Id == node.Id);
+                    wl.WatchListData.Results.RemoveWhere(r => r.ItemId == node.Id);
                     if (!found.Any()) continue;
                     foreach (var result in found)
                     {

@@ -8,7 +8,7 @@ namespace WPFComponents.WatchList.Utils
     /// <summary>
     /// Converts between Color and "#rrggbb" or "#aarrggbb" text.
     /// </summary>
-    public class ColorTranslateHelper
+    public static class ColorTranslateHelper
     {
         private const int LENGTH_WITH_ALPHA = 8;
 
@@ -19,7 +19,7 @@ namespace WPFComponents.WatchList.Utils
         /// </summary>
         /// <param name="color"></param>
         /// <returns></returns>
-        public static string ColorToHexString(Color color)
+        public static string ColorToHexString(this Color color)
         {
             // Alpha is not written, so a colour read back is always opaque. Example: R=255, G=128,
             // B=0 gives "#ff8000".
@@ -31,7 +31,7 @@ namespace WPFComponents.WatchList.Utils
         /// </summary>
         /// <param name="hexColor"></param>
         /// <returns></returns>
-        public static Color HexStringToColor(string hexColor)
+        public static Color HexStringToColor(this string hexColor)
         {
             if (hexColor == null)
                 throw new ArgumentNullException("hexCode");

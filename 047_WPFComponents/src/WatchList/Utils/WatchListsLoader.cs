@@ -38,7 +38,7 @@ namespace WPFComponents.WatchList.Utils
             List<string> tags = new List<string>();
             foreach(var v in watchList.SelectedViewsTree)
             {
-                var ts = v.GetSelectedTagsWithinTree();
+                var ts = TreeDataTypeNodeVM.GetSelectedTagsWithinTree(v);
                 if(ts.Count() > 0)
                 {
                     tags.AddRange(ts);

@@ -1,4 +1,3 @@
-using Logic.Services.Client;
 using WPFComponents.Core;
 
 namespace WPFComponents.Workspace.Command

@@ -96,9 +96,9 @@ namespace WPFComponents.Workspace.Command
                 // extract call.
                 var imagesToExtract = imagesCarvingViewModel.Images.Where(i => i.IsSelected);
 
-                global::Services.Trace.TraceService.Trace(global::Services.Trace.TraceLevel.Information, @"Starting carving...");
+                global::Services.Trace.TraceService.Trace(global::Services.Trace.TraceLevel.Info, @"Starting carving...");
                 LoggerService.WriteInfo(@"Scan type: " + imagesCarvingViewModel.ScanType, new object[0]);
-                global::Services.Trace.TraceService.Trace(global::Services.Trace.TraceLevel.Information, @"Scanning: {0}",
+                global::Services.Trace.TraceService.Trace(global::Services.Trace.TraceLevel.Info, @"Scanning: {0}",
                     (imagesCarvingViewModel.IsUnallocated)
                         ? "Unallocated"
                         : string.Join(",", imagesToExtract));

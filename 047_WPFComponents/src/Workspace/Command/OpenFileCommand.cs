@@ -2,7 +2,6 @@ using Zalvetor.Common.Services.Common.Ufd;
 using Zalvetor.Common.Services.Infrastructure;
 using Zalvetor.Common.Services.Interfaces.Diagnostics;
 using Zalvetor.Common.Services.Interfaces.Licensing;
-using Zalvetor.Common.Services.Ufed.Extensions;
 using Zalvetor.Logger;
 using Zalvetor.Physical.Chains.Domain;
 using Common.Resources;
@@ -24,7 +23,6 @@ using Logic.Services.ImageVerify;
 using Logic.Services.Plugins;
 using Logic.Services.Project;
 using Logic.Services.RecentFiles;
-using Logic.Services.Sdb;
 using Logic.Sessions;
 using Plugins;
 using System;
@@ -718,7 +716,7 @@ namespace WPFComponents.Workspace.Command
                 RecentFilesService.UpdateRecentFileEntry(projectState);
             }
 
-            ITreeNode node = _projectTreeService.GetNode(projectState.Guid, TreeNodeCategories.Project, null);
+            ITreeNode node = _projectTreeService.GetNode(projectState.Guid, TreeNodeCategories.ExtractionSummary, null);
             if (node != null)
             {
                 WorkspaceManager.SafeThreadCall(() => DocumentService.Open(node, projectState.Guid));

@@ -20,6 +20,7 @@ using Data.Files;
 using System.Collections.Generic;
 using System.IO;
 using Data;
+using Data.EntityKey;
 using Data.Memory;
 using Infrastructure.Interfaces.Tree;
 using WPFComponents.DataDisplay.ConversationView;
@@ -347,7 +348,7 @@ namespace WPFComponents.Workspace.Command
             var sb = new StringBuilder();
             // The loop condition is checked before the first step. A node that already has a
             // category, or has no parent, returns an empty string.
-            for (var n = node; n.Parent != null && n.NodeCategory == TreeNodeCategories.None; n = n.Parent )
+            for (var n = node; n.Parent != null && n.NodeCategory == TreeNodeCategories.Unknown; n = n.Parent )
             {
                 sb.Insert(0, string.Format("{0}\\", n.DataContentTitle));
             }
@@ -361,7 +362,7 @@ namespace WPFComponents.Workspace.Command
         private static TreeNodeCategories GetNodeCategory(ITreeNode node)
         {
             var current = node;
-            while (current.Parent != null && current.NodeCategory == TreeNodeCategories.None) current = current.Parent;
+            while (current.Parent != null && current.NodeCategory == TreeNodeCategories.Unknown) current = current.Parent;
             return current.NodeCategory;
         }
 
@@ -840,12 +841,12 @@ namespace WPFComponents.Workspace.Command
         {
             // This is the recursive form of GetNodeCategory. It returns the nearest non-None
             // category on the path to the root, or None.
-            if (node.NodeCategory != TreeNodeCategories.None)
+            if (node.NodeCategory != TreeNodeCategories.Unknown)
             {
                 return node.NodeCategory;
             }
 
-            return node.Parent == null ? TreeNodeCategories.None : FindNodeCategory(node.Parent);
+            return node.Parent == null ? TreeNodeCategories.Unknown : FindNodeCategory(node.Parent);
         }
 
         private static IEnumerable<SessionEntityBookmark> GetEntityBookrmarks(ProjectState activeProject)

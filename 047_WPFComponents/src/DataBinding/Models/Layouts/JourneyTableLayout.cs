@@ -4,7 +4,7 @@ using Data.Models.LocationModels;
 using Layouts;
 using Common.Resources;
 using ViewModels;
-using WPFComponents.ModelViewers.Journey;
+using WPFComponents.ModelViewers;
 
 namespace WPFComponents.DataBinding.Models.Layouts
 {

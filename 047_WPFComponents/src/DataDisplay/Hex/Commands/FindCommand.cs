@@ -33,7 +33,7 @@ namespace WPFComponents.DataDisplay.Hex.Commands
                             var dataSearchParams = (DataSearchParameters)findDialog.SearchParameters;
                             // Results go to a new tab or reuse the active search, depending on the
                             // chosen output target.
-                            var ctrl = dataSearchParams.SearchOutputTarget == FindOutputTarget.NewTab
+                            var ctrl = dataSearchParams.SearchOutputTarget == SearchOutputTarget.New
                                            ? _controller.CreateNewSearch()
                                            : _controller.GetActiveSearch();
 
@@ -54,7 +54,7 @@ namespace WPFComponents.DataDisplay.Hex.Commands
                             // String searches read ResultsOutputTarget, so the dialog's choice is
                             // copied across before it is used.
                             stringSearchParams.ResultsOutputTarget = findDialog.SearchParameters.SearchOutputTarget;
-                            var ctrl = stringSearchParams.ResultsOutputTarget == FindOutputTarget.NewTab
+                            var ctrl = stringSearchParams.ResultsOutputTarget == SearchOutputTarget.New
                                            ? _controller.CreateNewStrings()
                                            : _controller.GetActiveStrings();
 
@@ -66,7 +66,7 @@ namespace WPFComponents.DataDisplay.Hex.Commands
                     case SearchType.Regex:
                         {
                             var searchParams = (RegexSearchParameters)findDialog.SearchParameters;
-                            var controller = searchParams.SearchOutputTarget == FindOutputTarget.NewTab
+                            var controller = searchParams.SearchOutputTarget == SearchOutputTarget.New
                                                  ? _controller.CreateNewRegexSearch()
                                                  : _controller.GetActiveRegexSearch();
 

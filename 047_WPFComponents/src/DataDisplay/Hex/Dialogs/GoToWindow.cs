@@ -5,7 +5,7 @@ namespace WPFComponents.DataDisplay.Hex.Dialogs {
     using Components.AutoStrings;
 
     using Common.Resources;
-    using Services.Messages;
+    using global::Services.Messages;
 
     internal partial class GoToWindow : AutoStringsForm {
         /// <summary>

@@ -1,6 +1,6 @@
 namespace WPFComponents.DataDisplay.Hex.Dialogs {
-    using Services.Application;
-    using Services.Configuration;
+    using global::Services.Application;
+    using global::Services.Configuration;
 
     [ConfigurationSectionAttribute("RegexLibrary")]
     internal class RegexLibraryConfiguration : ConfigurationSection {

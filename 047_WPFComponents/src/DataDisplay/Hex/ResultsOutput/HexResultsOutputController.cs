@@ -4,7 +4,7 @@ using System.Drawing;
 using Common.Resources;
 using System.Windows.Forms;
 using System.Linq;
-using Common.Utils;
+using Components.VirtualListView;
 using Components.Search;
 using WPFComponents.DataDisplay.Hex.HexView;
 using Components.HexView;
@@ -91,7 +91,7 @@ namespace WPFComponents.DataDisplay.Hex.ResultsOutput
 
             if (changedItems > 0)
             {
-                if (e.Type == ItemsChangedEventArgs.ChangeType.Removed)
+                if (e.Type == ItemsChangedEventArgs.ChangeType.Remove)
                 {
                     // When the removed count equals the pending count, the whole level is cleared
                     // at once instead of by offset.
@@ -112,7 +112,7 @@ namespace WPFComponents.DataDisplay.Hex.ResultsOutput
                     }
                     dataDisplayControl.Redraw();
                 }
-                else if (e.Type == ItemsChangedEventArgs.ChangeType.Added)
+                else if (e.Type == ItemsChangedEventArgs.ChangeType.Add)
                 {
                     ResultsCollection items = new ResultsCollection();
                     foreach (ResultsListItem rli in e.ChangedItems)

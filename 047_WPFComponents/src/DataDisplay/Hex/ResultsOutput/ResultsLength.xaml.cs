@@ -16,10 +16,10 @@ namespace WPFComponents.DataDisplay.Hex.ResultsOutput
             // unlisted setting returns null.
             switch (HexDataDisplayerController.InfoBase)
             {
-                case HexInfoBase.DEC:
+                case HexInfoBase.Decimal:
                     display = this.Value.ToString();
                     break;
-                case HexInfoBase.HEX:
+                case HexInfoBase.Hex:
                     display = string.Format("0x{0:X}", this.Value);
                     break;
                 case HexInfoBase.Both:

@@ -87,13 +87,13 @@ namespace WPFComponents.DataDisplay.Hex.ResultsOutput
 			string result = null;
 			switch(numeralSystem)
 			{
-				case HexInfoBase.Dec:
+				case HexInfoBase.Decimal:
 					result = value.ToString();
 					break;
 				case HexInfoBase.Hex:
 					result = String.Format("0x{0:X}", value);
 					break;
-				case HexInfoBase.All:
+				case HexInfoBase.Both:
 					// Shows the value in both bases; for example, 255 becomes "255 / 0xFF".
 					result = String.Format("{0} / 0x{0:X}", value);
 					break;

@@ -16,10 +16,10 @@ namespace WPFComponents.DataDisplay.Hex.ResultsOutput
             // changes; an unmatched setting yields null.
             switch (HexDataDisplayerController.InfoBase)
             {
-                case HexInfoBase.DEC:
+                case HexInfoBase.Decimal:
                     display = this.Value.ToString();
                     break;
-                case HexInfoBase.HEX:
+                case HexInfoBase.Hex:
                     display = string.Format("0x{0:X}", this.Value);
                     break;
                 case HexInfoBase.Both:

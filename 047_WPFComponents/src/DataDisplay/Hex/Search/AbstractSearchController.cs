@@ -180,7 +180,7 @@ namespace WPFComponents.DataDisplay.Hex.Search
                                     additionalDataBefore = DecodeAddtionalData(stream, result.Offset - SearchParams.AdditionalData.ShowBeforeCount,
                                         SearchParams.AdditionalData.ShowBeforeLength, SearchParams.AdditionalData.BeforeType);
 
-                                    if (!String.IsNullOrEmpty(SearchParams.AdditionalData.ShowBeforeFilter))
+                                    if (!string.IsNullOrEmpty(SearchParams.AdditionalData.ShowBeforeFilter))
                                     {
                                         if (additionalDataBefore.IndexOf(SearchParams.AdditionalData.ShowBeforeFilter, StringComparison.InvariantCultureIgnoreCase) < 0)
                                         {
@@ -205,7 +205,7 @@ namespace WPFComponents.DataDisplay.Hex.Search
                                     additionalDataAfter = DecodeAddtionalData(stream, startOffset,
                                         SearchParams.AdditionalData.ShowAfterLength, SearchParams.AdditionalData.AfterType);
 
-                                    if (!String.IsNullOrEmpty(SearchParams.AdditionalData.ShowAfterFilter))
+                                    if (!string.IsNullOrEmpty(SearchParams.AdditionalData.ShowAfterFilter))
                                     {
                                         if (additionalDataAfter.IndexOf(SearchParams.AdditionalData.ShowAfterFilter, StringComparison.InvariantCultureIgnoreCase) < 0)
                                         {

@@ -278,10 +278,10 @@ namespace WPFComponents.Services.USBDumper.View
                 return;
             }
             USBDumperSelectionDialog.Instance.ShowDialog();
-            // The selection dialog is a shared modal instance. NotSelected means no dump type was
+            // The selection dialog is a shared modal instance. None means no dump type was
             // chosen, and nothing starts.
             USBDumpTypes selectedDumpType = USBDumperSelectionDialog.Instance.SelectedUSBDumpType;
-            if (selectedDumpType != USBDumpTypes.NotSelected)
+            if (selectedDumpType != USBDumpTypes.None)
             {
                 // The dump runs on a thread-pool thread through BeginInvoke, so the UI thread
                 // stays responsive. Every controller callback that touches controls must therefore

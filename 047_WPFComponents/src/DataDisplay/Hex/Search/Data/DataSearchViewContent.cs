@@ -1,4 +1,5 @@
 using Common.Resources;
+using WPFComponents.DataDisplay.Hex.ResultsOutput;
 
 namespace WPFComponents.DataDisplay.Hex.Search.Data
 {

@@ -1,0 +1,37 @@
+using System.ComponentModel;
+using System.Windows.Input;
+
+namespace Common.TimelineLibrary.Controls
+{
+    /// <summary>
+    /// An entry of the timeline's type menu: the kind of event it stands for, whether events of
+    /// that kind are shown, and the command the entry runs (with itself as the parameter).
+    /// </summary>
+    public class MenuModelTypeFilter : INotifyPropertyChanged
+    {
+        private bool _isActive;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public string Description { get; set; }
+
+        public bool IsActive
+        {
+            get { return _isActive; }
+            set
+            {
+                if (_isActive != value)
+                {
+                    _isActive = value;
+                    var handler = PropertyChanged;
+                    if (handler != null)
+                    {
+                        handler(this, new PropertyChangedEventArgs("IsActive"));
+                    }
+                }
+            }
+        }
+
+        public ICommand MenuCommand { get; set; }
+    }
+}

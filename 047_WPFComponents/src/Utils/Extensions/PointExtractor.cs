@@ -1,0 +1,23 @@
+using System.Windows;
+using Data.Models.LocationModels;
+using WPFComponents.ModelPresenter;
+
+namespace WPFComponents.Utils.Extensions
+{
+    /// <summary>
+    /// The map point of a row: X is the longitude and Y the latitude of the row's location, and
+    /// (0, 0) stands for a row with no usable position.
+    /// </summary>
+    public class PointExtractor
+    {
+        public Point GetLocation(ModelVM modelVm)
+        {
+            var location = modelVm == null ? null : modelVm.Data as ILocation;
+            if (location == null || !location.IsLocationValid)
+            {
+                return new Point(0, 0);
+            }
+            return new Point(location.PositionLongitude.Value, location.PositionLatitude.Value);
+        }
+    }
+}

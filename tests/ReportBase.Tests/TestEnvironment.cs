@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+using Services.Application;
+using Xunit;
+using Zalvetor.Common.Services.Infrastructure;
+
+// The configuration service keeps its sections in statics, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ReportBase.Tests
+{
+    /// <summary>
+    /// One program installation per test run: its run folder and its user settings folder (where
+    /// the settings store lives) are in a fresh temporary folder.
+    /// </summary>
+    internal static class TestEnvironment
+    {
+        private static readonly object _sync = new object();
+        private static bool _ready;
+
+        public static void Ensure()
+        {
+            lock (_sync)
+            {
+                if (_ready)
+                    return;
+
+                var root = Path.Combine(Path.GetTempPath(), "ReportBase.Tests." + Guid.NewGuid().ToString("N"));
+                var runPath = Path.Combine(root, "Program");
+                Directory.CreateDirectory(runPath);
+
+                // Mono reads the user's application data folder from XDG_CONFIG_HOME.
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "AppData"));
+                ApplicationService.RunPath = runPath;
+                ServiceManager.Register(() => new ApplicationService(false));
+                _ready = true;
+            }
+        }
+    }
+}
