@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using Services.Configuration;
 
 namespace ReportBase
 {
@@ -30,5 +31,13 @@ namespace ReportBase
         }
 
         public ObservableCollection<string> EnteredValues { get; set; }
+
+        public bool IsSystem { get; set; }
+
+        public bool Required { get; set; }
+
+        public AdditionalFieldType FieldType { get; set; }
+
+        public bool MultipleLines { get; set; }
     }
 }

@@ -13,9 +13,11 @@ namespace ReportBase
     /// is told in steps out of Count. The report's options are its ConfigurationOptions, which it
     /// enumerates.
     /// </summary>
-    public abstract class Report : IEnumerable<ConfigOption>, IDisposable
+    public abstract partial class Report : IEnumerable<ConfigOption>, IDisposable
     {
         private ReportInfoAttribute _reportInfo;
+
+        private ReportSet.Set _set;
 
         protected Report()
         {
@@ -38,7 +40,15 @@ namespace ReportBase
         /// <summary>
         /// What the report holds: the project and its groups of items.
         /// </summary>
-        public ReportSet.Set Set { get; set; }
+        public ReportSet.Set Set
+        {
+            get { return _set; }
+            set
+            {
+                _set = value;
+                SetChanged = true;
+            }
+        }
 
         /// <summary>
         /// The kind of report; by default the first ReportInfoAttribute of the report's class.
@@ -67,7 +77,7 @@ namespace ReportBase
         /// <summary>
         /// Set to stop the report; the writer checks it as it goes.
         /// </summary>
-        public bool Canceled { get; set; }
+        public virtual bool Canceled { get; set; }
 
         public bool IsFailed { get; protected set; }
 
@@ -125,6 +135,7 @@ namespace ReportBase
                     throw new InvalidOperationException("The report has no target path.");
                 }
                 Directory.CreateDirectory(TargetPath);
+                ApplyConfigurationOptions();
                 var files = SaveInternal(TargetPath);
                 if (files != null)
                 {
@@ -210,7 +221,7 @@ namespace ReportBase
         /// <summary>
         /// Tells that delta more steps were done, with what is being done.
         /// </summary>
-        protected void OnProgressChanged(int delta, string message)
+        protected void OnProgressChanged(string message, int delta)
         {
             var handler = ProgressChanged;
             if (handler != null)

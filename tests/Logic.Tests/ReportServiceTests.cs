@@ -43,7 +43,8 @@ namespace Logic.Tests
             Assert.Equal(new[] { sms }, set.Get<SMS>());
             Assert.True(set.HasData<SMS>());
             Assert.False(set.HasData<Note>());
-            Assert.Equal(new[] { "Messages", "Notes" }, set.ModelGroups.Select(g => g.Name));
+            Assert.Equal(new[] { "Messages" }, set.ModelGroups.Select(g => g.Name));
+            Assert.Equal(new[] { "Messages", "Notes" }, set.AllModelGroups.Select(g => g.Name));
             Assert.Empty(set.ActiveTaggedNodeGroups);
         }
     }

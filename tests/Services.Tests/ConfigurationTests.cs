@@ -89,6 +89,25 @@ namespace Services.Tests
         }
 
         [Fact]
+        public void ReloadedReportDefaultsAreGroupedOnceByTheirReportType()
+        {
+            var report = new ReportConfiguration();
+            report.InitializeProperties(true);
+            report.ReportDefaults.Add(new ReportDefaultConfiglet(typeof(bool), "IncludeImages", "PDF") { DbKey = "IncludeImages", Value = true });
+            report.ReportDefaults.Add(new ReportDefaultConfiglet(typeof(int), "MaxRows", "Excel") { DbKey = "MaxRows", Value = 500 });
+            report.Save();
+
+            // A second load of the same section, as after a change made by another process.
+            var stored = new ReportConfiguration();
+            stored.InitializeProperties(true);
+            stored.InitializeProperties(true);
+            var pdf = stored.ReportDefaults["PDF"].Single();
+            Assert.Equal("IncludeImages", pdf.Name);
+            Assert.Equal(true, pdf.Value);
+            Assert.Same(stored.ReportDefaults.Single(c => c.ReportType == "Excel"), stored.ReportDefaults["Excel"].Single());
+        }
+
+        [Fact]
         public void AChangeAnnouncedByAnotherProcessReloadsTheCachedSections()
         {
             InterProcessConfigurationService.Initialize();

@@ -67,6 +67,12 @@ namespace Services.Configuration
             }
         }
 
+        public void Clear()
+        {
+            base.Clear();
+            _indexItems.Clear();
+        }
+
         public bool Remove(TItem item)
         {
             if (base.Remove(item))
@@ -92,8 +98,8 @@ namespace Services.Configuration
         public override void Set(IEnumerable<Config> items)
         {
             base.Set(items);
-            // Indexes items produced by the base Set; existing index entries are not cleared
-            // first.
+            // The base Set replaced every item, so the index is rebuilt from the new ones.
+            _indexItems.Clear();
             foreach (TItem item in this)
             {
                 IndexItem(item);

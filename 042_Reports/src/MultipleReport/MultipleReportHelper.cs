@@ -1,7 +1,6 @@
 using ReportBase;
 using Reports.NewDocumentReport;
 using Reports.NewDocumentReport.Elements.Strings;
-using Reports.NewDocumentReport.Export;
 using Reports.NewExcelReport;
 using Reports.XmlReport;
 using Logic.Services.Reports;

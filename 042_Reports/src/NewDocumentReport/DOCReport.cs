@@ -8,8 +8,7 @@ using Reports.NewDocumentReport.Structure;
 using Reports.NewDocumentReport.Writers.DOC;
 using ReportBase.ReportSet;
 using Services.Logger;
-using Utils.StreamExtension;
-using iTextSharp.text;
+using ReportBase;
 using Reports.NewDocumentReport.Elements.Content;
 using Reports.NewDocumentReport.Elements.Strings;
 

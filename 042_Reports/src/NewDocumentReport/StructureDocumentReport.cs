@@ -157,6 +157,26 @@ namespace Reports.NewDocumentReport
 		public double NumberOfMessagesPerChat { get; set; }
 		public bool DisableCategorization { get; set; }
 		public StructureDocumentReportType ReportType { get; protected set; }
+
+		/// <summary>
+		/// The title a single report's table takes instead of the model type's plural name.
+		/// </summary>
+		public string AlternativeReportTitle { get; set; }
+
+		public bool IncludeTranslations
+		{
+			get { return Set.IncludeTranslations; }
+		}
+
+		public IEnumerable<ISetGroup> ModelGroups
+		{
+			get { return Set.ModelGroups; }
+		}
+
+		public IEnumerable<ISetGroup> AllModelGroups
+		{
+			get { return Set.AllModelGroups; }
+		}
 		#endregion
 
 		#region Methods
@@ -419,6 +439,11 @@ namespace Reports.NewDocumentReport
 
 		protected List<IElement> Structure = new List<IElement>();
 		#endregion
+
+		public string GetPluralName(Type type)
+		{
+			return ViewModels.ViewModelService.GetPluralName(type);
+		}
 
 		internal string GetCategoryForModel(Type type)
 		{

@@ -2,10 +2,8 @@ using Aspose.Cells;
 using Data.Fields;
 using Data.Models;
 using WPFComponents.ModelPresenter;
-using WPFComponents.ModelPresenter.Social;
 using Reports.NewExcelReport.Infra;
 using Utils;
-using WPFComponents.Utilities;
 
 namespace Reports.NewExcelReport
 {
@@ -14,7 +12,7 @@ namespace Reports.NewExcelReport
         /// <summary>
         /// Multiple notes in one cell are joined with a line of asterisks on its own line.
         /// </summary>
-        public static MultiFieldCellValue GetNotesValue(IMultiField notes)
+        public static MultiFieldCellValue GetNotesValue(this IMultiField notes)
         {
             return new MultiFieldCellValue(notes, "\n" + "* * * *" + "\n");
         }

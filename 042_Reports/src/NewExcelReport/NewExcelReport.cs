@@ -9,7 +9,6 @@ using Aspose.Cells.Tables;
 using Common.Resources;
 using Data;
 using Data.Analytics;
-using Data.Hashing;
 using Data.Models;
 using Logic;
 using ReportBase;
@@ -445,7 +444,7 @@ namespace Reports.NewExcelReport
                             var item = modelRow.Items[0] as Model;
                             if (item != null)
                             {
-                                modelRow.Cells.Add(new StringCellValue(WPFComponents.Utils.Converters.EnumToStringConverter.ConvertToString(item.DecodingConfidence)));
+                                modelRow.Cells.Add(new StringCellValue(Reports.Utils.EnumHelper.ToLocalizedString(item.DecodingConfidence)));
                             }
                         }
                     }

@@ -4,8 +4,6 @@ using Common.Resources;
 using Data.Fields;
 using Data.Files;
 using Data.Models;
-using Services.Data;
-using Services.Files;
 using Services.Helpers;
 using Services.Logger;
 using Services.Trace;

@@ -15,7 +15,6 @@ using ReportBase;
 using Services.Application;
 using Services.Logger;
 using Services.Trace;
-using Utils.Xml;
 using TraceLevel = Services.Trace.TraceLevel;
 
 namespace Reports.XmlReport
@@ -247,7 +246,7 @@ namespace Reports.XmlReport
             var metadata = new ReportMetaData
                                {
                                    CreatedByProduct =
-                                       ServiceManager.Get<ApplicationService>().IsUFEDReader
+                                       ServiceManager.Get<global::Services.Application.ApplicationService>().IsUFEDReader
                                            ? ReportMetaData.Product.UFDRVerifier
                                            : ReportMetaData.Product.UFED,
                                    IsGeneratedFromReport = Set.Project.Device == "REPORT"

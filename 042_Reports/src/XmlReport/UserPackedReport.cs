@@ -6,7 +6,6 @@ using Data;
 using ReportBase;
 using Services.Logger;
 using Services.Trace;
-using Utils.Xml;
 
 namespace Reports.XmlReport
 {

@@ -23,6 +23,7 @@ using Data.Tags;
 using Logic.Services.Reports;
 using ReportBase;
 using ReportBase.ReportSet;
+using SaveLinksHelper = ReportBase.ReportSet.SaveLinksHelper;
 using Services;
 using Services.Application;
 using Services.Logger;
@@ -428,7 +429,7 @@ namespace Reports.XmlReport
             WriteField("Description", new Field<string>(bookmark.Description));
             WriteField("CreationDate", new Field<TimeStamp>(bookmark.CreationDate));
             WriteField("LastModifiedDate", new Field<TimeStamp>(bookmark.LastModifiedDate));
-            WriteField("TextValue", bookmark.TextValue);
+            WriteField("TextValue", new Field<string>(bookmark.Format));
 
             writer.WriteEndElement();
         }

@@ -11,6 +11,20 @@ namespace Reports.XmlReport
     public class XmlUserPackage : XmlReport
     {
         /// <summary>
+        /// Whether the package holds the SHA-256 of each of its files, whatever the set asks.
+        /// </summary>
+        public bool ComputeSHA2 { get; set; }
+
+        protected override System.Collections.Generic.IEnumerable<string> SaveInternal(string path)
+        {
+            if (ComputeSHA2 && Set != null)
+            {
+                Set.CalculateSha256 = true;
+            }
+            return base.SaveInternal(path);
+        }
+
+        /// <summary>
         /// Everything the report writes passes through a CryptoStream over the new file, so the
         /// package on disk is never plain XML. FileMode.Create overwrites an existing file.
         /// </summary>

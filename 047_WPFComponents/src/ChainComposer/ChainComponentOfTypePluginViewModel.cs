@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Zalvetor.Physical.Chains.Domain;
-using Plugins.PlugInWrappers;
 
 namespace WPFComponents.ChainComposer
 {

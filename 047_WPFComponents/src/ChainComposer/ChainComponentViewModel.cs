@@ -1,5 +1,4 @@
 using Zalvetor.Physical.Chains.Domain;
-using Plugins.PlugInWrappers;
 
 namespace WPFComponents.ChainComposer
 {

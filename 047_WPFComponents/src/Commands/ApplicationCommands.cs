@@ -6,11 +6,9 @@ using Zalvetor.Common.Services.Infrastructure;
 using WPFComponents.Commands.Triggers;
 using WPFComponents.Commands.Triggers.Base;
 using WPFComponents.Services.FileSystemDump;
-using WPFComponents.Traces;
 using WPFComponents.Workspace;
 using WPFComponents.Workspace.Command;
 using Common.Resources;
-using WPFComponents.ExtractionData.View;
 
 namespace WPFComponents.Commands
 {

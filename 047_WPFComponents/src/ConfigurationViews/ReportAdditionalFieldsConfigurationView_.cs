@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Common.Resources;
 using ReportBase;
-using WPFComponents.ConfigurationViewModels;
 using WPFComponents.Reports;
 using WPFComponents.Utils.MVVM;
 

@@ -151,6 +151,19 @@ namespace WPFComponents.Core
             }
         }
 
+        /// <summary>
+        /// Closes the view whose Guid is given (a document's view carries the document's Guid);
+        /// nothing happens when no view of this work item has it.
+        /// </summary>
+        public void CloseView(System.Guid guid)
+        {
+            var view = _views.FirstOrDefault(v => v.Guid == guid);
+            if (view != null)
+            {
+                view.Close(true);
+            }
+        }
+
         public void CloseAllViews()
         {
             foreach (var view in _views.ToList())

@@ -3,17 +3,14 @@ using System.Collections.Generic;
 using System.Collections;
 using WPFComponents.DataBinding.Models;
 using WPFComponents.WPFGrid;
-using WPFComponents.DataControllers.Settings;
 using WPFComponents.DataControllers.DataContainers;
 using Infrastructure;
 using Logic.DataContent;
 using Data.Fields;
-using Data.Extensions.MultiFields;
 using Data.Memory;
 using Infrastructure.Interfaces.Data;
 using Data.Models;
 using Data.Models.LocationModels;
-using WPFComponents.DataControllers.Configurations;
 
 namespace WPFComponents.DataControllers
 {

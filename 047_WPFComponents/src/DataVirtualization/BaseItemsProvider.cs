@@ -300,6 +300,13 @@ namespace WPFComponents.DataVirtualization
 
         }
 
+        /// <summary>
+        /// Numbers the items; plain items carry no index, the model and file providers override it.
+        /// </summary>
+        public virtual void SetIndexes()
+        {
+        }
+
         public void Filter()
         {
             if (!CanFilter)

@@ -4,7 +4,6 @@ namespace WPFComponents.DataVirtualization
     using System.Collections;
     using System.Collections.Generic;
     using System.ComponentModel;
-    using WPFComponents.DataVirtualization.Observables;
     using WPFComponents.ModelPresenter;
 
     public class ModelDataProvider : ExcludeItemsProvider<ModelVM>

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Linq;
 using Common.Resources;
-using Common.Services;
 using Data;
 using Data.Files;
 using Logic.Services.Project;

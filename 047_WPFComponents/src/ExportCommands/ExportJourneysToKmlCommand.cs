@@ -26,7 +26,6 @@ using WPFComponents.ReportDialogBox;
 using WPFComponents.Services.ProgressDialog;
 using WPFComponents.Utils;
 using WPFComponents.Workspace;
-using WPFComponents.Workspace.WorkspaceForms;
 using TraceLevel = Services.Trace.TraceLevel;
 
 namespace WPFComponents.ExportCommands

@@ -36,7 +36,6 @@ namespace WPFComponents.ExportCommands
     using WPFComponents.Services.ProgressDialog;
     using WPFComponents.Utils;
     using WPFComponents.Workspace;
-    using WPFComponents.Workspace.WorkspaceForms;
 
     using TraceLevel = global::Services.Trace.TraceLevel;
 

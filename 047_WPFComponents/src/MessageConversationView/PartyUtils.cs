@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using DataExtractorService.Models;
 
 namespace WPFComponents.MessageConversationView
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Data.Analytics;
-using Data.Common;
 using Data.Core;
 using WPFComponents.VMCustomSort;
 

@@ -129,6 +129,21 @@ namespace WPFComponents.ModelPresenter
             get { return Instance == null || !Instance.HasContent; }
         }
 
+        private bool _isSelected;
+
+        public virtual bool IsSelected
+        {
+            get { return _isSelected; }
+            set
+            {
+                if (_isSelected != value)
+                {
+                    _isSelected = value;
+                    OnPropertyChanged("IsSelected");
+                }
+            }
+        }
+
         public bool IsDisposed { get; protected set; }
 
         public virtual SelectedModelFieldVM GetSelectedField(string value, MemoryRange source)

@@ -1,13 +1,8 @@
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using Annotations;
-using Data.Annotations;
-using Data.Annotations.GraphEntries;
 using Data.Fields;
-using Data.Graph;
 using Data.Models;
-using WPFComponents.Annotations;
 
 namespace WPFComponents.ModelPresenter
 {

@@ -1,5 +1,4 @@
 using Data;
-using Data.Models.ArtifactModels;
 using Data.Models.LocationModels;
 using Services.Logger;
 using System;

@@ -1,10 +1,7 @@
 using Data.Fields;
 using Data.Files;
-using Data.Log;
 using Data.Memory;
 using Data.Models;
-using Data.Modifications;
-using OpenFileService;
 using WPFComponents.ModelPresenter.FactoryVM;
 
 namespace WPFComponents.ModelPresenter

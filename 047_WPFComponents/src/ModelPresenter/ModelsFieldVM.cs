@@ -3,8 +3,6 @@ using System.Linq;
 using Data.Fields;
 using Data.Memory;
 using Data.Models;
-using Utils.Memory;
-using Utils.Views;
 using WPFComponents.Utils;
 
 namespace WPFComponents.ModelPresenter

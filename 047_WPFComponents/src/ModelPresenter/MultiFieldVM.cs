@@ -2,11 +2,8 @@ using System.Globalization;
 using System.Linq;
 using Data.Fields;
 using Data.Files;
-using Data.Log;
 using Data.Memory;
 using Data.Models;
-using Data.Modifications;
-using OpenFileService;
 using Services.Translation;
 using WPFComponents.ModelPresenter.FactoryVM;
 

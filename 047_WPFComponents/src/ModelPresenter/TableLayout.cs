@@ -4,7 +4,6 @@ using System.Windows;
 using Common.Resources;
 using Data.Core;
 using Data.Models;
-using WPFComponents.VMs;
 using WPFComponents.WPFGrid;
 
 namespace WPFComponents.ModelPresenter

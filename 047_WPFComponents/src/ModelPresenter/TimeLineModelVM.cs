@@ -1,27 +1,17 @@
 using System;
 using System.Collections.Generic;
-using Data.DomainModel;
 using Data.Models;
 using Common.Resources;
 using Data.Files;
 using Data.Core;
 using Services.JumpService;
 using System.Linq;
-using TaskProgress;
 using Data;
-using Data.Log;
-using Data.Models.SchemaModels;
-using Common.Helpers;
-using Data.DataExtraction;
 using Data.Fields;
-using Data.Modifications;
 using Logic.Services.FileSave;
 using Utils;
-using Utils.Helpers;
 using Utils.Types;
 using FactoryVM = WPFComponents.ModelPresenter.FactoryVM;
-using WPFComponents.VMs;
-using Data.Helpers;
 
 
 namespace WPFComponents.ModelPresenter

@@ -4,8 +4,6 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Windows.Forms;
 using Common.Resources;
-using LorroTix.Common.Data.Models;
-using WPFComponents.General.ModelGrid;
 using Data;
 using Data.Models;
 using Data.Store;

@@ -21,7 +21,6 @@ using Logic.DataContent;
 using Logic.Services.Project;
 using Logic.Services.WatchLists;
 using Microsoft.Practices.Prism.Events;
-using Serializers.Xml.Project;
 using Services;
 using Utils.Collections;
 using WPFComponents.Core;

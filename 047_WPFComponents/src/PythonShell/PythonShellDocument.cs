@@ -189,7 +189,7 @@ namespace WPFComponents.PythonShell
         private void SetOutputStream()
         {
             var sys = IronPython.Hosting.Python.GetSysModule(Engine);
-            Engine.SetVariable(sys, "stdout", _writer);
+            sys.SetVariable("stdout", _writer);
         }
 
         internal TaggedRangeStore TaggedRangeStore

@@ -35,17 +35,6 @@ using WPFComponents.Utils.MVVM;
 
 namespace WPFComponents.TextViewer
 {
-    public enum TextFileExtension
-    {
-        Txt,
-        Html,
-        Xml,
-        Rtf,
-        Pdf,
-        Docx,
-        Xaml
-    }
-
     /// <summary>
     /// Interaction logic for TextViewer.xaml
     /// </summary>
@@ -198,7 +187,7 @@ namespace WPFComponents.TextViewer
                 try
                 {
                     saveDirectory = Path.Combine(IsolatedStorageService.AppFolder, Path.GetFileName(Source.Name));
-                    Stream sourceStream = Source.Node.Data ?? new MemoryStream(new byte[0]);
+                    Stream sourceStream = (Stream)Source.Node.Data ?? new MemoryStream(new byte[0]);
                     using (var destinationStream = new FileStream(saveDirectory, FileMode.Create, FileAccess.Write, FileShare.Write) as Stream)
                     {
                         StreamUtil.CopyToStream(sourceStream, destinationStream);
@@ -233,7 +222,7 @@ namespace WPFComponents.TextViewer
                     ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), fileName)
                     : Path.Combine(lastSavedPath, fileName);
 
-                Stream sourceStream = Source.Node.Data ?? new MemoryStream(new byte[0]);
+                Stream sourceStream = (Stream)Source.Node.Data ?? new MemoryStream(new byte[0]);
                 var saveDirectory = Path.GetDirectoryName(savedPath);
                 string filter = Filter;
                 switch (Extension)

@@ -152,7 +152,7 @@ namespace WPFComponents.WelcomeScreen
                         var directoryName = Path.GetDirectoryName(s);
                         if (!Directory.Exists(directoryName))
                         {
-                            MessageBox.Show(
+                            System.Windows.Forms.MessageBox.Show(
                                 ResourceService.GetString("WPFComponentsWelcomeScreenRecentFilesViewModelPathDoesNotExist", directoryName),
                                 ResourceService.GetString("ClientWorkspaceCommandRecentFiles"),
                                 MessageBoxButtons.OK,

@@ -17,9 +17,7 @@ using WPFComponents.ViewModels;
 namespace WPFComponents.Workspace
 {
     using System.Windows.Threading;
-    using Zalvetor.Wpf.Core;
     using Common.Licensing.License;
-    using Errors;
     using Logic.Services.Project;
     using global::Services.Application;
     using TraceLevel = global::Services.Trace.TraceLevel;

@@ -8,10 +8,8 @@ using WPFComponents.Utils;
 using Logic.Services.Project;
 using Services.Trace;
 using Services.UILocalization;
-using ManualAnalysis;
 using Common.Resources;
 using System.Windows.Shell;
-using WPFComponents.Phone.Services;
 
 namespace WPFComponents.Workspace
 {

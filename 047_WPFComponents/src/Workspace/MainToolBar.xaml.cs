@@ -4,13 +4,8 @@ using Services;
 using WPFComponents.Core;
 using Common.Resources;
 using Logic.Services.Project;
-using Model.Case;
-using Common.Commands;
 using Infrastructure.Events.Project;
-using Common.Services.Ufdr;
 using WPFComponents.GlobalSearchBox;
-using Common.Services;
-using WPFComponents.Controls.Dialogs;
 
 
 namespace WPFComponents.Workspace

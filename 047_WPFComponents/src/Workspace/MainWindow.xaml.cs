@@ -7,29 +7,20 @@ using WPFComponents.Services;
 
 using Common.Resources;
 using WPFComponents.Workspace.Command;
-using WPFComponents.Controls.Dialogs;
 
 
 using System;
 using Logic.Services.Project;
 using Infrastructure.Events.Project;
 using Microsoft.Practices.Prism.Regions;
-using Common.Services.Settings;
-using WPFComponents.SplashScreen;
 
-using WPFComponents.Workspace.AdvanceOpen;
-using WPFComponents.Phone.Services;
 
-using WPFComponents.General;
 using System.Windows.Shell;
 using Services.UILocalization;
 using Services.Logger;
 using System.Windows.Interop;
 using WPFComponents.Utils;
 using Logic.Services.RecentFiles;
-using Model.Settings;
-using WPFComponents.Communication;
-using Common.Services;
 
 namespace WPFComponents.Workspace
 { 

@@ -7,7 +7,6 @@ using Zalvetor.Common.Services.Infrastructure;
 using Zalvetor.LegacyPlugins.Search.String;
 using Zalvetor.Logger;
 using Common;
-using Common.Controls.Windows;
 using Common.Resources;
 using Data;
 using Data.Files;
@@ -21,33 +20,12 @@ using Services.Logger;
 using Services.Messages;
 using Services.Trace;
 using Utils.Collections;
-using Zalvetor.Common.ProjectModel;
 using Zalvetor.Common.Services;
-using Zalvetor.Common.WCF.FileTransfer;
-using Zalvetor.Common.WCF.Interfaces.Instances;
-using Zalvetor.Common.WCF.Interfaces.Instances.Client;
-using Zalvetor.Common.WCF.Messages;
-using Zalvetor.Common.WCF.Messages.Instances.Request.Entities.Process.Client;
-using Zalvetor.Common.WCF.Messages.Instances.Response.Entities.Service;
-using Zalvetor.Common.WPF.Annotations;
-using Zalvetor.Common.WPF.Gestures;
-using Zalvetor.Common.WPF.Services;
-using Zalvetor.Common.WPF.Settings;
-using Zalvetor.Common.WPF.UserInfo.ViewModels;
-using Zalvetor.Common.WPF.VisualElements;
 using Zalvetor.Logger;
-using Zalvetor.Logger.Sink;
-using Common.MessageHandlers;
-using Common.Utils.WPF.Dockable;
-using Common.Utils.WPF.Services;
 using Common.WPF;
 using Infrastructure;
 using Infrastructure.Interfaces.Tree;
 using Services;
-using Ufed.Common;
-using Ufed.Communication;
-using Ufed.Communication.Locale;
-using UI.Common;
 using Utils.Collections;
 using WPFComponents.Core;
 using WPFComponents.DataDisplay;
@@ -66,7 +44,6 @@ using System.IO;
 using System.Windows;
 using Zalvetor.LegacyPlugins.Search;
 using WPFComponents.Workspace.Command;
-using WPFComponents.Windows.UserControls;
 using Task = System.Threading.Tasks.Task;
 
 namespace WPFComponents.Workspace
@@ -1109,7 +1086,7 @@ namespace WPFComponents.Workspace
                     HighlightLevel = result.HighLightLevel,
                     Length = result.Length,
                     Offset = result.Offset,
-                    Tag = typeof(SearchResult),
+                    Tag = typeof(Zalvetor.LegacyPlugins.Search.String.SearchResult),
                     Value = result.Value,
                     ValueType = result.ValueType,
                     AdditionalBefore = result.AdditionalBefore,

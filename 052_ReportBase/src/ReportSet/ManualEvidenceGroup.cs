@@ -37,6 +37,14 @@ namespace ReportBase.ReportSet
         public Type ModelType { get; private set; }
 
         /// <summary>
+        /// The group's title without the kind of evidence before it.
+        /// </summary>
+        public string NameWithoutEvidenceType
+        {
+            get { return GetReportTitle(Project, ModelType, FileType); }
+        }
+
+        /// <summary>
         /// The title of the evidence of a media type: the media's plural name, with the model's
         /// plural name after it when the evidence shows a model, e.g. "Images (Contacts)".
         /// </summary>

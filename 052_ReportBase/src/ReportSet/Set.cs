@@ -14,6 +14,8 @@ namespace ReportBase.ReportSet
     {
         private readonly List<ISetGroup> _groups;
 
+        private readonly HashSet<Guid> _exportedNodesHash = new HashSet<Guid>();
+
         public Set(ProjectState project, IEnumerable<ISetGroup> groups)
         {
             Project = project;
@@ -54,11 +56,52 @@ namespace ReportBase.ReportSet
         }
 
         /// <summary>
-        /// The groups of models (SMS, contacts, ...), active or not.
+        /// The reported groups of models (SMS, contacts, ...).
         /// </summary>
         public IEnumerable<ISetGroup> ModelGroups
         {
+            get { return AllModelGroups.Where(g => g.Active); }
+        }
+
+        /// <summary>
+        /// The groups of models, active or not.
+        /// </summary>
+        public IEnumerable<ISetGroup> AllModelGroups
+        {
             get { return _groups.Where(g => typeof(Model).IsAssignableFrom(g.Type)); }
+        }
+
+        /// <summary>
+        /// The files of all tagged groups, active or not.
+        /// </summary>
+        public IEnumerable<ExportedNode> AllTaggedNodes
+        {
+            get { return _groups.OfType<TaggedNodeGroup>().SelectMany(g => g); }
+        }
+
+        /// <summary>
+        /// The reported infected files.
+        /// </summary>
+        public IEnumerable<InfectedExportedNode> InfectedNodes
+        {
+            get { return Get<InfectedExportedNode>(); }
+        }
+
+        /// <summary>
+        /// The ids of the files that the report being written wrote out in full, so later
+        /// references to them write the id only.
+        /// </summary>
+        public HashSet<Guid> ExportedNodesHash
+        {
+            get { return _exportedNodesHash; }
+        }
+
+        /// <summary>
+        /// The device's full name, or its short name when it has none.
+        /// </summary>
+        public string DeviceName
+        {
+            get { return Project == null ? null : (string.IsNullOrEmpty(Project.DeviceFullName) ? Project.Device : Project.DeviceFullName); }
         }
 
         public IEnumerable<TaggedNodeGroup> ActiveTaggedNodeGroups

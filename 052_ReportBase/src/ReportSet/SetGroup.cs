@@ -14,6 +14,8 @@ namespace ReportBase.ReportSet
     {
         private readonly IEnumerable<T> _items;
 
+        private readonly IEnumerable<T> _originalItems;
+
         public SetGroup(IEnumerable items)
             : this(null, items, -1, 0)
         {
@@ -24,10 +26,21 @@ namespace ReportBase.ReportSet
         {
         }
 
+        /// <summary>
+        /// A group of some of the original items, e.g. sorted or filtered; Total counts the
+        /// original items.
+        /// </summary>
+        public SetGroup(string name, IEnumerable items, IEnumerable originalItems)
+            : this(name, items, originalItems.Cast<T>().Count(), 0)
+        {
+            _originalItems = originalItems.Cast<T>();
+        }
+
         public SetGroup(string name, IEnumerable items, int total, int totalDeleted)
         {
             Name = name;
             _items = items.Cast<T>();
+            _originalItems = _items;
             Total = total < 0 ? _items.Count() : total;
             TotalDeleted = totalDeleted;
             Active = true;
@@ -54,6 +67,14 @@ namespace ReportBase.ReportSet
         public IEnumerable Items
         {
             get { return _items; }
+        }
+
+        /// <summary>
+        /// The items the group was made from, before any were left out.
+        /// </summary>
+        public IEnumerable<T> OriginalItems
+        {
+            get { return _originalItems; }
         }
 
         public IEnumerator<T> GetEnumerator()

@@ -9,11 +9,25 @@ namespace Reports.NewDocumentReport.Columns
 
     using Reports.NewDocumentReport.Elements;
     using Reports.NewDocumentReport.Elements.Strings;
+    using Reports.NewDocumentReport.Elements.Tables;
     using Reports.NewDocumentReport.Generators.Tables;
 
     public class DeletedColumn : TableColumn<Model, IElement>
     {
         public const int WIDTH = 65;
+
+        public DeletedColumn() : this(false)
+        {
+        }
+
+        public DeletedColumn(bool showFullState) : this(showFullState, WIDTH)
+        {
+        }
+
+        public DeletedColumn(bool showFullState, double width)
+            : base(ResourceService.GetString("GlobalDeleted"), m => GetDeletedElement(m.Deleted, showFullState), width, CellAlignment.Center)
+        {
+        }
 
         /// <summary>
         /// With the full state, each value gets its own localized word and colour: deleted is red,

@@ -1,7 +1,5 @@
 using System;
 using System.Drawing;
-using Reports.NewDocumentReport.Elements.Commands;
-using Utils.Images.Icons;
 
 namespace Reports.NewDocumentReport.Elements {
         /// <summary>

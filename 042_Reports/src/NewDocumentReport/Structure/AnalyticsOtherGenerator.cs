@@ -104,7 +104,7 @@ namespace Reports.NewDocumentReport.Structure
                         var groupTable = this.GetOthersTable(group.Cast<AnalyticsActivityOther>(), startIndex, total);
                         // Bookmarks are registered from the ids in the generated elements before
                         // they are yielded, so each element is tagged with the current page index.
-                        PageRepo.Instance.AddRangeBookmark(IdExtractor.Extract(groupTable));
+                        PageRepo.Instance.AddRangeBookmark(NewDocumentReport.Utils.IdExtractor.Extract(groupTable));
                         foreach (var table in groupTable)
                         {
                             PageRepo.Instance.SetPageIndexToElement(table);
@@ -148,7 +148,7 @@ namespace Reports.NewDocumentReport.Structure
                                 new CounterColumn(startIndex),
                                 new TableColumn<AnalyticsActivityOther, StringElement>(ResourceService.GetString("GlobalUsername"), o => new StringElement(o.Value)),
                                 new TableColumn<AnalyticsActivityOther, StringElement>(ResourceService.GetString("AnalyticsActivityInContacts"), o => new StringElement(o.InContacts.ToString()), 100),
-                                new TableColumn<AnalyticsActivityOther, StringElement>(ResourceService.GetString("Model_Contact"), o => new StringElement(o.ContactNames.GetStringForReport()), 100),
+                                new TableColumn<AnalyticsActivityOther, StringElement>(ResourceService.GetString("Model_Contact"), o => new StringElement(NewDocumentReport.Utils.StringHelper.GetStringForReport(o.ContactNames)), 100),
                                 new TableColumn<AnalyticsActivityOther, StringElement>(ResourceService.GetString("AnalyticsActivityTotalCount"), o => new StringElement(o.TotalCount.ToString()), 100),
                                 new TableColumn<AnalyticsActivityOther, StringElement>(ResourceService.GetString("AnalyticsActivityChatCount"), o => new StringElement(o.ChatCount.ToString()), 100),
                                 new TableColumn<AnalyticsActivityOther, StringElement>(ResourceService.GetString("AnalyticsActivityCallCount"), o => new StringElement(o.CallCount.ToString()), 100),

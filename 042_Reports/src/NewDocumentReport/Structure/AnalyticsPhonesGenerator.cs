@@ -6,7 +6,6 @@ using Logic.Services.Reports;
 using Reports.NewDocumentReport.Columns;
 using Reports.NewDocumentReport.Elements;
 using Reports.NewDocumentReport.Elements.Collections;
-using Reports.NewDocumentReport.Elements.ParagraphElements;
 using Reports.NewDocumentReport.Elements.Specialized;
 using Reports.NewDocumentReport.Elements.Strings;
 using Reports.NewDocumentReport.Elements.Strings.WordSimpleElements;
@@ -16,7 +15,6 @@ using Reports.NewDocumentReport.Utils;
 using ReportBase.ReportSet;
 using Common.Resources;
 using Services.Logger;
-using Reports.NewDocumentReport.CustomLayouts;
 
 namespace Reports.NewDocumentReport.Structure
 {

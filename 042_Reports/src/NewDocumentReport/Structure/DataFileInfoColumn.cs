@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Data.Core;
 using Data.Models.LocationModels;
-using Helpers.Conversions;
 using Reports.NewDocumentReport.Generators;
 using Reports.NewDocumentReport.Generators.Tables;
 using Reports.NewDocumentReport.Structure.ModelTables;

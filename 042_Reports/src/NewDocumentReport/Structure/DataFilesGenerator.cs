@@ -14,9 +14,7 @@ using ReportBase.Utils.KML;
 using Services.Logger;
 using Logic.Services.Reports;
 using Common.Resources;
-using Data.Services;
 using ReportBase;
-using ReportBase.Interfaces;
 using ReportBase.Utils;
 using Utils;
 using Data.Files;
@@ -59,7 +57,7 @@ namespace Reports.NewDocumentReport.Structure
                 // unless a saved user sort applies.
                 if (report.IsSingleReport)
                 {
-                    sortedGroup = i.Items;
+                    sortedGroup = i;
                 }
                 else
                 {

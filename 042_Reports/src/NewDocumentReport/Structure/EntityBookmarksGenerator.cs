@@ -40,7 +40,7 @@ namespace Reports.NewDocumentReport.Structure
 
         protected override IEnumerable<ISetGroup> ExtractData(StructureDocumentReport report)
         {
-            yield return report.Set.Get<EntityBookmark>();
+            yield return new SetGroup<EntityBookmark>(report.Set.Get<EntityBookmark>());
         }
 
         protected override IEnumerable<IElement> GenerateInternal(StructureDocumentReport documentReport)
@@ -81,7 +81,7 @@ namespace Reports.NewDocumentReport.Structure
                     IEnumerable<IElement> table = GetEntityBookmarkTable(group, documentReport, startIndex, total);
                     // The table is a lazy iterator. Ids are extracted in one pass, and the loop
                     // below enumerates it again, so the whole sequence is built twice.
-                    PageRepo.Instance.AddRangeBookmark<int>(IdExtractor.Extract(table));
+                    PageRepo.Instance.AddRangeBookmark(IdExtractor.Extract(table));
                     foreach (IElement element in table)
                     {
                         PageRepo.Instance.SetPageIndexToElement(element);
@@ -154,21 +154,22 @@ namespace Reports.NewDocumentReport.Structure
                 // of n bookmarks gets n - 1 spacers.
                 if (localCount < count - 1)
                 {
-                    yield return new TableElement
+                    var spacer = new TableElement
                     {
                         NoHeaders = true,
                         Headers =
                             {
                                 new TableHeader(StringElement.Empty)
-                            },
-                        new Row(new[]
+                            }
+                    };
+                    spacer.Add(new Row(new[]
                         {
                             new StringElement(" ")
                             {
                                 Size = 5
                             }
-                        })
-                    };
+                        }));
+                    yield return spacer;
                 }
                 startIndex++;
                 localCount++;

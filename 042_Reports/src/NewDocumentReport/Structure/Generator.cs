@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Zalvetor.Common.Services.Infrastructure;
-using Common.Services.Interfaces;
 using Logic;
 using Logic.Services.Reports;
 using ReportBase.ReportSet;

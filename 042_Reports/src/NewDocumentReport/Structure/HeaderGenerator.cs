@@ -7,13 +7,9 @@ using System.Windows.Media.Imaging;
 using Reports.NewDocumentReport.Elements;
 using Reports.NewDocumentReport.Elements.Content;
 using Reports.NewDocumentReport.Elements.Strings;
-using Reports.NewDocumentReport.Elements.Charts;
 using Reports.NewDocumentReport.Elements.Collections;
-using Reports.NewDocumentReport.Elements.ComplexElements;
 using Reports.NewDocumentReport.Elements.Grids;
 using Reports.NewDocumentReport.Elements.Specialized;
-using Reports.NewDocumentReport.Colors;
-using Utils.Module;
 
 using Common.Resources;
 using Services.Logger;

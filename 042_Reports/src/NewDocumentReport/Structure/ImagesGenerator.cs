@@ -4,18 +4,16 @@ using System.Linq;
 
 using Common.Resources;
 using Data.Files;
+using ReportBase;
+using Image = Data.Files.Image;
 using Reports.NewDocumentReport.Columns;
 using Reports.NewDocumentReport.Elements;
-using Reports.NewDocumentReport.Elements.Charts;
 using Reports.NewDocumentReport.Elements.Collections;
 using Reports.NewDocumentReport.Elements.Content;
 using Reports.NewDocumentReport.Elements.Grids;
 using Reports.NewDocumentReport.Elements.Specialized;
 using Reports.NewDocumentReport.Elements.Strings;
-using Reports.NewDocumentReport.Elements.Tabs;
 using Reports.NewDocumentReport.Generators.Tables;
-using Reports.NewDocumentReport.Paging;
-using Reports.ReportMetrics;
 
 using WPFComponents.DataDisplay.ExtractionData;
 

@@ -3,25 +3,19 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using BitDefenderWrapper;
-using Common.Model.Enums;
 using Common.Resources;
 using Data;
 using Reports;
 using Reports.NewDocumentReport.Columns;
 using Reports.NewDocumentReport.Elements;
-using Reports.NewDocumentReport.Elements.Lists;
-using Reports.NewDocumentReport.Elements.Notes;
 using Reports.NewDocumentReport.Elements.Specialized;
 using Reports.NewDocumentReport.Elements.Tables;
 using Reports.NewDocumentReport.Elements.Strings;
 using Reports.NewDocumentReport.Generators;
-using Reports.NewDocumentReport.Generators.ElementsGenerator;
-using Reports.NewDocumentReport.Generators.Lists;
 using Reports.NewDocumentReport.Generators.Tables;
 using Reports.NewDocumentReport.Utils;
 using ReportBase;
 using ReportBase.ReportSet;
-using Reports.NewDocumentReport.Structure.Photos;
 using Services.Logger;
 using System.Web.UI;
 
@@ -136,8 +130,8 @@ namespace Reports.NewDocumentReport.Structure
         {
             var columns = new List<ITableColumn>();
             columns.Add(new CounterColumn(startIndex)); // 0
-            columns.Add(new DataFileInfoColumn(withChildrenToFormat: false));// 1
-            columns.Add(new DataFileAdditionalInfoColumn());
+            columns.Add(new DataFileInfoColumn(0));// 1
+            columns.Add(new DataFileAdditionalInfoColumn(0));
             columns.Add(new InfectedFileMalwareInfoColumn(90));
             columns.Add(new InfectedFileMalwareTypeColumn(70));
             // With no report, the full deleted state is shown.

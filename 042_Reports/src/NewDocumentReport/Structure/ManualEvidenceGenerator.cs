@@ -246,7 +246,7 @@ namespace Reports.NewDocumentReport.Structure
 			}
 
 			var dataFileTable = new Table<ExportedNode>(columns.ToArray());
-			yield return dataFileTable.Generate(group, includeFooter: true);
+			yield return dataFileTable.Generate(group);
 		}
 
 		private static string PrepareTableId(string title, string id)

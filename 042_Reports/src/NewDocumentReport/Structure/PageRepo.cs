@@ -108,7 +108,7 @@ namespace Reports.NewDocumentReport.Structure
         /// Set page index to page structure element - header and content
         /// </summary>
         /// <param name="element"></param>
-        public void SetPageIndexToElement(IElement element)
+        public IElement SetPageIndexToElement(IElement element)
         {
             // Sets the index on the element itself first, then walks down, so a whole nested
             // structure ends up on the current page.
@@ -139,6 +139,7 @@ namespace Reports.NewDocumentReport.Structure
             {
                 SetPageIndexToElement(content);
             }
+            return element;
         }
 
         #region Bookmarks

@@ -26,13 +26,13 @@ namespace Reports.NewDocumentReport.Structure
 
 			Table<ReportBase.AdditionalField> table = new Table<ReportBase.AdditionalField>(
 				new TableColumn<ReportBase.AdditionalField, Strong>("", x => new Strong(x.Name), 0.35),
-				new TableColumn<ReportBase.AdditionalField, Stack>("", x => x.Value.CreateMutilineStack())) { NoHeaders = true };
+				new TableColumn<ReportBase.AdditionalField, Stack>("", x => StringElement.CreateMutilineStack(x.Value))) { NoHeaders = true };
 
 			// The extraction rows come first, then the user-added fields. A user field is dropped
 			// when its value or its name is null or empty.
 			yield return table.Generate(GetExtractionInfo(documentReport)
 				.Concat(documentReport.AdditionalFields.Where(f => !String.IsNullOrEmpty(f.Value))
-				.Where(n => !String.IsNullOrEmpty(n.Name))), forceNoSplit: false);
+				.Where(n => !String.IsNullOrEmpty(n.Name))));
 
 			// The notice is placed after the table, so it appears below all the fields.
 			if (documentReport.IsAcademicVersion)

@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 using System.Text;
 using Common.Resources;
 using Data.Files;
-using Data.Files.Interfaces;
 
 namespace Reports.NewDocumentReport.Utils
 {

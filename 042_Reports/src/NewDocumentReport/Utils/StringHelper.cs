@@ -7,7 +7,7 @@ namespace Reports.NewDocumentReport.Utils
 {
     internal static class StringHelper
     {
-        internal static string GetStringForReport(IEnumerable<string> enumerable)
+        internal static string GetStringForReport(this IEnumerable<string> enumerable)
         {
             if (enumerable == null)
                 return string.Empty;

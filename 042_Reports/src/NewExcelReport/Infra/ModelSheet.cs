@@ -9,7 +9,6 @@ using Logic.Services.Project;
 using Logic.Services.Reports;
 using ReportBase;
 using ReportBase.ReportSet;
-using Reports.ItemsExtraction;
 using Reports.NewExcelReport.Worksheets;
 using Services;
 using Services.Logger;

@@ -4,7 +4,6 @@ using System.Linq;
 using Common.Resources;
 using Data;
 using Data.Analytics;
-using DecodingUtils;
 using Reports.NewDocumentReport.Utils;
 using Reports.NewExcelReport.Infra;
 using ReportBase.ReportSet;

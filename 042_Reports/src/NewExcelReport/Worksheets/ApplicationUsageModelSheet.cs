@@ -4,7 +4,6 @@ using System.Linq;
 using Common.Resources;
 using Data;
 using Data.Models.ApplicationModels;
-using DecodingUtils;
 using ReportBase.ReportSet;
 using Reports.NewExcelReport.Infra;
 

@@ -7,6 +7,7 @@ using Data.Models;
 using Logic.Services.Reports;
 using Reports.NewExcelReport.Infra;
 using ReportBase.ReportSet;
+using SaveLinksHelper = ReportBase.ReportSet.SaveLinksHelper;
 using Services.Logger;
 using Zalvetor.Common.Services.Infrastructure;
 using System.IO;
@@ -91,16 +92,16 @@ namespace Reports.NewExcelReport.Worksheets
                         row.AddCells(
                             new StringCellValue(message.Id),
                             new StringCellValue(message.From),
-                            new StringCellValue(FormatParties(message.ToCollection)),
+                            new StringCellValue(FormatParties(message.To)),
                             new StringCellValue(message.Body),
                             new StringCellValue(message.Status),
-                            new StringCellValue(message.Location),
+                            new StringCellValue(message.Position),
                             new RealDateTimeCellValue(message.TimeStamp.Value),
                             new UtcCellValue(message.TimeStamp.Value),
-                            new RealDateTimeCellValue(message.Delivered.Value),
-                            new UtcCellValue(message.Delivered.Value),
-                            new RealDateTimeCellValue(message.Read.Value),
-                            new UtcCellValue(message.Read.Value));
+                            new RealDateTimeCellValue(message.DateDelivered.Value),
+                            new UtcCellValue(message.DateDelivered.Value),
+                            new RealDateTimeCellValue(message.DateRead.Value),
+                            new UtcCellValue(message.DateRead.Value));
                         var attachments = GetAttachments(message);
                         // A message with fewer attachments than the column count leaves the
                         // remaining columns unfilled. Deleted and bookmark cells then come

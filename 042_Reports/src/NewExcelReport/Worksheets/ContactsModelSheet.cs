@@ -10,12 +10,11 @@ using Data.Models;
 using Data.Models.ContactModels;
 using Reports.NewExcelReport.Infra;
 using ReportBase.ReportSet;
-using Utils.Reflection;
+using SaveLinksHelper = ReportBase.ReportSet.SaveLinksHelper;
 using Contact = Data.Models.ContactModels.Contact;
 using Common.Resources;
 using Services.Logger;
 using Reports.Utils;
-using Common.Services;
 
 namespace Reports.NewExcelReport.Worksheets
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Data.Common;
 using Data.Core;
-using Logic.Digs;
 using ReportBase.ReportSet;
 using Common.Resources;
 using Reports.NewExcelReport.Infra;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Data;
 using Data.Models.ApplicationModels;
-using Logic.Digs;
 using ReportBase.ReportSet;
 using Common.Resources;
 using Reports.NewExcelReport.Infra;

@@ -114,7 +114,7 @@ namespace Reports.NewExcelReport.Worksheets
 
 			if (hasData)
 			{
-				ISetGroup<InstantMessage> im = set.Get<InstantMessage>();
+				IEnumerable<InstantMessage> im = set.Get<InstantMessage>();
 
 				// Only runs when HasData reports data, since Max of an empty sequence throws.
 				// Width comes from the message with the most list attachments.

@@ -101,7 +101,7 @@ namespace Reports.NewExcelReport.Worksheets
 			yield return new RealDateTimeCellValue(item.TimeStamp.Value);
 			yield return new UtcCellValue(item.TimeStamp.Value);
 			yield return new StringCellValue(item.Subject.Value);
-			yield return new StringCellValue(WPFComponents.Utils.Converters.EnumToStringConverter.ConvertToString(item.Status.Value));
+			yield return new StringCellValue(Reports.Utils.EnumHelper.ToLocalizedString(item.Status.Value));
 			yield return new StringCellValue(item.Priority.Value.ToLocalizedString());
 			yield return new StringCellValue(item.Folder);
 			yield return new StringCellValue(item.Source);

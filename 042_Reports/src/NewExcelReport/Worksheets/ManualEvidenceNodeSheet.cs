@@ -4,7 +4,6 @@ using System.Linq;
 using Common.Resources;
 using Data;
 using Data.Fields;
-using Data.Logic;
 using Data.Models;
 using Data.Store;
 using Reports.NewExcelReport.Infra;

@@ -6,6 +6,7 @@ using Common.Resources;
 using Data.Models;
 using Reports.NewExcelReport.Infra;
 using ReportBase.ReportSet;
+using SaveLinksHelper = ReportBase.ReportSet.SaveLinksHelper;
 using ViewModels;
 
 namespace Reports.NewExcelReport.Worksheets

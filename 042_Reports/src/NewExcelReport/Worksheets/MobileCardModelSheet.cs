@@ -86,7 +86,7 @@ namespace Reports.NewExcelReport.Worksheets
                 
                 row.AddCells(
                     new StringCellValue(card.Name),
-                    card.Organization.HasContent ? new OrganizationsCellValue(card.Organization.Value) : StringCellValue.Empty,
+                    card.Organization.HasContent ? new OrganizationsCellValue(new[] { card.Organization.Value }) : StringCellValue.Empty,
                     new UtcCellValue(card.PurchaseTime.Value),
                     new UtcCellValue(card.ModifyTime.Value),
                     new UtcCellValue(card.ActivationTime.Value),

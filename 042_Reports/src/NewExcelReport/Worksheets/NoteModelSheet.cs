@@ -11,6 +11,7 @@ namespace Reports.NewExcelReport.Worksheets
 
     using Reports.NewExcelReport.Infra;
     using ReportBase.ReportSet;
+    using SaveLinksHelper = ReportBase.ReportSet.SaveLinksHelper;
 
     using UsersUtil.HTML;
 
@@ -77,7 +78,7 @@ namespace Reports.NewExcelReport.Worksheets
                     new StringCellValue(note.Body, TextExtractor.Extract(note.Body.Value)),
                     new StringCellValue(note.Summary),
                     new StringCellValue(note.Source),
-                    note.Address.HasContent ? new StreetAddressCellValue(note.Address.Value) : StringCellValue.Empty,
+                    note.Address.HasContent ? new StreetAddressCellValue(new[] { note.Address.Value }) : StringCellValue.Empty,
                     new StringCellValue(note.Position.HasContent ? note.Position.Value.Latitude.ToString() : ""),
                     new StringCellValue(note.Position.HasContent ? note.Position.Value.Longitude.ToString() : ""),
                     new RealDateTimeCellValue(note.Creation.Value),

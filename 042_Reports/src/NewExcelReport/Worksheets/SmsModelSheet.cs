@@ -6,13 +6,13 @@ using Aspose.Cells;
 using Common.Resources;
 using Data;
 using Data.Core;
+using Data.Fields;
 using Data.Models;
 using Reports.Utils;
 using ReportBase.ReportSet;
 using Reports.NewExcelReport.Infra;
 using Utils.Collections;
 using Utils.Types;
-using WPFComponents.Utils.Converters;
 
 namespace Reports.NewExcelReport.Worksheets
 {
@@ -61,7 +61,7 @@ namespace Reports.NewExcelReport.Worksheets
                     new UtcCellValue(sms.TimeStamp.Value),
                     GetAllTimeStampsValue(sms.AllTimeStamps),
                     new StringCellValue(sms.Folder),
-                    new StringCellValue(sms.Status.Value.ConvertToString()),
+                    new StringCellValue(Reports.Utils.EnumHelper.ToLocalizedString(sms.Status.Value)),
                     new StringCellValue(sms.Source.HasContent ? sms.Source.Value : string.Empty),
                     new StringCellValue(sms.SMSC),
                     new StringCellValue(sms.Body),
@@ -123,7 +123,7 @@ namespace Reports.NewExcelReport.Worksheets
                 // Separates parties with a new line except after the last one; with no parties the
                 // result is an empty string with no styles.
                 if (i++ < len)
-                    value.Append(Environment.NewLine);
+                    value.Append(System.Environment.NewLine);
             }
 
             return new StringCellValue(value.ToString()) { TextStyles = styles };

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using Aspose.Cells;
 using Zalvetor.Common.Services.Infrastructure;
 using Common.Resources;
-using Common.Services.GlobalSettingsService;
 using Data.Core;
 using ReportBase;
 using ReportBase.ReportSet;

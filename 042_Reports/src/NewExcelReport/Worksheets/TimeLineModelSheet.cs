@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Aspose.Cells;
 using Common.Resources;
-using Common.Services.GlobalSettingsService;
 using Data;
 using Data.Core;
 using Data.Models;
@@ -13,7 +12,6 @@ using ReportBase.ReportSet;
 using Reports.NewExcelReport.Infra;
 using Utils.Collections;
 using Utils.Types;
-using WPFComponents.Utils.Converters;
 using ViewModels;
 
 namespace Reports.NewExcelReport.Worksheets

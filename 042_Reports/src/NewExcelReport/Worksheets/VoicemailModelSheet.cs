@@ -3,7 +3,6 @@ using Data;
 using Data.Models;
 using Data.Models.TelephonyModels;
 using Reports.NewExcelReport.Infra;
-using Reports.NewExcelReport.Styling;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

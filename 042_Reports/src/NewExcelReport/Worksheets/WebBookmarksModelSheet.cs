@@ -1,6 +1,5 @@
 using Data.Models;
 using Reports.NewExcelReport.Infra;
-using Reports.NewExcelReport.Styling;
 using System.Collections.Generic;
 using System.Linq;
 using Common.Resources;

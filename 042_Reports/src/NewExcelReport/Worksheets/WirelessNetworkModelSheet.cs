@@ -1,7 +1,6 @@
 using Common.Resources;
 using Data.Models;
 using Reports.NewExcelReport.Infra;
-using Reports.NewExcelReport.Styling;
 using System.Collections.Generic;
 using System.Linq;
 

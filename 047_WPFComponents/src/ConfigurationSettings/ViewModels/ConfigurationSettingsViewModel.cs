@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using WPFComponents.Configuration.ViewModels;
 using WPFComponents.Utils.MVVM;
 using WPFComponents.Workspace;
 using Zalvetor.Common.Services.Infrastructure;

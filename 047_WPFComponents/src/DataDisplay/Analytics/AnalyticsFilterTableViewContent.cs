@@ -161,7 +161,7 @@ namespace WPFComponents.DataDisplay.Analytics
 
             var activities = _itableData.Data.OfType<AnalyticsActivityModelVM>();
             var model = (TimeLineModelVM) item;
-            return activities.Any(a => a.IsFiltered && a.Matches(model.Data));
+            return activities.Any(a => a.IsFiltered && a.Matches((global::Data.Models.TimeLineModel)model.Data));
         }
     }
 }

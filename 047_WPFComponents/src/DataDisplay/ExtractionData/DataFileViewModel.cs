@@ -16,7 +16,6 @@ using Data.ViewModels;
 using Logic.Services.Project;
 using WPFComponents.Core;
 using WPFComponents.DataControllers;
-using WPFComponents.DataDisplay.RelatedData;
 using WPFComponents.ProjectTree;
 using WPFComponents.Properties;
 using WPFComponents.Services.Document;
@@ -153,7 +152,7 @@ namespace WPFComponents.DataDisplay.ExtractionData
 
         public IEnumerable<IDataContent> GetDataContents(DisplayMethod displayMethod)
         {
-            return DataFilesController.GetDataContents(_projectId, _nodes, displayMethod, CategoryTag);
+            return DataFilesController.GetDataContents(_projectId, _nodes, displayMethod, CategoryTag, false);
         }
 
         public event EventHandler NameChanged;

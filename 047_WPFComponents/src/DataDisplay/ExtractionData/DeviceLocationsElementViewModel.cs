@@ -1,8 +1,6 @@
 using System.Collections.Specialized;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using Common.ResourcesService;
-using Data.Interfaces;
 using Data.Store;
 using Data.ViewModels;
 using Infrastructure.Interfaces.Tree;
@@ -13,7 +11,6 @@ using System;
 using Infrastructure.Events.Tree;
 using WPFComponents.ViewModels.Tree;
 using Infrastructure;
-using Events.CrossThreadEvents;
 using WPFComponents.Services.ProjectTree;
 
 

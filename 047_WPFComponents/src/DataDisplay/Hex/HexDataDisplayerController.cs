@@ -1,7 +1,6 @@
 using System;
 using Infrastructure.Interfaces;
 using Components.HexView;
-using Components.SessionData;
 using Services.Configuration;
 using Infrastructure.Events;
 using WPFComponents.DataControllers.DataContainers;

@@ -16,7 +16,7 @@ namespace WPFComponents.DataDisplay.SearchResults
     /// </summary>
     internal class SearchResultsViewContent : AbstractViewContent<SearchResultsController>
     {
-        private SearchResults _searchResults;
+        private GlobalSearchBox.SearchResults _searchResults;
 
         public SearchResultsViewContent()
         {
@@ -27,7 +27,7 @@ namespace WPFComponents.DataDisplay.SearchResults
         internal void ShowResults(string term, System.Collections.Generic.IEnumerable<SearchResult> results)
         {
             // Each call builds a new results control and replaces the pane's content.
-            _searchResults = new SearchResults();
+            _searchResults = new GlobalSearchBox.SearchResults();
             _searchResults.Bind(results);
             _searchResults.OpenResult += OnOpenResult;
             Content = _searchResults;
@@ -63,7 +63,7 @@ namespace WPFComponents.DataDisplay.SearchResults
                         searchResultGroup.Remove(searchItem);
                         if (searchResultGroup.Count == 0)
                         {
-                            _searchResults.Groups.Remove(searchItem);
+                            _searchResults.Groups.Remove(searchResultGroup);
                         }
                     }
                 }

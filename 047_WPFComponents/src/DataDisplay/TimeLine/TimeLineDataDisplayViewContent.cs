@@ -6,7 +6,6 @@ using Infrastructure;
 using Infrastructure.Interfaces.Data;
 using Logic.DataContent;
 using WPFComponents.Core;
-using WPFComponents.DataBinding.Tables;
 using WPFComponents.ModelViewers;
 using WPFComponents.Views;
 using WPFComponents.WPFGrid;

@@ -4,7 +4,6 @@ using Infrastructure.Interfaces.Data;
 using Plugins;
 using Services.JumpService;
 using WPFComponents.Core;
-using WPFComponents.DataBinding.DataFiles.Navigator;
 using DisplayAttribute = WPFComponents.Core.DataDisplayerAttribute;
 
 namespace WPFComponents.DataDisplay.TreeViews

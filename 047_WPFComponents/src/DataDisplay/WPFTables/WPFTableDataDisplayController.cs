@@ -7,8 +7,6 @@ using Plugins;
 using Services.JumpService;
 using WPFComponents.Core;
 using WPFComponents.DataDisplay.WatchListResults;
-using WPFComponents.Settings;
-using WPFComponents.UserActions.Data;
 
 namespace WPFComponents.DataDisplay.WPFTables
 {

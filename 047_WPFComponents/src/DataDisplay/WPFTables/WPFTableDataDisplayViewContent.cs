@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using Data;
-using Data.EventFlags;
 using Data.Files;
 using Data.Models;
 using Logic;

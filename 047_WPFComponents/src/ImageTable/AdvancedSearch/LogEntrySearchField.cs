@@ -1,6 +1,5 @@
 using Data;
 using Data.Models;
-using Data.Models.LogEntryModels;
 
 namespace WPFComponents.ImageTable.AdvancedSearch
 {

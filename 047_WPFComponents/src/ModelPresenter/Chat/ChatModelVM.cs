@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using Data.Models;
-using Events;
-using Utils.Memory;
 
 namespace WPFComponents.ModelPresenter.Chat
 {

@@ -13,13 +13,9 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
     using WPFComponents.ImageTable.AdvancedSearch;
     using WPFComponents.EntityBookmarkWindow;
     using WPFComponents.Workspace;
-    using WPFComponents.Localization;
-    using WPFComponents.WPFGrid.DataPresenterExtend;
     using WPFComponents.Utils;
-    using WPFComponents.CustomControls.DataPresenter.Commands;
 
     using Data;
-    using Data.Enums;
     using System.Windows;
     using Logic.Services.Reports;
     using global::Utils.Collections;
@@ -27,7 +23,6 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
     using global::Services.Messages;
     using MessageInput = global::Services.Messages.MessageInput;
     using MessageResponse = global::Services.Messages.MessageResponse;
-    using WPFComponents.PhysicalExtractionGeolocationMap;
     using WPFComponents.DataDisplay;
     using Common.Resources;
 

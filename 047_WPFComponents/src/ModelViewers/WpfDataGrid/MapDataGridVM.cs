@@ -208,7 +208,7 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
                 return;
             }
        
-            var searchMatch = new WPFSearchMatch(modelVm.Data, null);
+            var searchMatch = new WPFSearchMatch(modelVm.Data);
             // Selection goes through the search-match path, which locates the row by its data
             // object.
             SetGridSelection(searchMatch, false);

@@ -925,7 +925,7 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
             var attachmentsSearchField = searchField as AttachmentsSearchField;
             if (attachmentsSearchField != null)
             {
-                return attachmentsSearchField.Filter(modelVm.GetValues<Attachment>(attachmentsSearchField.Name).Select(a => a.Filename.Value));
+                return attachmentsSearchField.Filter(modelVm.GetValues<global::Data.Models.Attachment>(attachmentsSearchField.Name).Select(a => a.Filename.Value));
             }
 
             var booleanSearchField = searchField as BooleanSearchField;

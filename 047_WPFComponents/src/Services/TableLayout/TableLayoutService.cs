@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using Common.Resources;
-using Components.DevLib.Model;
 using Components.TableView;
 using Components.TableView.Model;
 using Layouts;

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Data;
 using Common.Resources;
-using Common.Services;
 using Data;
 using Data.Models;
 using Utils.Collections;

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Common.Legacy.Interfaces;
 using Common.Resources;
 using Data;
 using Infrastructure.Events.Project;

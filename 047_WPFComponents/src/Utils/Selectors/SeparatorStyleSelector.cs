@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using WPFComponents.Utils.TreeView;
 
 namespace WPFComponents.Utils.Selectors
 {

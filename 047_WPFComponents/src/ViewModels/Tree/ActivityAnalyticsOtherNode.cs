@@ -2,26 +2,18 @@
 
 using System.Collections.Generic;
 using System.Linq;
-using DataStore;
 using Infrastructure.Interfaces.Data;
 using Infrastructure;
 using Common.Resources;
-using Utils.DebugUtils;
 using Logic.DataContent;
-using WPFComponents.Presenters;
 using WPFComponents.ModelPresenter;
-using WPFComponents.Helpers;
 using System.Collections.ObjectModel;
-using Utils.Logging;
-using WPFComponents.Converters;
 using System;
 using System.Windows;
 using Infrastructure.Events;
 using WPFComponents.DataBinding.Models;
-using WPFComponents.ModelPresenter.DataPresenter;
 using Microsoft.Practices.Prism.Events;
 using Infrastructure.Events.Project;
-using WPFComponents.Usefull_Classes.Converters;
 using Data.Analytics;
 using Data;
 using WPFComponents.WPFGrid;

@@ -2,26 +2,18 @@
 
 using System.Linq;
 using System;
-using DataStore;
 using Infrastructure.Interfaces.Data;
 using Infrastructure;
 using Common.Resources;
-using Utils.DebugUtils;
 using Logic.DataContent;
-using WPFComponents.Presenters;
 using WPFComponents.ModelPresenter;
-using WPFComponents.Helpers;
 using System.Collections.ObjectModel;
-using Utils.Logging;
-using WPFComponents.Converters;
 using System.Collections.Generic;
 using System.Windows;
 using Infrastructure.Events;
 using WPFComponents.DataBinding.Models;
-using WPFComponents.ModelPresenter.DataPresenter;
 using Microsoft.Practices.Prism.Events;
 using Infrastructure.Events.Project;
-using WPFComponents.Usefull_Classes.Converters;
 using WPFComponents.WPFGrid;
 using Data.Analytics;
 using Data;

@@ -1,24 +1,16 @@
 #region Using Directives
 
 using System;
-using DataStore;
 using Infrastructure.Interfaces.Data;
 using Infrastructure;
 using Common.Resources;
-using Utils.DebugUtils;
 using Logic.DataContent;
-using WPFComponents.Presenters;
 using WPFComponents.ModelPresenter;
-using WPFComponents.Helpers;
-using Utils.Logging;
-using WPFComponents.Converters;
 using System.Windows;
 using Infrastructure.Events;
 using WPFComponents.DataBinding.Models;
-using WPFComponents.ModelPresenter.DataPresenter;
 using Microsoft.Practices.Prism.Events;
 using Infrastructure.Events.Project;
-using WPFComponents.Usefull_Classes.Converters;
 using Data.Analytics;
 using Data;
 

@@ -9,7 +9,6 @@ using Data.Store;
 using Infrastructure;
 using Infrastructure.Interfaces.Tree;
 using Microsoft.Practices.Prism.Regions;
-using Module.WPFComponents;
 
 namespace WPFComponents.ViewModels.Tree
 {

@@ -3,7 +3,6 @@ using Infrastructure;
 using Infrastructure.Interfaces.Data;
 using WPFComponents.DataControllers;
 using WPFComponents.Properties;
-using WPFComponents.Utilities;
 using Common.Resources;
 using System.Collections.Generic;
 using Data.Device;

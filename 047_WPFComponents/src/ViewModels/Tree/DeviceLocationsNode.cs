@@ -1,6 +1,5 @@
 using Common.Resources;
 using Data.Files;
-using Data.Interfaces;
 using Data.Models.LocationModels;
 using Data.Store;
 using Infrastructure;

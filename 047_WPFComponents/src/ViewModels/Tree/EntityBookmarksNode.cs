@@ -1,5 +1,4 @@
 using Data;
-using Data.Interfaces;
 using Data.Store;
 using Infrastructure;
 using Infrastructure.Events.Project;
@@ -14,7 +13,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using WPFComponents.DataBinding.EntityBookmark;
-using WPFComponents.Utilities;
 using Common.Resources;
 using Logic.Services.Reports;
 using WPFComponents.WPFGrid;

@@ -1,7 +1,6 @@
 using Infrastructure;
 using Infrastructure.Interfaces.Data;
 using WPFComponents.DataControllers;
-using WPFComponents.Utilities;
 using Common.Resources;
 using System.Collections.Generic;
 using Data;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Zalvetor.Interfaces.Plugins;
 using WPFComponents.Commands;
 using WPFComponents.CommandStrip;
 using WPFComponents.Core;

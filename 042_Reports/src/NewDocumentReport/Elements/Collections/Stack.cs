@@ -7,7 +7,6 @@ namespace Reports.NewDocumentReport.Elements.Collections
 
     using Reports.NewDocumentReport.Elements.Specialized;
     using Reports.NewDocumentReport.Elements.Strings;
-    using Reports.NewDocumentReport.Internal;
 
     public abstract class CollectionElement : CollectionElement<IElement>
     {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Data.Fields;
-using Reports.NewDocumentReport.Elements.Containers;
 using Reports.NewDocumentReport.Elements.Content;
 using Reports.NewDocumentReport.Elements.Grids;
 using Reports.NewDocumentReport.Elements.Strings;

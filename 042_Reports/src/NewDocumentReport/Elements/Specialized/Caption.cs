@@ -31,6 +31,7 @@ namespace Reports.NewDocumentReport.Elements.Specialized {
         }
 
         public Caption(String title, Int32 counter) : this(title, counter, null) { }
+        public Caption(String title, Int32 counter = 0, CaptionSize size = CaptionSize.Big) : this(title, counter, null, size) { }
         public Caption(String title, Int32 counter, IElement sideElement) : this(title, counter, sideElement, CaptionSize.Big) { }
         public Caption(String title, Int32 counter, IElement sideElement, CaptionSize size) : this(title, counter, sideElement, size, 0, false) { }
 

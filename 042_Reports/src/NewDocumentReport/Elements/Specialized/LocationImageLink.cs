@@ -1,7 +1,6 @@
 using Data.Fields;
 using Reports.NewDocumentReport.Elements.Content;
 using Reports.NewDocumentReport.Structure;
-using Reports.NewDocumentReport.Structure.Builders.Html;
 using Utils.Types;
 
 namespace Reports.NewDocumentReport.Elements.Specialized

@@ -4,7 +4,6 @@ using System.Drawing;
 using Reports.NewDocumentReport.Elements.Strings;
 using Utils.Types;
 using System.Resources;
-using Services.Localization;
 using Common.Resources;
 
 namespace Reports.NewDocumentReport.Elements.Specialized

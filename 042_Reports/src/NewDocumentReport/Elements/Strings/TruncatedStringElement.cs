@@ -5,7 +5,6 @@ using System.Linq;
 using Common.Resources;
 using Reports.NewDocumentReport.Elements.Collections;
 using Reports.NewDocumentReport.Elements.Content;
-using Reports.NewDocumentReport.Elements.Enums;
 using Reports.NewDocumentReport.Elements.Specialized;
 using FontStyle = System.Drawing.FontStyle;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Data.AttachmentTypes;
 using Data.Fields;
 using Helpers;
 using Reports.NewDocumentReport.Columns;
@@ -15,15 +14,13 @@ using Data.Fields;
 using Reports.NewDocumentReport.Elements;
 using Reports.NewDocumentReport.Elements.Tables;
 using Reports.NewDocumentReport.Structure.ModelTables;
-using Resources = Common.Resources.Properties.Resources;
-using ViewModels.ModelsViewModelsMap;
+using Reports.NewDocumentReport.Structure;
 using Services.Logger;
 using Utils.Extensions;
 using Data;
 using Common.Resources;
 using Reports.NewDocumentReport.Elements.Grids;
 using Data.Models;
-using Services.Localization;
 using ViewModels;
 
 namespace Reports.NewDocumentReport.Generators.Tables

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ReportBase;
-using ReportBase.ReportSet.Interfaces;
 using Data.Models;
 using Reports.NewDocumentReport.Elements.Tables;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using Common.Resources;
 using Data.Fields;
 using Data.Models;
-using Data.Models.BuiltIn;
 using Reports.NewDocumentReport.Columns;
 using Reports.NewDocumentReport.Elements;
 using Reports.NewDocumentReport.Elements.Collections;

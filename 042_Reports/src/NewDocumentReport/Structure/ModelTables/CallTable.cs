@@ -63,7 +63,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
 				s => new StringElement(s.VideoCall.Value ? ResourceService.GetString("GlobalYes") : ""), 65, CellAlignment.Center);
 
 			yield return new TableColumn<Call, StringElement>(ResourceService.GetString("GlobalSource"),
-				s => new StringElement(s.Source), isExtendColumn: true);
+				s => new StringElement(s.Source));
 
 			// A missing report counts as showing the full deleted state; only a report that turns
 			// it off shortens the column.

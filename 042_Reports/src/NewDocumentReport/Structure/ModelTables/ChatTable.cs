@@ -21,6 +21,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
 	using NewDocumentReport.Elements.Strings.WordSimpleElements;
 	using NewDocumentReport.Generators.Tables;
 	using ReportBase;
+	using ReportSet = ReportBase.ReportSet;
 	using Services.Helpers;
 	using Services.Logger;
 	using global::Utils.Collections;
@@ -163,7 +164,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
 
 			// The linked file comes from the saved-links lookup by chat id; with no entry the row
 			// still appears with an empty name and an empty link target.
-			var path = ReportSet.SaveLinksHelper.Helper.GetPath(chat.Id);
+			var path = ReportSet.SaveLinksHelper.Helper.GetPath(((Model)chat).Id);
 			var fullFilePath = path != null ? path.Item2 : "";
 			var fileName = string.IsNullOrEmpty(fullFilePath) ? "" : Path.GetFileName(fullFilePath);
 			var fileNameValue = new PairStringElement(ResourceService.GetString("ReportsDocumentReportDocumentReportBodyFile"), fileName) { LinkTargets = new List<string> { fullFilePath } };
@@ -212,7 +213,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
 				// NotSet is treated as no status, so no status row is added for it.
 				if (message.Status.HasContent && message.Status.Value != MessageStatus.NotSet)
 				{
-					statusPair = new PairStringElement(ResourceService.GetString("GlobalStatus"), Utils.EnumHelper.ToLocalizedString(message.Status.Value), message.Status);
+					statusPair = new PairStringElement(ResourceService.GetString("GlobalStatus"), Reports.Utils.EnumHelper.ToLocalizedString(message.Status.Value), message.Status);
 				}
 
 				rowContent.Add(messageDetails);
@@ -367,7 +368,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
 					right.Add(StructureHelper.GetEmptyLine(3));
 				}
 
-				var path = ReportSet.SaveLinksHelper.Helper.GetPath(chat.Id);
+				var path = ReportSet.SaveLinksHelper.Helper.GetPath(((Model)chat).Id);
 				var fullFilePath = path != null ? path.Item2 : "";
 				var fileName = string.IsNullOrEmpty(fullFilePath) ? "" : Path.GetFileName(fullFilePath);
 				var fileNameValue = new PairStringElement(ResourceService.GetString("ReportsDocumentReportDocumentReportBodyFile"), fileName) { LinkTargets = new List<string> { fullFilePath } };
@@ -474,7 +475,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
 
 			private static string GetBodyRelatedPath(Chat chat)
 			{
-				var path = ReportSet.SaveLinksHelper.Helper.GetPath(chat.Id);
+				var path = ReportSet.SaveLinksHelper.Helper.GetPath(((Model)chat).Id);
 				return path == null ? String.Empty : path.Item2;
 			}
 

@@ -26,6 +26,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
     using System.Linq;
 
     using Utils;
+    using Reports.Utils;
 
     using global::ReportBase.ReportSet.SaveLinksHelper;
 

@@ -6,6 +6,7 @@ using Data.Models.LocationModels;
 using ReportBase.Utils.KML;
 
 using Reports.NewDocumentReport.Columns;
+using Reports.NewDocumentReport.Elements;
 using Reports.NewDocumentReport.Elements.Collections;
 using Reports.NewDocumentReport.Elements.Grids;
 using Reports.NewDocumentReport.Elements.Strings;

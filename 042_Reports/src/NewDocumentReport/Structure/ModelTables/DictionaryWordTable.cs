@@ -2,8 +2,6 @@ using System.Collections.Generic;
 
 using Common.Resources;
 
-using Reports.Structure.Tables;
-using Reports.Structure.Tables.ModelTables;
 using Reports.NewDocumentReport.Columns;
 using Reports.NewDocumentReport.Elements;
 using Reports.NewDocumentReport.Elements.Strings;

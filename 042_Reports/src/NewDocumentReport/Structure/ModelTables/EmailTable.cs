@@ -7,8 +7,8 @@ using System.Linq.Expressions;
 using System.Text;
 using System.Web;
 using System.Web.Util;
-using ReportBase.MenusSet.Extractions.Columns;
 using ReportBase.ReportSet.SaveLinksHelper;
+using SaveLinksHelper = ReportBase.ReportSet.SaveLinksHelper;
 using Common.Resources;
 using Data.Fields;
 using Data.Models;
@@ -21,15 +21,11 @@ using Reports.NewDocumentReport.Elements.Strings;
 using Reports.NewDocumentReport.Elements.Strings.WordSimpleElements;
 using Reports.NewDocumentReport.Generators;
 using Reports.NewDocumentReport.Generators.Tables;
-using Reports.NewDocumentReport.Models;
 using Reports.NewDocumentReport.Columns;
 using Reports.Utils;
 using Services.Logger;
 using Utils.Types;
-using UsersUtil.DocUtils;
 using UsersUtil.HTML;
-using UsersUtil.PDF;
-using WPFComponents.Utils.Converters;
 using System.Drawing.Imaging;
 using Reports.NewDocumentReport.Elements.Specialized;
 
@@ -342,7 +338,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
         {
             var isEmail = message is Email;
             ListOfPairStringElement retVal = new ListOfPairStringElement(new PairStringElement[]{
-                new PairStringElement(ResourceService.GetString("GlobalStatus"), EnumToStringConverter.ConvertToString(message.Status.Value)),
+                new PairStringElement(ResourceService.GetString("GlobalStatus"), Reports.Utils.EnumHelper.ToLocalizedString(message.Status.Value)),
                 new PairStringElement(isEmail ? ResourceService.GetString("GlobalAccount") : ResourceService.GetString("GlobalSource"), isEmail ? ((Email)message).Account.ToString() : message.Source.ToString()){HideIfEmpty=true},
                 new PairStringElement(ResourceService.GetString("GlobalPriority"), message.Priority.Value.ToLocalizedString()){HideIfEmpty=true},});
 
@@ -455,7 +451,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
                                                         GetAttribute(ResourceService.GetString("GlobalDeleted"), msg.Deleted.ToString()),
                                                         GetAttribute(ResourceService.GetString("GlobalTimestamp"), msg.TimeStamp), 
                                                         GetAttribute(ResourceService.GetString("EmailPriority"), msg.Priority.Value.ToLocalizedString()), 
-                                                        GetAttribute(ResourceService.GetString("GlobalStatus"), EnumToStringConverter.ConvertToString(msg.Status.Value)) });
+                                                        GetAttribute(ResourceService.GetString("GlobalStatus"), Reports.Utils.EnumHelper.ToLocalizedString(msg.Status.Value)) });
                     // In categorized reports, account, folder and source are not repeated in the
                     // header badges.
                     if (!_isCategorized)

@@ -3,7 +3,6 @@ using System.Linq;
 
 using Data.Memory;
 using Data.Models;
-using Data.Serialization;
 using Common.Resources;
 
 using Reports.NewDocumentReport.Columns;

@@ -334,7 +334,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
             var positionStack = new Stack(Stack.OrientationType.Horizontal,
                                           new Strong(string.Format("{0}: ", ResourceService.GetString("LocationPosition"))),
                                           new StringElement(message.Position.ToString()),
-                                          message.Position.Value.GetGoogleMapsLink());
+                                          LocationUtils.GetGoogleMapsLink(message.Position.Value));
             if (!message.PositionAddress.HasContent)
             {
                 return positionStack;

@@ -17,8 +17,6 @@ using Reports.NewDocumentReport.Elements.Strings.WordSimpleElements;
 using Reports.NewDocumentReport.Generators.Tables;
 using Reports.NewDocumentReport.Utils.Maps;
 using Reports.NewDocumentReport.Utils.Maps.GoogleMapsGenerator;
-using Reports.Structure.Tables;
-using Reports.Structure.Tables.ModelTables;
 using Reports.Utils;
 
 using ReportBase.Utils.KML;
@@ -113,7 +111,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
 			// Items Info
 			yield return new TableColumn<Location, IElement>(
 				ResourceService.GetString("GlobalInfo"),
-				l => JourneyTable.GetLocationInfo(l, false) ?? StringElement.Empty);
+				l => (IElement)JourneyTable.GetLocationInfo(l, false) ?? StringElement.Empty);
 		}
 
 		#endregion

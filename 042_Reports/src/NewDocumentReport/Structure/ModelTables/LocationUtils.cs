@@ -13,7 +13,6 @@ using Reports.NewDocumentReport.Elements.Grids;
 using Reports.NewDocumentReport.Elements.Strings;
 using Reports.NewDocumentReport.Utils.Maps;
 using Reports.NewDocumentReport.Utils.Maps.GoogleMapsGenerator;
-using Reports.Structure;
 using Reports.Utils;
 
 namespace Reports.NewDocumentReport.Structure.ModelTables
@@ -28,7 +27,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
         /// Invariant culture keeps the decimal point, so a comma-decimal culture cannot break the
         /// "lat,lon" query. A null or empty title gives an icon with no text.
         /// </summary>
-        public static IElement GetGoogleMapsLink(Coordinate value, string title)
+        public static IElement GetGoogleMapsLink(Coordinate value, string title = null)
         {
             string url = string.Format("http://maps.google.com/maps?q={0},{1}",
                 value.Latitude.Value.ToString(System.Globalization.CultureInfo.InvariantCulture),

@@ -3,8 +3,6 @@ using System.Linq;
 
 using Common.Resources;
 
-using Reports.Structure.Tables;
-using Reports.Structure.Tables.ModelTables;
 using Reports.NewDocumentReport.Columns;
 using Reports.NewDocumentReport.Elements;
 using Reports.NewDocumentReport.Elements.Specialized;
@@ -17,7 +15,6 @@ using Utils.Types;
 
 using Data.Fields;
 using Data.Models;
-using Data.Models.PhysicalModels;
 
 namespace Reports.NewDocumentReport.Structure.ModelTables
 {

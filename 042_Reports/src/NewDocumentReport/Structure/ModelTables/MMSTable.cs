@@ -2,20 +2,15 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Data.Models;
-using Com.Zalvetor.Models.Identifiers;
 using Data.Tags;
 
 using Reports.NewDocumentReport.Columns;
-using Reports.NewDocumentReport.Components;
 using Reports.NewDocumentReport.Elements;
 using Reports.NewDocumentReport.Elements.Collections;
 using Reports.NewDocumentReport.Elements.Strings;
 using Reports.NewDocumentReport.Elements.Specialized;
 using Reports.NewDocumentReport.Generators.Tables;
-using Reports.Extensions;
 using Reports.Utils;
-using Services.ModelServices;
-using ReportBase.ReportSet.TagsHelper;
 
 using WordExt = Reports.NewDocumentReport.Elements.Strings.WordSimpleElements;
 

@@ -5,9 +5,7 @@ using System.Text;
 
 using Data.Models;
 
-using Reports.Extensions;
 using Reports.NewDocumentReport.Columns;
-using Reports.NewDocumentReport.Components;
 using Reports.NewDocumentReport.Elements;
 using Reports.NewDocumentReport.Elements.Strings;
 using Reports.NewDocumentReport.Elements.Collections;
@@ -15,10 +13,8 @@ using Reports.NewDocumentReport.Elements.Specialized;
 using Reports.NewDocumentReport.Generators.Tables;
 using Reports.Utils;
 using Logic;
-using ReportBase.ReportSet.ColorHelpers;
 using ReportBase.ReportSet.SaveLinksHelper;
-using ReportBase.ReportSet.TagsHelper;
-using Tags = Data.Tags.Tags;
+using Data.Fields;
 
 namespace Reports.NewDocumentReport.Structure.ModelTables
 {
@@ -58,7 +54,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
         /// </summary>
         static string GetTilesString(MultiField<string> tiles)
         {
-            IEnumerable<string> values = tiles.GetValues(true);
+            IEnumerable<string> values = tiles.GetValues<string>(true);
             return String.Join(", ", values);
         }
 

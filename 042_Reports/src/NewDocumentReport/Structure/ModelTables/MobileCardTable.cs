@@ -1,7 +1,5 @@
 using Data.Models;
-using Reports.Extensions;
 using Reports.NewDocumentReport.Columns;
-using Reports.NewDocumentReport.Components;
 using Reports.NewDocumentReport.Elements;
 using Reports.NewDocumentReport.Elements.Collections;
 using Reports.NewDocumentReport.Elements.Specialized;

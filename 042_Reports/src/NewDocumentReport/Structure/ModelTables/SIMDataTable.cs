@@ -21,7 +21,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
         {
             yield return new CounterColumn(StartIndex);
             // Category column disappears when every row lacks a category.
-            yield return new TableColumn<SIMData, Elements.Strings.StringElement>(ResourceService.GetString("GlobalCategory"), (d) => new Elements.Strings.StringElement(d.Category), isHiddenIfEmpty: true);
+            yield return new TableColumn<SIMData, Elements.Strings.StringElement>(ResourceService.GetString("GlobalCategory"), (d) => new Elements.Strings.StringElement(d.Category));
             yield return new TableColumn<SIMData, Elements.Strings.StringElement>(ResourceService.GetString("GlobalName"), (d) => new Elements.Strings.StringElement(d.Name));
             yield return new TableColumn<SIMData, Elements.Strings.StringElement>(ResourceService.GetString("GlobalValue"), (d) => new Elements.Strings.StringElement(d.Value));
             yield return new DeletedColumn(Report == null || Report.ShowFullDeletedState);

@@ -10,7 +10,6 @@ using Reports.NewDocumentReport.Elements.Specialized;
 using Reports.NewDocumentReport.Elements.Strings;
 using Reports.NewDocumentReport.Elements.Tables;
 using Reports.NewDocumentReport.Generators.Tables;
-using WPFComponents.Utils.Converters;
 
 namespace Reports.NewDocumentReport.Structure.ModelTables
 {
@@ -36,7 +35,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
 			// column is left out entirely.
 			if (_hasSmsc)
 				yield return new TableColumn<SMS, StringElement>(ResourceService.GetString("SMSSMSC"), s => new StringElement(s.SMSC), 80, CellAlignment.Center);
-			yield return new TableColumn<SMS, StringElement>(ResourceService.GetString("SMSStatus"), s => new StringElement(WPFComponents.Utils.Converters.EnumToStringConverter.ConvertToString(s.Status.Value)), 60, CellAlignment.Center);
+			yield return new TableColumn<SMS, StringElement>(ResourceService.GetString("SMSStatus"), s => new StringElement(Reports.Utils.EnumHelper.ToLocalizedString(s.Status.Value)), 60, CellAlignment.Center);
 			yield return new TableColumn<SMS, StringElement>(ResourceService.GetString("SMSMessage"), s => new StringElement(s.Body), 0);
 			yield return new DeletedColumn(Report == null || Report.ShowFullDeletedState, 0d);
 		}

@@ -8,6 +8,7 @@ using Reports.NewDocumentReport.Elements.Specialized;
 using Reports.NewDocumentReport.Elements.Strings;
 using Reports.NewDocumentReport.Elements.Tables;
 using ReportBase.ReportSet;
+using SaveLinksHelper = ReportBase.ReportSet.SaveLinksHelper;
 using Reports.NewDocumentReport.Columns;
 using Reports.NewDocumentReport.Generators.Tables;
 using Utils.Collections;

@@ -5,7 +5,7 @@ using System.Drawing.Imaging;
 using System.Linq;
 using System.Xml.Linq;
 using Data.Models.LocationModels;
-using Reports.NewDocumentReport.Utils.Images;
+using ReportBase;
 
 namespace Reports.NewDocumentReport.Utils.Maps
 {

@@ -14,7 +14,6 @@ namespace Reports.NewDocumentReport.Writers.DOC
     using Reports.NewDocumentReport.Elements.Specialized;
     using Reports.NewDocumentReport.Elements.Strings;
     using Reports.NewDocumentReport.Elements.Tables;
-    using Reports.NewDocumentReport.Visitors;
 
     /// <summary>The report doc element factory.</summary>
     public class ReportDocElement

@@ -21,7 +21,7 @@ namespace Reports.NewDocumentReport.Writers.DOC
                 int countLists = element.Count();
                 for (int i = 0; i < countLists; i++)
                 {
-                    repo.Write(element.ElementAt(i));
+                    repo.Write((Elements.IElement)element.ElementAt(i));
                     // The divider goes only between lists, so with three lists it is written twice
                     // and never after the last one.
                     if (i < countLists - 1)

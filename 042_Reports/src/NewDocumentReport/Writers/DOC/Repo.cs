@@ -299,7 +299,7 @@ namespace Reports.NewDocumentReport.Writers.DOC
 
 				noGrids = true;
 
-				if (grid.Orientation == Orientation.Vertical)
+				if (grid.Orientation == Stack.OrientationType.Vertical)
 				{
 					columnsCount = 1;
 					widths.Add(100);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using Logic.Tags;
 using Reports.NewDocumentReport.Elements;
 using Reports.NewDocumentReport.Elements.Strings;
 using Reports.NewDocumentReport.Elements.Strings.WordSimpleElements;
@@ -24,7 +23,7 @@ namespace Reports.NewDocumentReport.Writers.HTML
             var count = element.Count();
             for (var i = 0; i < count; i++)
             {
-                lpsElements.Add(repo.Get(element.ElementAt(i)));
+                lpsElements.Add(repo.Get((IElement)element.ElementAt(i)));
                 if (i < count - 1)
                 {
                     lpsElements.Add(repo.Get(new StringElement(element.DivisionLine)));

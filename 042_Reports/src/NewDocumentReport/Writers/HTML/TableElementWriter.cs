@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Xml.Linq;
+using Reports.NewDocumentReport.Elements;
 using Reports.NewDocumentReport.Elements.Grids;
 using Reports.NewDocumentReport.Elements.Strings;
 using Reports.NewDocumentReport.Elements.Tables;

@@ -31,7 +31,7 @@ namespace Reports.NewDocumentReport.Writers.HTML
                 {
                     Orientation = Stack.OrientationType.Vertical
                 };
-                return repo.Get(stack);
+                return repo.Get((IElement)stack);
             }
 
             // With only one part present it is written on a single line; with neither present, or

@@ -26,7 +26,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
 
                 var titleCell = repo.CreateAbstractCell();
 
-                var phrase = new Anchor(element.Id ?? "", repo.GetRegularFont(repo.PixelsToPoints((int)element.Size), BaseColor.WHITE))
+                var phrase = new Anchor(element.Id ?? "", repo.GetRegularFont(repo.PixelsToPoints((int)element.Size), BaseColor.White))
                 {
                     Leading = 3f,
                     Name = element.Id ?? "" // Using the Id as a key for later referencing in local destinations

@@ -2,13 +2,6 @@ using Reports.NewDocumentReport.Elements;
 
 namespace Reports.NewDocumentReport.Writers.PDF
 {
-    public interface IElementWriter
-    {
-        ReportPdfElement Get(Elements.IElement element, Repo repo, float parentWidth);
-
-        System.Type TargetType { get; }
-    }
-
     public abstract class ElementWriter<T> : IElementWriter where T : IElement
     {
         public abstract ReportPdfElement Get(T element, Repo repo, float parentWidth);

@@ -6,11 +6,26 @@ using iTextSharp.text.pdf;
 namespace Reports.NewDocumentReport.Writers.PDF
 {
     /// <summary>
-    /// Has no overrides of its own.
+    /// Text that refers to a file or page outside the report becomes a link to it (relative to
+    /// the report's file); other content is written as it is.
     /// </summary>
     public class ExternalReferenceWriter : ElementWriter<ExternalReference>
     {
         #region Overrides of ElementWriter<ExternalReference>
+
+        public override ReportPdfElement Get(ExternalReference element, Repo repo, float parentWidth)
+        {
+            var rpe = repo.Get(element.Content, parentWidth);
+            if (rpe == null || string.IsNullOrEmpty(element.Url) || rpe.Element.Type != Element.PHRASE)
+            {
+                return rpe;
+            }
+            var anchor = new Anchor((Phrase)rpe.Element) { Reference = element.Url.Replace('\\', '/') };
+            var table = repo.CreatePdfTable(1);
+            table.AddCell(new PdfPCell(new Phrase { anchor }) { RunDirection = PdfWriter.RUN_DIRECTION_LTR });
+            table.SetTotalWidth(new[] { parentWidth });
+            return new ReportPdfElement(table, "", parentWidth, rpe.CompositeWidth);
+        }
 
         #endregion
     }

@@ -5,12 +5,8 @@ using Reports.NewDocumentReport.Elements.Content;
 using Reports.NewDocumentReport.Elements.Grids;
 using Reports.NewDocumentReport.Elements.Specialized;
 using Reports.NewDocumentReport.Elements.Strings;
-using Services.Localization;
 using Services.Logger;
-using Logic.Preferences;
-using TextBase;
 using Utils;
-using Utils.SmartParser;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 

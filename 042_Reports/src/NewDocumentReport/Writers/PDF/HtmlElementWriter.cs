@@ -7,6 +7,8 @@ using System.Xml.Linq;
 
 using iTextSharp.text;
 using iTextSharp.text.html.simpleparser;
+using HTMLWorker = iTextSharp.text.html.simpleparser.HtmlWorker;
+using Image = iTextSharp.text.Image;
 using iTextSharp.text.pdf;
 using Reports.NewDocumentReport.Elements.Specialized;
 

@@ -4,7 +4,6 @@ using Reports.NewDocumentReport.Elements.Specialized;
 using Services.Logger;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using ImageWithHash = Reports.NewDocumentReport.Elements.Specialized.ImageWithHash;
 
 namespace Reports.NewDocumentReport.Writers.PDF
 {

@@ -28,8 +28,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                 var imgWidth = (float)3;
                 if (element.Source != null)
                 {
-                    var itextImg = global::iTextSharp.text.Image.GetInstance(element.Source,
-                                                                       ImageFormat.Png);
+                    var itextImg = global::iTextSharp.text.Image.GetInstance(ToPng(element.Source));
                     if (itextImg != null)
                     {
                         // Each dimension is clamped to the parent width, so a 500x300 image in a
@@ -54,6 +53,18 @@ namespace Reports.NewDocumentReport.Writers.PDF
                 // Unlike the other writers, failure returns an empty phrase rather than a null
                 // table.
                 return new ReportPdfElement(new Phrase(""), "");
+            }
+        }
+
+        /// <summary>
+        /// The image as PNG, which the PDF library reads on its own.
+        /// </summary>
+        private static byte[] ToPng(System.Drawing.Image image)
+        {
+            using (var stream = new System.IO.MemoryStream())
+            {
+                image.Save(stream, ImageFormat.Png);
+                return stream.ToArray();
             }
         }
     }

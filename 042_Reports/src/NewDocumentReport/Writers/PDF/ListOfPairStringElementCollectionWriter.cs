@@ -22,7 +22,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
 			};
 			for (var i = 0; i < element.Count(); i++)
 			{
-				var innElement = repo.Get(element.ElementAt(i), parentWidth);
+				var innElement = repo.Get((Elements.IElement)element.ElementAt(i), parentWidth);
 				if (innElement != null)
 				{
 					// Only inner results that are Paragraphs are added. Anything else is dropped

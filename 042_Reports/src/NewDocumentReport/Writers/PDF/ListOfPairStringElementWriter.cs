@@ -38,7 +38,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
 
                             if (i != element.Count() - 1)
                             {
-                                paragraph.Add(Chunk.NEWLINE);
+                                paragraph.Add(Chunk.Newline);
                             }
                         }
                     }

@@ -5,6 +5,7 @@ using Common.Resources;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Reports.NewDocumentReport.Elements;
+using IElement = Reports.NewDocumentReport.Elements.IElement;
 
 
 
@@ -149,7 +150,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
 				// step 4: we first create the structure
 				Section section = mainChapter.AddSection(
 						new Paragraph(ResourceService.GetString("ReportsDocumentReportDocumentReportExtractionReport"),
-						FontFactory.GetFont(BaseFont.HELVETICA, 4, BaseColor.WHITE)));
+						FontFactory.GetFont(BaseFont.HELVETICA, 4, BaseColor.White)));
 				section.BookmarkTitle = ResourceService.GetString("ReportsDocumentReportDocumentReportExtractionReport");
 
 				_repo.Writer = _writer;

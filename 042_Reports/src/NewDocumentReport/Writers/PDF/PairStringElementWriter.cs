@@ -44,7 +44,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
             var boldFont = new Font(repo.PdfFont, fontSize, Font.BOLD, new BaseColor(element.Color));
             // The value counts as a link if at least one target is non-empty.
             var isLink = element.LinkTargets != null && element.LinkTargets.Count(t => !String.IsNullOrEmpty(t)) > 0;
-            var simpleFont = new Font(repo.PdfFont, fontSize, Font.NORMAL, isLink ? BaseColor.BLUE : new BaseColor(element.Color));
+            var simpleFont = new Font(repo.PdfFont, fontSize, Font.NORMAL, isLink ? BaseColor.Blue : new BaseColor(element.Color));
             var key = repo.SupportRtl(pairs.Key + ": ");
             var keyChunk = new Chunk(key, boldFont);
             
@@ -59,7 +59,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                 all.Add(keyChunk);
             }
 
-            if (element.CaptionAsTitle) { all.Add(Chunk.NEWLINE); }
+            if (element.CaptionAsTitle) { all.Add(Chunk.Newline); }
 
             if (manyChildren != null)
             {
@@ -90,7 +90,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                             //Do not add newline in the end if it is the last item
                             if (i != manyChildren.Count() - 1)
                             {
-                                all.Add(Chunk.NEWLINE);
+                                all.Add(Chunk.Newline);
                             }
                         }
                     }

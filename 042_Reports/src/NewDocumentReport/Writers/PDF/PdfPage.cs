@@ -1,7 +1,6 @@
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 
-using Reports.Utility.Font;
 
 using Services.Logger;
 

@@ -168,6 +168,11 @@ namespace Reports.NewDocumentReport.Writers.PDF
             return pixels * 72 / 96f;
         }
 
+        public float PixelsToPoints(double pixels)
+        {
+            return PixelsToPoints((float)pixels);
+        }
+
         public float PointsToPixels(float points)
         {
             return points * 96 / 72f;

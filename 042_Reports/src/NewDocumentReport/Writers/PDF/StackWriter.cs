@@ -25,7 +25,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                 // conversion.
                 var elements = element.Cast<IElement>().Where(e => e != null);
 
-                if (element.Orientation == StackOrientation.Vertical)
+                if (element.Orientation == Stack.OrientationType.Vertical)
                 {
                     // One column, full parent width, so each child gets its own row.
                     var pdfTable = repo.CreatePdfTable(1);

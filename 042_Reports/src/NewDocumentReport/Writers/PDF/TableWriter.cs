@@ -4,7 +4,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
     using System.Linq;
     using iTextSharp.text;
     using iTextSharp.text.pdf;
-    using ReportBase.Report;
+    using static ReportBase.Report;
     using Reports.NewDocumentReport.Elements;
     using Reports.NewDocumentReport.Elements.Grids;
     using Reports.NewDocumentReport.Elements.Tables;
@@ -12,6 +12,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
     using TableElement = Reports.NewDocumentReport.Elements.Tables.TableElement;
     using Header = Reports.NewDocumentReport.Elements.Tables.Header;
     using IElement = Reports.NewDocumentReport.Elements.IElement;
+    using Row = Reports.NewDocumentReport.Elements.Grids.Row;
 
     /// <summary>
     /// Writes a table element either as one returned PdfPTable or by streaming rows straight into
@@ -72,7 +73,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                 if (!element.NoHeaders)
                 {
                     var headerColor = element.HeadersColor.IsEmpty
-                                          ? BaseColor.LIGHT_GRAY
+                                          ? BaseColor.LightGray
                                           : new BaseColor(element.HeadersColor.R, element.HeadersColor.G,
                                                           element.HeadersColor.B);
 
@@ -82,7 +83,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                                        {
                                            BackgroundColor = headerColor,
                                            Padding = 5f,
-                                           BorderColor = BaseColor.GRAY,
+                                           BorderColor = BaseColor.Gray,
                                            RunDirection = PdfWriter.RUN_DIRECTION_RTL
                                        };
                         // Each header is rendered at its column's width. This assumes there are no
@@ -124,7 +125,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                     {
                         var rowTableCell = new PdfPCell
                                                {
-                                                   BorderColor = BaseColor.GRAY,
+                                                   BorderColor = BaseColor.Gray,
                                                    VerticalAlignment = Element.ALIGN_TOP,
                                                    RunDirection = PdfWriter.RUN_DIRECTION_RTL,
                                                    BorderWidth = element.BorderWidth
@@ -166,9 +167,9 @@ namespace Reports.NewDocumentReport.Writers.PDF
                         if (element.AlternateRowColors)
                             rowTableCell.BackgroundColor = i % 2 == 0
                                                                ? new BaseColor(250, 250, 250)
-                                                               : BaseColor.WHITE;
+                                                               : BaseColor.White;
 
-                        rowTableCell.BorderColor = BaseColor.GRAY;
+                        rowTableCell.BorderColor = BaseColor.Gray;
 
                         table.AddCell(rowTableCell);
                         columnCounter++;
@@ -222,7 +223,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                     table.SetTotalWidth(columnWidths);
 
                     var headerColor = element.HeadersColor.IsEmpty
-                                          ? BaseColor.LIGHT_GRAY
+                                          ? BaseColor.LightGray
                                           : new BaseColor(element.HeadersColor.R, element.HeadersColor.G,
                                                           element.HeadersColor.B);
 
@@ -232,7 +233,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                                        {
                                            BackgroundColor = headerColor,
                                            Padding = 5f,
-                                           BorderColor = BaseColor.GRAY,
+                                           BorderColor = BaseColor.Gray,
                                            RunDirection = PdfWriter.RUN_DIRECTION_RTL
                                        };
 
@@ -285,7 +286,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                                          {
                                              var rowTableCell = new PdfPCell
                                              {
-                                                 BorderColor = BaseColor.GRAY,
+                                                 BorderColor = BaseColor.Gray,
                                                  VerticalAlignment = Element.ALIGN_TOP,
                                                  RunDirection = PdfWriter.RUN_DIRECTION_RTL,
                                                  BorderWidth = element.BorderWidth,
@@ -305,7 +306,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                                                  if (element.AlternateRowColors)
                                                      rowTableCell.BackgroundColor = i%2 == 0
                                                                                         ? new BaseColor(250, 250, 250)
-                                                                                        : BaseColor.WHITE;
+                                                                                        : BaseColor.White;
                                                  switch (element.Headers[columnCounter].Alignment)
                                                  {
                                                      case CellAlignment.Left:
@@ -332,7 +333,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                                                      rowTableCell.AddElement(pdfelement);
                                                  }
                                              }
-                                             rowTableCell.BorderColor = BaseColor.GRAY;
+                                             rowTableCell.BorderColor = BaseColor.Gray;
                                              rowTable.AddCell(rowTableCell);
                                              columnCounter++;
                                          }
@@ -382,7 +383,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                         {
                             var rowTableCell = new PdfPCell
                             {
-                                BorderColor = BaseColor.GRAY,
+                                BorderColor = BaseColor.Gray,
                                 VerticalAlignment = Element.ALIGN_TOP,
                                 RunDirection = PdfWriter.RUN_DIRECTION_RTL,
                                 BorderWidth = element.BorderWidth,
@@ -403,7 +404,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                                 if (element.AlternateRowColors)
                                     rowTableCell.BackgroundColor = i%2 == 0
                                                                        ? new BaseColor(250, 250, 250)
-                                                                       : BaseColor.WHITE;
+                                                                       : BaseColor.White;
                                 switch (element.Headers[columnCounter].Alignment)
                                 {
                                     case CellAlignment.Left:
@@ -423,7 +424,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                                     // puts an empty chunk there instead.
                                     rowTableCell.AddElement(pdfelement);
                                 }
-                            rowTableCell.BorderColor = BaseColor.GRAY;
+                            rowTableCell.BorderColor = BaseColor.Gray;
                             rowTable.AddCell(rowTableCell);
                             columnCounter++;
 

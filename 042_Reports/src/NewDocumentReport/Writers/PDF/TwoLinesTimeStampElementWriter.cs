@@ -20,7 +20,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
 				{
 					Orientation = Stack.OrientationType.Vertical
 				};
-				wordElement = repo.Get(stack, parentWidth);
+				wordElement = repo.Get((Elements.IElement)stack, parentWidth);
 			}
 			else
 			{

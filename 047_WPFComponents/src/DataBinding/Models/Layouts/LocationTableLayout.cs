@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Data.Fields;
 using Data.Models.ContactModels;
 using Data.Models.LocationModels;
-using Data.Utils;
 using Layouts;
 
 namespace WPFComponents.DataBinding.Models.Layouts

@@ -5,7 +5,6 @@ using Data.Store;
 using Infrastructure;
 using Services.Configuration;
 using Components.FilterableVirtualListView;
-using WPFComponents.CustomControls.HexView;
 using System.Windows.Forms;
 using Components.HexView;
 

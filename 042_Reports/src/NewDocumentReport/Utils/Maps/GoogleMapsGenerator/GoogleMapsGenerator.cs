@@ -3,9 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Common.Resources;
-using Data.Models.Location;
 using Data.Models.LocationModels;
-using Data.Models.Settings;
 using Reports.NewDocumentReport.Elements;
 using Reports.OldReportFormat.CaseElements;
 

@@ -101,7 +101,7 @@ namespace WPFComponents.DecodingTool.UI.ViewModels.Decoding
         {
             get
             {
-                return RegisterCommand(() => PreviewDecodingFunctionCommand, x =>
+                return RegisterCommand<ColumnItemViewModel>(() => PreviewDecodingFunctionCommand, x =>
                 {
                     try
                     {

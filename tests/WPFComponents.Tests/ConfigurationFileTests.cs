@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using System.Linq;
+using Services.Application;
+using Services.Configuration;
+using TableExport;
+using WPFComponents.Configuration.SaveConfiguration;
+using WPFComponents.ConfigurationSettings.ViewModels;
+using Xunit;
+using Zalvetor.Common.Services.Infrastructure;
+
+namespace WPFComponents.Tests
+{
+    public class ConfigurationFileTests
+    {
+        private static readonly string Root = Path.Combine(Path.GetTempPath(), "WPFComponents.Tests." + Guid.NewGuid().ToString("N"));
+
+        static ConfigurationFileTests()
+        {
+            // The settings database lives in the user's application data folder, which Mono reads
+            // from XDG_CONFIG_HOME; a fresh one per run.
+            Directory.CreateDirectory(Path.Combine(Root, "Program"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "AppData"));
+            ApplicationService.RunPath = Path.Combine(Root, "Program");
+            // The full program, not the reader edition: its default post-chain plug-ins.
+            ServiceManager.Register(() => new ApplicationService(false));
+            // As at the program's start: with no language chosen at setup, the UI language is English.
+            ConfigurationHelper.UILocalizationConfiguration.LoadLanguageFromSetupFile();
+        }
+
+        [Fact]
+        public void SettingsSavedToAConfigurationFileAreRestoredAndStoredWhenItIsLoaded()
+        {
+            var views = ConfigurationHelper.ViewsConfiguration;
+            var csv = ConfigurationHelper.CSVExportConfiguration;
+            var reportDefaults = ConfigurationHelper.ReportConfiguration.ReportDefaults;
+            views.AnalyticsPhoneDigits = 8;
+            csv.Separator = CSVSeparator.Tab;
+            reportDefaults.Add(new ReportDefaultConfiglet(typeof(int), "MaxRows", "Excel") { DbKey = "MaxRows", Value = 500 });
+            ConfigurationHelper.SaveAllConfigurations();
+            string file = Path.Combine(Root, "settings.cnf");
+            SaveConfigurationManager.SaveCurrentSettings(file);
+
+            views.AnalyticsPhoneDigits = 3;
+            csv.Separator = CSVSeparator.Comma;
+            reportDefaults.Clear();
+            reportDefaults.Add(new ReportDefaultConfiglet(typeof(int), "MaxRows", "Excel") { DbKey = "MaxRows", Value = 20 });
+            ConfigurationHelper.SaveAllConfigurations();
+
+            SaveConfigurationManager.LoadConfigurationSettings(file);
+
+            Assert.Equal(8, ConfigurationHelper.ViewsConfiguration.AnalyticsPhoneDigits);
+            Assert.Equal(CSVSeparator.Tab, ConfigurationHelper.CSVExportConfiguration.Separator);
+            // The report defaults are replaced, so the report type finds only the loaded one.
+            Assert.Equal(500, reportDefaults["Excel"].Single().Value);
+            // Loading also writes the settings to the database.
+            var stored = new ViewsConfiguration();
+            stored.InitializeProperties(true);
+            Assert.Equal(8, stored.AnalyticsPhoneDigits);
+        }
+    }
+}
