@@ -12,6 +12,7 @@ namespace WPFComponents.ExportCommands
 
     using Data;
     using Data.Models;
+    using ReportBase.Utils.Extractors;
 
     using WPFComponents.ModelPresenter;
     using WPFComponents.Workspace;
@@ -59,7 +60,7 @@ namespace WPFComponents.ExportCommands
                 foreach (var message in messages)
                 {
                     var path = GetFreePath(dialog.SelectedPath, message.Subject.Value);
-                    File.WriteAllText(path, ToEml(message), Encoding.ASCII);
+                    CreateMailExtension.SaveMail(new ExportMessageData(message), path);
                 }
             }
         }
@@ -96,104 +97,6 @@ namespace WPFComponents.ExportCommands
                 path = Path.Combine(folder, string.Format("{0} ({1}).eml", name, i));
             }
             return path;
-        }
-
-        /// <summary>
-        /// The mail in Internet message format (MIME, all parts base64, text in UTF-8).
-        /// </summary>
-        internal static string ToEml(MailMessage message)
-        {
-            var boundary = "----=_Part_" + Guid.NewGuid().ToString("N");
-            var eml = new StringBuilder();
-
-            if (message.From.Value != null)
-            {
-                eml.Append("From: ").Append(EncodeHeader(PartyText(message.From.Value))).Append("\r\n");
-            }
-            AppendParties(eml, "To", message.To);
-            AppendParties(eml, "Cc", message.Cc);
-            AppendParties(eml, "Bcc", message.Bcc);
-            eml.Append("Subject: ").Append(EncodeHeader(message.Subject.Value ?? string.Empty)).Append("\r\n");
-            if (message.TimeStamp.Value != null)
-            {
-                var date = message.TimeStamp.Value.Value;
-                var offset = date.Offset;
-                eml.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "Date: {0:ddd, dd MMM yyyy HH:mm:ss} {1}{2:00}{3:00}\r\n",
-                                 date, offset < TimeSpan.Zero ? "-" : "+", Math.Abs(offset.Hours), Math.Abs(offset.Minutes));
-            }
-            eml.Append("MIME-Version: 1.0\r\n");
-            eml.Append("Content-Type: multipart/mixed; boundary=\"").Append(boundary).Append("\"\r\n\r\n");
-
-            eml.Append("--").Append(boundary).Append("\r\n");
-            eml.Append("Content-Type: text/plain; charset=utf-8\r\n");
-            eml.Append("Content-Transfer-Encoding: base64\r\n\r\n");
-            AppendBase64(eml, Encoding.UTF8.GetBytes(message.Body.Value ?? string.Empty));
-
-            foreach (var attachment in message.Attachments)
-            {
-                var source = attachment.Data.Source;
-                if (source == null)
-                {
-                    continue;
-                }
-
-                var fileName = attachment.Filename.Value ?? "attachment";
-                var contentType = string.IsNullOrEmpty(attachment.ContentType.Value) ? "application/octet-stream" : attachment.ContentType.Value;
-                eml.Append("--").Append(boundary).Append("\r\n");
-                eml.Append("Content-Type: ").Append(contentType).Append("; name=\"").Append(EncodeHeader(fileName)).Append("\"\r\n");
-                eml.Append("Content-Disposition: attachment; filename=\"").Append(EncodeHeader(fileName)).Append("\"\r\n");
-                eml.Append("Content-Transfer-Encoding: base64\r\n\r\n");
-
-                using (var data = new MemoryStream())
-                {
-                    source.Position = 0;
-                    source.CopyTo(data);
-                    AppendBase64(eml, data.ToArray());
-                }
-            }
-
-            eml.Append("--").Append(boundary).Append("--\r\n");
-            return eml.ToString();
-        }
-
-        private static void AppendParties(StringBuilder eml, string header, IEnumerable<Party> parties)
-        {
-            var list = parties.Select(PartyText).Where(p => p.Length > 0).ToList();
-            if (list.Count > 0)
-            {
-                eml.Append(header).Append(": ").Append(EncodeHeader(string.Join(", ", list))).Append("\r\n");
-            }
-        }
-
-        /// <summary>
-        /// "Name &lt;identifier&gt;", or the identifier alone when the party has no name.
-        /// </summary>
-        private static string PartyText(Party party)
-        {
-            var identifier = party.Identifier.Value ?? string.Empty;
-            var name = party.Name.Value;
-            return string.IsNullOrEmpty(name) ? identifier : string.Format("{0} <{1}>", name, identifier);
-        }
-
-        /// <summary>
-        /// Header text as is when it is plain ASCII, else as an RFC 2047 encoded word.
-        /// </summary>
-        private static string EncodeHeader(string text)
-        {
-            if (text.All(c => c >= 32 && c < 127))
-            {
-                return text;
-            }
-            return "=?utf-8?B?" + Convert.ToBase64String(Encoding.UTF8.GetBytes(text)) + "?=";
-        }
-
-        private static void AppendBase64(StringBuilder eml, byte[] data)
-        {
-            var base64 = Convert.ToBase64String(data);
-            for (var i = 0; i < base64.Length; i += 76)
-            {
-                eml.Append(base64, i, Math.Min(76, base64.Length - i)).Append("\r\n");
-            }
         }
     }
 }

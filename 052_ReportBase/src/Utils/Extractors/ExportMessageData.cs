@@ -12,7 +12,7 @@ namespace ReportBase.Utils.Extractors
     /// </summary>
     public class ExportMessageData
     {
-        public ExportMessageData(Email email)
+        public ExportMessageData(MailMessage email)
         {
             From = email.From.Value == null ? null : PartyText(email.From.Value);
             To = email.To.Select(PartyText).Where(p => p.Length > 0).ToList();
