@@ -26,23 +26,18 @@ using WPFComponents.Services.SplashScreenService;
 using WPFComponents.Workspace;
 using WPFComponents.Workspace.Command;
 using Logic.Services.Plugins;
-using UFEDReader.Services.Licensing;
+using Services.Licensing;
 using Zalvetor.Common.Services.Common.Zip;
 using System.Reflection;
-using UFEDReader.Services;
 using Services.Logger;
-using UFEDReader.Properties;
 using Services.Trace;
 using System.IO;
 using Common.Resources;
 using Utils.IO;
-using Logic.Services.SavedReports;
-using WPFComponents.Services.UISampleResults;
 using Logic.Services.Tags;
 using Logic.Services.Project;
 using WPFComponents.Services.ProjectTree;
 using System.Collections;
-using Zalvetor.Common.Licensing;
 using Common.Licensing;
 using Common.WCF.Services;
 using Logic.Services.Search;
@@ -55,10 +50,10 @@ using Zalvetor.Common.Services.Interfaces;
 using Common.WPF.Services;
 using WPFComponents.Maps;
 using Logic.Services.UserPlugins;
-using UFEDReader.Services.UILocalization;
+using Services.UILocalization;
 using WPFComponents.Services.JumpService;
 using Zalvetor.Physical.Chains;
-using Zalvetor.Common.Services.Interfaces.ChainSystem;
+using Environment = System.Environment;
 
 namespace UFEDReader
 {
@@ -371,6 +366,7 @@ namespace UFEDReader
 			ServiceManager.Register<ILicenseService>(() => ReaderLicenseService.Instance);
 			ServiceManager.Register<Services.Application.ApplicationService>(() => new Services.Application.ApplicationService(true));
 			ServiceManager.Register<EngineService>(() => new EngineService());
+			ServiceManager.Register<Zalvetor.Common.Services.Security.FileEncryptionSevice>(() => new Zalvetor.Common.Services.Security.FileEncryptionSevice());
 
 			var reportService = new ReportService();
 
@@ -385,7 +381,7 @@ namespace UFEDReader
 			ServiceManager.Register<IOfflineMapPackageService>(() => new DummyOfflineMapPackageService());
 			ServiceManager.Register<Services.JumpService.IJumpService>(() => new JumpService());
             CatalogResolver resolver = new CatalogResolver();
-            ServiceManager.Register<ChainRepositoryDataManager>(() => new ChainRepositoryDataManager(resolver.CatalogPath, false, false));
+            ServiceManager.Register<ChainRepositoryService>(() => new ChainRepositoryService(string.Format(ChainRepositoryService.SQLITE_DB_CONNECTIONSTRING, resolver.CatalogPath), false, false));
 
             UIChainService.Initialize();
 			UIGlobalSearchService.Initialize();
