@@ -1,4 +1,4 @@
-// Brought from 040's older copy.
+// Moved from 040's older copy.
 using System;
 using System.Text;
 using System.Windows.Forms;

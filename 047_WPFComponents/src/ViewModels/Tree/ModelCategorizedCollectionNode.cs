@@ -1,4 +1,4 @@
-// Brought from 040's older copy (the second class of its CategorizedCollectionNode.cs).
+// Moved from 040's older copy (the second class of its CategorizedCollectionNode.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;

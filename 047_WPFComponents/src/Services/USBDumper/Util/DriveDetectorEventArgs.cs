@@ -1,4 +1,4 @@
-// Brought from 040's older copy (Presentation.Services.USBDumper.Util.DriveDetectorEventArgs), namespace changed to 047's.
+// Moved from 040's older copy (Presentation.Services.USBDumper.Util.DriveDetectorEventArgs), namespace changed to 047's.
 using System;
 namespace WPFComponents.Services.USBDumper.Util
 {
