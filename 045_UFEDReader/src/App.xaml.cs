@@ -52,6 +52,10 @@ using WPFComponents.Maps;
 using Logic.Services.UserPlugins;
 using Services.UILocalization;
 using WPFComponents.Services.JumpService;
+using WPFComponents.Services.Address;
+using WPFComponents.ChainComposer;
+using WPFComponents.DecodingTool.Logic.Decoding;
+using WPFComponents.DecodingTool.Logic.Decoding.Descriptors;
 using Zalvetor.Physical.Chains;
 using Environment = System.Environment;
 
@@ -380,6 +384,10 @@ namespace UFEDReader
 			ServiceManager.Register<SavedSearchEntriesService>(() => new SavedSearchEntriesService());
 			ServiceManager.Register<IOfflineMapPackageService>(() => new DummyOfflineMapPackageService());
 			ServiceManager.Register<Services.JumpService.IJumpService>(() => new JumpService());
+			ServiceManager.Register<IVersionUpdateService>(() => ReaderLicenseService.Instance);
+			ServiceManager.Register<IAddressService>(() => new AddressService());
+			ServiceManager.Register<IChainManagerService>(() => new ChainManagerService());
+			ServiceManager.Register<IDecodingFunctionCatalog>(() => new DecodingFunctionCatalog(Enumerable.Empty<IExpressionDescriptor>()));
             CatalogResolver resolver = new CatalogResolver();
             ServiceManager.Register<ChainRepositoryService>(() => new ChainRepositoryService(string.Format(ChainRepositoryService.SQLITE_DB_CONNECTIONSTRING, resolver.CatalogPath), false, false));
 

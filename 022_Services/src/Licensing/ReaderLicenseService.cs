@@ -10,8 +10,9 @@ namespace Services.Licensing
     /// License service for the reader-only edition. It reports no dongle and no academic license,
     /// and allows only "ImageCarving". Initialize, StartupDeviceMonitor and VerifyLicense do
     /// nothing. Members that throw NotImplementedException must not be reached in this edition.
+    /// As the version update service it entitles the reader to no updates.
     /// </summary>
-    public class ReaderLicenseService : ILicenseService
+    public class ReaderLicenseService : ILicenseService, IVersionUpdateService
     {
         private static readonly object _syncRoot = new object();
         private static ReaderLicenseService _instance;
@@ -128,6 +129,14 @@ namespace Services.Licensing
         {
             // No license is loaded, so there is no ID.
             return String.Empty;
+        }
+
+        /// <summary>
+        /// No license is loaded, so none entitles the reader to download updates.
+        /// </summary>
+        public Boolean IsLicenseValid
+        {
+            get { return false; }
         }
     }
 }
