@@ -18,7 +18,7 @@ namespace Logic.Tests
 {
     public class CarvingTests
     {
-        private static ProjectState NewProject()
+        internal static ProjectState NewProject()
         {
             if (ServiceManager.Get<IEventAggregator>() == null)
                 ServiceManager.Register<IEventAggregator>(() => new EventAggregator());
@@ -46,7 +46,7 @@ namespace Logic.Tests
             return new byte[] { 0xFF, marker, (byte)(length >> 8), (byte)length }.Concat(Enumerable.Repeat(fill, payload));
         }
 
-        private static void WaitFor(ManualResetEventSlim done)
+        internal static void WaitFor(ManualResetEventSlim done)
         {
             Assert.True(done.Wait(TimeSpan.FromSeconds(30)), "The carver did not finish.");
         }
@@ -55,7 +55,7 @@ namespace Logic.Tests
         /// An image whose free space holds a JPEG with a frame size and one without, and whose
         /// file holds a third JPEG.
         /// </summary>
-        private static ProjectState ProjectWithJpegs(out int[] offsets)
+        internal static ProjectState ProjectWithJpegs(out int[] offsets, ProjectState project = null)
         {
             var content = new MemoryStream();
             var withSize = Jpeg(7);
@@ -77,7 +77,7 @@ namespace Logic.Tests
             int fileLength = (int)content.Position - fileStart;
             content.Write(new byte[256], 0, 256);
 
-            var project = NewProject();
+            project = project ?? NewProject();
             var image = new Image("phone", "phone.bin") { Memory = new MemoryNode("phone", new[] { new Chunk(content, 0, content.Length) }) };
             project.DataStore.Images.Add(image);
             var fileSystem = new FileSystem("Data");

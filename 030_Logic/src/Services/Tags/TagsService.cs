@@ -190,15 +190,20 @@ namespace Logic.Services.Tags
 
         private static void OnProjectCreated(object sender, ProjectEventArgs e)
         {
-            // Carved file systems are tracked the same way as regular ones.
+            // Carved file systems are tracked the same way as regular ones, those that the store
+            // already holds (its "Images") included.
             e.ProjectState.DataStore.FileSystems.CollectionChanged += OnFileSystemsCollectionChanged;
             e.ProjectState.DataStore.CarvedFileSystems.CollectionChanged += OnFileSystemsCollectionChanged;
+            foreach (var fs in e.ProjectState.DataStore.FileSystems.Concat(e.ProjectState.DataStore.CarvedFileSystems))
+                fs.NodeCollectionChanged += OnFileSystemNodeCollectionChanged;
         }
 
         private static void OnProjectClosing(object sender, ProjectEventArgs e)
         {
             e.ProjectState.DataStore.FileSystems.CollectionChanged -= OnFileSystemsCollectionChanged;
             e.ProjectState.DataStore.CarvedFileSystems.CollectionChanged -= OnFileSystemsCollectionChanged;
+            foreach (var fs in e.ProjectState.DataStore.FileSystems.Concat(e.ProjectState.DataStore.CarvedFileSystems))
+                fs.NodeCollectionChanged -= OnFileSystemNodeCollectionChanged;
         }
 
         private static void OnFileSystemsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

@@ -243,14 +243,14 @@ namespace Logic.Services.WatchLists
             // result is enumerated.
             var provider = _projectSearchProvider as WatchListsSearchProvider;
 
-            if (provider == null)
+            if (provider == null || provider.Project.Guid != project.Guid)
             {
                 SetProvider(project);
                 provider = _projectSearchProvider as WatchListsSearchProvider;
             }
 
-            // If the shared provider belongs to another project, nothing is yielded. SetProvider
-            // is tried only when the field is null.
+            // The shared provider is pointed at the project asked for; with no provider of its own,
+            // nothing is yielded.
             if (provider != null && provider.Project.Guid == project.Guid)
             {
                 foreach (var term in terms)
@@ -282,7 +282,7 @@ namespace Logic.Services.WatchLists
         {
             var provider = _projectSearchProvider as WatchListsSearchProvider;
 
-            if (provider == null)
+            if (provider == null || provider.Project.Guid != project.Guid)
             {
                 SetProvider(project);
                 provider = _projectSearchProvider as WatchListsSearchProvider;

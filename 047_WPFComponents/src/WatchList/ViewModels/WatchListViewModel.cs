@@ -678,7 +678,7 @@ namespace WPFComponents.WatchList.ViewModels
             {
                 ModificationDate = _saveDate;
             }
-            return true;
+            return succes;
         }
 
         public void Delete()
