@@ -57,6 +57,9 @@ using WPFComponents.ChainComposer;
 using WPFComponents.DecodingTool.Logic.Decoding;
 using WPFComponents.DecodingTool.Logic.Decoding.Descriptors;
 using Zalvetor.Physical.Chains;
+using Zalvetor.Common.Services.Common.Ufd;
+using Services.Translation;
+using WPFComponents.Services.ListenerService;
 using Environment = System.Environment;
 
 namespace UFEDReader
@@ -388,6 +391,7 @@ namespace UFEDReader
 			ServiceManager.Register<IAddressService>(() => new AddressService());
 			ServiceManager.Register<IChainManagerService>(() => new ChainManagerService());
 			ServiceManager.Register<IDecodingFunctionCatalog>(() => new DecodingFunctionCatalog(Enumerable.Empty<IExpressionDescriptor>()));
+			ServiceManager.Register<UfdService>(() => new UfdService());
             CatalogResolver resolver = new CatalogResolver();
             ServiceManager.Register<ChainRepositoryService>(() => new ChainRepositoryService(string.Format(ChainRepositoryService.SQLITE_DB_CONNECTIONSTRING, resolver.CatalogPath), false, false));
 
@@ -436,6 +440,7 @@ namespace UFEDReader
 			Services.Configuration.Interprocess.InterProcessConfigurationService.Initialize();
 			FileLoadService.Initialize();
 			ApplicationConfigurationService.Initialize();
+			TranslationService.Initialize();
 			PluginsService.Initialize();
 			TagsService.Initialize();
 			SearchService.Initialize();
@@ -463,6 +468,9 @@ namespace UFEDReader
 
 			Current.MainWindow = (Window)WorkspaceManager.MainWindow;
 			Current.MainWindow.Show();
+
+			// Opens the files that a second instance hands on (PassDataToExistingProcess).
+			PACrossProcessListener.Initialize();
 		}
 
 		private static void UnloadApplication()

@@ -47,6 +47,7 @@ using WPFComponents.ViewModels;
 using WPFComponents.WPFGrid;
 using WPFComponents.WPFGrid.Rules;
 using WPFComponents.Workspace;
+using WPFComponents.Translation;
 using EventStatus = Data.Models.Calendar.EventStatus;
 
 namespace WPFComponents.ModelViewers.WpfDataGrid
@@ -340,6 +341,12 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
                 if (!ServiceManager.Get<IOfflineMapPackageService>().UseOfflineMaps && ((ModelVM)args.CurrentItem).Data is ILocation && _addressService != null && _addressService.IsAvaliable && !WorkspaceManager.IsUFEDReader)
                 {
                     args.MenuItems.Add(new ContextMenuItemVM(ResourceService.GetString("LocationMapAddressGetAddress"), GetAddressCommand));
+                }
+                // The menu item passes no parameter, so the clicked row is handed to the command here.
+                object item = args.CurrentItem;
+                if (TranslationCommands.TranslateCommand.CanExecute(item))
+                {
+                    args.MenuItems.Add(new ContextMenuItemVM(ResourceService.GetString("TranslateCommandTitle_D"), () => TranslationCommands.TranslateCommand.Execute(item)));
                 }
             }
         }

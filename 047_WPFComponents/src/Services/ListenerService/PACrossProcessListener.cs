@@ -6,12 +6,12 @@ using System.Threading;
 using Common.Resources;
 using Data;
 using Logic.Services.FileLoad;
-using Presentation.Workspace.Command;
+using WPFComponents.Workspace.Command;
 using Services.Configuration.Interprocess;
 using Services.Logger;
 using ThreadMessaging;
 
-namespace Presentation.Services.ListenerService
+namespace WPFComponents.Services.ListenerService
 {
     /// <summary>
     /// Background thread that takes file paths sent by another instance and opens them here.
@@ -53,26 +53,32 @@ namespace Presentation.Services.ListenerService
                     // Paths that no longer exist are ignored silently.
                     if (File.Exists(message.Text))
                     {
-                        // The window is brought to the front before the file opens or the error
-                        // shows.
-                        FocusProcesWindow();
-                        String filePath = message.Text;
-
-                        FileLoaderDescriptor loaderDescriptor = FileLoadService.GetLoaderDescriptor(filePath);
-
-                        if (loaderDescriptor != null)
-                        {
-                            new OpenFileCommand(filePath, loaderDescriptor.Guid).Run();
-                        }
-                        else
-                        {
-                            System.Windows.MessageBox.Show(
-                                ResourceService.GetString("PresentationWorkspaceCommandNotSupportedFile", filePath),
-                                ResourceService.GetString("PresentationWorkspaceCommandUnsupportedFile"));
-                        }
-
+                        Open(message.Text);
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Kept apart from Listen, so that the mailbox loop runs where the WPF assemblies are missing.
+        /// </summary>
+        private static void Open(String filePath)
+        {
+            // The window is brought to the front before the file opens or the error
+            // shows.
+            FocusProcesWindow();
+
+            FileLoaderDescriptor loaderDescriptor = FileLoadService.GetLoaderDescriptor(filePath);
+
+            if (loaderDescriptor != null)
+            {
+                new OpenFileCommand(filePath, loaderDescriptor.Guid).Run();
+            }
+            else
+            {
+                System.Windows.MessageBox.Show(
+                    ResourceService.GetString("PresentationWorkspaceCommandNotSupportedFile", filePath),
+                    ResourceService.GetString("PresentationWorkspaceCommandUnsupportedFile"));
             }
         }
 
