@@ -387,7 +387,7 @@ namespace UFEDReader
 			ServiceManager.Register<IVersionUpdateService>(() => ReaderLicenseService.Instance);
 			ServiceManager.Register<IAddressService>(() => new AddressService());
 			ServiceManager.Register<IChainManagerService>(() => new ChainManagerService());
-			ServiceManager.Register<IDecodingFunctionCatalog>(() => new DecodingFunctionCatalog(Enumerable.Empty<IExpressionDescriptor>()));
+			ServiceManager.Register<IDecodingFunctionCatalog>(() => new DecodingFunctionCatalog(new DecodingFunctionBuilder().BuildDecodingFunctionDescriptors()));
             CatalogResolver resolver = new CatalogResolver();
             ServiceManager.Register<ChainRepositoryService>(() => new ChainRepositoryService(string.Format(ChainRepositoryService.SQLITE_DB_CONNECTIONSTRING, resolver.CatalogPath), false, false));
 

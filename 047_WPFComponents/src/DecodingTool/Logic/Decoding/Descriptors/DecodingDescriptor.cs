@@ -23,7 +23,7 @@ namespace WPFComponents.DecodingTool.Logic.Decoding.Descriptors
             _editorResourceKey = editorResourceKey;
         }
 
-        public Guid Id { get; private set; }
+        public Guid Id { get; internal set; }
 
         public string DisplayName
         {

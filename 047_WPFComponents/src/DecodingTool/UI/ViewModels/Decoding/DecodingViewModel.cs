@@ -5,6 +5,7 @@ using WPFComponents.DecodingTool.Logic.Decoding.Models;
 using WPFComponents.DecodingTool.Logic.DataSource;
 using WPFComponents.DecodingTool.UI.Events;
 using WPFComponents.DecodingTool.UI.ViewModels.Common;
+using WPFComponents.DecodingTool.UI.ViewModels.Persistency;
 
 
 namespace WPFComponents.DecodingTool.UI.ViewModels.Decoding
@@ -29,6 +30,8 @@ namespace WPFComponents.DecodingTool.UI.ViewModels.Decoding
             if (IsInDesignMode) return;
 
             _model = model;
+            SaveDecodingViewModel = new SaveDecodingViewModel((IDecodingPackageModel) model);
+            LoadDecodingViewModel = new LoadDecodingViewModel((IDecodingPackageModel) model);
             PubSub.GetEvent<LoadedEvent<IDatabaseDataSource>>().Subscribe(LoadedEventHandler,Microsoft.Practices.Prism.Events.ThreadOption.UIThread);
 
         }
@@ -102,6 +105,15 @@ namespace WPFComponents.DecodingTool.UI.ViewModels.Decoding
             }
         }
 
+        public SaveDecodingViewModel SaveDecodingViewModel { get; private set; }
+
+        public LoadDecodingViewModel LoadDecodingViewModel { get; private set; }
+
+        public ICommand LoadCommand
+        {
+            get { return RegisterCommand(() => LoadCommand, () => LoadDecodingViewModel.Load()); }
+        }
+
         public ICommand SaveCommand
         {
             get
@@ -155,6 +167,7 @@ namespace WPFComponents.DecodingTool.UI.ViewModels.Decoding
 
         private void Save()
         {
+            SaveDecodingViewModel.Save();
         }
 
         // Edit command
