@@ -47,6 +47,8 @@ namespace WPFComponents.DatabaseView
 		
 		public Action<DataTable, string> ExportToExcelAction { get; set; }
 
+		public Action DecodeAction { get; set; }
+
 		public void SetColumnsReadOnly(bool isReadOnly)
 		{
 			foreach (var column in grid.Columns)
@@ -225,6 +227,12 @@ namespace WPFComponents.DatabaseView
 			}
 		}
 		
+
+		private void Decode_Click(object sender, RoutedEventArgs e)
+		{
+			if (DecodeAction != null)
+				DecodeAction();
+		}
 
 		public void ClearFilter()
 		{

@@ -15,6 +15,9 @@ using Services.Trace;
 using TableExport;
 using WPFComponents.Core;
 using WPFComponents.DatabaseView;
+using WPFComponents.DecodingTool.Logic.Decoding.Models;
+using WPFComponents.DecodingTool.UI.ViewModels.Decoding;
+using WPFComponents.DecodingTool.UI.Views;
 using WPFComponents.Utils;
 using TraceLevel = Services.Trace.TraceLevel;
 
@@ -42,6 +45,7 @@ namespace WPFComponents.DataDisplay.DatabaseView
             _view = new WpfDatabaseView();
             _view.AddIsSelectedColumn = true;
             _view.ExportToExcelAction = new Action<DataTable, string>(ExportToExcel);
+            _view.DecodeAction = OpenDecodingTool;
             Content = _view;
         }
 
@@ -116,6 +120,17 @@ namespace WPFComponents.DataDisplay.DatabaseView
             get { return _csvConfig.Separator == CSVSeparator.Comma ? "," : "\t"; }
         }
         
+        /// <summary>
+        /// Opens the decoding tool on the database shown.
+        /// </summary>
+        private void OpenDecodingTool()
+        {
+            var model = new DecodingModel();
+            var window = new DecodingWindow { DataContext = new DecodingViewModel(model) };
+            model.LoadDatabase(_dbFilePath);
+            window.Show();
+        }
+
         private void ExportToExcel(DataTable table, string filePath)
         {
             try
