@@ -47,7 +47,7 @@ namespace WPFComponents.DecodingTool.Logic.DataSource
 
         public IEnumerable<IRowDataSource> GetRows(int index, int count, string sortBy)
         {
-            var sql = "SELECT * FROM " + Quote(Name) + (sortBy == null ? string.Empty : " ORDER BY " + Quote(sortBy));
+            var sql = "SELECT * FROM " + Quote(Name) + (string.IsNullOrEmpty(sortBy) ? string.Empty : " ORDER BY " + Quote(sortBy));
             var columns = Columns.ToDictionary(c => c.Name);
             return _db.Sql(sql).Skip(index).Take(count)
                       .Select(r => (IRowDataSource) new SQLiteRowDataSource(r.ToDictionary(p => p.Key, p => (ICellDataSource) new SQLiteCellDataSource(columns[p.Key], p.Value))))
