@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Threading;
@@ -17,7 +18,7 @@ namespace Common.WPF.Services
 
     public static class NetworkService
     {
-        private const string InternetConnectivityProxyPingSite = "http://connectivity-test.example/pa-online-test";
+        private const string InternetConnectivityProxyPingSiteSetting = "NetworkProbeUrl";
         private const string InternetConnectivityPingSite = "www.vendor-home.example";
         /// <summary>
         /// Timeout for the HEAD probe, in milliseconds (10 seconds).
@@ -41,6 +42,12 @@ namespace Common.WPF.Services
             // wait up to TimeoutGrace.
             Task.Factory.StartNew(() => CheckNetworkStatus());
         }
+
+        /// <summary>
+        /// The URL that the probe asks with a HEAD request: the setting NetworkProbeUrl, unless set
+        /// here. Unset, nothing is asked and the network counts as offline.
+        /// </summary>
+        public static string InternetConnectivityProxyPingSite { get; set; } = ConfigurationManager.AppSettings[InternetConnectivityProxyPingSiteSetting];
 
         public static TimeSpan RefreshTime
         {
@@ -140,7 +147,13 @@ namespace Common.WPF.Services
         /// </summary>
         public static bool CheckNetworkStatus()
         {
-            var request = (HttpWebRequest)WebRequest.Create(InternetConnectivityProxyPingSite);
+            Uri site;
+            if (!Uri.TryCreate(InternetConnectivityProxyPingSite, UriKind.Absolute, out site))
+            {
+                IsNetworkOnline = false;
+                return false;
+            }
+            var request = (HttpWebRequest)WebRequest.Create(site);
             request.UserAgent = "Zalvetor-Forensic-App-Keep-Alive";
             request.Method = "HEAD";
             request.Timeout = TimeoutGrace;

@@ -13,9 +13,9 @@ using Xunit;
 namespace Common.WPF.Services.Tests
 {
     /// <summary>
-    /// The network watch and the downloads that give up. The watch's probe goes to a host that
-    /// never resolves here, so the network goes offline exactly once per process; both jobs are
-    /// therefore checked in one test, in order.
+    /// The network watch and the downloads that give up. The watch's probe asks the URL that its
+    /// setting names, here on this machine; the network goes offline once per process, so both
+    /// jobs are checked in one test, in order.
     /// </summary>
     public class NetworkAndDownloadTests
     {
@@ -97,9 +97,14 @@ namespace Common.WPF.Services.Tests
         [Fact]
         public void NetworkGoesOffline_ListenersAreTold_AndDownloadsGiveUpWhenOfflineOrIdle()
         {
-            // Registering starts the watch; its first probe fails and the network goes offline.
+            // The probe asks a port of this machine where nothing listens: the network goes offline.
             var listener = new Listener();
             NetworkService.RegisterToNetworkChanges(listener);
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            NetworkService.InternetConnectivityProxyPingSite = "http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port + "/";
+            closed.Stop();
+            Assert.False(NetworkService.CheckNetworkStatus());
             Assert.True(listener.Notified.WaitOne(Wait), "no network change was reported");
             Assert.Equal(typeof(NetworkService), listener.ManagerType);
             Assert.False(NetworkService.IsNetworkOnline);
@@ -137,6 +142,15 @@ namespace Common.WPF.Services.Tests
                 Assert.True(result.Cancelled);
                 Assert.True(client.WasCanceled);
                 Assert.Null(client.Error);
+            }
+
+            using (var stop = new CancellationTokenSource())
+            {
+                // Once the probe's URL answers, the network is online again.
+                NetworkService.InternetConnectivityProxyPingSite = Serve(false, stop.Token).ToString();
+                Assert.True(NetworkService.CheckNetworkStatus());
+                Assert.True(NetworkService.IsNetworkOnline);
+                stop.Cancel();
             }
         }
     }
