@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Windows;
 using Zalvetor.Common.Services.Infrastructure;
 using Zalvetor.Common.Services.Interfaces;
 using Common.Resources;
@@ -32,6 +33,7 @@ namespace WPFComponents.DataDisplay.Map
         private MapDataGridVM _viewModel;
         private ProjectState _project;
         private JumpTarget _targetToSelect;
+        private MapDataDisplayView _mapView;
 
         public MapDataDisplayViewContent()
         {
@@ -60,6 +62,14 @@ namespace WPFComponents.DataDisplay.Map
             get { return _viewModel; }
         }
 
+        /// <summary>
+        /// The grid with the map beside it.
+        /// </summary>
+        protected override FrameworkElement View
+        {
+            get { return _mapView ?? (_mapView = new MapDataDisplayView()); }
+        }
+
         private readonly bool _areOfflineMapsInstalled;
 
         protected override void LoadData(object param)
@@ -85,6 +95,9 @@ namespace WPFComponents.DataDisplay.Map
             if (IsDisposed)
                 return;
             base.LoadDataDone();
+            // The grid goes beside the map, with the same view model as the map.
+            ((MapDataDisplayView)View).TableHost.Content = ImageTableView;
+            ImageTableView.DataContext = _viewModel;
             // A jump requested while data was still loading is applied here, once, then forgotten.
             if (_targetToSelect != null)
             {

@@ -13,6 +13,7 @@ using WPFComponents.Services.Document;
 using WPFComponents.Utils;
 using WPFComponents.Utils.Behaviors.Interaction;
 using WPFComponents.Utils.MVVM;
+using Common.MapLibrary.ViewModels;
 using Data.Models;
 using Data.Models.LocationModels;
 using Services;
@@ -52,6 +53,8 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
         private string _offlineMapHost;
 
         private int _offlineMapPort;
+
+        private IList<LocationItemViewModel> _mapItems;
 
         #endregion
 
@@ -129,6 +132,30 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
             get
             {
                 return _flyToItemRequest;
+            }
+        }
+
+        /// <summary>
+        /// The map's markers, one for each point of the grid's rows, read once the grid is initialized.
+        /// </summary>
+        public IList<LocationItemViewModel> MapItems
+        {
+            get
+            {
+                if (_mapItems == null)
+                {
+                    _mapItems = new List<LocationItemViewModel>();
+                    foreach (var rows in _locationExtractor.GetMapPoints(_tableData.Data.OfType<ModelVM>()))
+                    {
+                        var item = new LocationItemViewModel();
+                        foreach (var row in rows)
+                        {
+                            item.AddLocation(row, rows.Key);
+                        }
+                        _mapItems.Add(item);
+                    }
+                }
+                return _mapItems;
             }
         }
         #endregion

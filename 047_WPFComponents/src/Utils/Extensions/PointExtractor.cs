@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using Data.Models.LocationModels;
 using WPFComponents.ModelPresenter;
@@ -18,6 +20,15 @@ namespace WPFComponents.Utils.Extensions
                 return new Point(0, 0);
             }
             return new Point(location.PositionLongitude.Value, location.PositionLatitude.Value);
+        }
+
+        /// <summary>
+        /// The points of the rows for the map, each with the rows at it, in the order first met;
+        /// rows with no position have none.
+        /// </summary>
+        public IEnumerable<IGrouping<Point, ModelVM>> GetMapPoints(IEnumerable<ModelVM> rows)
+        {
+            return rows.GroupBy(GetLocation).Where(g => g.Key != new Point(0, 0));
         }
     }
 }

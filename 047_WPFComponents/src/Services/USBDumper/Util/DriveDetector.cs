@@ -29,7 +29,7 @@ namespace WPFComponents.Services.USBDumper.Util
         public DriveDetector()
         {
             // A hidden top-level window: only such windows get the broadcasts.
-            CreateHandle(new CreateParams());
+            CreateHandle(new CreateParams { Caption = string.Empty });
         }
 
         public event DriveDetectorEventHandler DeviceArrived;
