@@ -85,6 +85,10 @@ namespace Office.Spreadsheet
 			}
 			if (error != null)
 				return error;
+			// Numbers reach int parameters truncated, as the add-in API's converters truncate them.
+			for (int i = 0; i < parameters.Length; i++)
+				if (parameters[i] is double && _converter.ParameterData[i].ParameterType == typeof(int))
+					parameters[i] = (int)(double)parameters[i];
 			try
 			{
 				return _method.Invoke(null, parameters);

@@ -1639,6 +1639,18 @@ namespace Office.Spreadsheet {
 			}
 		}
 
+		/// <summary>
+		/// Parses the formula typed in manual mode; text that doesn't parse stays as it is.
+		/// </summary>
+		internal void ParseTypedFormula() {
+			ExpressionParser parser = new ExpressionParser(this.Worksheet, this, false, CellReferenceMode.Absolute);
+			Expression exp = parser.Expression("=" + _extraData.FormulaWithoutEqual);
+			if (parser.Error == null) {
+				_extraData.FormulaWithoutEqual = null;
+				SetExpression(exp);
+			}
+		}
+
 		public string LocalizedFormula {
 			get {
 				if (_extraData != null && _extraData.FormulaWithoutEqual != null) {

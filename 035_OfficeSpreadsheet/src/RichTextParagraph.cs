@@ -155,6 +155,10 @@ namespace Office.Spreadsheet
         {
             using (var c = context.Write(name))
             {
+                // A paragraph read from a plain t element keeps it.
+                if (Runs.Count == 0)
+                    using (var t = c.Write("t"))
+                        t.WritePreservedString(Text);
                 foreach (var run in Runs)
                     c.WriteElement(run);
             }

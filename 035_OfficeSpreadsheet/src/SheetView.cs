@@ -361,8 +361,8 @@ namespace Office.Spreadsheet
                 this.FormulasVisible = reader.GetOptionalBoolean("showFormulas", true);
                 this.GridLinesVisible = reader.GetOptionalBoolean("showGridLines", true);
                 this.RowColumnHeadersVisible = reader.GetOptionalBoolean("showRowColHeaders", true);
-                // The only boolean read without a default; WriteXml always writes it as well.
-                this.TabSelected = reader.GetBoolean("tabSelected");
+                // Written only on the selected sheet by other writers; WriteXml always writes it.
+                this.TabSelected = reader.GetOptionalBoolean("tabSelected", false);
                 this.ZerosVisible = reader.GetOptionalBoolean("showZeros", true);
                 this.RightToLeft = reader.GetOptionalBoolean("rightToLeft", false);
                 this.RulerVisible = reader.GetOptionalBoolean("showRuler", true);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.IO.Packaging;
 using System.Linq;
 using System.Reflection;
 using Office.Core;
@@ -776,11 +777,13 @@ namespace Office.Spreadsheet
 		}
 
 		/// <summary>
-		/// Every formula of the sheet is worked out again; reading the values evaluates them in
-		/// the order their references need.
+		/// Every formula of the sheet is worked out again, those typed in manual mode parsed
+		/// first; reading the values evaluates them in the order their references need.
 		/// </summary>
 		public void Calculate()
 		{
+			foreach (Cell cell in GetCells().Where(c => c.Expression == null && c.FormulaWithoutEqual != null).ToList())
+				cell.ParseTypedFormula();
 			List<Cell> formulas = GetCells().Where(c => c.Expression != null).ToList();
 			foreach (Cell cell in formulas)
 				cell.InvalidateExpression();
@@ -810,6 +813,7 @@ namespace Office.Spreadsheet
 		}
 
 		private const string drawingRelationship = "http://schemas.openxmlformats.org/officeDocument/2006/relationships/drawing";
+		private const string commentsRelationship = "http://schemas.openxmlformats.org/officeDocument/2006/relationships/comments";
 		private const string tableRelationship = "http://schemas.openxmlformats.org/officeDocument/2006/relationships/table";
 
 		/// <summary>
@@ -878,6 +882,7 @@ namespace Office.Spreadsheet
 					}
 				}
 				_legacyVmlDrawing = LegacyDrawingHelper.ReadOptionalVmlElementAs(c, "legacyDrawing");
+				readComments(c);
 				c.WarnIf("legacyDrawingHF", "picture", "oleObjects", "controls", "webPublishItems");
 				readTables(c);
 				Extension = c.ReadOptionalElement<ExtensionElement>("extLst");
@@ -972,6 +977,75 @@ namespace Office.Spreadsheet
 			}
 		}
 
+		/// <summary>
+		/// The comments part: its authors, then each comment's cell, author and text. A comment
+		/// keeps the note shape of its cell from the legacy drawing.
+		/// </summary>
+		private void readComments(ReadContext c)
+		{
+			foreach (PackageRelationship relationship in c.Part.GetRelationshipsByType(commentsRelationship).ToList())
+			using (ReadContext part = c.OpenRelatedContext(relationship, SpreadsheetConstants.SpreadsheetNamespaceUri))
+			using (ReadContext comments = part.Read("comments"))
+			{
+				List<string> authors = new List<string>();
+				using (ReadContext a = comments.Read("authors"))
+					while (a.ReaderLocalName == "author")
+						authors.Add(a.ReadElementString("author"));
+				using (ReadContext list = comments.Read("commentList"))
+					while (list.ReaderLocalName == "comment")
+						using (ReadContext comment = list.Read("comment"))
+						{
+							Cell cell = GetRange(comment.GetString("ref")).TopLeft;
+							string author = authors[comment.GetInteger("authorId")];
+							RichTextParagraph text = comment.ReadElementAs<RichTextParagraph>("text");
+							Vml.Shape shape = LegacyVmlDrawing.Items.OfType<Vml.Shape>().FirstOrDefault(sh => isNoteOf(sh, cell));
+							cell.Comment = new Comment(cell, shape, author, text);
+						}
+			}
+		}
+
+		private static bool isNoteOf(Vml.Shape shape, Cell cell)
+		{
+			Vml.Spreadsheet.ClientData data = shape.GetElement<Vml.Spreadsheet.ClientData>();
+			return data != null && data.ObjectType == Vml.ObjectType.Note && data.Row == cell.Row.Index && data.Column == cell.Column.Index;
+		}
+
+		/// <summary>
+		/// Each comment is written to the comments part, and its note shape, of the text box
+		/// shape type, to the legacy drawing.
+		/// </summary>
+		private void writeComments(WriteContext c)
+		{
+			List<Cell> commented = GetCells().Where(cell => cell.Comment != null).ToList();
+			if (commented.Count == 0)
+				return;
+			Vml.ShapeType noteType = LegacyVmlDrawing.Items.OfType<Vml.ShapeType>().FirstOrDefault();
+			if (noteType == null)
+			{
+				noteType = new Vml.ShapeType { Id = "_x0000_t202", Path = "m,l,21600r21600,l21600,xe" };
+				LegacyVmlDrawing.Items.Insert(0, noteType);
+			}
+			List<string> authors = commented.Select(cell => cell.Comment.Author).Distinct().ToList();
+			using (RelatedWriteContext part = c.CreateRelatedContext(SpreadsheetConstants.Spreadsheet, c.GetAvailableUri("/xl/comments{0}.xml"), commentsRelationship, "application/vnd.openxmlformats-officedocument.spreadsheetml.comments+xml"))
+			using (WriteContext comments = part.Write("comments"))
+			{
+				using (WriteContext a = comments.Write("authors"))
+					foreach (string author in authors)
+						a.WriteElementString("author", author);
+				using (WriteContext list = comments.Write("commentList"))
+					foreach (Cell cell in commented)
+					{
+						cell.Comment.AdjustShape(noteType);
+						using (WriteContext comment = list.Write("comment"))
+						{
+							comment.SetString("ref", cell.Address.Label);
+							comment.SetInteger("authorId", authors.IndexOf(cell.Comment.Author));
+							comment.WriteElementAs(cell.Comment.Text ?? new RichTextParagraph(), "text");
+						}
+					}
+			}
+		}
+
 		private void readTables(ReadContext c)
 		{
 			if (c.ReaderLocalName != "tableParts")
@@ -1038,6 +1112,7 @@ namespace Office.Spreadsheet
 						drawingContext.SetString(OfficeConstants.RelationshipNamespace + "id", target.Relationship.Id);
 					}
 				}
+				writeComments(c);
 				if (_legacyVmlDrawing != null && _legacyVmlDrawing.Items.Count > 0)
 					LegacyDrawingHelper.WriteOptionalVmlElementAs(_legacyVmlDrawing, c, "legacyDrawing");
 				writeTables(c);

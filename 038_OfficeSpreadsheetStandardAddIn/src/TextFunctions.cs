@@ -75,11 +75,11 @@ namespace Office.Spreadsheet.StandardAddIn {
 
         /// <summary>
         /// Builds a pattern such as "0.00" for decimals 2; when decimals is zero or negative the
-        /// pattern is just "0.". The no_commas argument is not read here.
+        /// pattern is just "0."; thousands are separated unless no_commas is true.
         /// </summary>
         public static object Fixed(double number, [Optional(2)] int decimals, [Optional(false)]bool no_commas) {
 
-            StringBuilder sb = new StringBuilder("0.");
+            StringBuilder sb = new StringBuilder(no_commas ? "0." : "#,##0.");
             int l; for (l = 0; l < decimals; l++) sb.Append("0");
 
             object result = new NumberFormat(sb.ToString()).GetFormattedValue(number);

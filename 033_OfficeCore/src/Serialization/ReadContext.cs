@@ -703,14 +703,11 @@ namespace Office.Core.Serialization
         #region Attributes
 
         /// <summary>
-        /// Attributes belong to the start element, so they must be read before the content.
+        /// Attributes of the element the reader stands on: this element's start before its content
+        /// is entered, the current child after it (so a parent reads its child's attributes).
         /// </summary>
         private string GetAttribute(string localName, string namespaceUri)
         {
-            if (_scope.Depth < 0 || (_scope.Entered && !_scope.Empty))
-            {
-                throw new InvalidOperationException("Attribute '" + localName + "' is read after the element content.");
-            }
             if (namespaceUri == null)
             {
                 return _reader.GetAttribute(localName);

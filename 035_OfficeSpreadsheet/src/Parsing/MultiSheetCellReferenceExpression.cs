@@ -57,9 +57,13 @@ namespace Office.Spreadsheet.Parsing
             return new MultiSheetCellReferenceExpression(_worksheets, new CellReferenceToken(row, _token.LockRow, column, _token.LockColumn));
         }
 
+        /// <summary>
+        /// The offset from the target is mirrored across the diagonal, as for a cell reference.
+        /// </summary>
         internal override Expression Transposed(Cell target)
         {
-            throw new NotImplementedException();
+            CellRelativeAddress diff = _token.Project(_worksheets[0]).Cell.Address - target.Address;
+            return Offset(new CellRelativeAddress(diff.Column, diff.Row) - diff);
         }
     }
 

@@ -400,7 +400,7 @@ namespace Office.Spreadsheet.Extensibility
 		#region public properties
         
 		/// <summary>Gets the source value.</summary>
-        public object Value { get; private set; }
+        public object Value { get; internal set; }
 
         /// <summary>Gets the expected target type.</summary>
         public Type TargetType { get; private set; }

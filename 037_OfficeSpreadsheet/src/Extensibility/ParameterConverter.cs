@@ -71,11 +71,18 @@ namespace Office.Spreadsheet.Extensibility
 
         /// <summary>
         /// Explicit implementation so the pipeline reaches the internal abstract Convert through
-        /// the public interface.
+        /// the public interface. Convert sees a cell's contents, and is skipped for the kind of
+        /// input that the reference mode rejects.
         /// </summary>
         void IParameterConverter.Convert(ConversionData data)
         {
+            object source = data.Value;
+            object value;
+            if (!TryGetValue(source, out value))
+                return;
+            data.Value = value;
             Convert(data);
+            data.Value = source;
         }
 
         /// <summary>

@@ -215,9 +215,9 @@ namespace Office.Spreadsheet.Extensibility
                 {
                     var data = new ConversionData( workbook, worksheet, obj, ParameterData[i].ParameterType );
                     converter.Convert( data );
-                    // Only a successful conversion replaces the value; otherwise the raw argument
-                    // is passed through and must match the parameter type at invocation.
-                    Object result = data.Successful ? data.Result : obj;
+                    // Only a successful conversion replaces the value; otherwise the argument, or
+                    // its cell's value, is passed through and must match the parameter type.
+                    Object result = resultOf( data );
                     error = data.Error;
                     // Error is assigned on every parameter, so a later successful conversion
                     // clears an earlier null error value.
@@ -229,7 +229,7 @@ namespace Office.Spreadsheet.Extensibility
                 {
                     var data = new ConversionData( workbook, worksheet, obj, ParameterData[i].ParameterType );
                     converter.Convert( data );
-                    Object result = data.Successful ? data.Result : obj;
+                    Object result = resultOf( data );
                     error = data.Error;
                     if ( data.Error != null )
                         return null;
@@ -239,7 +239,7 @@ namespace Office.Spreadsheet.Extensibility
                 {
                     var data = new ConversionData( workbook, worksheet, obj, ParameterData[i].ParameterType );
                     converter.Convert( data );
-                    Object result = data.Successful ? data.Result : obj;
+                    Object result = resultOf( data );
                     error = data.Error;
                     if ( data.Error != null )
                         return null;
@@ -334,7 +334,7 @@ namespace Office.Spreadsheet.Extensibility
                     {
                         var conversionData = new ConversionData( workbook, worksheet, obj, typeof( T ) );
                         converter.Convert( conversionData );
-                        object convertedArg = conversionData.Successful ? conversionData.Result : obj;
+                        object convertedArg = resultOf( conversionData );
                         // This only checks the incoming error; conversion errors are not copied
                         // out here.
                         if ( error != null )
@@ -348,7 +348,7 @@ namespace Office.Spreadsheet.Extensibility
                 {
                     var conversionData = new ConversionData( workbook, worksheet, arg, typeof( T ) );
                     converter.Convert( conversionData );
-                    object convertedArg = conversionData.Successful ? conversionData.Result : arg;
+                    object convertedArg = resultOf( conversionData );
                     if ( !conversionData.Ignore )
                     {
                         if ( error != null )
@@ -391,7 +391,7 @@ namespace Office.Spreadsheet.Extensibility
                     {
                         var conversionData = new ConversionData( workbook, worksheet, obj, typeof( Double ) );
                         converter.Convert( conversionData );
-                        object convertedArg = conversionData.Successful ? conversionData.Result : obj;
+                        object convertedArg = resultOf( conversionData );
                         error = conversionData.Error;
                         if ( conversionData.Error != null )
                             return null;
@@ -403,7 +403,7 @@ namespace Office.Spreadsheet.Extensibility
                 {
                     var conversionData = new ConversionData( workbook, worksheet, arg, typeof( Double ) );
                     converter.Convert( conversionData );
-                    object convertedArg = conversionData.Successful ? conversionData.Result : arg;
+                    object convertedArg = resultOf( conversionData );
                     if ( !conversionData.Ignore )
                     {
                         error = conversionData.Error;
@@ -446,7 +446,7 @@ namespace Office.Spreadsheet.Extensibility
                     {
                         var conversionData = new ConversionData( workbook, worksheet, obj, typeof( Int32 ) );
                         converter.Convert( conversionData );
-                        object convertedArg = conversionData.Successful ? conversionData.Result : obj;
+                        object convertedArg = resultOf( conversionData );
                         error = conversionData.Error;
                         if ( conversionData.Error != null )
                             return null;
@@ -458,7 +458,7 @@ namespace Office.Spreadsheet.Extensibility
                 {
                     var conversionData = new ConversionData( workbook, worksheet, arg, typeof( Int32 ) );
                     converter.Convert( conversionData );
-                    object convertedArg = conversionData.Successful ? conversionData.Result : arg;
+                    object convertedArg = resultOf( conversionData );
                     if ( !conversionData.Ignore )
                     {
                         error = conversionData.Error;
@@ -501,7 +501,7 @@ namespace Office.Spreadsheet.Extensibility
                     {
                         var conversionData = new ConversionData( workbook, worksheet, obj, typeof( Object ) );
                         converter.Convert( conversionData );
-                        object convertedArg = conversionData.Successful ? conversionData.Result : obj;
+                        object convertedArg = resultOf( conversionData );
                         error = conversionData.Error;
                         if ( conversionData.Error != null )
                             return null;
@@ -513,7 +513,7 @@ namespace Office.Spreadsheet.Extensibility
                 {
                     var conversionData = new ConversionData( workbook, worksheet, arg, typeof( Object ) );
                     converter.Convert( conversionData );
-                    object convertedArg = conversionData.Successful ? conversionData.Result : arg;
+                    object convertedArg = resultOf( conversionData );
                     if ( !conversionData.Ignore )
                     {
                         error = conversionData.Error;
@@ -548,7 +548,7 @@ namespace Office.Spreadsheet.Extensibility
                     {
                         var conversionData = new ConversionData( workbook, worksheet, obj, typeof( Boolean ) );
                         converter.Convert( conversionData );
-                        object convertedArg = conversionData.Successful ? conversionData.Result : obj;
+                        object convertedArg = resultOf( conversionData );
                         error = conversionData.Error;
                         if ( conversionData.Error != null )
                             return null;
@@ -560,7 +560,7 @@ namespace Office.Spreadsheet.Extensibility
                 {
                     var conversionData = new ConversionData( workbook, worksheet, arg, typeof( Boolean ) );
                     converter.Convert( conversionData );
-                    object convertedArg = conversionData.Successful ? conversionData.Result : arg;
+                    object convertedArg = resultOf( conversionData );
                     if ( !conversionData.Ignore )
                     {
                         error = conversionData.Error;
@@ -574,6 +574,18 @@ namespace Office.Spreadsheet.Extensibility
             var city = new Boolean[list.Count];
             list.CopyTo( city );
             return city;
+        }
+
+        /// <summary>
+        /// The converted value; else the argument, or the value of a cell that the parameter
+        /// type can't take.
+        /// </summary>
+        static object resultOf( ConversionData data )
+        {
+            if ( data.Successful )
+                return data.Result;
+            var cell = data.Value as ICell;
+            return cell != null && !data.TargetType.IsInstanceOfType( cell ) ? cell.Value : data.Value;
         }
 
         /// <summary>

@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using Office.Core.Serialization;
+using Office.Spreadsheet.Extensibility;
+using Office.Spreadsheet.StandardAddIn;
+using Xunit;
+
+namespace Office.Spreadsheet.Tests
+{
+    /// <summary>
+    /// Jobs of the spreadsheet library that run without a workbook (which needs PresentationCore):
+    /// reading parts, worksheet functions called on cells, inline strings written back.
+    /// </summary>
+    public class SpreadsheetJobTests
+    {
+        private const string MainNs = "http://schemas.openxmlformats.org/spreadsheetml/2006/main";
+
+        private static ReadContext Reader(string xml)
+        {
+            return new ReadContext(new XmlTextReader(new StringReader(xml)), null, MainNs);
+        }
+
+        /// <summary>
+        /// A cell of the sheet, as the formula engine hands it to a function.
+        /// </summary>
+        private class ValueCell : ICell
+        {
+            public ValueCell(object value) { Value = value; }
+            public object Value { get; private set; }
+            public IWorksheet Worksheet { get { return null; } }
+            public IRange ToRange() { return null; }
+            public bool ContainsFunction(string p) { return false; }
+            public object Info(string info_type) { return null; }
+            public int ColumnIndex { get { return 0; } }
+            public int RowIndex { get { return 0; } }
+        }
+
+        private class Probe : AddInFunction
+        {
+            public Probe(string name, System.Type type) : base(type.GetMethod(name), null) { }
+            public object Call(params object[] args) { return InvokeImp(null, null, null, args); }
+        }
+
+        [Fact]
+        public void ReadContext_AParentReadsItsCurrentChildsAttributes()
+        {
+            // As StyleSheet reads each xf and SpreadsheetColor a colour: through the parent.
+            using (ReadContext xfs = Reader("<cellXfs xmlns=\"" + MainNs + "\"><xf numFmtId=\"4\"/><xf numFmtId=\"9\"/></cellXfs>").Read("cellXfs"))
+            {
+                List<int> ids = new List<int>();
+                while (xfs.ReaderLocalName == "xf")
+                {
+                    ids.Add(xfs.GetInteger("numFmtId"));
+                    xfs.Read("xf").Dispose();
+                }
+                Assert.Equal(new[] { 4, 9 }, ids);
+            }
+        }
+
+        [Fact]
+        public void SheetView_WithoutTabSelected_IsRead()
+        {
+            SheetView view = new SheetView(null);
+            ((IOfficeXmlSerializable)view).ReadXml(Reader("<sheetView xmlns=\"" + MainNs + "\" workbookViewId=\"0\"/>"));
+            Assert.False(view.TabSelected);
+        }
+
+        [Fact]
+        public void SumAndMax_OverARangeAndACell_TakeTheirNumbersAndSkipTheirText()
+        {
+            object[] range = { new ValueCell(1.0), new ValueCell("x"), new ValueCell(2.0) };
+            Assert.Equal(7.0, new Probe("Sum", typeof(MathFunctions)).Call(range, new ValueCell(4.0)));
+            Assert.Equal(4.0, new Probe("Max", typeof(StatisticalFunctions)).Call(range, new ValueCell(4.0)));
+        }
+
+        [Fact]
+        public void FunctionsOnCells_IfTakesACellsNumber_DateTakesNumbersForItsIntegers()
+        {
+            Assert.Equal("yes", new Probe("If", typeof(LogicalFunctions)).Call(new ValueCell(1.0), "yes", "no"));
+            Assert.Equal(new System.DateTime(2024, 1, 31), new Probe("Date", typeof(DateFunctions)).Call(2024.0, 1.0, 31.0));
+        }
+
+        [Fact]
+        public void InlineString_IsWrittenBackWithItsText()
+        {
+            RichTextParagraph paragraph = Reader("<is xmlns=\"" + MainNs + "\"><t>plain</t></is>").ReadElementAs<RichTextParagraph>("is");
+            StringWriter text = new StringWriter();
+            using (XmlTextWriter writer = new XmlTextWriter(text))
+                new WriteContext(new XmlNamespace(null, MainNs, false), writer, null).WriteElementAs(paragraph, "si");
+            Assert.Contains("<t>plain</t>", text.ToString());
+        }
+    }
+}
