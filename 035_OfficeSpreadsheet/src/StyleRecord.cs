@@ -36,7 +36,7 @@ namespace Office.Spreadsheet
 
 				if (styleElementContext.ReaderLocalName == XmlSpreadsheetConstants.AlignmentElement)
 				{
-					using (ReadContext alignmentElementContext = context.Read(XmlSpreadsheetConstants.AlignmentElement))
+					using (ReadContext alignmentElementContext = styleElementContext.Read(XmlSpreadsheetConstants.AlignmentElement))
 					{
 						var vertical = alignmentElementContext.GetOptionalEnum<VerticalCellAlignment2003>(alignmentElementContext.Namespace + XmlSpreadsheetConstants.Vertical);
 						// Absent and Automatic both leave the field null so the value is

@@ -1216,6 +1216,7 @@ namespace Office.Spreadsheet
 		{
 			WorkbookResolver resolver = new WorkbookResolver(this, true);
 			context.AddData<WorkbookResolver>(resolver);
+			context.AddData<StyleLookup>(new StyleLookup());
 			// References read from this format are parsed and resolved as R1C1. A1 is restored
 			// only after ResolveAll, so the two steps must stay in this order.
 			_namingConvention = CellNamingConventions.R1C1NamingConvention;
