@@ -74,8 +74,8 @@ namespace Office.Spreadsheet.StandardAddIn {
         }
 
         /// <summary>
-        /// Builds a pattern such as "0.00" for decimals 2; when decimals is zero or negative the
-        /// pattern is just "0."; thousands are separated unless no_commas is true.
+        /// Builds a pattern such as "#,##0.00" for decimals 2 ("0.00" when no_commas is true); when
+        /// decimals is zero or negative no digit follows the point.
         /// </summary>
         public static object Fixed(double number, [Optional(2)] int decimals, [Optional(false)]bool no_commas) {
 
