@@ -82,8 +82,8 @@ namespace Logic.Services.CaseInformation
                 }
             }
 
-            // The handler is created after the defaults are added, so those additions do not raise
-            // ProjectCaseInformationChanged or write the recent-files entry.
+            // The handler is created after the defaults are added; it takes them up and writes the
+            // recent-files entry with them.
             var projectHandler = new ProjectHandler(e.ProjectState);
 
             // save the project_handler
@@ -136,8 +136,8 @@ namespace Logic.Services.CaseInformation
             // starts, and again on every new enumeration. With no matching recent file, every
             // default is an empty string.
             yield return new AdditionalFieldConfiglet { LocalizedKey = CaseNumber, IsSystem = true, Name = CaseNumber, Required = false, FieldType = AdditionalFieldType.CaseNumber, DefaultValue = recentFile != null ? recentFile.CaseNumber : string.Empty};
-            yield return new AdditionalFieldConfiglet { LocalizedKey = CaseName, IsSystem = true, Name = CaseName, Required = false, FieldType = AdditionalFieldType.EvidenceNumber, DefaultValue = recentFile != null ? recentFile.EvidenceNumber : string.Empty };
-            yield return new AdditionalFieldConfiglet { LocalizedKey = EvidenceNumber, IsSystem = true, Name = EvidenceNumber, Required = false, FieldType = AdditionalFieldType.CaseName, DefaultValue = recentFile != null ? recentFile.CaseName : string.Empty };
+            yield return new AdditionalFieldConfiglet { LocalizedKey = CaseName, IsSystem = true, Name = CaseName, Required = false, FieldType = AdditionalFieldType.CaseName, DefaultValue = recentFile != null ? recentFile.CaseName : string.Empty };
+            yield return new AdditionalFieldConfiglet { LocalizedKey = EvidenceNumber, IsSystem = true, Name = EvidenceNumber, Required = false, FieldType = AdditionalFieldType.EvidenceNumber, DefaultValue = recentFile != null ? recentFile.EvidenceNumber : string.Empty };
             yield return new AdditionalFieldConfiglet { LocalizedKey = Notes, IsSystem = true, Name = Notes, Required = false, FieldType = AdditionalFieldType.Notes, DefaultValue = recentFile != null ? recentFile.Notes : string.Empty, MultipleLines = true};
         }
 
@@ -163,7 +163,7 @@ namespace Logic.Services.CaseInformation
         {
             // Fields are paired by FieldType, not Name. This lookup must use the same type that
             // GetDefaults gives the CaseName entry, and the same applies to the other getters.
-            var configlet = projectState.CaseInformationFields.FirstOrDefault(c => c.FieldType == AdditionalFieldType.EvidenceNumber);
+            var configlet = projectState.CaseInformationFields.FirstOrDefault(c => c.FieldType == AdditionalFieldType.CaseName);
 
             if (configlet != null)
             {
@@ -178,7 +178,7 @@ namespace Logic.Services.CaseInformation
         /// </summary>
         public static string GetEvidenceNumber(ProjectState projectState)
         {
-            var configlet = projectState.CaseInformationFields.FirstOrDefault(c => c.FieldType == AdditionalFieldType.CaseName);
+            var configlet = projectState.CaseInformationFields.FirstOrDefault(c => c.FieldType == AdditionalFieldType.EvidenceNumber);
 
             if (configlet != null)
             {

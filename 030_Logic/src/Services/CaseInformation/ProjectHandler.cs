@@ -36,6 +36,8 @@ namespace Logic.Services.CaseInformation
             Project = projectState;
 
             Project.CaseInformationFields.CollectionChanged += CaseInformationFieldsCollectionChanged;
+            // The fields already there are taken up as if they had just been added.
+            CaseInformationFieldsCollectionChanged(Project.CaseInformationFields, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, Project.CaseInformationFields.ToList()));
         }
 
         private void CaseInformationFieldsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
