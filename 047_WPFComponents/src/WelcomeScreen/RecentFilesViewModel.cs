@@ -165,6 +165,15 @@ namespace WPFComponents.WelcomeScreen
             }
         }
 
+        public ActionCommand ClearRecentFilesCommand
+        {
+            get
+            {
+                // The list empties itself when the service announces the cleared list.
+                return new ActionCommand(() => new Workspace.Command.ClearRecentFilesCommand().Run());
+            }
+        }
+
         public ActionCommand OpenSettingsCommand
         {
             get

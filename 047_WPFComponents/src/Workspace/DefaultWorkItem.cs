@@ -89,6 +89,13 @@ namespace WPFComponents.Workspace
             DockManager = _defaultWorkItemView.DockManager;
 
             TraceViewController = ViewControllerFactory.Create<TraceViewContent, TraceViewController>(this);
+            // The lines traced before the view existed come first; later ones may come from any
+            // thread, and the view's list is changed on this work item's thread.
+            foreach (var item in TraceService.GetUntracedItems())
+            {
+                TraceViewController.AddTraceMessage(item.TraceLevel, item.Message);
+            }
+            TraceService.TraceEvent += (level, message) => Dispatcher.BeginInvoke(new Action(() => TraceViewController.AddTraceMessage(level, message)));
 
             TraceViewPane = _defaultWorkItemView.TraceViewPane;
             StatusStrip = _defaultWorkItemView.StatusBarView;

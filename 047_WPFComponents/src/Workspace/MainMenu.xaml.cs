@@ -5,6 +5,7 @@ using Services.Trace;
 using Logic.Services.Project;
 using Infrastructure.Events.Project;
 using Services.UILocalization;
+using Common.Resources;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 
@@ -13,11 +14,25 @@ namespace WPFComponents.Workspace
     public partial class MainMenu : UserControl
     {        
         /// <summary>
-        /// The menu items are declared in the XAML; this constructor only loads it.
+        /// The menu items are declared in the XAML and take their text from their commands; the
+        /// groups, and the commands that bring no text, get theirs here.
         /// </summary>
         public MainMenu()
         {
             InitializeComponent();
+
+            fileMenu.Header = ResourceService.GetString("ClientWorkspaceDefaultMenuStripFile");
+            viewMenu.Header = ResourceService.GetString("ClientWorkspaceDefaultMenuStripView");
+            extractMenu.Header = ResourceService.GetString("ClientWorkspaceDefaultMenuStripExtract");
+            toolsMenu.Header = ResourceService.GetString("ClientWorkspaceDefaultMenuStripTools");
+            pythonMenu.Header = ResourceService.GetString("ClientWorkspaceDefaultMenuStripPython");
+            pluginsMenu.Header = ResourceService.GetString("ClientWorkspaceDefaultMenuStripPlugins");
+            helpMenu.Header = ResourceService.GetString("ClientWorkspaceDefaultMenuStripHelp");
+            tomtomSubMenu.Header = ResourceService.GetString("ClientWorkspaceDefaultMenuStripTomTom");
+            supportedAppsMenu.Header = ResourceService.GetString("SupportedApps_D");
+            downloadTranslationPack.Header = ResourceService.GetString("DownloadTranslationPack_D");
+            installTranslationPack.Header = ResourceService.GetString("InstallTranslationPackFromFile_D");
+            updateOfflineMaps.Header = ResourceService.GetString("ML_InstallOfflineMapsTitle");
         }
     }
 }
