@@ -165,12 +165,13 @@ namespace WPFComponents.WelcomeScreen
             }
         }
 
-        public ActionCommand ClearRecentFilesCommand
+        public ICommand ClearRecentFilesCommand
         {
             get
             {
                 // The list empties itself when the service announces the cleared list.
-                return new ActionCommand(() => new Workspace.Command.ClearRecentFilesCommand().Run());
+                return new Commands.DispatcherCommand(ResourceService.GetString("ClientWorkspaceDefaultMenuStripClearRecentFiles"), null,
+                    o => new Workspace.Command.ClearRecentFilesCommand().Run());
             }
         }
 
