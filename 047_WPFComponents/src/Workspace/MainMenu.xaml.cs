@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using WPFComponents.Core;
@@ -33,6 +34,19 @@ namespace WPFComponents.Workspace
             downloadTranslationPack.Header = ResourceService.GetString("DownloadTranslationPack_D");
             installTranslationPack.Header = ResourceService.GetString("InstallTranslationPackFromFile_D");
             updateOfflineMaps.Header = ResourceService.GetString("ML_InstallOfflineMapsTitle");
+
+            // The commands' keys work anywhere in the window that holds the menu.
+            Loaded += (sender, e) => AddGestures(menu.Items, Window.GetWindow(this));
+        }
+
+        private static void AddGestures(ItemCollection items, Window window)
+        {
+            foreach (var item in items.OfType<MenuItem>())
+            {
+                // Setting the same window again adds nothing.
+                WPFComponents.Commands.AddGesturesInputBindings.SetTarget(item, window);
+                AddGestures(item.Items, window);
+            }
         }
     }
 }
