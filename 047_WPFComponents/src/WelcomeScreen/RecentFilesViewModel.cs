@@ -165,6 +165,16 @@ namespace WPFComponents.WelcomeScreen
             }
         }
 
+        public ICommand ClearRecentFilesCommand
+        {
+            get
+            {
+                // The list empties itself when the service announces the cleared list.
+                return new Commands.DispatcherCommand(ResourceService.GetString("ClientWorkspaceDefaultMenuStripClearRecentFiles"), null,
+                    o => new Workspace.Command.ClearRecentFilesCommand().Run());
+            }
+        }
+
         public ActionCommand OpenSettingsCommand
         {
             get
