@@ -75,7 +75,7 @@ namespace WPFComponents.Utils.MVVM
         {
             if (SelectedProject == null)
             {
-                _scriptWrapper.Scope.SetVariable("ds", null);
+                _scriptWrapper.Scope.SetVariable("ds", (object)null);
             }
             else
             {
@@ -86,12 +86,12 @@ namespace WPFComponents.Utils.MVVM
         }
 
         /// <summary>
-        /// The interactive interpreter stores the last expression result in __builtin__._. Clearing
+        /// The interactive interpreter stores the last expression result in builtins._. Clearing
         /// it stops a result from the previous project or scope from surviving a switch.
         /// </summary>
         private void ResetCache()
         {
-            var reset = "import __builtin__ \n__builtin__._ = None";
+            var reset = "import builtins \nbuiltins._ = None";
             _scriptWrapper.Engine.Execute(reset, _scriptWrapper.Scope);
         }
 
@@ -201,7 +201,7 @@ namespace WPFComponents.Utils.MVVM
                 fileStream.Flush();
             }
             // The connection is returned unopened, so the script must open it.
-            var connection = new SQLiteConnection(string.Format("Data Source={0}", filePath));
+            var connection = new SQLiteConnection(string.Format("Data Source={0}", storagePath.Path));
             _openConnections.Add(connection);
             return connection;
         }
@@ -233,21 +233,22 @@ namespace WPFComponents.Utils.MVVM
         {
             if (disposing)
             {
-                if (_openConnections != null)
+                if (_readers != null)
                 {
-                    _openConnections.ForEach(c => c.Dispose());
-                    // Nulling each list makes a repeated Dispose do nothing.
-                    _openConnections = null;
+                    // Readers and commands go before their connections, which they need to close.
+                    _readers.ForEach(c => c.Dispose());
+                    _readers = null;
                 }
                 if (_commands != null)
                 {
                     _commands.ForEach(c => c.Dispose());
                     _commands = null;
                 }
-                if (_readers != null)
+                if (_openConnections != null)
                 {
-                    _readers.ForEach(c => c.Dispose());
-                    _readers = null;
+                    _openConnections.ForEach(c => c.Dispose());
+                    // Nulling each list makes a repeated Dispose do nothing.
+                    _openConnections = null;
                 }
             }
         }

@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using Data;
+using Data.Core;
+using Data.Models.ContactModels;
+using Logic.Services.Plugins;
+using Microsoft.Practices.Prism.Events;
+using Plugins;
+using Plugins.Data;
+using Services.Python;
+using Xunit;
+using Zalvetor.Common.Services.Infrastructure;
+using Zalvetor.Physical.Chains.Domain;
+
+namespace Logic.Tests
+{
+    public class PythonPluginTests
+    {
+        private const string CountContacts =
+            "import clr\n" +
+            "clr.AddReference('Data')\n" +
+            "from Data.Models.ContactModels import Contact\n" +
+            "import physical\n" +
+            "physical.params['contacts'] = len(physical.ds.Models[Contact])\n";
+
+        [Fact]
+        public void APlugInAndAScriptImportPhysicalAndCountTheContactsOfTheLoadedStore()
+        {
+            // The program's output: PluginsService points the Python path at its Plugins folder
+            // (RunPath\Plugins); here RunPath is the test runner's, so the folder is set after it.
+            PluginsService.Initialize();
+            var output = Path.GetDirectoryName(typeof(PythonPluginTests).Assembly.Location);
+            PythonService.PluginsDirectory = Path.GetFullPath(Path.Combine(output, "..", "..", "..", "..", "045_UFEDReader", "bin", "Debug", "Plugins"));
+            Assert.True(File.Exists(Path.Combine(PythonService.PluginsDirectory, "physical.py")));
+
+            if (ServiceManager.Get<IEventAggregator>() == null)
+                ServiceManager.Register<IEventAggregator>(() => new EventAggregator());
+            var project = new ProjectState(Guid.NewGuid());
+            project.DataStore.Models.Add(new Contact());
+            project.DataStore.Models.Add(new Contact());
+
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                File.WriteAllText(Path.Combine(folder, "count_contacts_plugin.py"), CountContacts);
+                var pluginParameters = new Parameters();
+                var plugin = (IDataPlugin)PluginsService.LoadPlugin(new ScriptPluginDefinition { ScriptPath = Path.Combine(folder, "count_contacts_plugin.py") }, false);
+                plugin.Init(project.DataStore, pluginParameters, new Data.Core.Environment());
+                plugin.Run();
+                Assert.Equal(2, pluginParameters["contacts"]);
+
+                // A script, as the Run Script window runs it.
+                var scriptPath = Path.Combine(folder, "count_contacts_script.py");
+                File.WriteAllText(scriptPath, CountContacts);
+                var scriptParameters = new Parameters();
+                var script = new PythonDataPlugin(scriptPath, false, PythonDataPlugin.RunMode.Script, ScriptExecutionSource.RunScript);
+                script.Init(project.DataStore, scriptParameters, new Data.Core.Environment());
+                using (var scriptWrapper = script.Debug())
+                {
+                    scriptWrapper.RunScript(scriptPath);
+                }
+                Assert.Equal(2, scriptParameters["contacts"]);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}

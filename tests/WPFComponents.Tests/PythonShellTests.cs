@@ -1,0 +1,69 @@
+using System.IO;
+using System.Windows.Threading;
+using Data.Files;
+using Data.Memory;
+using Data.Models.ContactModels;
+using Devart.Data.SQLite;
+using Logic.Services.Project;
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Scripting;
+using Services.Application;
+using Services.Licensing;
+using Utils.Streams;
+using WPFComponents.Utils.MVVM;
+using Xunit;
+using Zalvetor.Common.Services.Infrastructure;
+using Zalvetor.Common.Services.Interfaces.Licensing;
+
+namespace WPFComponents.Tests
+{
+    public class PythonShellTests
+    {
+        [Fact]
+        public void TheShellStartsOnTheActiveProjectAndItsLinesReadTheStoreAndADatabaseFile()
+        {
+            if (ServiceManager.Get<IEventAggregator>() == null)
+                ServiceManager.Register<IEventAggregator>(() => new EventAggregator());
+            // The shell copies database files into the isolated storage, named after the product.
+            if (ServiceManager.Get<ILicenseService>() == null)
+                ServiceManager.Register<ILicenseService>(() => ReaderLicenseService.Instance);
+            if (ServiceManager.Get<ApplicationService>() == null)
+                ServiceManager.Register(() => new ApplicationService(false));
+            var project = ProjectService.CreateNewProject();
+            ProjectService.ActiveProject = project;
+            project.DataStore.Models.Add(new Contact());
+
+            var dbPath = Path.GetTempFileName();
+            using (var connection = new SQLiteConnection("Data Source=" + dbPath))
+            {
+                connection.Open();
+                new SQLiteCommand("create table calls(number text); insert into calls values('1'), ('2'), ('3')", connection).ExecuteNonQuery();
+            }
+            var bytes = File.ReadAllBytes(dbPath);
+            File.Delete(dbPath);
+            var db = Node.CreateFile();
+            db.Name = "calls.db";
+            db.Data = new MemoryRange(new Chunk(new MemoryStream(bytes), 0, bytes.Length));
+
+            using (var shell = new PythonShellViewModel { Dispatcher = Dispatcher.CurrentDispatcher })
+            {
+                Assert.Same(project, shell.SelectedProject);
+                var scope = shell.ScriptWrapper.Scope;
+                scope.SetVariable("db", db);
+                foreach (var line in new[]
+                {
+                    "import clr; clr.AddReference('Data'); from Data.Models.ContactModels import Contact",
+                    "contacts = len(ds.Models[Contact])",
+                    "c = Sqlib.ConnectTo(db); c.Open()",
+                    "r = Sqlib.RunCommand(Sqlib.CreateCommand(c, 'select count(*) from calls')); ok = r.Read(); calls = r.GetInt64(0)",
+                })
+                {
+                    shell.ScriptWrapper.Engine.CreateScriptSourceFromString(line, SourceCodeKind.InteractiveCode).Execute(scope);
+                }
+
+                Assert.Equal(1, scope.GetVariable<int>("contacts"));
+                Assert.Equal(3L, scope.GetVariable<long>("calls"));
+            }
+        }
+    }
+}
