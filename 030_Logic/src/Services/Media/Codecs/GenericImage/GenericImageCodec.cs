@@ -81,7 +81,7 @@ namespace Logic.Services.Media.Codecs.GenericImage
             metaData.Add("Width", frame.PixelWidth.ToString(CultureInfo.InvariantCulture), MetaData.EXPORT_METADATA_GROUP_NAME);
             metaData.Add("Height", frame.PixelHeight.ToString(CultureInfo.InvariantCulture), MetaData.EXPORT_METADATA_GROUP_NAME);
 
-            var exif = ReadExif(frame.Metadata as BitmapMetadata);
+            var exif = ReadExif(frame);
             foreach (var entry in exif)
             {
                 metaData.Add(entry.Key, entry.Value, MetaData.EXPORT_METADATA_EXIF_GROUP_NAME);
@@ -112,9 +112,18 @@ namespace Logic.Services.Media.Codecs.GenericImage
         /// Texts as they are stored; GPS positions as "degrees,minutes,seconds". Entries the
         /// picture lacks, or whose format has no EXIF block (PNG, GIF, BMP), are left out.
         /// </summary>
-        private static Dictionary<string, string> ReadExif(BitmapMetadata metadata)
+        private static Dictionary<string, string> ReadExif(BitmapFrame frame)
         {
             var exif = new Dictionary<string, string>();
+            BitmapMetadata metadata;
+            try
+            {
+                metadata = frame.Metadata as BitmapMetadata;
+            }
+            catch (NotSupportedException)
+            {
+                return exif;
+            }
             if (metadata == null)
                 return exif;
 
