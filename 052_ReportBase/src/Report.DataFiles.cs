@@ -35,6 +35,11 @@ namespace ReportBase
         private bool _hasSubFolder = true;
 
         /// <summary>
+        /// The folders of copies that the last SaveDataFiles created, so that a rollback removes them.
+        /// </summary>
+        private readonly List<string> _createdFolders = new List<string>();
+
+        /// <summary>
         /// The case information written into the report.
         /// </summary>
         public IEnumerable<AdditionalField> AdditionalFields
@@ -154,6 +159,8 @@ namespace ReportBase
                 return;
             }
             var filesFolder = Path.Combine(TargetPath, FilesFolder);
+            _createdFolders.Clear();
+            _createdFolders.AddRange(new[] { filesFolder, Path.Combine(TargetPath, ThumbnailsFolder) }.Where(f => !Directory.Exists(f)));
 
             var files = new List<Tuple<ExportedNode, string>>();
             foreach (var group in Set.ActiveTaggedNodeGroups)

@@ -84,7 +84,8 @@ namespace ReportBase
         public string ErrorMessage { get; protected set; }
 
         /// <summary>
-        /// Whether the report is written on its own rather than as one of several.
+        /// Whether the report is of one table: the document writers then describe the first active
+        /// group alone, with no summary sections, and keep the items in the order read.
         /// </summary>
         public bool IsSingleReport { get; set; }
 
@@ -166,11 +167,12 @@ namespace ReportBase
         }
 
         /// <summary>
-        /// Deletes what the last Save wrote, after a cancel or a failure.
+        /// Deletes what the last Save wrote, after a cancel or a failure: its files and the folders
+        /// of the copies it made.
         /// </summary>
         public void RollbackReport()
         {
-            foreach (var path in ReportFilePaths)
+            foreach (var path in ReportFilePaths.Concat(_createdFolders))
             {
                 try
                 {
@@ -191,6 +193,7 @@ namespace ReportBase
                 }
             }
             ReportFilePaths.Clear();
+            _createdFolders.Clear();
         }
 
         public void RaiseDone()

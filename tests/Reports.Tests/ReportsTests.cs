@@ -24,7 +24,7 @@ using ApplicationService = Services.Application.ApplicationService;
 
 namespace Reports.Tests
 {
-    public class ReportsTests : IDisposable
+    public partial class ReportsTests : IDisposable
     {
         private static readonly object _sync = new object();
         private static bool _ready;
@@ -47,6 +47,8 @@ namespace Reports.Tests
                     ServiceManager.Register<IEventAggregator>(() => new EventAggregator());
                     ServiceManager.Register<ReportService>(() => new ReportService());
                     ServiceManager.Register<ApplicationService>(() => new ApplicationService(true));
+                    ServiceManager.Register<Zalvetor.Common.Services.Interfaces.IZipService>(() => new Zalvetor.Common.Services.Common.Zip.ZipService());
+                    MultipleReport.MultipleReportHelper.RegisterReports();
                     _ready = true;
                 }
             }
@@ -78,6 +80,8 @@ namespace Reports.Tests
             folder.Children.Add(photo);
             fileSystem.Children.Add(folder);
             store.FileSystems.Add(fileSystem);
+            // The tags service lists the tagged files of a loaded project's store.
+            ((TaggedFiles)store.TaggedFiles).Tag(photo, "Image");
 
             sms = new SMS();
             sms.Body.Value = "see you at 5";

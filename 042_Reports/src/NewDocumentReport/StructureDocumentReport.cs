@@ -351,6 +351,7 @@ namespace Reports.NewDocumentReport
 				}
 				else
 				{
+					SaveDataFiles(true);
 					ServiceLog.Info(@"Structure generation: Custom header");
 					Structure.AddRange(new CustomHeaderGenerator().Generate(this));
 					ServiceLog.Info(@"Structure generation: Summary table");

@@ -187,8 +187,8 @@ namespace Reports.NewExcelReport
                 // bookmarked models and tagged nodes get sheets even when their own groups were
                 // not selected.
                 AddOwnerSetForEntityBookmarks();
-                SaveDataFiles(false);
             }
+            SaveDataFiles(false);
 
             CreateModelSheets();
 
@@ -341,17 +341,21 @@ namespace Reports.NewExcelReport
             catch (System.IO.IOException ioEx)
             {
                 // A full disk is passed on to the caller. Other IO errors and all other exceptions
-                // are swallowed and _doc is dropped, so the report only fails quietly here.
+                // drop _doc and leave the report failed.
                 if (ioEx.IsNotEnoughSpace())
                 {
                     throw;
                 }
                 _doc = null;
+                IsFailed = true;
+                ErrorMessage = ioEx.Message;
             }
             catch (Exception ex)
             {
                 ServiceLog.Error("*** Report generation failed: {0}", ex);
                 _doc = null;
+                IsFailed = true;
+                ErrorMessage = ex.Message;
             }
         }
 

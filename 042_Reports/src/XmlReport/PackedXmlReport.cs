@@ -125,6 +125,7 @@ namespace Reports.XmlReport
 
                 if (_report.IsFailed)
                 {
+                    IsFailed = true;
                     ErrorMessage = _report.ErrorMessage;
                     yield break;
                 }
@@ -143,7 +144,7 @@ namespace Reports.XmlReport
 
                 // This runs after zipping, so the extracted files are already inside the package
                 // before they are removed.
-                DeleteUnusedFiles(IsSingleReport);
+                DeleteUnusedFiles(true);
 
                 try
                 {
@@ -151,8 +152,8 @@ namespace Reports.XmlReport
                     {
                         yield break;
                     }
-                    // Move fails if ufdrPath already exists. The catch then logs it and yields
-                    // nothing.
+                    // Move fails if ufdrPath already exists. The catch then logs it and leaves the report
+                    // failed.
                     File.Move(tempPath, ufdrPath);
                     
                     // Metadata is appended before signing, so the signature covers it.
@@ -167,6 +168,8 @@ namespace Reports.XmlReport
                 catch (Exception ex)
                 {
                     ServiceLog.Error(ex);
+                    IsFailed = true;
+                    ErrorMessage = ex.Message;
                     yield break;
                 }
             }

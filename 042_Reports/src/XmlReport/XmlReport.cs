@@ -110,7 +110,7 @@ namespace Reports.XmlReport
         /// <summary>
         /// Saves the internal.
         /// 
-        /// When XML report is in single mode it also includes all its files.
+        /// The XML report first copies all the files it refers to.
         /// 
         /// Technically XML report is writing to the XML stream as much as possible and storing references to all
         /// the data that it has to write (files, images, reconstructed data) and the stream is open until all the
@@ -120,9 +120,7 @@ namespace Reports.XmlReport
         /// <returns>System.String.</returns>
         protected override IEnumerable<string> SaveInternal(string path)
         {
-            // save if in single xml mode
-            if (IsSingleReport)
-                SaveDataFiles(false);
+            SaveDataFiles(false);
 
             // This runs after the optional data-file save and before the report file is opened. A
             // cancelled or failed save therefore produces no XML file and no result path.

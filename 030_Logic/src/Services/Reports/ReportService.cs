@@ -428,6 +428,24 @@ namespace Logic.Services.Reports
                 originalItems.Count(), originalItems.Cast<Model>().Count(m => m.Deleted == DeletedState.Deleted));
 		}
 
+        /// <summary>
+        /// The project's case information as a report's additional fields. Each field is offered
+        /// the values entered before, and its value is kept among them.
+        /// </summary>
+        public IEnumerable<AdditionalField> GetCaseInformationFields(ProjectState project)
+        {
+            var fields = new List<AdditionalField>();
+            foreach (var c in project.CaseInformationFields)
+            {
+                var field = new AdditionalField(c.Name, null) { IsSystem = c.IsSystem, Required = c.Required, FieldType = c.FieldType, MultipleLines = c.MultipleLines };
+                LoadEnteredValues(field);
+                field.Value = c.DefaultValue;
+                SaveEnteredValue(field);
+                fields.Add(field);
+            }
+            return fields;
+        }
+
         public void SaveEnteredValue(AdditionalField field)
         {
             string name = field.Name;

@@ -83,16 +83,13 @@ namespace WPFComponents.ProjectTree.Reports
                 }
                 try
                 {
-                    // Entries with a false value are partial outputs and are deleted; entries with
-                    // an empty key have no file to remove.
-                    if (rep.Results.Any())
+                    // Results run in the order of the reports; a report that did not succeed is rolled
+                    // back with all it wrote.
+                    for (int i = 0; i < rep.Results.Count; i++)
                     {
-                        foreach (var result in rep.Results)
+                        if (!rep.Results[i].Value)
                         {
-                            if (!result.Value && !string.IsNullOrEmpty(result.Key))
-                            {
-                                RollbackCanceled(result.Key);
-                            }
+                            rep.Reports[i].RollbackReport();
                         }
                     }
                 }

@@ -46,9 +46,8 @@ namespace Reports.NewDocumentReport.Elements.Specialized {
         }
 
         private static IElement GenerateContent(String title, Int32 counter, IElement sideElement, CaptionSize size, Boolean alternativeTitle = false) {
-            var stack = new Stack(Stack.OrientationType.Horizontal,
-                new StringElement(title) { Size = (int)size },
-                (counter > 0 && !alternativeTitle) ? new StringElement(String.Format(" ({0})", counter), Color.Gray) { Size = (int)size } : null);
+            var stack = new Stack(Stack.OrientationType.Horizontal, new StringElement(title) { Size = (int)size });
+            if (counter > 0 && !alternativeTitle) stack.Add(new StringElement(String.Format(" ({0})", counter), Color.Gray) { Size = (int)size });
 
             // With a side element the caption is split half and half, title left and side element
             // right.

@@ -112,7 +112,7 @@ namespace Logic.Services.Media
             get { return !ServiceManager.Get<ReportService>().ExclusionManager.IsExcluded(Node); }
             set
             {
-                ServiceManager.Get<ReportService>().ExclusionManager.SetExcluded(Node, !value);
+                ServiceManager.Get<ReportService>().ExclusionManager.SetExcluded((object)Node, !value);
                 OnPropertyChanged(nameof(IsChecked));
             }
         }

@@ -230,7 +230,6 @@ namespace WPFComponents.Reports.MultipleReportWindow.ViewModels
                 return null;
 
             var reports = new List<Report>();
-            bool single = projects.Count == 1 && reportTypes.Count == 1;
             foreach (var reportType in reportTypes)
             {
                 for (int i = 0; i < projects.Count; i++)
@@ -241,8 +240,8 @@ namespace WPFComponents.Reports.MultipleReportWindow.ViewModels
                     var project = projects[i];
                     report.Set = project.CreateSet(IncludesTimeLine(reportType));
                     report.FileName = projects.Count > 1 ? SafeName(project.State.Name) : SafeName(GeneralPage.ReportName.Trim());
-                    report.IsSingleReport = single;
                     report.Password = AppliesPassword(reportType) ? SecurityPage.Password : null;
+                    report.AdditionalFields = _reportService.GetCaseInformationFields(project.State);
                     reports.Add(report);
                 }
             }
