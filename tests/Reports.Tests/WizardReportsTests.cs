@@ -4,12 +4,14 @@ using System.Linq;
 using Data;
 using Data.Files;
 using Data.Models;
+using Data.Models.LocationModels;
 using ICSharpCode.SharpZipLib.Zip;
 using Logic.Services.Project;
 using Logic.Services.Reports;
 using ReportBase;
 using ReportReader;
 using Services.Configuration;
+using Utils.Types;
 using Xunit;
 using Zalvetor.Common.Services.Infrastructure;
 
@@ -68,6 +70,106 @@ namespace Reports.Tests
                 var names = zip.Cast<ZipEntry>().Select(e => e.Name.Replace('\\', '/')).ToList();
                 Assert.Contains("files/Image/a.jpg", names);
                 Assert.Contains("report.xml", names);
+            }
+        }
+
+        [Fact]
+        public void ModelTablesUnderACategoryCaptionReachTheDocument()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+            var location = new Location();
+            location.Name.Value = "Harbour gate";
+            var position = new Coordinate();
+            position.Latitude.Value = 32.1;
+            position.Longitude.Value = 34.8;
+            location.Position.Value = position;
+            project.DataStore.Models.Add(location);
+            var service = ServiceManager.Get<ReportService>();
+            var pdf = new TablesPdfReport { ReportInfo = service.Items.Single(i => i.DirectoryName == "pdf"), Set = service.GetReportSet(project), FileName = "report" };
+
+            // The header, left out here as it needs WPF, makes the folder the map is drawn into.
+            Directory.CreateDirectory(Path.Combine(_dir, "pdf", "resources"));
+            var run = new ReportBase.MultipleReport(new Report[] { pdf }, _dir);
+            run.Save();
+            Assert.True(run.Results.Single().Value, string.Join(";", run.Errors));
+
+            var reader = new iTextSharp.text.pdf.PdfReader(Path.Combine(_dir, "pdf", "report.pdf"));
+            var content = string.Concat(Enumerable.Range(1, reader.NumberOfPages).Select(p => System.Text.Encoding.GetEncoding(1252).GetString(reader.GetPageContent(p))));
+            Assert.Contains("Harbour gate", content);
+            Assert.Contains("see you at 5", content);
+        }
+
+        [Fact]
+        public void AFailedFormatIsReportedFailedAndRolledBackWithTheFilesItCopied()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+
+            var run = Write(project, "xml", "excelOds");
+            // As ReportProgressService.FinishRunReport rolls back what did not succeed.
+            for (int i = 0; i < run.Results.Count; i++)
+                if (!run.Results[i].Value) run.Reports[i].RollbackReport();
+
+            Assert.Equal(new[] { true, false }, run.Results.Select(r => r.Value));
+            Assert.Equal(run.Reports[1].ReportInfo.Name, run.Errors.Single().Key);
+            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(_dir, "excelOds")));
+            Assert.True(File.Exists(Path.Combine(_dir, "xml", "files", "Image", "a.jpg")));
+        }
+
+        [Fact]
+        public void TheCaseInformationIsWrittenAndReadBack()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+            project.CaseInformationFields.Add(new AdditionalFieldConfiglet { Name = "Examiner", FieldType = AdditionalFieldType.ExaminerName, DefaultValue = "J. Doe" });
+
+            Write(project, "xml");
+
+            var read = new ProjectState(Guid.NewGuid()) { FilePath = Path.Combine(_dir, "xml", "report.xml") };
+            var reader = new PAReportReader();
+            reader.Init(read.DataStore, null, null);
+            reader.Run();
+            Assert.Equal("J. Doe", read.CaseInformationFields.Single(f => f.Name == "Examiner").DefaultValue);
+        }
+
+        [Fact]
+        public void AnExcludedDataFileIsLeftOutOfTheReport()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+            // What DataFileItem.IsChecked = false calls; its view model needs WPF.
+            ServiceManager.Get<ReportService>().ExclusionManager.SetExcluded((object)photo, true);
+
+            Write(project, "xml");
+
+            var xml = File.ReadAllText(Path.Combine(_dir, "xml", "report.xml"));
+            Assert.Contains("see you at 5", xml);
+            Assert.DoesNotContain("a.jpg", xml);
+        }
+
+        [Fact]
+        public void ABookmarkWithoutAModifiedDateKeepsItsSheet()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+            ProjectService.ActiveProject = project;
+            project.EntityBookmarks.Add(new EntityBookmark { Entity = sms, Name = "Key message", CreationDate = new TimeStamp(new DateTimeOffset(2015, 6, 1, 10, 0, 0, TimeSpan.Zero)) });
+            ServiceManager.Get<ReportService>().EntityFavoritesManager.SetExcluded(sms.Id, true);
+
+            Write(project, "excel");
+
+            using (var stream = File.OpenRead(Path.Combine(_dir, "excel", "report.xlsx")))
+            {
+                var workbook = new NPOI.XSSF.UserModel.XSSFWorkbook(stream);
+                var texts = Enumerable.Range(0, workbook.NumberOfSheets).SelectMany(i => Texts(workbook.GetSheetAt(i))).ToList();
+                Assert.Contains("see you at 5", texts);
+                Assert.Contains(texts, t => t.Contains("Key message"));
             }
         }
     }
