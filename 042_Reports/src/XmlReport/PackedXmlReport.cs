@@ -117,14 +117,16 @@ namespace Reports.XmlReport
                 _report.Save();
 
                 // Results are only yielded after all work is done, and none of this runs until the
-                // caller enumerates.
+                // caller enumerates. A cancelled or failed package takes back what its content wrote.
                 if (Canceled)
                 {
+                    _report.RollbackReport();
                     yield break;
                 }
 
                 if (_report.IsFailed)
                 {
+                    _report.RollbackReport();
                     IsFailed = true;
                     ErrorMessage = _report.ErrorMessage;
                     yield break;
