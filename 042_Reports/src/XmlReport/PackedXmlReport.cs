@@ -117,14 +117,17 @@ namespace Reports.XmlReport
                 _report.Save();
 
                 // Results are only yielded after all work is done, and none of this runs until the
-                // caller enumerates.
+                // caller enumerates. A cancelled or failed package takes back what its content wrote.
                 if (Canceled)
                 {
+                    _report.RollbackReport();
                     yield break;
                 }
 
                 if (_report.IsFailed)
                 {
+                    _report.RollbackReport();
+                    IsFailed = true;
                     ErrorMessage = _report.ErrorMessage;
                     yield break;
                 }
@@ -143,7 +146,7 @@ namespace Reports.XmlReport
 
                 // This runs after zipping, so the extracted files are already inside the package
                 // before they are removed.
-                DeleteUnusedFiles(IsSingleReport);
+                DeleteUnusedFiles(true);
 
                 try
                 {
@@ -151,8 +154,8 @@ namespace Reports.XmlReport
                     {
                         yield break;
                     }
-                    // Move fails if ufdrPath already exists. The catch then logs it and yields
-                    // nothing.
+                    // Move fails if ufdrPath already exists. The catch then logs it and leaves the report
+                    // failed.
                     File.Move(tempPath, ufdrPath);
                     
                     // Metadata is appended before signing, so the signature covers it.
@@ -167,6 +170,8 @@ namespace Reports.XmlReport
                 catch (Exception ex)
                 {
                     ServiceLog.Error(ex);
+                    IsFailed = true;
+                    ErrorMessage = ex.Message;
                     yield break;
                 }
             }
