@@ -2,9 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Runtime.Serialization;
+using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
 using Logic.PluginVerify;
+using Microsoft.Practices.Prism.Events;
 using Org.BouncyCastle.Bcpg;
 using Org.BouncyCastle.Bcpg.OpenPgp;
 using Org.BouncyCastle.Crypto.Generators;
@@ -14,6 +15,7 @@ using Org.BouncyCastle.Security;
 using Services.Trace;
 using WPFComponents.Plugins.AddRemovePlugins;
 using Xunit;
+using Zalvetor.Common.Services.Infrastructure;
 
 namespace WPFComponents.Tests
 {
@@ -63,12 +65,17 @@ namespace WPFComponents.Tests
             try
             {
                 var path = SignedPlugin(folder);
-                // The form's drop handler, from the file name on: the form's own controls need its
-                // resources (icons, image list), which are not in the source, so it is not laid out.
-                var form = (AddRemovePluginsForm)FormatterServices.GetUninitializedObject(typeof(AddRemovePluginsForm));
-                GC.SuppressFinalize(form);
-                typeof(AddRemovePluginsForm).GetMethod("HandleDraggedFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { path });
-                Assert.Null(form.PluginToRun);
+                // The program's start registers the event aggregator that the form's project check needs.
+                if (ServiceManager.Get<IEventAggregator>() == null)
+                    ServiceManager.Register<IEventAggregator>(() => new EventAggregator());
+                // Built as AddRemovePluginsCommand builds it; the file is dropped on its plug-in list.
+                using (var form = new AddRemovePluginsForm())
+                {
+                    var list = (Control)typeof(AddRemovePluginsForm).GetField("listPlugins", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    var drop = new DragEventArgs(new DataObject("FileNameW", new[] { path }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+                    typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { drop });
+                    Assert.Null(form.PluginToRun);
+                }
 
                 Assert.Contains(string.Format("Bad plugin format for {0}.", path), traced);
                 Assert.Contains(string.Format("Can't load {0} as test plug-in.", path), traced);
