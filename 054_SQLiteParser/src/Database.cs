@@ -5,6 +5,7 @@ namespace SQLiteParser
     using System.IO;
     using System.Linq;
     using System.Text;
+    using System.Text.RegularExpressions;
     using Data.Files;
     using Data.Memory;
     using Utils.Streams;
@@ -29,7 +30,7 @@ namespace SQLiteParser
         private readonly long _pageCount;
         private readonly Encoding _encoding;
         private readonly List<string> _tables = new List<string>();
-        private readonly Dictionary<string, Tuple<long, List<string>>> _tableInfo = new Dictionary<string, Tuple<long, List<string>>>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, Tuple<long, List<string>, int>> _tableInfo = new Dictionary<string, Tuple<long, List<string>, int>>(StringComparer.OrdinalIgnoreCase);
 
         private Database(MemoryRange data, int pageSize, int usableSize, Encoding encoding)
         {
@@ -40,14 +41,15 @@ namespace SQLiteParser
             _encoding = encoding;
 
             // sqlite_master (page 1): type, name, tbl_name, rootpage, sql.
-            foreach (var record in ReadRecords(1, new List<string> { "type", "name", "tbl_name", "rootpage", "sql" }))
+            foreach (var record in ReadRecords(1, new List<string> { "type", "name", "tbl_name", "rootpage", "sql" }, -1))
             {
                 var name = record[1].Value.Value as string;
                 var rootPage = record[3].Value.Value as long? ?? 0;
                 if (record[0].Value.Value as string == "table" && name != null && rootPage > 0 && !_tableInfo.ContainsKey(name))
                 {
+                    int rowIdColumn;
                     _tables.Add(name);
-                    _tableInfo.Add(name, Tuple.Create(rootPage, ParseColumnNames(record[4].Value.Value as string)));
+                    _tableInfo.Add(name, Tuple.Create(rootPage, ParseColumnNames(record[4].Value.Value as string, out rowIdColumn), rowIdColumn));
                 }
             }
         }
@@ -99,17 +101,17 @@ namespace SQLiteParser
         /// </summary>
         public IEnumerable<IList<KeyValuePair<string, RecordValue>>> ReadTableRecords(string table)
         {
-            Tuple<long, List<string>> info;
+            Tuple<long, List<string>, int> info;
             if (!_tableInfo.TryGetValue(table, out info))
             {
                 throw new ArgumentException(string.Format("No table '{0}' in the database.", table), "table");
             }
-            return ReadRecords(info.Item1, info.Item2);
+            return ReadRecords(info.Item1, info.Item2, info.Item3);
         }
 
-        private IEnumerable<IList<KeyValuePair<string, RecordValue>>> ReadRecords(long rootPage, List<string> columns)
+        private IEnumerable<IList<KeyValuePair<string, RecordValue>>> ReadRecords(long rootPage, List<string> columns, int rowIdColumn)
         {
-            return ReadPayloads(rootPage, new HashSet<long>()).Select(payload => DecodeRecord(payload, columns));
+            return ReadPayloads(rootPage, new HashSet<long>()).Select(payload => DecodeRecord(payload, columns, rowIdColumn));
         }
 
         #region pages
@@ -147,8 +149,10 @@ namespace SQLiteParser
                 {
                     int position = page[header + 8 + 2 * i] << 8 | page[header + 9 + 2 * i];
                     long length = ReadVarint(page, ref position);
-                    ReadVarint(page, ref position); // rowid
-                    yield return ReadPayload(page, pageOffset, position, length);
+                    long rowId = ReadVarint(page, ref position);
+                    var payload = ReadPayload(page, pageOffset, position, length);
+                    payload.RowId = rowId;
+                    yield return payload;
                 }
             }
         }
@@ -208,9 +212,10 @@ namespace SQLiteParser
 
         /// <summary>
         /// A record is a header (its own length, then one serial type per column) followed by the
-        /// column values in that order.
+        /// column values in that order. An INTEGER PRIMARY KEY column is stored as NULL: its value
+        /// is the rowid.
         /// </summary>
-        private IList<KeyValuePair<string, RecordValue>> DecodeRecord(Payload payload, List<string> columns)
+        private IList<KeyValuePair<string, RecordValue>> DecodeRecord(Payload payload, List<string> columns, int rowIdColumn)
         {
             var bytes = payload.Bytes;
             int position = 0;
@@ -231,7 +236,7 @@ namespace SQLiteParser
                 {
                     throw new InvalidDataException("Record value beyond the end of its record.");
                 }
-                var value = new RecordValue(ReadValue(bytes, (int)offset, size, serialType), size, payload.GetChunks(_data, offset, size));
+                var value = new RecordValue(i == rowIdColumn && serialType == 0 ? payload.RowId : ReadValue(bytes, (int)offset, size, serialType), size, payload.GetChunks(_data, offset, size));
                 record.Add(new KeyValuePair<string, RecordValue>(i < columns.Count ? columns[i] : i.ToString(), value));
                 offset += size;
             }
@@ -292,11 +297,13 @@ namespace SQLiteParser
 
         /// <summary>
         /// The column names of a CREATE TABLE statement: the first word of each definition in its
-        /// parentheses, unquoted, leaving out table constraints.
+        /// parentheses, unquoted, leaving out table constraints; rowIdColumn is the index of the
+        /// INTEGER PRIMARY KEY column (the rowid's alias), or -1.
         /// </summary>
-        private static List<string> ParseColumnNames(string sql)
+        private static List<string> ParseColumnNames(string sql, out int rowIdColumn)
         {
             var names = new List<string>();
+            rowIdColumn = -1;
             int open = sql == null ? -1 : sql.IndexOf('(');
             int close = sql == null ? -1 : sql.LastIndexOf(')');
             if (open < 0 || close < open)
@@ -346,17 +353,27 @@ namespace SQLiteParser
             {
                 char first = definition[0];
                 char end = first == '[' ? ']' : first;
+                string word, rest;
                 if (first == '"' || first == '\'' || first == '`' || first == '[')
                 {
                     int stop = definition.IndexOf(end, 1);
-                    names.Add(definition.Substring(1, (stop < 0 ? definition.Length : stop) - 1));
-                    continue;
+                    word = definition.Substring(1, (stop < 0 ? definition.Length : stop) - 1);
+                    rest = stop < 0 ? string.Empty : definition.Substring(stop + 1);
                 }
-                var word = new string(definition.TakeWhile(ch => !char.IsWhiteSpace(ch) && ch != '(').ToArray());
-                if (!TableConstraints.Contains(word.ToUpperInvariant()))
+                else
                 {
-                    names.Add(word);
+                    word = new string(definition.TakeWhile(ch => !char.IsWhiteSpace(ch) && ch != '(').ToArray());
+                    rest = definition.Substring(word.Length);
+                    if (TableConstraints.Contains(word.ToUpperInvariant()))
+                    {
+                        continue;
+                    }
                 }
+                if (Regex.IsMatch(rest, @"^\s*INTEGER\s+PRIMARY\s+KEY\b(?!\s+DESC)", RegexOptions.IgnoreCase))
+                {
+                    rowIdColumn = names.Count;
+                }
+                names.Add(word);
             }
             return names;
         }
@@ -415,6 +432,8 @@ namespace SQLiteParser
             }
 
             public byte[] Bytes { get; private set; }
+
+            public long RowId { get; set; }
 
             public long Filled { get; private set; }
 

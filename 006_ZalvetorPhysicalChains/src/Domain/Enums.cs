@@ -46,11 +46,6 @@ namespace Zalvetor.Physical.Chains.Domain
         Unknown,
 
         /// <summary>
-        /// The device's default decoding method, used when none matches the extraction type.
-        /// </summary>
-        Undefined,
-
-        /// <summary>
         /// Manually gathered evidence.
         /// </summary>
         ManualEvidence,

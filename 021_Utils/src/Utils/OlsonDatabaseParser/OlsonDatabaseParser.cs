@@ -12,7 +12,9 @@ namespace Utils.OlsonDatabaseParser
     /// europe, northamerica, ...: Rule, Zone and Link lines) and makes a TimeZoneInfo per zone, named
     /// by its Olson id ("Europe/Berlin"). A zone gets the offset and daylight saving rules of its
     /// current (last) line; its rules are applied from 1970 on, grouped into one adjustment rule per
-    /// run of years in which the same pair of transitions holds.
+    /// run of years in which the same pair of transitions holds. The compact form that zic reads
+    /// (tzdata.zi: keywords, months, days and "only"/"max" shortened, e.g. "R", "Z", "L", "O",
+    /// "Su>=1", "o", "ma") is read as well.
     /// </summary>
     public class OlsonDatabaseParser
     {
@@ -31,7 +33,7 @@ namespace Utils.OlsonDatabaseParser
             _directory = directory;
             foreach (var file in Directory.GetFiles(directory, "*", SearchOption.AllDirectories))
             {
-                if (Path.GetExtension(file).Length == 0)
+                if (Path.GetExtension(file).Length == 0 || Path.GetExtension(file) == ".zi")
                 {
                     ParseFile(file);
                 }
@@ -105,7 +107,7 @@ namespace Utils.OlsonDatabaseParser
                     continue;
                 }
 
-                if (fields[0] == "Rule" && fields.Length >= 10)
+                if (IsAbbreviation(fields[0], "Rule") && fields.Length >= 10)
                 {
                     zoneContinues = false;
                     List<RuleLine> set;
@@ -115,13 +117,13 @@ namespace Utils.OlsonDatabaseParser
                     }
                     set.Add(new RuleLine(fields));
                 }
-                else if (fields[0] == "Zone" && fields.Length >= 5)
+                else if (IsAbbreviation(fields[0], "Zone") && fields.Length >= 5)
                 {
                     zoneName = fields[1];
                     _zones[zoneName] = new ZoneLine(fields[2], fields[3]);
                     zoneContinues = fields.Length > 5;
                 }
-                else if (fields[0] == "Link" && fields.Length >= 3)
+                else if (IsAbbreviation(fields[0], "Link") && fields.Length >= 3)
                 {
                     zoneContinues = false;
                     _links[fields[2]] = fields[1];
@@ -136,6 +138,14 @@ namespace Utils.OlsonDatabaseParser
                     zoneContinues = false;
                 }
             }
+        }
+
+        /// <summary>
+        /// A keyword or name as zic takes it: any leading part of it, in any case ("R", "Rul", "RULE").
+        /// </summary>
+        private static bool IsAbbreviation(string text, string word)
+        {
+            return text.Length > 0 && word.StartsWith(text, StringComparison.OrdinalIgnoreCase);
         }
 
         private TimeZoneInfo CreateTimeZone(string id)
@@ -268,8 +278,8 @@ namespace Utils.OlsonDatabaseParser
             public RuleLine(string[] fields)
             {
                 From = ParseYear(fields[2], 0);
-                To = fields[3] == "only" ? From : ParseYear(fields[3], From);
-                _month = Array.FindIndex(Months, m => m.Length > 0 && fields[5].StartsWith(m, StringComparison.OrdinalIgnoreCase)) + 1;
+                To = IsAbbreviation(fields[3], "only") ? From : ParseYear(fields[3], From);
+                _month = Array.FindIndex(Months, m => m.Length > 0 && IsAbbreviation(fields[5].Substring(0, Math.Min(3, fields[5].Length)), m)) + 1;
                 _on = fields[6];
                 _at = fields[7];
                 Save = ParseTime(fields[8]);
@@ -283,11 +293,11 @@ namespace Utils.OlsonDatabaseParser
 
             private static int ParseYear(string text, int from)
             {
-                if (text.StartsWith("max", StringComparison.OrdinalIgnoreCase))
+                if (text.Length > 1 && IsAbbreviation(text, "maximum"))
                 {
                     return int.MaxValue;
                 }
-                if (text.StartsWith("min", StringComparison.OrdinalIgnoreCase))
+                if (text.Length > 1 && IsAbbreviation(text, "minimum"))
                 {
                     return 0;
                 }
@@ -335,7 +345,7 @@ namespace Utils.OlsonDatabaseParser
             private static DayOfWeek ParseDayOfWeek(string text)
             {
                 return (DayOfWeek)Array.FindIndex(CultureInfo.InvariantCulture.DateTimeFormat.AbbreviatedDayNames,
-                    d => text.StartsWith(d, StringComparison.OrdinalIgnoreCase));
+                    d => IsAbbreviation(text.Substring(0, Math.Min(3, text.Length)), d));
             }
         }
     }

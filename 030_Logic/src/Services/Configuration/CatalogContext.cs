@@ -574,7 +574,7 @@ namespace Logic.Services.Configuration
                                                {ScriptPath = def.ScriptPath};
                     }
 
-                    _chainRepositoryDataManager.GetPlugins();
+                    _chainRepositoryDataManager.GetPlugins().Add(pluginDefinition);
                 }
 
                 // These fields are copied for both new and existing records, so saving an existing

@@ -32,8 +32,7 @@ namespace Logic.Services.FileLoad.Loaders.Binary {
     internal class BinaryFileLoader : IFileLoader {
         #region private properties
 
-        // Defaults when no metadata entry matches. These fields are not reset per call, so a match
-        // from an earlier load carries over.
+        // Defaults when no metadata entry matches; each load starts from them.
         private string _device = "BINARY";
         private string _imageName = "Image";
         private string _fullName = string.Empty;
@@ -50,14 +49,15 @@ namespace Logic.Services.FileLoad.Loaders.Binary {
                                                                 .GetCustomAttributes(typeof(FileLoaderMetaDataAttribute), true)
                                                                 .FirstOrDefault(c => ((FileLoaderMetaDataAttribute)c).Type == Path.GetExtension(path).ToLower());
 
+            string device = _device, fullName = _fullName, imageName = _imageName;
             if (curPluginMetaData != null) {
-                _device = curPluginMetaData.Device;
-                _fullName = curPluginMetaData.FullName;
-                _imageName = curPluginMetaData.DumpName;
+                device = curPluginMetaData.Device;
+                fullName = curPluginMetaData.FullName;
+                imageName = curPluginMetaData.DumpName;
 			}
-            projectState.Device = _device;
-            projectState.FullName = _fullName;
-            LoadImage(path, _imageName, projectState);
+            projectState.Device = device;
+            projectState.FullName = fullName;
+            LoadImage(path, imageName, projectState);
         }
 
         // Accepts every path without opening it.
@@ -72,7 +72,7 @@ namespace Logic.Services.FileLoad.Loaders.Binary {
         // The whole file becomes one chunk from offset 0 to its length. The stream is not closed
         // here; it stays open for the image to read from.
         private void LoadImage(string path, string imageName, ProjectState projectState) {
-            var image = new Image(path);
+            var image = new Image(imageName, path);
             var stream = FileReader.ReadFile(path);
             var chunk = new Chunk(stream, 0, stream.Length);
             image.Memory = new MemoryNode(imageName, new[] { chunk });

@@ -418,7 +418,7 @@ namespace Logic.Services.FileLoad.Loaders.UFD
                               }
 
                               ImageCollection images = projectState.DataStore.Images;
-                              ReadHashes(images, sections, dump.Value);
+                              ReadHashes(images, sections, dump.Value, file);
                               ReadMetaData(images, sections);
                          }
                          catch (Exception ex)
@@ -577,7 +577,7 @@ namespace Logic.Services.FileLoad.Loaders.UFD
           }
 
           public static void ReadHashes(ImageCollection images, Dictionary<string, List<UfdProperty>> sections,
-                                        string file)
+                                        string file, string path)
           {
                DumpHashDescriptor[] types = new[]
                                                       {
@@ -600,7 +600,7 @@ namespace Logic.Services.FileLoad.Loaders.UFD
                          var hashProperty = hashSection.FirstOrDefault(p => p.Name == file);
                          if (hashProperty != null)
                          {
-                              var image = images.GetByFileName(file);
+                              var image = images.GetByFileName(path);
                               if (image != null)
                               {
                                    var name = descriptor.HashFunction.ToString();
