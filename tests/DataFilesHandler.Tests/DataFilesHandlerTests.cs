@@ -209,7 +209,8 @@ namespace DataFilesHandler.Tests
             Assert.Equal(300, records.Count);
             var last = records[299];
             Assert.Equal(new[] { "id", "name", "big", "half", "empty" }, last.Select(kv => kv.Key));
-            Assert.Equal(new object[] { "name 300", 300000900L, 300.5, null }, last.Skip(1).Select(kv => kv.Value.Value));
+            // The INTEGER PRIMARY KEY column is stored as NULL: it reads the rowid.
+            Assert.Equal(new object[] { 300L, "name 300", 300000900L, 300.5, null }, last.Select(kv => kv.Value.Value));
             var name = last[1].Value;
             Assert.Equal(8, name.Length);
             Assert.Equal("name 300", Encoding.UTF8.GetString(ReadAll(new MemoryRange(name.Source))));

@@ -85,6 +85,15 @@ namespace Logic.Tests
         }
 
         [Fact]
+        public void APluginThatASavedChainBringsJoinsTheCatalogsPlugins()
+        {
+            var context = new CatalogContext();
+            context.SaveChain(new ChainDef("Mine", new ChainCallDef(new NativePluginDef("Carver", "Carver", new Contract()))));
+
+            Assert.Equal(new[] { "Carver", "Parser" }, context.GetPlugins().Select(p => p.Name));
+        }
+
+        [Fact]
         public void ChainIsReportedAsUsedByTheDevicesAndChainsThatCallIt()
         {
             var context = new CatalogContext();
