@@ -42,7 +42,7 @@ namespace DefaultCatalog
                             var method = new DecodingMethodDefinition { Name = fields[1] + " - Legacy", ExtractionType = ExtractionTypeEnum.Legacy };
                             method.AddChain(chains[fields[4]]);
                             method.SelectedChain = chains[fields[4]];
-                            var device = new DeviceDefinition { Name = fields[1], Vendor = fields[2], Model = fields[3], UniqueId = Guid.NewGuid() };
+                            var device = new DeviceDefinition { Name = fields[1], Vendor = fields[2], Model = fields[3], UniqueId = new Guid(fields[5]) };
                             device.AddDecodingMethod(method);
                             catalog.UpdateEntity(device);
                             break;
