@@ -136,6 +136,21 @@ namespace ReportBase
             }
         }
 
+        /// <summary>
+        /// Results run in the order of the reports: each report that did not succeed is rolled
+        /// back with all it wrote.
+        /// </summary>
+        public void RollbackFailedReports()
+        {
+            for (int i = 0; i < Results.Count; i++)
+            {
+                if (!Results[i].Value)
+                {
+                    Reports[i].RollbackReport();
+                }
+            }
+        }
+
         public void Dispose()
         {
             foreach (var report in Reports)

@@ -100,6 +100,15 @@ namespace Reports.Tests
             }) { CalculateMd5 = true };
         }
 
+        /// <summary>
+        /// The page contents of a PDF, where its texts stand.
+        /// </summary>
+        private static string PdfText(string path)
+        {
+            var reader = new iTextSharp.text.pdf.PdfReader(path);
+            return string.Concat(Enumerable.Range(1, reader.NumberOfPages).Select(p => Encoding.GetEncoding(1252).GetString(reader.GetPageContent(p))));
+        }
+
         private static string ReadAll(Stream stream)
         {
             stream.Position = 0;
@@ -200,8 +209,7 @@ namespace Reports.Tests
             Assert.False(report.IsFailed, report.ErrorMessage);
             var path = Path.Combine(_dir, "report.pdf");
             Assert.Equal(path, report.ReportFilePaths.Single());
-            var reader = new iTextSharp.text.pdf.PdfReader(path);
-            var content = string.Concat(Enumerable.Range(1, reader.NumberOfPages).Select(p => Encoding.GetEncoding(1252).GetString(reader.GetPageContent(p))));
+            var content = PdfText(path);
             Assert.Contains("see you at 5", content);
         }
 

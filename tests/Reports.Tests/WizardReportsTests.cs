@@ -95,8 +95,7 @@ namespace Reports.Tests
             run.Save();
             Assert.True(run.Results.Single().Value, string.Join(";", run.Errors));
 
-            var reader = new iTextSharp.text.pdf.PdfReader(Path.Combine(_dir, "pdf", "report.pdf"));
-            var content = string.Concat(Enumerable.Range(1, reader.NumberOfPages).Select(p => System.Text.Encoding.GetEncoding(1252).GetString(reader.GetPageContent(p))));
+            var content = PdfText(Path.Combine(_dir, "pdf", "report.pdf"));
             Assert.Contains("Harbour gate", content);
             Assert.Contains("see you at 5", content);
         }
@@ -110,8 +109,7 @@ namespace Reports.Tests
 
             var run = Write(project, "xml", "excelOds");
             // As ReportProgressService.FinishRunReport rolls back what did not succeed.
-            for (int i = 0; i < run.Results.Count; i++)
-                if (!run.Results[i].Value) run.Reports[i].RollbackReport();
+            run.RollbackFailedReports();
 
             Assert.Equal(new[] { true, false }, run.Results.Select(r => r.Value));
             Assert.Equal(run.Reports[1].ReportInfo.Name, run.Errors.Single().Key);

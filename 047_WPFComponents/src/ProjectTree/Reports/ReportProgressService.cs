@@ -83,15 +83,7 @@ namespace WPFComponents.ProjectTree.Reports
                 }
                 try
                 {
-                    // Results run in the order of the reports; a report that did not succeed is rolled
-                    // back with all it wrote.
-                    for (int i = 0; i < rep.Results.Count; i++)
-                    {
-                        if (!rep.Results[i].Value)
-                        {
-                            rep.Reports[i].RollbackReport();
-                        }
-                    }
+                    rep.RollbackFailedReports();
                 }
                 catch { }
                 // Runs after a cancel or error dialog too, so a partly successful batch still
