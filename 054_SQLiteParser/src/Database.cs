@@ -8,6 +8,7 @@ namespace SQLiteParser
     using System.Text.RegularExpressions;
     using Data.Files;
     using Data.Memory;
+    using Utils.Data;
     using Utils.Streams;
 
     /// <summary>
@@ -82,7 +83,7 @@ namespace SQLiteParser
                 return null;
             }
 
-            int textEncoding = (int)ReadUInt32(header, 56);
+            int textEncoding = (int)Bits.ReadUInt32(header, 56, Endianity.BigEndian);
             var encoding = textEncoding == 2 ? Encoding.Unicode : textEncoding == 3 ? Encoding.BigEndianUnicode : Encoding.UTF8;
             return new Database(node.Data, pageSize, usableSize, encoding);
         }
@@ -133,12 +134,12 @@ namespace SQLiteParser
                 for (int i = 0; i < cellCount; i++)
                 {
                     int cell = page[header + 12 + 2 * i] << 8 | page[header + 13 + 2 * i];
-                    foreach (var payload in ReadPayloads(ReadUInt32(page, cell), visited))
+                    foreach (var payload in ReadPayloads(Bits.ReadUInt32(page, cell, Endianity.BigEndian), visited))
                     {
                         yield return payload;
                     }
                 }
-                foreach (var payload in ReadPayloads(ReadUInt32(page, header + 8), visited))
+                foreach (var payload in ReadPayloads(Bits.ReadUInt32(page, header + 8, Endianity.BigEndian), visited))
                 {
                     yield return payload;
                 }
@@ -185,13 +186,13 @@ namespace SQLiteParser
             if (local < length)
             {
                 var visited = new HashSet<long>();
-                long next = ReadUInt32(page, position + (int)local);
+                long next = Bits.ReadUInt32(page, position + (int)local, Endianity.BigEndian);
                 while (payload.Filled < length)
                 {
                     long overflowOffset = CheckPage(next, visited);
                     var overflow = Read(_data, overflowOffset, _pageSize);
                     payload.Add(overflow, 4, (int)Math.Min(_usableSize - 4, length - payload.Filled), overflowOffset + 4);
-                    next = ReadUInt32(overflow, 0);
+                    next = Bits.ReadUInt32(overflow, 0, Endianity.BigEndian);
                 }
             }
             return payload;
@@ -390,11 +391,6 @@ namespace SQLiteParser
                 throw new InvalidDataException("Database data ends early.");
             }
             return buffer;
-        }
-
-        private static long ReadUInt32(byte[] bytes, int offset)
-        {
-            return (long)bytes[offset] << 24 | (long)bytes[offset + 1] << 16 | (long)bytes[offset + 2] << 8 | bytes[offset + 3];
         }
 
         /// <summary>

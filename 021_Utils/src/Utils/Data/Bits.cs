@@ -1,4 +1,5 @@
 using System.IO;
+using Utils.Streams;
 
 namespace Utils.Data
 {
@@ -67,15 +68,9 @@ namespace Utils.Data
 
         private static byte[] ReadExactly(Stream stream, int size)
         {
-            var bytes = new byte[size];
-            int total = 0;
-            while (total < size)
-            {
-                int read = stream.Read(bytes, total, size - total);
-                if (read <= 0)
-                    throw new EndOfStreamException();
-                total += read;
-            }
+            var bytes = stream.ReadBytes(size);
+            if (bytes.Length < size)
+                throw new EndOfStreamException();
             return bytes;
         }
     }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using Utils.Streams;
 
 namespace Utils.Data
 {
@@ -60,18 +61,10 @@ namespace Utils.Data
         {
             var bytes = new List<byte>();
             int unit = CharacterSize(encoding);
-            var character = new byte[unit];
             for (int count = 0; count < maxLength; count++)
             {
-                int read = 0;
-                while (read < unit)
-                {
-                    int n = stream.Read(character, read, unit - read);
-                    if (n <= 0)
-                        break;
-                    read += n;
-                }
-                if (read < unit || IsNul(character, 0, unit))
+                var character = stream.ReadBytes(unit);
+                if (character.Length < unit || IsNul(character, 0, unit))
                     break;
                 bytes.AddRange(character);
             }

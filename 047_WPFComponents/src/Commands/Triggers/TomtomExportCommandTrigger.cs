@@ -10,6 +10,7 @@ using Data.Files;
 using Logic.Services.Project;
 using Services.Logger;
 using Services.Trace;
+using Utils.Streams;
 using WPFComponents.TomTom;
 using WPFComponents.Workspace;
 
@@ -110,22 +111,11 @@ namespace WPFComponents.Commands.Triggers
                         continue;
                     }
 
-                    var bytes = new byte[node.Data.Length];
-                    node.Data.Position = 0;
-                    int read = 0;
-                    while (read < bytes.Length)
-                    {
-                        int count = node.Data.Read(bytes, read, bytes.Length - read);
-                        if (count <= 0)
-                        {
-                            break;
-                        }
-                        read += count;
-                    }
+                    var bytes = StreamUtil.ReadBytes(node.Data, 0, node.Data.Length);
 
                     writer.WriteStartElement("File");
                     writer.WriteAttributeString("Path", node.AbsolutePath);
-                    writer.WriteString(Convert.ToBase64String(bytes, 0, read));
+                    writer.WriteString(Convert.ToBase64String(bytes));
                     writer.WriteEndElement();
                     written++;
                 }
