@@ -18,20 +18,11 @@ namespace Data.Memory
     public class MemoryRange : ChunkStream
     {
         private readonly List<MemoryRange> _users = new List<MemoryRange>();
-        private readonly long[] _starts;
 
         public MemoryRange(IEnumerable<Chunk> chunks)
             : base(chunks ?? Enumerable.Empty<Chunk>())
         {
             Unique = Guid.NewGuid();
-
-            _starts = new long[Chunks.Count];
-            long start = 0;
-            for (int i = 0; i < Chunks.Count; i++)
-            {
-                _starts[i] = start;
-                start += Chunks[i].Length;
-            }
 
             if (PrepareForHighlights)
             {
@@ -217,8 +208,8 @@ namespace Data.Memory
             for (int i = 0; i < Chunks.Count; i++)
             {
                 var chunk = Chunks[i];
-                long from = Math.Max(offset, _starts[i]);
-                long to = Math.Min(offset + length, _starts[i] + chunk.Length);
+                long from = Math.Max(offset, ChunkStart(i));
+                long to = Math.Min(offset + length, ChunkStart(i) + chunk.Length);
                 if (from >= to)
                     continue;
 
@@ -226,7 +217,7 @@ namespace Data.Memory
                 if (baseRange == null)
                     continue;
 
-                foreach (var piece in baseRange.MapTo(target, chunk.Offset + from - _starts[i], to - from))
+                foreach (var piece in baseRange.MapTo(target, chunk.Offset + from - ChunkStart(i), to - from))
                     yield return piece;
             }
         }
@@ -240,12 +231,12 @@ namespace Data.Memory
             for (int i = 0; i < Chunks.Count; i++)
             {
                 var chunk = Chunks[i];
-                long from = Math.Max(offset, _starts[i]);
-                long to = Math.Min(offset + length, _starts[i] + chunk.Length);
+                long from = Math.Max(offset, ChunkStart(i));
+                long to = Math.Min(offset + length, ChunkStart(i) + chunk.Length);
                 if (from >= to)
                     continue;
 
-                long baseOffset = chunk.Offset + from - _starts[i];
+                long baseOffset = chunk.Offset + from - ChunkStart(i);
                 var baseRange = chunk.BaseStream as MemoryRange;
                 if (baseRange == null)
                 {
@@ -273,7 +264,7 @@ namespace Data.Memory
                 var owned = chunk as OwnedChunk;
                 var owner = owned != null ? owned.Owner : this;
 
-                foreach (var piece in RootPieces(_starts[i], chunk.Length))
+                foreach (var piece in RootPieces(ChunkStart(i), chunk.Length))
                 {
                     foreach (var targetPiece in targetPieces)
                     {

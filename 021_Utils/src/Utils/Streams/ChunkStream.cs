@@ -32,6 +32,14 @@ namespace Utils.Streams
             get { return _chunks.AsReadOnly(); }
         }
 
+        /// <summary>
+        /// Where the chunk at index begins in this stream.
+        /// </summary>
+        protected long ChunkStart(int index)
+        {
+            return _starts[index];
+        }
+
         public override bool CanRead
         {
             get { return true; }
