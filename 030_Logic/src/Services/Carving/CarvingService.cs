@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 using Data;
+using Logic.Services.Project;
+using Services.Logger;
 
 namespace Logic.Services.Carving
 {
@@ -79,6 +83,36 @@ namespace Logic.Services.Carving
                     handler(projectState, carver);
                 }
             }
+        }
+
+        /// <summary>
+        /// Runs a carver's work on a worker thread, cancelled by the carver's token or by closing
+        /// the project; a cancel or a failure is logged. When it ends, removed takes the carver
+        /// out of the service.
+        /// </summary>
+        internal static void Run(ProjectState projectState, CancellationToken carverToken, string name, Action<CancellationToken> work, Action removed)
+        {
+            var token = CancellationTokenSource.CreateLinkedTokenSource(carverToken, ProjectTaskCancellationService.GetToken(projectState)).Token;
+
+            Task.Factory.StartNew(() =>
+            {
+                try
+                {
+                    work(token);
+                }
+                catch (OperationCanceledException)
+                {
+                    ServiceLog.Info(name + " cancelled.");
+                }
+                catch (Exception ex)
+                {
+                    ServiceLog.Error(ex);
+                }
+                finally
+                {
+                    removed();
+                }
+            }, token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
         }
 
         private static void Add(ProjectState projectState, object carver)

@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 using Data;
 using Data.Files;
 using Data.Memory;
 using Data.Store;
 using Data.Tags;
 using EmbeddedFilesID;
-using Logic.Services.Project;
 using Services.Logger;
 
 namespace Logic.Services.Carving
@@ -76,28 +74,8 @@ namespace Logic.Services.Carving
         {
             var imageList = images.ToList();
             ServiceLog.Info("Images carver: {0} run over {1} image(s){2}.", ScanType, imageList.Count, isUnallocated ? " (all)" : string.Empty);
-            var projectToken = ProjectTaskCancellationService.GetToken(_projectState);
-            var token = CancellationTokenSource.CreateLinkedTokenSource(_cancellation.Token, projectToken).Token;
-
-            Task.Factory.StartNew(() =>
-            {
-                try
-                {
-                    Carve(dataStore, imageList, token);
-                }
-                catch (OperationCanceledException)
-                {
-                    ServiceLog.Info("Images carver cancelled.");
-                }
-                catch (Exception ex)
-                {
-                    ServiceLog.Error(ex);
-                }
-                finally
-                {
-                    CarvingService.RemoveCarver(_projectState, this);
-                }
-            }, token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
+            CarvingService.Run(_projectState, _cancellation.Token, "Images carver", token => Carve(dataStore, imageList, token),
+                               () => CarvingService.RemoveCarver(_projectState, this));
         }
 
         /// <summary>

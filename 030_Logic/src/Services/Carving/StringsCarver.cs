@@ -4,13 +4,10 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using Data;
 using Data.Memory;
 using Data.Models;
 using Data.Store;
-using Logic.Services.Project;
-using Services.Logger;
 
 namespace Logic.Services.Carving
 {
@@ -47,30 +44,13 @@ namespace Logic.Services.Carving
         {
             var dataStore = _projectState.DataStore;
             var ranges = FindRanges(dataStore, memoryRangeIds);
-            var token = CancellationTokenSource.CreateLinkedTokenSource(_cancellation.Token, ProjectTaskCancellationService.GetToken(_projectState)).Token;
-
-            Task.Factory.StartNew(() =>
+            CarvingService.Run(_projectState, _cancellation.Token, "Strings carver", token =>
             {
-                try
+                foreach (var range in ranges)
                 {
-                    foreach (var range in ranges)
-                    {
-                        Carve(dataStore, range, token);
-                    }
+                    Carve(dataStore, range, token);
                 }
-                catch (OperationCanceledException)
-                {
-                    ServiceLog.Info("Strings carver cancelled.");
-                }
-                catch (Exception ex)
-                {
-                    ServiceLog.Error(ex);
-                }
-                finally
-                {
-                    CarvingService.RemoveCarver(_projectState, this);
-                }
-            }, token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
+            }, () => CarvingService.RemoveCarver(_projectState, this));
         }
 
         /// <summary>
