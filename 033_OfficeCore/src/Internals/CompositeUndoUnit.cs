@@ -4,7 +4,7 @@ namespace Office.Core.Internals
 {
     /// <summary>
     /// A named undo unit holding the units recorded while it was open, newest on top. Undoing it
-    /// runs them newest first; at top level it does so inside a fresh unit of the same name, so the
+    /// runs them newest first; at top level it does so inside an empty clone of itself, so the
     /// changes that running them records become the matching redo (or undo) entry.
     /// </summary>
     public class CompositeUndoUnit : ICompositeUndoUnit
@@ -25,6 +25,11 @@ namespace Office.Core.Internals
         public object Parent { get; set; }
 
         public ICompositeUndoUnit OpenedUnit { get; private set; }
+
+        internal Stack<IUndoUnit> Children
+        {
+            get { return _children; }
+        }
 
         public void Add(IUndoUnit unit)
         {
@@ -50,6 +55,15 @@ namespace Office.Core.Internals
             OpenedUnit = null;
         }
 
+        /// <summary>
+        /// A unit of the same kind and name with no children, which collects the changes made
+        /// while this one is undone.
+        /// </summary>
+        internal virtual ICompositeUndoUnit GetEmptyClone()
+        {
+            return new CompositeUndoUnit(_text);
+        }
+
         public void Do()
         {
             UndoManager manager = Parent as UndoManager;
@@ -58,7 +72,7 @@ namespace Office.Core.Internals
                 DoSelf();
                 return;
             }
-            using (new UndoUnitScope(new CompositeUndoUnit(_text), manager))
+            using (new UndoUnitScope(GetEmptyClone(), manager))
             {
                 DoSelf();
             }
@@ -66,13 +80,18 @@ namespace Office.Core.Internals
 
         protected virtual void DoSelf()
         {
-            foreach (IUndoUnit unit in _children)
+            foreach (IUndoUnit unit in _children.ToArray())
                 unit.Do();
         }
 
         public virtual bool Merge(IUndoUnit unit)
         {
             return false;
+        }
+
+        public override string ToString()
+        {
+            return _text;
         }
     }
 }
