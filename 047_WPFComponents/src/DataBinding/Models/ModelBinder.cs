@@ -425,7 +425,7 @@ namespace WPFComponents.DataBinding.Models
             // and the button column has zero width.
             Columns.Add(new Column("*") { ValueType = typeof(string), Type = ColumnType.Image, Width = 30, Position = 0 });
             Columns.Add(new Column(ResourceService.GetString("GlobalDel")) { ValueType = typeof(string), Type = ColumnType.Image, Width = 30, Position = 1 });
-            Columns.Add(new Column(Layouts.ColumnButton.Name) { ValueType = typeof(string), Width = 0, Type = ColumnType.Button, Position = 2 });
+            Columns.Add(new Column(global::Layouts.ColumnButton.Name) { ValueType = typeof(string), Width = 0, Type = ColumnType.Button, Position = 2 });
 
             foreach (var fieldProperty in _fieldProperties)
             {

@@ -43,7 +43,7 @@ namespace WPFComponents.Reports.MultipleReportWindow.Views
             pages.SetBinding(Selector.SelectedItemProperty, new Binding("CurrentPage") { Mode = BindingMode.TwoWay });
             var itemStyle = new Style(typeof(ListBoxItem));
             itemStyle.Setters.Add(new Setter(VisibilityProperty, new Binding("IsVisible") { Converter = new BooleanToVisibilityConverter() }));
-            itemStyle.Setters.Add(new Setter(IsEnabledProperty, new Binding("IsDisabled") { Converter = new NegateConverter() }));
+            itemStyle.Setters.Add(new Setter(IsEnabledProperty, new Binding("IsDisabled") { Converter = new Carving.InverseBooleanConverter() }));
             pages.ItemContainerStyle = itemStyle;
             DockPanel.SetDock(pages, Dock.Left);
             root.Children.Add(pages);
@@ -245,19 +245,6 @@ namespace WPFComponents.Reports.MultipleReportWindow.Views
             var box = new CheckBox { Content = text, Margin = new Thickness(2) };
             box.SetBinding(ToggleButton.IsCheckedProperty, new Binding(path) { Mode = BindingMode.TwoWay });
             return box;
-        }
-
-        private class NegateConverter : IValueConverter
-        {
-            public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
-            {
-                return !(value is bool && (bool)value);
-            }
-
-            public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
-            {
-                return !(value is bool && (bool)value);
-            }
         }
 
         /// <summary>
