@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using DataFilesConfig.DataFiles;
 using DataFilesConfig.DataSignature;
-using Services.Application;
 using Services.Configuration;
 using Xunit;
 
@@ -25,10 +24,7 @@ namespace DataFilesConfig.Tests
             {
                 if (_ready)
                     return;
-                string root = Path.Combine(Path.GetTempPath(), "DataFilesConfig.Tests." + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(Path.Combine(root, "Program"));
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "AppData"));
-                ApplicationService.RunPath = Path.Combine(root, "Program");
+                ProgramInstallation.Create();
                 _ready = true;
             }
         }

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Common.Translation;
 using DraroVex;
-using Microsoft.Win32;
 using Xunit;
 using Zalvetor.Logger;
 
@@ -22,15 +19,7 @@ namespace DraroVex.Tests
 
         public TranslationServerFixture()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(TranslationServer.Server.RegistryKey))
-            {
-                key.SetValue(TranslationServer.Server.PortValueName, port, RegistryValueKind.DWord);
-            }
-            _server = TranslationServer.Server.Start();
+            _server = TranslationServerHost.Start();
             Manager = new TranslationManager(new GalneTorPremiumTextTranslator(LoggerService.GetLogger("Translation")));
         }
 

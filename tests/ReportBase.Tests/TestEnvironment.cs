@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Services.Application;
 using Xunit;
 using Zalvetor.Common.Services.Infrastructure;
@@ -25,13 +23,7 @@ namespace ReportBase.Tests
                 if (_ready)
                     return;
 
-                var root = Path.Combine(Path.GetTempPath(), "ReportBase.Tests." + Guid.NewGuid().ToString("N"));
-                var runPath = Path.Combine(root, "Program");
-                Directory.CreateDirectory(runPath);
-
-                // Mono reads the user's application data folder from XDG_CONFIG_HOME.
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "AppData"));
-                ApplicationService.RunPath = runPath;
+                ProgramInstallation.Create();
                 ServiceManager.Register(() => new ApplicationService(false));
                 _ready = true;
             }

@@ -42,10 +42,7 @@ namespace ReportReader.Tests
             {
                 if (!_ready)
                 {
-                    string root = Path.Combine(Path.GetTempPath(), "ReportReader.Tests." + Guid.NewGuid().ToString("N"));
-                    Directory.CreateDirectory(Path.Combine(root, "Program"));
-                    Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "AppData"));
-                    ApplicationService.RunPath = Path.Combine(root, "Program");
+                    ProgramInstallation.Create();
                     ServiceManager.Register<IEventAggregator>(() => new EventAggregator());
                     ServiceManager.Register<ReportService>(() => new ReportService());
                     ServiceManager.Register<ApplicationService>(() => new ApplicationService(true));

@@ -40,10 +40,7 @@ namespace Reports.Tests
             {
                 if (!_ready)
                 {
-                    string root = Path.Combine(Path.GetTempPath(), "Reports.Tests." + Guid.NewGuid().ToString("N"));
-                    Directory.CreateDirectory(Path.Combine(root, "Program"));
-                    Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "AppData"));
-                    ApplicationService.RunPath = Path.Combine(root, "Program");
+                    ProgramInstallation.Create();
                     ServiceManager.Register<IEventAggregator>(() => new EventAggregator());
                     ServiceManager.Register<ReportService>(() => new ReportService());
                     ServiceManager.Register<ApplicationService>(() => new ApplicationService(true));

@@ -41,14 +41,10 @@ namespace Services.Tests
                 if (_ready)
                     return;
 
-                Root = Path.Combine(Path.GetTempPath(), "Services.Tests." + Guid.NewGuid().ToString("N"));
+                Root = ProgramInstallation.Create();
                 string runPath = Path.Combine(Root, "Program");
                 Directory.CreateDirectory(Path.Combine(runPath, "Localization"));
                 File.Copy(Path.Combine(OutputFolder, "Localization", "languages.xml"), Path.Combine(runPath, "Localization", "languages.xml"));
-
-                // Mono reads the user's application data folder from XDG_CONFIG_HOME.
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "AppData"));
-                ApplicationService.RunPath = runPath;
 
                 ServiceManager.Register<ILicenseService>(() => ReaderLicenseService.Instance);
                 ServiceManager.Register(() => new ApplicationService(false));

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Xml.Linq;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Win32;
 using Services.Configuration;
 using Services.Translation;
 using Xunit;
@@ -28,15 +25,7 @@ namespace Services.Tests
         public TranslationFixture()
         {
             TestEnvironment.Ensure();
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(TranslationServer.Server.RegistryKey))
-            {
-                key.SetValue(TranslationServer.Server.PortValueName, port, RegistryValueKind.DWord);
-            }
-            _server = TranslationServer.Server.Start();
+            _server = TranslationServerHost.Start();
 
             TranslationService.Initialize();
             // Initialize first asks Windows to start the translation service; Mono has no service

@@ -13,15 +13,11 @@ namespace WPFComponents.Tests
 {
     public class ConfigurationFileTests
     {
-        private static readonly string Root = Path.Combine(Path.GetTempPath(), "WPFComponents.Tests." + Guid.NewGuid().ToString("N"));
+        // The settings database lives in the user's application data folder: a fresh one per run.
+        private static readonly string Root = ProgramInstallation.Create();
 
         static ConfigurationFileTests()
         {
-            // The settings database lives in the user's application data folder, which Mono reads
-            // from XDG_CONFIG_HOME; a fresh one per run.
-            Directory.CreateDirectory(Path.Combine(Root, "Program"));
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "AppData"));
-            ApplicationService.RunPath = Path.Combine(Root, "Program");
             // The full program, not the reader edition: its default post-chain plug-ins.
             ServiceManager.Register(() => new ApplicationService(false));
             // As at the program's start: with no language chosen at setup, the UI language is English.
