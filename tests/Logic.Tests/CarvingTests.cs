@@ -16,6 +16,7 @@ using Zalvetor.Common.Services.Infrastructure;
 
 namespace Logic.Tests
 {
+    [Collection("Program")]
     public class CarvingTests
     {
         internal static ProjectState NewProject()

@@ -13,15 +13,14 @@ using Zalvetor.Common.Services.Infrastructure;
 
 namespace Logic.Tests
 {
+    [Collection("Program")]
     public class CaseInformationTests
     {
         [Fact]
         public void CaseFieldsReachTheRecentFilesEntryAndComeBackUnswappedOnReopen()
         {
+            // The settings file, which keeps the recent files, is the run's (ProgramFolder).
             var root = Path.Combine(Path.GetTempPath(), "logic-case-" + Guid.NewGuid().ToString("N"));
-            // Mono reads the user's application data folder, where the settings file lives, from XDG_CONFIG_HOME.
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "AppData"));
-            ApplicationService.RunPath = Path.Combine(root, "Program");
             if (ServiceManager.Get<IEventAggregator>() == null)
                 ServiceManager.Register<IEventAggregator>(() => new EventAggregator());
             CaseInformationService.Initialize();

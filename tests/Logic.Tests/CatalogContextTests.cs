@@ -11,6 +11,7 @@ using Zalvetor.Physical.Chains.Domain;
 
 namespace Logic.Tests
 {
+    [Collection("Program")]
     public class CatalogContextTests : IDisposable
     {
         private readonly string _dbPath = Path.Combine(Path.GetTempPath(), "logic-catalog-" + Guid.NewGuid().ToString("N") + ".db");

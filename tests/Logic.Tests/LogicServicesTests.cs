@@ -26,6 +26,7 @@ using Zalvetor.Common.Services.Interfaces.Licensing;
 
 namespace Logic.Tests
 {
+    [Collection("Program")]
     public class LogicServicesTests
     {
         private static ProjectState NewProject()

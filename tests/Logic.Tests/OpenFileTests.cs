@@ -41,9 +41,10 @@ namespace Logic.Tests
     /// the entry assembly is the runner, whose resources the reader's resource reads cannot reach:
     /// the application service is the one that reads the same files beside the exe.
     /// </summary>
+    [Collection("Program")]
     public class OpenFileTests : IDisposable
     {
-        private static readonly string ProgramDir = Path.GetFullPath(Path.Combine(
+        internal static readonly string ProgramDir = Path.GetFullPath(Path.Combine(
             Path.GetDirectoryName(typeof(OpenFileTests).Assembly.Location), "..", "..", "..", "..", "045_UFEDReader", "bin", "Debug"));
         private static readonly Guid UfdrLoader = new Guid("9F46EBD2-70CB-11E1-9526-FC984824019B");
         private static readonly Guid BinaryLoader = new Guid("665bf293-313b-4ced-bbf3-c45dd625c50f");
@@ -52,8 +53,8 @@ namespace Logic.Tests
         public OpenFileTests()
         {
             Directory.CreateDirectory(_dir);
-            // As 045's App.CreateServices and InitializeServices register them.
-            ApplicationService.RunPath = ProgramDir;
+            // As 045's App.CreateServices and InitializeServices register them; the run folder is
+            // the program's (ProgramFolder).
             ServiceManager.Register<IEventAggregator>(() => new EventAggregator());
             ServiceManager.Register<ILicenseService>(() => ReaderLicenseService.Instance);
             ServiceManager.Register<ApplicationService>(() => new ApplicationService(false));

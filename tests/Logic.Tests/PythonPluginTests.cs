@@ -14,6 +14,7 @@ using Zalvetor.Physical.Chains.Domain;
 
 namespace Logic.Tests
 {
+    [Collection("Program")]
     public class PythonPluginTests
     {
         private const string CountContacts =

@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Logic.Tests
 {
+    [Collection("Program")]
     public class ReportServiceTests
     {
         [Fact]

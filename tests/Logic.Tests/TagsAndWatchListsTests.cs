@@ -18,6 +18,7 @@ namespace Logic.Tests
     /// Tags and watch lists as App joins them: TagsService and SearchService initialized before
     /// any project, projects made by ProjectService.
     /// </summary>
+    [Collection("Program")]
     public class TagsAndWatchListsTests
     {
         private static readonly object Started = Start();

@@ -6,6 +6,7 @@ using Zalvetor.Common.Services.Common.Ufd;
 
 namespace Logic.Tests
 {
+    [Collection("Program")]
     public class UfdxLoaderTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "logic-ufdx-" + Guid.NewGuid().ToString("N"));
