@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using Common.Resources;
 using Data.Files;
 using Logic.Services.Carving;
+using Zalvetor.Common.Utils.WPF.MVVM;
 
 namespace WPFComponents.Carving
 {
@@ -11,7 +11,7 @@ namespace WPFComponents.Carving
     /// What to carve images from: the unallocated space of all the images, or the images the user
     /// ticks; and how (the scan type, Quick by default).
     /// </summary>
-    public class ImagesCarvingViewModel : INotifyPropertyChanged
+    public class ImagesCarvingViewModel : BaseVM
     {
         private bool _isUnallocated = true;
         private ImageCarvingScanType _scanType = ImageCarvingScanType.Quick;
@@ -30,8 +30,6 @@ namespace WPFComponents.Carving
                             new ScanTypeOption(ImageCarvingScanType.FullWithoutFilter, "CarvingImagesFullScanWithoutFilter", "CarvingImagesFullScanWithoutFilterDetails")
                         };
         }
-
-        public event PropertyChangedEventHandler PropertyChanged;
 
         public IList<CarvingImageViewModel> Images { get; private set; }
 
@@ -96,15 +94,6 @@ namespace WPFComponents.Carving
         {
             get { return ResourceService.GetString("CarvingImagesScanType"); }
         }
-
-        private void OnPropertyChanged(string propertyName)
-        {
-            var handler = PropertyChanged;
-            if (handler != null)
-            {
-                handler(this, new PropertyChangedEventArgs(propertyName));
-            }
-        }
     }
 
     /// <summary>
@@ -129,7 +118,7 @@ namespace WPFComponents.Carving
     /// <summary>
     /// An image the user may tick for carving.
     /// </summary>
-    public class CarvingImageViewModel : INotifyPropertyChanged
+    public class CarvingImageViewModel : BaseVM
     {
         private bool _isSelected;
 
@@ -137,8 +126,6 @@ namespace WPFComponents.Carving
         {
             Image = image;
         }
-
-        public event PropertyChangedEventHandler PropertyChanged;
 
         public Image Image { get; private set; }
 
@@ -155,11 +142,7 @@ namespace WPFComponents.Carving
                 if (_isSelected != value)
                 {
                     _isSelected = value;
-                    var handler = PropertyChanged;
-                    if (handler != null)
-                    {
-                        handler(this, new PropertyChangedEventArgs("IsSelected"));
-                    }
+                    OnPropertyChanged("IsSelected");
                 }
             }
         }

@@ -1,15 +1,15 @@
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using Common.Resources;
 using Data.Memory;
+using Zalvetor.Common.Utils.WPF.MVVM;
 
 namespace WPFComponents.Carving
 {
     /// <summary>
     /// The memory ranges the user ticks to carve strings from.
     /// </summary>
-    public class StringsCarvingViewModel : INotifyPropertyChanged
+    public class StringsCarvingViewModel : BaseVM
     {
         public StringsCarvingViewModel(IEnumerable<MemoryNode> memoryRanges)
         {
@@ -19,8 +19,6 @@ namespace WPFComponents.Carving
                 range.PropertyChanged += (s, e) => OnPropertyChanged("CanCarve");
             }
         }
-
-        public event PropertyChangedEventHandler PropertyChanged;
 
         public IList<CarvingMemoryRangeViewModel> MemoryRanges { get; private set; }
 
@@ -41,21 +39,12 @@ namespace WPFComponents.Carving
         {
             get { return ResourceService.GetString("CarvingStringsNote"); }
         }
-
-        private void OnPropertyChanged(string propertyName)
-        {
-            var handler = PropertyChanged;
-            if (handler != null)
-            {
-                handler(this, new PropertyChangedEventArgs(propertyName));
-            }
-        }
     }
 
     /// <summary>
     /// A memory range the user may tick for carving.
     /// </summary>
-    public class CarvingMemoryRangeViewModel : INotifyPropertyChanged
+    public class CarvingMemoryRangeViewModel : BaseVM
     {
         private bool _isSelected;
 
@@ -63,8 +52,6 @@ namespace WPFComponents.Carving
         {
             MemoryRange = memoryRange;
         }
-
-        public event PropertyChangedEventHandler PropertyChanged;
 
         public MemoryNode MemoryRange { get; private set; }
 
@@ -81,11 +68,7 @@ namespace WPFComponents.Carving
                 if (_isSelected != value)
                 {
                     _isSelected = value;
-                    var handler = PropertyChanged;
-                    if (handler != null)
-                    {
-                        handler(this, new PropertyChangedEventArgs("IsSelected"));
-                    }
+                    OnPropertyChanged("IsSelected");
                 }
             }
         }

@@ -1,5 +1,5 @@
-using System.ComponentModel;
 using System.Windows.Input;
+using Zalvetor.Common.Utils.WPF.MVVM;
 
 namespace Common.TimelineLibrary.Controls
 {
@@ -7,11 +7,9 @@ namespace Common.TimelineLibrary.Controls
     /// An entry of the timeline's type menu: the kind of event it stands for, whether events of
     /// that kind are shown, and the command the entry runs (with itself as the parameter).
     /// </summary>
-    public class MenuModelTypeFilter : INotifyPropertyChanged
+    public class MenuModelTypeFilter : BaseVM
     {
         private bool _isActive;
-
-        public event PropertyChangedEventHandler PropertyChanged;
 
         public string Description { get; set; }
 
@@ -23,11 +21,7 @@ namespace Common.TimelineLibrary.Controls
                 if (_isActive != value)
                 {
                     _isActive = value;
-                    var handler = PropertyChanged;
-                    if (handler != null)
-                    {
-                        handler(this, new PropertyChangedEventArgs("IsActive"));
-                    }
+                    OnPropertyChanged("IsActive");
                 }
             }
         }

@@ -1,11 +1,11 @@
-using System.ComponentModel;
+using Zalvetor.Common.Utils.WPF.MVVM;
 
 namespace WPFComponents.ImageTable.AdvancedSearch
 {
     /// <summary>
     /// One choice of a multi-select search field: the value tested and the text shown for it.
     /// </summary>
-    public class MultiSelectValueViewModel<T> : INotifyPropertyChanged
+    public class MultiSelectValueViewModel<T> : BaseVM
     {
         private bool _isSelected;
 
@@ -27,12 +27,10 @@ namespace WPFComponents.ImageTable.AdvancedSearch
                 if (_isSelected != value)
                 {
                     _isSelected = value;
-                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsSelected)));
+                    OnPropertyChanged(nameof(IsSelected));
                 }
             }
         }
-
-        public event PropertyChangedEventHandler PropertyChanged;
 
         public override string ToString()
         {

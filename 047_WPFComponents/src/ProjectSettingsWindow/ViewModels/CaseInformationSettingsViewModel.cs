@@ -8,6 +8,7 @@ using Data;
 using Logic.Services.CaseInformation;
 using ReportBase;
 using Services.Configuration;
+using Zalvetor.Common.Utils.WPF.MVVM;
 
 namespace WPFComponents.ProjectSettingsWindow.ViewModels
 {
@@ -17,7 +18,7 @@ namespace WPFComponents.ProjectSettingsWindow.ViewModels
     /// left empty. Saving writes the values to the project and tells the case information
     /// service.
     /// </summary>
-    public class CaseInformationSettingsViewModel : IProjectSettingsViewModel
+    public class CaseInformationSettingsViewModel : BaseVM, IProjectSettingsViewModel
     {
         private readonly ProjectState _projectState;
         private readonly List<KeyValuePair<AdditionalFieldConfiglet, AdditionalFieldItem>> _fields;
@@ -92,17 +93,6 @@ namespace WPFComponents.ProjectSettingsWindow.ViewModels
         {
             OnPropertyChanged("IsDirty");
             OnPropertyChanged("IsValid");
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        private void OnPropertyChanged(string propertyName)
-        {
-            var handler = PropertyChanged;
-            if (handler != null)
-            {
-                handler(this, new PropertyChangedEventArgs(propertyName));
-            }
         }
     }
 }

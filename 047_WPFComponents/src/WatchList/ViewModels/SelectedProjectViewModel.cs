@@ -1,6 +1,6 @@
 using System;
-using System.ComponentModel;
 using Data;
+using Zalvetor.Common.Utils.WPF.MVVM;
 
 namespace WPFComponents.WatchList.ViewModels
 {
@@ -8,7 +8,7 @@ namespace WPFComponents.WatchList.ViewModels
     /// An open project in the watch list editor, with the check box that says whether the
     /// selected watch lists are to be active in it.
     /// </summary>
-    public class SelectedProjectViewModel : INotifyPropertyChanged
+    public class SelectedProjectViewModel : BaseVM
     {
         private bool _isSelected;
 
@@ -37,19 +37,5 @@ namespace WPFComponents.WatchList.ViewModels
                 OnPropertyChanged("IsSelected");
             }
         }
-
-        private void OnPropertyChanged(string prop)
-        {
-            if (PropertyChanged != null)
-            {
-                PropertyChanged(this, new PropertyChangedEventArgs(prop));
-            }
-        }
-
-        #region INotifyPropertyChanged Members
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        #endregion
     }
 }
