@@ -54,5 +54,15 @@ namespace UFEDReader.Tests
             Assert.NotEmpty(fromResource);
             Assert.Equal(fromFile.Select(l => l.ToString()), fromResource.Select(l => l.ToString()));
         }
+
+        [Fact]
+        public void TheReaderCarriesItsManualAsAPdf()
+        {
+            // The name HelpCommandTrigger builds from READER_MANUAL_FILENAME, in the resources it reads.
+            var resources = new ResourceManager("UFEDReader.Properties.Resources", Reader);
+            var manual = (byte[])resources.GetObject(Path.GetFileNameWithoutExtension("UFEDReader_Manual.pdf").Replace(".", "_"));
+
+            Assert.Equal(1, new iTextSharp.text.pdf.PdfReader(manual).NumberOfPages);
+        }
     }
 }

@@ -88,8 +88,7 @@ namespace WPFComponents.Commands.Triggers
 
 							_manualFileName = Path.Combine(Path.GetTempPath(), READER_MANUAL_FILENAME);
 							// Extracted to the temp folder on every construction, which overwrites
-							// any earlier copy; a missing resource makes resAsBytes null, and
-							// WriteAllBytes then throws.
+							// any earlier copy.
 							File.WriteAllBytes(_manualFileName, resAsBytes);
 
 						}
