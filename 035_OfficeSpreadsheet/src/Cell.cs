@@ -1646,8 +1646,8 @@ namespace Office.Spreadsheet {
 			ExpressionParser parser = new ExpressionParser(this.Worksheet, this, false, CellReferenceMode.Absolute);
 			Expression exp = parser.Expression("=" + _extraData.FormulaWithoutEqual);
 			if (parser.Error == null) {
-				_extraData.FormulaWithoutEqual = null;
 				SetExpression(exp);
+				_extraData.FormulaWithoutEqual = null;
 			}
 		}
 

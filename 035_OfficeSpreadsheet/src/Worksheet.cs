@@ -782,8 +782,10 @@ namespace Office.Spreadsheet
 		/// </summary>
 		public void Calculate()
 		{
-			foreach (Cell cell in GetCells().Where(c => c.Expression == null && c.FormulaWithoutEqual != null).ToList())
-				cell.ParseTypedFormula();
+			List<Cell> typed = GetCells().Where(c => c.Expression == null && c.FormulaWithoutEqual != null).ToList();
+			using (typed.Count == 0 ? null : CreateUndoScope(StringTable.Formula))
+				foreach (Cell cell in typed)
+					cell.ParseTypedFormula();
 			List<Cell> formulas = GetCells().Where(c => c.Expression != null).ToList();
 			foreach (Cell cell in formulas)
 				cell.InvalidateExpression();
