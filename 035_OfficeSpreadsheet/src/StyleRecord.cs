@@ -83,10 +83,11 @@ namespace Office.Spreadsheet
 					using (var numberFormatElementContext = styleElementContext.Read(XmlSpreadsheetConstants.NumberFormatElement))
 					{
 						string formatString = styleElementContext.GetOptionalString(styleElementContext.Namespace + XmlSpreadsheetConstants.Format);
-						// The built-in named formats are not format codes, so they all map to
-						// General; any other string is parsed as a code.
+						// A missing code and the built-in named formats, which are not format codes,
+						// all map to General; any other string is parsed as a code.
 						switch (formatString)
 						{
+							case null:
 							case XmlSpreadsheetConstants.General:
 							case XmlSpreadsheetConstants.GeneralNumber:
 							case XmlSpreadsheetConstants.GeneralDate:
