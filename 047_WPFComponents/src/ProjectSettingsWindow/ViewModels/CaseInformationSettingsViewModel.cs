@@ -81,7 +81,8 @@ namespace WPFComponents.ProjectSettingsWindow.ViewModels
                 return;
             }
 
-            foreach (var field in _fields)
+            // The case number last: setting it writes the recent-files entry from the other fields.
+            foreach (var field in _fields.OrderBy(f => f.Key.FieldType == AdditionalFieldType.CaseNumber))
             {
                 field.Key.DefaultValue = field.Value.DefaultValue;
             }
