@@ -1,10 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
+using Data;
+using Data.Core;
 using Logic.PluginVerify;
+using Logic.Services.Plugins;
 using Microsoft.Practices.Prism.Events;
 using Org.BouncyCastle.Bcpg;
 using Org.BouncyCastle.Bcpg.OpenPgp;
@@ -12,10 +17,15 @@ using Org.BouncyCastle.Crypto.Generators;
 using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Math;
 using Org.BouncyCastle.Security;
+using Plugins.Data;
+using Services.Python;
 using Services.Trace;
 using WPFComponents.Plugins.AddRemovePlugins;
+using WPFComponents.Plugins.Install;
 using Xunit;
 using Zalvetor.Common.Services.Infrastructure;
+using Zalvetor.Physical.Chains;
+using Zalvetor.Physical.Chains.Domain;
 
 namespace WPFComponents.Tests
 {
@@ -27,14 +37,7 @@ namespace WPFComponents.Tests
         private static string SignedPlugin(string folder)
         {
             var package = Path.Combine(folder, "package.zip");
-            using (var zip = new ZipOutputStream(File.Create(package)))
-            {
-                foreach (var name in new[] { "plugin.zip", "plugin.xml" })
-                {
-                    zip.PutNextEntry(new ZipEntry(name));
-                    zip.Write(new byte[] { 1, 2, 3 }, 0, 3);
-                }
-            }
+            File.WriteAllBytes(package, Zip("plugin.zip", new byte[] { 1, 2, 3 }, "plugin.xml", new byte[] { 1, 2, 3 }));
 
             var generator = new RsaKeyPairGenerator();
             generator.Init(new RsaKeyGenerationParameters(BigInteger.ValueOf(65537), new SecureRandom(), 1024, 12));
@@ -55,6 +58,92 @@ namespace WPFComponents.Tests
             return path;
         }
 
+        /// <summary>
+        /// A zip of the given entries, each a name and its content; a name ending in / is a folder.
+        /// </summary>
+        private static byte[] Zip(params object[] entries)
+        {
+            var output = new MemoryStream();
+            using (var zip = new ZipOutputStream(output))
+            {
+                for (int i = 0; i < entries.Length; i += 2)
+                {
+                    zip.PutNextEntry(new ZipEntry((string)entries[i]));
+                    var content = entries[i + 1] as byte[] ?? Encoding.UTF8.GetBytes((string)entries[i + 1]);
+                    zip.Write(content, 0, content.Length);
+                }
+            }
+            return output.ToArray();
+        }
+
+        /// <summary>
+        /// Drops the file on the plug-in list of the form built as AddRemovePluginsCommand builds it;
+        /// returns the plug-in that the form would then run.
+        /// </summary>
+        private static PluginDefinition DropOnThePlugInForm(string path)
+        {
+            // The program's start registers the event aggregator that the form's project check needs.
+            if (ServiceManager.Get<IEventAggregator>() == null)
+                ServiceManager.Register<IEventAggregator>(() => new EventAggregator());
+            using (var form = new AddRemovePluginsForm())
+            {
+                var list = (Control)typeof(AddRemovePluginsForm).GetField("listPlugins", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                var drop = new DragEventArgs(new DataObject("FileNameW", new[] { path }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+                typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { drop });
+                return form.PluginToRun;
+            }
+        }
+
+        [Fact]
+        public void ATestPlugInInstalledFromThePlugInFormLoadsAndRuns()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            var catalog = new ChainRepositoryService(string.Format(ChainRepositoryService.SQLITE_DB_CONNECTIONSTRING, Path.Combine(folder, "catalog.db")), false, true);
+            ServiceManager.Register(() => catalog);
+            // The program's Plugins folder holds the module that every Python plug-in imports; PluginsService
+            // points Python at RunPath\Plugins, here the test runner's, so the folder is set after it.
+            PluginsService.Initialize();
+            PythonService.PluginsDirectory = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SignedPluginTests).Assembly.Location), "..", "..", "..", "..", "045_UFEDReader", "Plugins"));
+            // A test plug-in as its maker packs it, unsigned: its definition and its Python module.
+            var path = Path.Combine(folder, "ran.tplug");
+            File.WriteAllBytes(path, Zip(
+                "plugin.xml", "<plugin><name>Ran</name><guid>" + Guid.NewGuid() + "</guid></plugin>",
+                "plugin.zip", Zip(
+                    "plugindefinition.xml", "<plugin id=\"" + Guid.NewGuid() + "\" name=\"Ran\" type=\"script\"><metaData><key name=\"ScriptPath\">ran.py</key></metaData></plugin>",
+                    "code/", "",
+                    "code/ran.py", "import physical\nphysical.params['ran'] = 'yes'\n")));
+
+            // The user confirms the installation prompt.
+            var user = new Timer { Interval = 50 };
+            user.Tick += (sender, e) =>
+            {
+                foreach (var prompt in Application.OpenForms.OfType<PluginInstallPrompt>().ToList())
+                    ((Button)prompt.AcceptButton).PerformClick();
+            };
+            user.Start();
+            TestDefinedPluginDefinition installed = null;
+            try
+            {
+                DropOnThePlugInForm(path);
+                installed = catalog.GetPlugins().OfType<TestDefinedPluginDefinition>().Single();
+
+                var plugin = (IDataPlugin)PluginsService.LoadPlugin(installed, false);
+                Assert.NotNull(plugin);
+                var parameters = new Parameters();
+                plugin.Init(new ProjectState(Guid.NewGuid()).DataStore, parameters, new global::Data.Core.Environment());
+                plugin.Run();
+                Assert.Equal("yes", parameters["ran"]);
+            }
+            finally
+            {
+                user.Dispose();
+                catalog.Dispose();
+                if (installed != null)
+                    File.Delete(installed.PackagePath);
+                Directory.Delete(folder, true);
+            }
+        }
+
         [Fact]
         public void ASignedPlugInDroppedOnThePlugInFormIsRefusedAsNoKeyOfTheProgramSignedIt()
         {
@@ -65,17 +154,7 @@ namespace WPFComponents.Tests
             try
             {
                 var path = SignedPlugin(folder);
-                // The program's start registers the event aggregator that the form's project check needs.
-                if (ServiceManager.Get<IEventAggregator>() == null)
-                    ServiceManager.Register<IEventAggregator>(() => new EventAggregator());
-                // Built as AddRemovePluginsCommand builds it; the file is dropped on its plug-in list.
-                using (var form = new AddRemovePluginsForm())
-                {
-                    var list = (Control)typeof(AddRemovePluginsForm).GetField("listPlugins", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                    var drop = new DragEventArgs(new DataObject("FileNameW", new[] { path }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
-                    typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { drop });
-                    Assert.Null(form.PluginToRun);
-                }
+                Assert.Null(DropOnThePlugInForm(path));
 
                 Assert.Contains(string.Format("Bad plugin format for {0}.", path), traced);
                 Assert.Contains(string.Format("Can't load {0} as test plug-in.", path), traced);

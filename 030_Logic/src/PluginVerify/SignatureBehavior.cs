@@ -13,10 +13,9 @@ namespace Logic.PluginVerify
         TestPlugin,
 
         /// <summary>
-        /// Added to a behavior: a plugin signed by the vendor is accepted too. A bad signature is
-        /// then not fatal, since the behavior is no longer exactly Release.
+        /// Added to Default for an installed test plugin: it is read unsigned, as it was installed.
         /// </summary>
-        VendorPlugin = 4,
+        VendorPlugin = TestPlugin,
 
         /// <summary>
         /// The names callers give the default behavior, which fails on a bad signature.
