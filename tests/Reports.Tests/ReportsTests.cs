@@ -311,14 +311,21 @@ namespace Reports.Tests
         }
 
         /// <summary>
-        /// The document reports with the model tables alone: the header that comes before them
-        /// draws the device's picture through WPF, which Mono does not have.
+        /// The document reports with the model and data-file tables alone: the header that comes
+        /// before them draws the device's picture through WPF, which Mono does not have.
         /// </summary>
+        private static IEnumerable<NewDocumentReport.Elements.IElement> Tables(NewDocumentReport.StructureDocumentReport report)
+        {
+            return new NewDocumentReport.Structure.ModelTablesGenerator().Generate(report)
+                .Concat(new NewDocumentReport.Structure.DataFilesGenerator(false).Generate(report));
+        }
+
         private class TablesDocReport : NewDocumentReport.DOCReport
         {
             protected override void GenerateStructure()
             {
-                Structure.AddRange(new NewDocumentReport.Structure.ModelTablesGenerator().Generate(this));
+                SaveDataFiles(true);
+                Structure.AddRange(Tables(this));
             }
         }
 
@@ -326,7 +333,17 @@ namespace Reports.Tests
         {
             protected override void GenerateStructure()
             {
-                Structure.AddRange(new NewDocumentReport.Structure.ModelTablesGenerator().Generate(this));
+                SaveDataFiles(true);
+                Structure.AddRange(Tables(this));
+            }
+        }
+
+        private class TablesHtmlReport : NewDocumentReport.HTMLReport
+        {
+            protected override void GenerateStructure()
+            {
+                SaveDataFiles(true);
+                Structure.AddRange(Tables(this));
             }
         }
 

@@ -11,7 +11,6 @@ using Logic.Services.Reports;
 using ReportBase;
 using ReportReader;
 using Services.Configuration;
-using Utils.Types;
 using Xunit;
 using Zalvetor.Common.Services.Infrastructure;
 
@@ -25,16 +24,22 @@ namespace Reports.Tests
     /// </summary>
     public partial class ReportsTests
     {
+        /// <summary>The password of the security page, given to each report written.</summary>
+        private string _password;
+
         private ReportBase.MultipleReport Write(ProjectState project, params string[] formats)
         {
             var service = ServiceManager.Get<ReportService>();
             var reports = formats.Select(format =>
             {
                 var info = service.Items.Single(i => i.DirectoryName == format);
-                var report = service.GetReport(info);
+                // The document formats without their header (see Tables).
+                Report report = format == "html" ? new TablesHtmlReport() : format == "pdf" ? new TablesPdfReport()
+                    : format == "docx" ? new TablesDocReport() : service.GetReport(info);
                 report.ReportInfo = info;
                 report.Set = service.GetReportSet(project);
                 report.FileName = "report";
+                report.Password = _password;
                 report.AdditionalFields = service.GetCaseInformationFields(project);
                 return report;
             });
@@ -118,6 +123,52 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void AnEmailWithoutAttachmentsKeepsTheHtmlModelTables()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+            var email = new Email();
+            email.Subject.Value = "quarterly figures";
+            project.DataStore.Models.Add(email);
+
+            Write(project, "html");
+
+            var html = File.ReadAllText(Path.Combine(_dir, "html", "report.html"));
+            Assert.Contains("quarterly figures", html);
+            Assert.Contains("see you at 5", html);
+        }
+
+        [Fact]
+        public void ThePdfReportHoldsTheDataFilesTable()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+
+            var run = Write(project, "pdf");
+
+            Assert.True(run.Results.Single().Value, string.Join(";", run.Errors));
+            Assert.Contains("a.jpg", PdfText(Path.Combine(_dir, "pdf", "report.pdf")));
+        }
+
+        [Fact]
+        public void AWordReportThatFailsIsReportedFailedAndRolledBack()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+            // No served library encrypts a .docx, so a Word report with a password is not written.
+            _password = "s3cret";
+
+            var run = Write(project, "docx");
+            run.RollbackFailedReports();
+
+            Assert.False(run.Results.Single().Value);
+            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(_dir, "docx")));
+        }
+
+        [Fact]
         public void TheCaseInformationIsWrittenAndReadBack()
         {
             SMS sms;
@@ -151,13 +202,13 @@ namespace Reports.Tests
         }
 
         [Fact]
-        public void ABookmarkWithoutAModifiedDateKeepsItsSheet()
+        public void ABookmarkWithoutDatesKeepsItsSheet()
         {
             SMS sms;
             Node photo;
             var project = NewCase(out sms, out photo);
             ProjectService.ActiveProject = project;
-            project.EntityBookmarks.Add(new EntityBookmark { Entity = sms, Name = "Key message", CreationDate = new TimeStamp(new DateTimeOffset(2015, 6, 1, 10, 0, 0, TimeSpan.Zero)) });
+            project.EntityBookmarks.Add(new EntityBookmark { Entity = sms, Name = "Key message" });
             ServiceManager.Get<ReportService>().EntityFavoritesManager.SetExcluded(sms.Id, true);
 
             Write(project, "excel");

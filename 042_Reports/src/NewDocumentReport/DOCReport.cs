@@ -56,10 +56,18 @@ namespace Reports.NewDocumentReport
             _writer = new DocWriter(Structure, this);
 
             ServiceLog.Info("Saving file as {0}", full_path);
-            // An empty return value means that the write failed.
+            // A cancelled or failed write gives no file; a write that fails here (the writer logs
+            // why) leaves the report failed.
             var success = _writer.WriteToFile(full_path, Password);
             if (!success)
+            {
+                if (!Canceled && !IsFailed)
+                {
+                    IsFailed = true;
+                    ErrorMessage = Common.Resources.ResourceService.GetString("ReportErrorUnknown");
+                }
                 return "";
+            }
 
             return full_path;
         }

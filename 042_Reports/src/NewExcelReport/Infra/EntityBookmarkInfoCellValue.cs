@@ -40,7 +40,7 @@ namespace Reports.NewExcelReport.Infra
             {
                 new KeyValuePair<string, string>(ResourceService.GetString("GlobalName"), bookmark.Name),
                 new KeyValuePair<string, string>(ResourceService.GetString("GlobalDescription"), bookmark.Description),
-                new KeyValuePair<string, string>(ResourceService.GetString("GlobalCreated"), bookmark.CreationDate.ToString()),
+                new KeyValuePair<string, string>(ResourceService.GetString("GlobalCreated"), bookmark.CreationDate == null ? "" : bookmark.CreationDate.ToString()),
                 new KeyValuePair<string, string>(ResourceService.GetString("GlobalModified"),
                     bookmark.LastModifiedDate == null || bookmark.LastModifiedDate.Value.DateTime == System.DateTime.MinValue
                         ? ""

@@ -8,8 +8,8 @@ namespace Reports.NewDocumentReport.Elements.Collections
 {
     /// <summary>
     /// An element made of other elements (stacks, grids, rows, tables, pair lists), kept in the
-    /// order they were added. RelatedFields is the element's own live set; GetAllRelatedFields
-    /// adds those of every item.
+    /// order they were added; a null item stands for nothing and is not kept. RelatedFields is the
+    /// element's own live set; GetAllRelatedFields adds those of every item.
     /// </summary>
     public abstract class CollectionElement<T> : IElement, IEnumerable<T>, IDisposable where T : IElement
     {
@@ -42,17 +42,18 @@ namespace Reports.NewDocumentReport.Elements.Collections
 
         public IEnumerable<IField> GetAllRelatedFields()
         {
-            return _relatedFields.Concat(_items.Where(i => i != null).SelectMany(i => i.GetAllRelatedFields()));
+            return _relatedFields.Concat(_items.SelectMany(i => i.GetAllRelatedFields()));
         }
 
         public void Add(T item)
         {
-            _items.Add(item);
+            if (item != null)
+                _items.Add(item);
         }
 
         public void AddRange(IEnumerable<T> items)
         {
-            _items.AddRange(items);
+            _items.AddRange(items.Where(i => i != null));
         }
 
         public IEnumerator<T> GetEnumerator()

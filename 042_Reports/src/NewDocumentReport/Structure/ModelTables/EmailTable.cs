@@ -638,7 +638,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
 
             /// <summary>
             /// Three bands: a gray strip with the body-file link and MD5 (Emails only), the body
-            /// text, and a gray attachments strip. The attachments strip is null when nothing
+            /// text, and a gray attachments strip. The attachments strip is left out when nothing
             /// resolved.
             /// </summary>
             private static IElement GetBody(MailMessage msg)

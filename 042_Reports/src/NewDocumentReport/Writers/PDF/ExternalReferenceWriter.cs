@@ -1,3 +1,4 @@
+using System.Linq;
 using Reports.NewDocumentReport.Elements;
 using Utils;
 using iTextSharp.text;
@@ -7,7 +8,8 @@ namespace Reports.NewDocumentReport.Writers.PDF
 {
     /// <summary>
     /// Text that refers to a file or page outside the report becomes a link to it (relative to
-    /// the report's file); other content is written as it is.
+    /// the report's file): the anchors of the string writer's phrase take the link, as other writers
+    /// set it on an anchor over chunks. Other content is written as it is.
     /// </summary>
     public class ExternalReferenceWriter : ElementWriter<ExternalReference>
     {
@@ -20,9 +22,11 @@ namespace Reports.NewDocumentReport.Writers.PDF
             {
                 return rpe;
             }
-            var anchor = new Anchor((Phrase)rpe.Element) { Reference = element.Url.Replace('\\', '/') };
+            var phrase = (Phrase)rpe.Element;
+            foreach (var anchor in phrase.OfType<Anchor>())
+                anchor.Reference = element.Url.Replace('\\', '/');
             var table = repo.CreatePdfTable(1);
-            table.AddCell(new PdfPCell(new Phrase { anchor }) { RunDirection = PdfWriter.RUN_DIRECTION_LTR });
+            table.AddCell(new PdfPCell(phrase) { RunDirection = PdfWriter.RUN_DIRECTION_LTR });
             table.SetTotalWidth(new[] { parentWidth });
             return new ReportPdfElement(table, "", parentWidth, rpe.CompositeWidth);
         }
