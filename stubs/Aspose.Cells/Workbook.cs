@@ -1,5 +1,5 @@
 // Stand-in, written for this project, for the spreadsheet library's workbook: its sheets and its saving,
-// handed on to NPOI (see NpoiWriter).
+// handed on to NPOI (see NpoiWriter), and to EPPlus to encrypt an xlsx with a password.
 using System;
 using System.IO;
 
@@ -74,8 +74,8 @@ namespace Aspose.Cells
         public WorkbookSettings Settings { get; private set; }
 
         /// <summary>
-        /// The options only matter for a workbook with a password, and Save writes none (see there),
-        /// so they are not kept.
+        /// The options only matter for a workbook with a password, which EPPlus encrypts in its own
+        /// way (see Save), so they are not kept.
         /// </summary>
         public void SetEncryptionOptions(EncryptionType encryptionType, int keyLength)
         {
@@ -87,15 +87,15 @@ namespace Aspose.Cells
         }
 
         /// <summary>
-        /// Writes xlsx or xls through NPOI. A workbook with a password is not written at all: NPOI,
-        /// the served library, cannot encrypt what it writes, and an unprotected file must not stand
-        /// in for a protected one. Ods has no served writer either; both throw NotSupportedException.
+        /// Writes xlsx or xls through NPOI; an xlsx with a password is then encrypted by EPPlus. Any
+        /// other workbook with a password is not written at all: an unprotected file must not stand
+        /// in for a protected one. Ods has no served writer; both throw NotSupportedException.
         /// </summary>
         public void Save(string fileName, SaveFormat saveFormat)
         {
-            if (!string.IsNullOrEmpty(Settings.Password))
+            if (!string.IsNullOrEmpty(Settings.Password) && saveFormat != SaveFormat.Xlsx)
             {
-                throw new NotSupportedException("Password-protected workbooks cannot be written: the served spreadsheet library does not encrypt.");
+                throw new NotSupportedException("Password-protected workbooks other than xlsx cannot be written: EPPlus encrypts xlsx alone.");
             }
             if (saveFormat == SaveFormat.Ods)
             {
@@ -104,7 +104,15 @@ namespace Aspose.Cells
             using (var stream = new MemoryStream())
             {
                 NpoiWriter.Write(this, saveFormat == SaveFormat.Xlsx, stream);
-                File.WriteAllBytes(fileName, stream.ToArray());
+                if (string.IsNullOrEmpty(Settings.Password))
+                {
+                    File.WriteAllBytes(fileName, stream.ToArray());
+                    return;
+                }
+                using (var package = new OfficeOpenXml.ExcelPackage(new MemoryStream(stream.ToArray())))
+                {
+                    package.SaveAs(new FileInfo(fileName), Settings.Password);
+                }
             }
         }
     }

@@ -169,6 +169,24 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void AnExcelReportWithAPasswordOpensWithThatPasswordOnly()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+            _password = "s3cret";
+
+            var run = Write(project, "excel");
+
+            Assert.True(run.Results.Single().Value, string.Join(";", run.Errors));
+            var path = new FileInfo(Path.Combine(_dir, "excel", "report.xlsx"));
+            Assert.ThrowsAny<Exception>(() => new OfficeOpenXml.ExcelPackage(path).Dispose());
+            Assert.ThrowsAny<Exception>(() => new OfficeOpenXml.ExcelPackage(path, "other").Dispose());
+            using (var package = new OfficeOpenXml.ExcelPackage(path, "s3cret"))
+                Assert.Contains(package.Workbook.Worksheets.SelectMany(w => w.Cells), c => c.Text == "see you at 5");
+        }
+
+        [Fact]
         public void TheCaseInformationIsWrittenAndReadBack()
         {
             SMS sms;
