@@ -129,6 +129,7 @@ namespace ReportBase
             IsFailed = false;
             ErrorMessage = null;
             ReportFilePaths.Clear();
+            string[] folders = null;
             try
             {
                 if (string.IsNullOrEmpty(TargetPath))
@@ -136,6 +137,7 @@ namespace ReportBase
                     throw new InvalidOperationException("The report has no target path.");
                 }
                 Directory.CreateDirectory(TargetPath);
+                folders = Directory.GetDirectories(TargetPath);
                 ApplyConfigurationOptions();
                 var files = SaveInternal(TargetPath);
                 if (files != null)
@@ -150,6 +152,10 @@ namespace ReportBase
             {
                 IsFailed = true;
                 ErrorMessage = ex.Message;
+            }
+            if (folders != null)
+            {
+                _createdFolders.AddRange(Directory.GetDirectories(TargetPath).Except(folders));
             }
         }
 
@@ -167,8 +173,8 @@ namespace ReportBase
         }
 
         /// <summary>
-        /// Deletes what the last Save wrote, after a cancel or a failure: its files and the folders
-        /// of the copies it made.
+        /// Deletes what the last Save wrote, after a cancel or a failure: its files, the folders
+        /// of the copies it made and the folders it created (e.g. gps, resources).
         /// </summary>
         public void RollbackReport()
         {
