@@ -31,17 +31,18 @@ namespace Logic.Tests
             return new object();
         }
 
-        private static ProjectState CarvedProject()
+        private static ProjectState CarvedProject(params ImageCarvingScanType[] runs)
         {
             int[] offsets;
             var project = CarvingTests.ProjectWithJpegs(out offsets, ProjectService.CreateNewProject());
+            foreach (var scanType in runs.DefaultIfEmpty(ImageCarvingScanType.Quick))
             using (var done = new ManualResetEventSlim())
             {
                 Action<ProjectState, ImagesCarver> removed = (p, c) => { if (p == project) done.Set(); };
                 CarvingService.ImageCarverRemoved += removed;
                 try
                 {
-                    CarvingService.AddImagesCarver(project, ImageCarvingScanType.Quick).Extract(true, project.DataStore, project.DataStore.Images);
+                    CarvingService.AddImagesCarver(project, scanType).Extract(true, project.DataStore, project.DataStore.Images);
                     CarvingTests.WaitFor(done);
                 }
                 finally
@@ -63,6 +64,20 @@ namespace Logic.Tests
             WatchListSearchService.SetProvider(project);
             var found = WatchListSearchService.SearchByTerms(new[] { new SearchTerm(carved.Name) }, null);
             Assert.Contains(found, r => r.Item == carved);
+            ProjectService.CloseProject(project.Guid);
+        }
+
+        [Fact]
+        public void CarvingAgainListsEachCarvedImageOnceUnderItsTagAndInAWatchList()
+        {
+            var project = CarvedProject(ImageCarvingScanType.Quick, ImageCarvingScanType.Full);
+            var carved = project.DataStore.CarvedFileSystems["Images"].Children.OrderBy(n => n.Name).ToList();
+
+            Assert.Equal(2, carved.Count);
+            Assert.Equal(carved, project.DataStore.TaggedFiles[MediaTags.Image].Cast<Node>().OrderBy(n => n.Name));
+            WatchListSearchService.SetProvider(project);
+            var found = WatchListSearchService.SearchByTerms(new[] { new SearchTerm("phone_") }, null);
+            Assert.Equal(carved, found.Select(r => r.Item).Cast<Node>().OrderBy(n => n.Name));
             ProjectService.CloseProject(project.Guid);
         }
 

@@ -18,17 +18,12 @@ namespace Data.Files
 
         public Node Owner { get; private set; }
 
+        /// <summary>
+        /// A removed node leaves its parent once the change is passed up, so the file system's
+        /// listeners still find the file system it was in.
+        /// </summary>
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
-            if (e.OldItems != null)
-            {
-                foreach (Node node in e.OldItems)
-                {
-                    if (node.Parent == Owner)
-                        node.Parent = null;
-                }
-            }
-
             if (e.NewItems != null)
             {
                 foreach (Node node in e.NewItems)
@@ -41,6 +36,15 @@ namespace Data.Files
 
             if (Owner != null)
                 Owner.OnChildrenChanged(Owner, e);
+
+            if (e.OldItems != null)
+            {
+                foreach (Node node in e.OldItems)
+                {
+                    if (node.Parent == Owner && !Contains(node))
+                        node.Parent = null;
+                }
+            }
         }
 
         /// <summary>

@@ -92,7 +92,7 @@ namespace Logic.Services.Carving
                     fileSystem = new FileSystem("Images");
                     dataStore.CarvedFileSystems.Add(fileSystem);
                 }
-                fileSystem.Children.Clear();
+                fileSystem.Children.RemoveRange(fileSystem.Children);
 
                 var carved = new List<Node>();
 
