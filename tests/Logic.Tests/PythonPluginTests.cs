@@ -25,7 +25,7 @@ namespace Logic.Tests
             "physical.params['contacts'] = len(physical.ds.Models[Contact])\n";
 
         [Fact]
-        public void APlugInAndAScriptImportPhysicalAndCountTheContactsOfTheLoadedStore()
+        public void APlugInRunOnTwoProjectsAndAScriptImportPhysicalAndCountTheContactsOfTheLoadedStore()
         {
             // The program's output: PluginsService points the Python path at its Plugins folder
             // (RunPath\Plugins); here RunPath is the test runner's, so the folder is set after it.
@@ -39,16 +39,22 @@ namespace Logic.Tests
             var project = new ProjectState(Guid.NewGuid());
             project.DataStore.Models.Add(new Contact());
             project.DataStore.Models.Add(new Contact());
+            var other = new ProjectState(Guid.NewGuid());
+            other.DataStore.Models.Add(new Contact());
 
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
             try
             {
                 File.WriteAllText(Path.Combine(folder, "count_contacts_plugin.py"), CountContacts);
-                var pluginParameters = new Parameters();
-                var plugin = (IDataPlugin)PluginsService.LoadPlugin(new ScriptPluginDefinition { ScriptPath = Path.Combine(folder, "count_contacts_plugin.py") }, false);
-                plugin.Init(project.DataStore, pluginParameters, new Data.Core.Environment());
-                plugin.Run();
-                Assert.Equal(2, pluginParameters["contacts"]);
+                // Each run, here on two projects, runs the module's body.
+                foreach (var run in new[] { Tuple.Create(project, 2), Tuple.Create(other, 1) })
+                {
+                    var pluginParameters = new Parameters();
+                    var plugin = (IDataPlugin)PluginsService.LoadPlugin(new ScriptPluginDefinition { ScriptPath = Path.Combine(folder, "count_contacts_plugin.py") }, false);
+                    plugin.Init(run.Item1.DataStore, pluginParameters, new Data.Core.Environment());
+                    plugin.Run();
+                    Assert.Equal(run.Item2, pluginParameters["contacts"]);
+                }
 
                 // A script, as the Run Script window runs it.
                 var scriptPath = Path.Combine(folder, "count_contacts_script.py");

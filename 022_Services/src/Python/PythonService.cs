@@ -5,28 +5,20 @@ using Microsoft.Scripting.Hosting;
 namespace Services.Python
 {
     /// <summary>
-    /// Hosts IronPython for the plug-ins and the shell. One engine is kept for debug runs and one
-    /// for the others; each scope is new. Modules are found in PluginsDirectory and in the
-    /// directories of the scripts run.
+    /// Hosts IronPython for the plug-ins and the shell. Each scope has an engine of its own, so a
+    /// plug-in's module is imported, and its body run, on each run. Modules are found in
+    /// PluginsDirectory and in the directories of the scripts run.
     /// </summary>
     public static class PythonService
     {
-        private static readonly object _sync = new object();
-        private static ScriptEngine _engine;
-        private static ScriptEngine _debugEngine;
-
         public static string PluginsDirectory { get; set; }
 
         public static ScriptWrapper CreateScope(bool debug, string scriptDirectory)
         {
-            lock (_sync)
-            {
-                var engine = debug ? (_debugEngine ?? (_debugEngine = CreateEngine(true)))
-                                   : (_engine ?? (_engine = CreateEngine(false)));
-                AddSearchPath(engine, PluginsDirectory);
-                AddSearchPath(engine, scriptDirectory);
-                return new ScriptWrapper(engine);
-            }
+            var engine = CreateEngine(debug);
+            AddSearchPath(engine, PluginsDirectory);
+            AddSearchPath(engine, scriptDirectory);
+            return new ScriptWrapper(engine);
         }
 
         /// <summary>
