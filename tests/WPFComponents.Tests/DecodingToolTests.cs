@@ -1,12 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Threading;
 using Devart.Data.SQLite;
 using Microsoft.Practices.Prism.Events;
 using SQliteTools;
 using WPFComponents.DecodingTool.Logic.DataSource;
 using WPFComponents.DecodingTool.Logic.Decoding;
 using WPFComponents.DecodingTool.Logic.Decoding.Models;
+using WPFComponents.DecodingTool.UI.Commands;
 using WPFComponents.DecodingTool.UI.Events;
 using WPFComponents.DecodingTool.UI.ViewModels.Decoding;
 using WPFComponents.DecodingTool.UI.ViewModels.Persistency;
@@ -91,6 +93,31 @@ namespace WPFComponents.Tests
             var column = again.TableSource.First().Columns.Single(c => c.Name == "sent");
             Assert.Equal("Unix time", column.DecodingFunctions.Single().Descriptor.DisplayName);
             Assert.Equal("1970-01-01 00:00:00", column.DecodingFunctions.Single().Evaluate("0"));
+        }
+
+        [Fact]
+        public void AfterASavedDecodingLoadsAddToColumnAddsTheChosenFunctionOnce()
+        {
+            var model = new DecodingModel();
+            var db = Open(model, _dbPath);
+            new SaveDecodingViewModel(model) { FilePath = _decodingPath }.Save().Wait();
+            // The catalog pane of the opened database, then the panes built anew when the decoding loads.
+            new FunctionCatalogViewModel(db);
+            new LoadDecodingViewModel(model) { FilePath = _decodingPath }.Load().Wait();
+            // The panes hear the load on the UI thread: where this thread has a dispatcher, what
+            // the load queued there runs first.
+            var frame = new DispatcherFrame();
+            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => frame.Continue = false));
+            Dispatcher.PushFrame(frame);
+            var tree = new DataTreeViewModel(db);
+            var catalog = new FunctionCatalogViewModel(db);
+
+            var sent = tree.Databases.Single().Children.First().Children.Single(c => c.Model.Name == "sent");
+            tree.DataSourceSelectedCommand.Execute(sent);
+            catalog.SelectedFunction = catalog.Functions.First();
+            Assert.True(DecodingCommands.AddFunctionCommand.CanExecute(null));
+            DecodingCommands.AddFunctionCommand.Execute(null);
+            Assert.Equal("Unix time", sent.Model.DecodingFunctions.Single().Descriptor.DisplayName);
         }
     }
 }

@@ -164,6 +164,18 @@ namespace WPFComponents.DecodingTool.UI.ViewModels.Common
 
 
         /// <summary>
+        /// Takes the commands out of the composites they joined, once other view models replace
+        /// this one.
+        /// </summary>
+        protected void UnregisterCommands()
+        {
+            foreach (var command in _registeredCommands.Values.Where(x => x.Item2 != null))
+            {
+                command.Item2.UnregisterCommand(command.Item1);
+            }
+        }
+
+        /// <summary>
         /// Raises CanExecuteChanged on every registered command so bound controls query canExecute
         /// again.
         /// </summary>

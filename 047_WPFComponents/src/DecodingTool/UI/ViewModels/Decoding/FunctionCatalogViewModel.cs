@@ -64,6 +64,9 @@ namespace WPFComponents.DecodingTool.UI.ViewModels.Decoding
             // Also receives column selections made in the tree, which is how the target column is
             // known.
             PubSub.GetEvent<SelectedEvent<IColumnDataSource>>().Subscribe(ColumnSelectedEvent);
+            // The next loaded database gets new panes (DecodingViewModel), so this one's command
+            // leaves the shared one.
+            PubSub.GetEvent<LoadedEvent<IDatabaseDataSource>>().Subscribe(p => UnregisterCommands(), Microsoft.Practices.Prism.Events.ThreadOption.UIThread);
         }
 
         private void ColumnSelectedEvent(SelectedEvent<IColumnDataSource>.Payload payload)

@@ -46,6 +46,10 @@ namespace WPFComponents.DecodingTool.UI.ViewModels.Decoding
           SelectedFunction = null;
         }, 
         () => SelectedFunction != null && !_items.First().Equals(SelectedFunction) && !_items.Last().Equals(SelectedFunction));
+
+      // The next loaded database gets new panes (DecodingViewModel), so this one's command leaves
+      // the shared one.
+      PubSub.GetEvent<LoadedEvent<IDatabaseDataSource>>().Subscribe(p => UnregisterCommands(), Microsoft.Practices.Prism.Events.ThreadOption.UIThread);
     }
 
     public ObservableCollection<FunctionEditorItemViewModel> Items
