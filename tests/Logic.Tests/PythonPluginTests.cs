@@ -27,11 +27,9 @@ namespace Logic.Tests
         [Fact]
         public void APlugInRunOnTwoProjectsAndAScriptImportPhysicalAndCountTheContactsOfTheLoadedStore()
         {
-            // The program's output: PluginsService points the Python path at its Plugins folder
-            // (RunPath\Plugins); here RunPath is the test runner's, so the folder is set after it.
+            // PluginsService points the Python path at the Plugins folder of the run folder, here the
+            // program's output (ProgramFolder).
             PluginsService.Initialize();
-            var output = Path.GetDirectoryName(typeof(PythonPluginTests).Assembly.Location);
-            PythonService.PluginsDirectory = Path.GetFullPath(Path.Combine(output, "..", "..", "..", "..", "045_UFEDReader", "bin", "Debug", "Plugins"));
             Assert.True(File.Exists(Path.Combine(PythonService.PluginsDirectory, "physical.py")));
 
             if (ServiceManager.Get<IEventAggregator>() == null)
