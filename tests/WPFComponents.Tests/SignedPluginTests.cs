@@ -18,12 +18,15 @@ using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Math;
 using Org.BouncyCastle.Security;
 using Plugins.Data;
+using Services.Application;
+using Services.Licensing;
 using Services.Python;
 using Services.Trace;
 using WPFComponents.Plugins.AddRemovePlugins;
 using WPFComponents.Plugins.Install;
 using Xunit;
 using Zalvetor.Common.Services.Infrastructure;
+using Zalvetor.Common.Services.Interfaces.Licensing;
 using Zalvetor.Physical.Chains;
 using Zalvetor.Physical.Chains.Domain;
 
@@ -82,9 +85,14 @@ namespace WPFComponents.Tests
         /// </summary>
         private static PluginDefinition DropOnThePlugInForm(string path)
         {
-            // The program's start registers the event aggregator that the form's project check needs.
+            // The program's start registers the event aggregator that the form's project check needs,
+            // and the licence and application services that name the isolated storage a plug-in loads through.
             if (ServiceManager.Get<IEventAggregator>() == null)
                 ServiceManager.Register<IEventAggregator>(() => new EventAggregator());
+            if (ServiceManager.Get<ILicenseService>() == null)
+                ServiceManager.Register<ILicenseService>(() => ReaderLicenseService.Instance);
+            if (ServiceManager.Get<ApplicationService>() == null)
+                ServiceManager.Register(() => new ApplicationService(false));
             using (var form = new AddRemovePluginsForm())
             {
                 var list = (Control)typeof(AddRemovePluginsForm).GetField("listPlugins", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
