@@ -8,14 +8,12 @@ using Common.Resources;
 using Data;
 using Data.Files;
 using Data.Models.LocationModels;
-using Microsoft.Practices.Prism.Events;
 using Services.Trace;
 using WPFComponents.ModelPresenter;
 using WPFComponents.Services.USBDumper.View;
 using WPFComponents.Utils.Extensions;
 using WPFComponents.Workspace.Command;
 using Xunit;
-using Zalvetor.Common.Services.Infrastructure;
 
 namespace WPFComponents.Tests
 {
@@ -39,8 +37,7 @@ namespace WPFComponents.Tests
         [Fact]
         public void ATripLogThatDoesNotDecryptIsReportedAndAddsNoJourney()
         {
-            if (ServiceManager.Get<IEventAggregator>() == null)
-                ServiceManager.Register<IEventAggregator>(() => new EventAggregator());
+            ProgramServices.Register();
             var project = new ProjectState(Guid.NewGuid());
             var fileSystem = new FileSystem("Data");
             var tripLog = new Node("triplog-2020-1.dat", NodeType.File);

@@ -5,15 +5,10 @@ using Data.Memory;
 using Data.Models.ContactModels;
 using Devart.Data.SQLite;
 using Logic.Services.Project;
-using Microsoft.Practices.Prism.Events;
 using Microsoft.Scripting;
-using Services.Application;
-using Services.Licensing;
 using Utils.Streams;
 using WPFComponents.Utils.MVVM;
 using Xunit;
-using Zalvetor.Common.Services.Infrastructure;
-using Zalvetor.Common.Services.Interfaces.Licensing;
 
 namespace WPFComponents.Tests
 {
@@ -22,13 +17,8 @@ namespace WPFComponents.Tests
         [Fact]
         public void TheShellStartsOnTheActiveProjectAndItsLinesReadTheStoreAndADatabaseFile()
         {
-            if (ServiceManager.Get<IEventAggregator>() == null)
-                ServiceManager.Register<IEventAggregator>(() => new EventAggregator());
             // The shell copies database files into the isolated storage, named after the product.
-            if (ServiceManager.Get<ILicenseService>() == null)
-                ServiceManager.Register<ILicenseService>(() => ReaderLicenseService.Instance);
-            if (ServiceManager.Get<ApplicationService>() == null)
-                ServiceManager.Register(() => new ApplicationService(false));
+            ProgramServices.Register();
             var project = ProjectService.CreateNewProject();
             ProjectService.ActiveProject = project;
             project.DataStore.Models.Add(new Contact());

@@ -10,7 +10,6 @@ using Data;
 using Data.Core;
 using Logic.PluginVerify;
 using Logic.Services.Plugins;
-using Microsoft.Practices.Prism.Events;
 using Org.BouncyCastle.Bcpg;
 using Org.BouncyCastle.Bcpg.OpenPgp;
 using Org.BouncyCastle.Crypto.Generators;
@@ -18,15 +17,12 @@ using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Math;
 using Org.BouncyCastle.Security;
 using Plugins.Data;
-using Services.Application;
-using Services.Licensing;
 using Services.Python;
 using Services.Trace;
 using WPFComponents.Plugins.AddRemovePlugins;
 using WPFComponents.Plugins.Install;
 using Xunit;
 using Zalvetor.Common.Services.Infrastructure;
-using Zalvetor.Common.Services.Interfaces.Licensing;
 using Zalvetor.Physical.Chains;
 using Zalvetor.Physical.Chains.Domain;
 
@@ -85,14 +81,8 @@ namespace WPFComponents.Tests
         /// </summary>
         private static PluginDefinition DropOnThePlugInForm(string path)
         {
-            // The program's start registers the event aggregator that the form's project check needs,
-            // and the licence and application services that name the isolated storage a plug-in loads through.
-            if (ServiceManager.Get<IEventAggregator>() == null)
-                ServiceManager.Register<IEventAggregator>(() => new EventAggregator());
-            if (ServiceManager.Get<ILicenseService>() == null)
-                ServiceManager.Register<ILicenseService>(() => ReaderLicenseService.Instance);
-            if (ServiceManager.Get<ApplicationService>() == null)
-                ServiceManager.Register(() => new ApplicationService(false));
+            // The form's project check and a plug-in's load fetch services of the program's start.
+            ProgramServices.Register();
             using (var form = new AddRemovePluginsForm())
             {
                 var list = (Control)typeof(AddRemovePluginsForm).GetField("listPlugins", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
