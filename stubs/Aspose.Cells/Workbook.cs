@@ -109,7 +109,8 @@ namespace Aspose.Cells
                     File.WriteAllBytes(fileName, stream.ToArray());
                     return;
                 }
-                using (var package = new OfficeOpenXml.ExcelPackage(new MemoryStream(stream.ToArray())))
+                stream.Position = 0;
+                using (var package = new OfficeOpenXml.ExcelPackage(stream))
                 {
                     package.SaveAs(new FileInfo(fileName), Settings.Password);
                 }
