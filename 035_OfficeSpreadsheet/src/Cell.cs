@@ -1640,7 +1640,8 @@ namespace Office.Spreadsheet {
 		}
 
 		/// <summary>
-		/// Parses the formula typed in manual mode; text that doesn't parse stays as it is.
+		/// Parses the formula typed in manual mode; text that doesn't parse stays as it is. The
+		/// undo unit that setting the expression records keeps the text, so it is dropped after.
 		/// </summary>
 		internal void ParseTypedFormula() {
 			ExpressionParser parser = new ExpressionParser(this.Worksheet, this, false, CellReferenceMode.Absolute);
@@ -1648,6 +1649,21 @@ namespace Office.Spreadsheet {
 			if (parser.Error == null) {
 				SetExpression(exp);
 				_extraData.FormulaWithoutEqual = null;
+			}
+		}
+
+		/// <summary>
+		/// The formula typed in manual mode and not parsed yet, without its '='; null if none.
+		/// </summary>
+		internal string TypedFormula {
+			get {
+				return HasExtraData ? _extraData.FormulaWithoutEqual : null;
+			}
+			set {
+				if (value != null || HasExtraData) {
+					ExtraData.FormulaWithoutEqual = value;
+					notifyFormulaChanged();
+				}
 			}
 		}
 

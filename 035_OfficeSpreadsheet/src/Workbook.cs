@@ -1102,10 +1102,7 @@ namespace Office.Spreadsheet
 
 		public void Calculate()
 		{
-			foreach (Worksheet worksheet in Sheets.OfType<Worksheet>())
-			{
-				worksheet.Calculate();
-			}
+			Worksheet.Calculate(Sheets.OfType<Worksheet>().ToList());
 		}
 
 		internal TableStyle GetStyle(string name)

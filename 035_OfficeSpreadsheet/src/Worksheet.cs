@@ -782,11 +782,20 @@ namespace Office.Spreadsheet
 		/// </summary>
 		public void Calculate()
 		{
-			List<Cell> typed = GetCells().Where(c => c.Expression == null && c.FormulaWithoutEqual != null).ToList();
-			using (typed.Count == 0 ? null : CreateUndoScope(StringTable.Formula))
+			Calculate(new List<Worksheet> { this });
+		}
+
+		/// <summary>
+		/// The formulas typed in manual mode on all the sheets are parsed, as one undo step, before
+		/// any formula is worked out, so a formula that refers to another sheet's reads it computed.
+		/// </summary>
+		internal static void Calculate(List<Worksheet> worksheets)
+		{
+			List<Cell> typed = worksheets.SelectMany(w => w.GetCells()).Where(c => c.Expression == null && c.FormulaWithoutEqual != null).ToList();
+			using (typed.Count == 0 ? null : worksheets[0].CreateUndoScope(StringTable.Formula))
 				foreach (Cell cell in typed)
 					cell.ParseTypedFormula();
-			List<Cell> formulas = GetCells().Where(c => c.Expression != null).ToList();
+			List<Cell> formulas = worksheets.SelectMany(w => w.GetCells()).Where(c => c.Expression != null).ToList();
 			foreach (Cell cell in formulas)
 				cell.InvalidateExpression();
 			foreach (Cell cell in formulas)
