@@ -103,6 +103,11 @@ namespace Reports.Tests
             var content = PdfText(Path.Combine(_dir, "pdf", "report.pdf"));
             Assert.Contains("Harbour gate", content);
             Assert.Contains("see you at 5", content);
+            // The location is drawn as a red square from 538, 144 on the 900 x 450 map.
+            using (var map = new System.Drawing.Bitmap(Path.Combine(_dir, "pdf", "resources", "heatmap.png")))
+            {
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), map.GetPixel(539, 145).ToArgb());
+            }
         }
 
         [Fact]
