@@ -130,6 +130,7 @@ namespace ReportBase
             ErrorMessage = null;
             ReportFilePaths.Clear();
             string[] folders = null;
+            var targetCreated = !Directory.Exists(TargetPath);
             try
             {
                 if (string.IsNullOrEmpty(TargetPath))
@@ -155,7 +156,7 @@ namespace ReportBase
             }
             if (folders != null)
             {
-                _createdFolders.AddRange(Directory.GetDirectories(TargetPath).Except(folders));
+                _createdFolders.AddRange(Directory.GetDirectories(TargetPath).Except(folders).Concat(targetCreated ? new[] { TargetPath } : new string[0]));
             }
         }
 
@@ -174,7 +175,7 @@ namespace ReportBase
 
         /// <summary>
         /// Deletes what the last Save wrote, after a cancel or a failure: its files, the folders
-        /// of the copies it made and the folders it created (e.g. gps, resources).
+        /// of the copies it made and the folders it created (e.g. its own, gps, resources).
         /// </summary>
         public void RollbackReport()
         {

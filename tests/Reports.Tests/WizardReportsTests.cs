@@ -123,7 +123,7 @@ namespace Reports.Tests
 
             Assert.Equal(new[] { true, false }, run.Results.Select(r => r.Value));
             Assert.Equal(run.Reports[1].ReportInfo.Name, run.Errors.Single().Key);
-            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(_dir, "excelOds")));
+            Assert.False(Directory.Exists(Path.Combine(_dir, "excelOds")));
             Assert.True(File.Exists(Path.Combine(_dir, "xml", "files", "Image", "a.jpg")));
         }
 
@@ -170,7 +170,7 @@ namespace Reports.Tests
             run.RollbackFailedReports();
 
             Assert.False(run.Results.Single().Value);
-            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(_dir, "docx")));
+            Assert.False(Directory.Exists(Path.Combine(_dir, "docx")));
         }
 
         [Fact]
