@@ -103,6 +103,11 @@ namespace Reports.Tests
             var content = PdfText(Path.Combine(_dir, "pdf", "report.pdf"));
             Assert.Contains("Harbour gate", content);
             Assert.Contains("see you at 5", content);
+            // The location is drawn as a red square from 538, 144 on the 900 x 450 map.
+            using (var map = new System.Drawing.Bitmap(Path.Combine(_dir, "pdf", "resources", "heatmap.png")))
+            {
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), map.GetPixel(539, 145).ToArgb());
+            }
         }
 
         [Fact]
@@ -118,7 +123,7 @@ namespace Reports.Tests
 
             Assert.Equal(new[] { true, false }, run.Results.Select(r => r.Value));
             Assert.Equal(run.Reports[1].ReportInfo.Name, run.Errors.Single().Key);
-            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(_dir, "excelOds")));
+            Assert.False(Directory.Exists(Path.Combine(_dir, "excelOds")));
             Assert.True(File.Exists(Path.Combine(_dir, "xml", "files", "Image", "a.jpg")));
         }
 
@@ -165,7 +170,7 @@ namespace Reports.Tests
             run.RollbackFailedReports();
 
             Assert.False(run.Results.Single().Value);
-            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(_dir, "docx")));
+            Assert.False(Directory.Exists(Path.Combine(_dir, "docx")));
         }
 
         [Fact]
