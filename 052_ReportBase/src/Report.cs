@@ -156,7 +156,9 @@ namespace ReportBase
             }
             if (folders != null)
             {
-                _createdFolders.AddRange(Directory.GetDirectories(TargetPath).Except(folders).Concat(targetCreated ? new[] { TargetPath } : new string[0]));
+                _createdFolders.AddRange(Directory.GetDirectories(TargetPath).Except(folders));
+                if (targetCreated)
+                    _createdFolders.Add(TargetPath);
             }
         }
 
