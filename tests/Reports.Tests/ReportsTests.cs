@@ -333,6 +333,7 @@ namespace Reports.Tests
         {
             protected override void GenerateStructure()
             {
+                FillIconRepo();
                 SaveDataFiles(true);
                 Structure.AddRange(Tables(this));
             }

@@ -106,6 +106,24 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void WithoutTheBookmarksTableTheBookmarkedSmsLeavesThePdfItsLinksAndOutline()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+            ProjectService.ActiveProject = project;
+            project.EntityBookmarks.Add(new EntityBookmark { Entity = sms, Name = "Key message" });
+            ServiceManager.Get<ReportService>().EntityFavoritesManager.SetExcluded(sms.Id, true);
+
+            // The report set holds no bookmarks group, as when the wizard's row is ticked off.
+            Write(project, "pdf");
+
+            var reader = new iTextSharp.text.pdf.PdfReader(Path.Combine(_dir, "pdf", "report.pdf"));
+            Assert.Contains("sms", reader.GetNamedDestination().Keys.Cast<object>());
+            Assert.NotNull(iTextSharp.text.pdf.SimpleBookmark.GetBookmark(reader));
+        }
+
+        [Fact]
         public void AFailedFormatIsReportedFailedAndRolledBackWithTheFilesItCopied()
         {
             SMS sms;

@@ -773,7 +773,7 @@ namespace Reports.NewDocumentReport.Structure
             //INFO:Add bookmark decoding confidence column
             if (report.IsAnyBookmarked(items))
             {
-                modelProperties.Add(new BookmarkColumn(report.Set.Project, report.IsSingleReport));
+                modelProperties.Add(new BookmarkColumn(report.Set.Project, report.IsSingleReport || !report.HasEntityBookmarks));
             }
 			if (report.Set.Project.ContainsGarbage)
 			{

@@ -106,7 +106,7 @@ namespace Reports.NewDocumentReport.Generators.Tables
 
                                 if (report.IsAnyBookmarked(t1.Cast<Services.IIdentifiable>()))
                                 {
-                                    cs.Add(new BookmarkColumn(report.Set.Project, report.IsSingleReport));
+                                    cs.Add(new BookmarkColumn(report.Set.Project, report.IsSingleReport || !report.HasEntityBookmarks));
                                 }
 
                                 if (report.Set.Project.ContainsGarbage)
