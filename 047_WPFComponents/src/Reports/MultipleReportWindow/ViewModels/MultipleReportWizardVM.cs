@@ -380,7 +380,7 @@ namespace WPFComponents.Reports.MultipleReportWindow.ViewModels
 
                 var bookmarkedIds = new HashSet<Guid>(
                     (project.EntityBookmarks ?? Enumerable.Empty<EntityBookmark>())
-                        .Where(b => b.IsSelected && b.Entity != null)
+                        .Where(b => reportService != null && !reportService.ExclusionManager.IsExcluded(b.Id) && b.Entity != null)
                         .Select(b => b.Entity.Id));
 
                 var dataStore = new DataStoreInfo
