@@ -311,19 +311,21 @@ namespace Reports.Tests
         }
 
         /// <summary>
-        /// The document reports with the model and data-file tables alone: the header that comes
-        /// before them draws the device's picture through WPF, which Mono does not have.
+        /// The document reports with the model, data-file and bookmarks tables alone: the header
+        /// that comes before them draws the device's picture through WPF, which Mono does not have.
         /// </summary>
         private static IEnumerable<NewDocumentReport.Elements.IElement> Tables(NewDocumentReport.StructureDocumentReport report)
         {
             return new NewDocumentReport.Structure.ModelTablesGenerator().Generate(report)
-                .Concat(new NewDocumentReport.Structure.DataFilesGenerator(false).Generate(report));
+                .Concat(new NewDocumentReport.Structure.DataFilesGenerator(false).Generate(report))
+                .Concat(report.HasEntityBookmarks ? new NewDocumentReport.Structure.EntityBookmarksGenerator(false).Generate(report) : Enumerable.Empty<NewDocumentReport.Elements.IElement>());
         }
 
         private class TablesDocReport : NewDocumentReport.DOCReport
         {
             protected override void GenerateStructure()
             {
+                FillIconRepo();
                 SaveDataFiles(true);
                 Structure.AddRange(Tables(this));
             }
@@ -333,6 +335,7 @@ namespace Reports.Tests
         {
             protected override void GenerateStructure()
             {
+                FillIconRepo();
                 SaveDataFiles(true);
                 Structure.AddRange(Tables(this));
             }
@@ -342,6 +345,7 @@ namespace Reports.Tests
         {
             protected override void GenerateStructure()
             {
+                FillIconRepo();
                 SaveDataFiles(true);
                 Structure.AddRange(Tables(this));
             }

@@ -38,6 +38,9 @@ namespace Reports.Tests
                     : format == "docx" ? new TablesDocReport() : service.GetReport(info);
                 report.ReportInfo = info;
                 report.Set = service.GetReportSet(project);
+                // CreateSet adds the project's bookmarks, on as the wizard's row counts them.
+                if (project.EntityBookmarks.Any())
+                    report.Set.AddSetGroup(service.GenerateEntityBookmarksGroups(project));
                 report.FileName = "report";
                 report.Password = _password;
                 report.AdditionalFields = service.GetCaseInformationFields(project);
@@ -217,6 +220,31 @@ namespace Reports.Tests
             var xml = File.ReadAllText(Path.Combine(_dir, "xml", "report.xml"));
             Assert.Contains("see you at 5", xml);
             Assert.DoesNotContain("a.jpg", xml);
+        }
+
+        [Fact]
+        public void AReportOfTheWizardsSetHoldsTheBookmarksTableThatTheStarLinksTo()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+            // As the bookmark window adds one: not highlighted in the bookmarks grid.
+            project.EntityBookmarks.Add(new EntityBookmark
+            {
+                Entity = sms, EntityTypeName = "SMS", Name = "Key message", BookmarkId = 1, CreationDate = new global::Utils.Types.TimeStamp(DateTime.Now),
+                LastModifiedDate = new global::Utils.Types.TimeStamp(new DateTimeOffset(DateTime.MinValue, TimeSpan.Zero))
+            });
+            ServiceManager.Get<ReportService>().EntityFavoritesManager.SetExcluded(sms.Id, true);
+
+            var run = Write(project, "pdf");
+
+            Assert.True(run.Results.Single().Value, string.Join(";", run.Errors));
+            var path = Path.Combine(_dir, "pdf", "report.pdf");
+            Assert.Contains("Key message", PdfText(path));
+            // The SMS row's star (goto_1) and the bookmark's row it links to (entity_1).
+            var destinations = new iTextSharp.text.pdf.PdfReader(path).GetNamedDestinationFromStrings().Keys.Cast<string>().ToList();
+            Assert.Contains("goto_1", destinations);
+            Assert.Contains("entity_1", destinations);
         }
 
         [Fact]

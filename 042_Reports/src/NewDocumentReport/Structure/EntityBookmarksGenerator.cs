@@ -40,7 +40,7 @@ namespace Reports.NewDocumentReport.Structure
 
         protected override IEnumerable<ISetGroup> ExtractData(StructureDocumentReport report)
         {
-            yield return new SetGroup<EntityBookmark>(report.Set.Get<EntityBookmark>());
+            yield return report.Set.ActiveGroups.OfType<SetGroup<EntityBookmark>>().FirstOrDefault();
         }
 
         protected override IEnumerable<IElement> GenerateInternal(StructureDocumentReport documentReport)
