@@ -27,6 +27,9 @@ namespace Reports.Tests
         /// <summary>The password of the security page, given to each report written.</summary>
         private string _password;
 
+        /// <summary>The wizard's "Entities and Bookmarks" row ticked off.</summary>
+        private bool _bookmarksRowOff;
+
         private ReportBase.MultipleReport Write(ProjectState project, params string[] formats)
         {
             var service = ServiceManager.Get<ReportService>();
@@ -40,7 +43,11 @@ namespace Reports.Tests
                 report.Set = service.GetReportSet(project);
                 // CreateSet adds the project's bookmarks, on as the wizard's row counts them.
                 if (project.EntityBookmarks.Any())
-                    report.Set.AddSetGroup(service.GenerateEntityBookmarksGroups(project));
+                {
+                    var bookmarks = service.GenerateEntityBookmarksGroups(project);
+                    bookmarks.Active = !_bookmarksRowOff;
+                    report.Set.AddSetGroup(bookmarks);
+                }
                 report.FileName = "report";
                 report.Password = _password;
                 report.AdditionalFields = service.GetCaseInformationFields(project);
@@ -123,7 +130,7 @@ namespace Reports.Tests
             project.EntityBookmarks.Add(new EntityBookmark { Entity = sms, Name = "Key message" });
             ServiceManager.Get<ReportService>().EntityFavoritesManager.SetExcluded(sms.Id, true);
 
-            // The report set holds no bookmarks group, as when the wizard's row is ticked off.
+            _bookmarksRowOff = true;
             Write(project, "pdf");
 
             var reader = new iTextSharp.text.pdf.PdfReader(Path.Combine(_dir, "pdf", "report.pdf"));
