@@ -378,9 +378,13 @@ namespace WPFComponents.Reports.MultipleReportWindow.ViewModels
                 State = project;
                 _groups = reportService != null ? reportService.GetReportSet(project).Groups.ToList() : new List<ISetGroup>();
 
+                if (reportService != null && project.EntityBookmarks != null && project.EntityBookmarks.Any())
+                    _entityBookmarksGroup = reportService.GenerateEntityBookmarksGroups(project);
+
+                // The rows count the bookmarks that the report is given.
                 var bookmarkedIds = new HashSet<Guid>(
-                    (project.EntityBookmarks ?? Enumerable.Empty<EntityBookmark>())
-                        .Where(b => reportService != null && !reportService.ExclusionManager.IsExcluded(b.Id) && b.Entity != null)
+                    (_entityBookmarksGroup != null ? _entityBookmarksGroup.Items.Cast<EntityBookmark>() : Enumerable.Empty<EntityBookmark>())
+                        .Where(b => b.Entity != null)
                         .Select(b => b.Entity.Id));
 
                 var dataStore = new DataStoreInfo
@@ -420,9 +424,8 @@ namespace WPFComponents.Reports.MultipleReportWindow.ViewModels
                     }
                 }
 
-                if (reportService != null && project.EntityBookmarks != null && project.EntityBookmarks.Any())
+                if (_entityBookmarksGroup != null)
                 {
-                    _entityBookmarksGroup = reportService.GenerateEntityBookmarksGroups(project);
                     _entityBookmarksInfo = new EntityBookmarksGroupInfo(dataStore) { Id = Guid.NewGuid() };
                     dataStore.ExaminerGroups.Add(_entityBookmarksInfo);
                 }
