@@ -431,6 +431,14 @@ namespace Reports.NewDocumentReport
 		{
 			get { return Set.HasData<EntityBookmark>(); }
 		}
+
+		/// <summary>
+		/// A bookmark's star links to its row of the bookmarks table, so not when the report has none.
+		/// </summary>
+		public bool DisableBookmarkLinks
+		{
+			get { return IsSingleReport || !HasEntityBookmarks; }
+		}
 		#endregion
 
 		#region Protected properties

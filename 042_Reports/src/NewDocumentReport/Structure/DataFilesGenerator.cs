@@ -262,7 +262,7 @@ namespace Reports.NewDocumentReport.Structure
                 // bookmarked.
                 if (documentReport.IsAnyBookmarked(group.Select(i => i.Node)))
                 {
-                    columns.Add(new DataFilesBookmarkColumn(documentReport.Set.Project, documentReport.IsSingleReport || !documentReport.HasEntityBookmarks));
+                    columns.Add(new DataFilesBookmarkColumn(documentReport.Set.Project, documentReport.DisableBookmarkLinks));
                 }
             }
 

@@ -242,7 +242,7 @@ namespace Reports.NewDocumentReport.Structure
 
 			if (documentReport.IsAnyBookmarked(group.Select(i => i.Node)))
 			{
-				columns.Add(new DataFilesBookmarkColumn(documentReport.Set.Project, documentReport.IsSingleReport || !documentReport.HasEntityBookmarks));
+				columns.Add(new DataFilesBookmarkColumn(documentReport.Set.Project, documentReport.DisableBookmarkLinks));
 			}
 
 			var dataFileTable = new Table<ExportedNode>(columns.ToArray());

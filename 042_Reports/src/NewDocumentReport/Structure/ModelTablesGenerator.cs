@@ -773,7 +773,7 @@ namespace Reports.NewDocumentReport.Structure
             //INFO:Add bookmark decoding confidence column
             if (report.IsAnyBookmarked(items))
             {
-                modelProperties.Add(new BookmarkColumn(report.Set.Project, report.IsSingleReport || !report.HasEntityBookmarks));
+                modelProperties.Add(new BookmarkColumn(report.Set.Project, report.DisableBookmarkLinks));
             }
 			if (report.Set.Project.ContainsGarbage)
 			{

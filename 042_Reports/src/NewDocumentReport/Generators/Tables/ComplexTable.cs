@@ -106,7 +106,7 @@ namespace Reports.NewDocumentReport.Generators.Tables
 
                                 if (report.IsAnyBookmarked(t1.Cast<Services.IIdentifiable>()))
                                 {
-                                    cs.Add(new BookmarkColumn(report.Set.Project, report.IsSingleReport || !report.HasEntityBookmarks));
+                                    cs.Add(new BookmarkColumn(report.Set.Project, report.DisableBookmarkLinks));
                                 }
 
                                 if (report.Set.Project.ContainsGarbage)
