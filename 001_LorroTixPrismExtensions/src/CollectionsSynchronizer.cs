@@ -40,10 +40,10 @@ namespace LorroTix.PrismExtensions
 
             // The target is held weakly, so this synchronizer alone does not keep it alive.
             _targetCollection = new WeakReference(targetCollection);
-            // Taken after any initial copy, so the offset also covers the copied source items. For
-            // example, a target with 2 own items plus 3 copied ones gets an offset of 5, and
-            // source index 0 then maps to target index 5.
-            _startingIndex = targetCollection.Count;
+            // Taken after any initial copy, but the copied source items are excluded from the offset.
+            // For example, a target with 2 own items plus 3 copied ones gets an offset of 2, and
+            // source index 0 then maps to target index 2.
+            _startingIndex = targetCollection.Count - (useExistingSourceItems ? sourceCollection.Count : 0);
             // A weak event listener, so the source does not keep this synchronizer alive through
             // its event.
             CollectionChangedEventManager.AddListener(sourceCollection as INotifyCollectionChanged, this);
