@@ -53,6 +53,22 @@ namespace LorroTix.PrismExtensions.Columns
             {
                 return;
             }
+            // The old source is unhooked, and its columns removed, before the new one is attached.
+            if (e.OldValue is INotifyCollectionChanged)
+            {
+                INotifyCollectionChanged nc = (INotifyCollectionChanged)e.OldValue;
+                if (_collectionsSynchronizers.ContainsKey(nc))
+                {
+                    _collectionsSynchronizers[nc].UnhookCollections(nc);
+                    _collectionsSynchronizers.Remove(nc);
+                    IList<DataGridColumn> oldSrc = e.OldValue as IList<DataGridColumn>;
+                    if (oldSrc != null)
+                    {
+                        foreach (DataGridColumn col in oldSrc)
+                            grid.Columns.Remove(col);
+                    }
+                }
+            }
             if (e.NewValue is INotifyCollectionChanged)
             {
                 IList<DataGridColumn> src = e.NewValue as IList<DataGridColumn>;
@@ -68,16 +84,6 @@ namespace LorroTix.PrismExtensions.Columns
                     cs.Comparer = GetComparer(grid);
                     cs.KeepTargetSorted = true;
                     _collectionsSynchronizers.Add(nc, cs);
-                }
-            }
-            // The old source is unhooked after the new one is attached.
-            if (e.OldValue is INotifyCollectionChanged)
-            {
-                INotifyCollectionChanged nc = (INotifyCollectionChanged)e.OldValue;
-                if (_collectionsSynchronizers.ContainsKey(nc))
-                {
-                    _collectionsSynchronizers[nc].UnhookCollections(nc);
-                    _collectionsSynchronizers.Remove(nc);
                 }
             }
         }
