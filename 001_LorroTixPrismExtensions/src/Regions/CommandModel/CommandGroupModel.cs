@@ -243,9 +243,9 @@ namespace LorroTix.PrismExtensions.Regions.CommandModel
           return 1;
         if (x.Equals(y))
           return 0;
-        // When neither item has a hint, this returns -1 whichever way round the pair is compared.
+        // When neither item has a hint, the pair is treated as equal.
         if (string.IsNullOrEmpty(x.SortingHint) && string.IsNullOrEmpty(y.SortingHint))
-          return -1;
+          return 0;
         if (string.IsNullOrEmpty(x.SortingHint))
           return 1;
         if (string.IsNullOrEmpty(y.SortingHint))
