@@ -130,7 +130,7 @@ namespace LorroTix.PrismExtensions.Regions
 
       // Before EndInit the content is not added here; it is added when the registrar is attached
       // to its host.
-      if (registrar._isInitialized && regionManager != null)
+      if (registrar._isInitialized && regionManager != null && registrar.Content != null)
         regionManager.TryAddToRegion(registrar.RegionName, registrar.Content);
     }
 
@@ -187,8 +187,9 @@ namespace LorroTix.PrismExtensions.Regions
       new UIPropertyMetadata(OnRegisterRegionChanged));
 
     /// <summary>
-    /// Runs once per attachment because it unsubscribes itself. The registrar is looked up on the
-    /// host at that moment, so a replaced registrar is still the one unloaded.
+    /// Runs once per load because it unsubscribes itself; parent_Loaded subscribes it again. The
+    /// registrar is looked up on the host at that moment, so a replaced registrar is still the one
+    /// unloaded.
     /// </summary>
     private static void parent_Unloaded(object sender, RoutedEventArgs e)
     {
@@ -197,7 +198,28 @@ namespace LorroTix.PrismExtensions.Regions
       RegionRegistrar relRegistrar = parent.GetValue(RelatedRegistrarProperty) as RegionRegistrar;
       if (relRegistrar == null)
         return;
+      parent.Loaded -= parent_Loaded;
+      parent.Loaded += parent_Loaded;
       relRegistrar.Unload();
+    }
+
+    private static void parent_Loaded(object sender, RoutedEventArgs e)
+    {
+      FrameworkElement parent = (FrameworkElement)sender;
+      parent.Loaded -= parent_Loaded;
+      RegionRegistrar relRegistrar = parent.GetValue(RelatedRegistrarProperty) as RegionRegistrar;
+      if (relRegistrar == null)
+        return;
+      parent.RemoveHandler(FrameworkElement.UnloadedEvent, new RoutedEventHandler(parent_Unloaded));
+      parent.AddHandler(
+        FrameworkElement.UnloadedEvent,
+        new RoutedEventHandler(parent_Unloaded),
+        true);
+      if (ServiceLocator.Current == null || relRegistrar.Content == null)
+        return;
+      IRegionManager regionManager = ServiceLocator.Current.GetInstance<IRegionManager>();
+      if (regionManager != null)
+        regionManager.TryAddToRegion(relRegistrar.RegionName, relRegistrar.Content);
     }
 
     private static void OnRegisterRegionChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -223,7 +245,8 @@ namespace LorroTix.PrismExtensions.Regions
           {
             RegionRegistrar registrar = (RegionRegistrar)e.OldValue;
             registrar.ClearValue(ParentProperty);
-            regionManager.RemoveFromRegion(registrar.RegionName, registrar.Content);
+            if (registrar.Content != null)
+              regionManager.RemoveFromRegion(registrar.RegionName, registrar.Content);
           }
 
           if (e.NewValue != null)
@@ -268,7 +291,7 @@ namespace LorroTix.PrismExtensions.Regions
     {
       IRegionManager regionManager = ServiceLocator.Current.GetInstance<IRegionManager>();
 
-      if (regionManager == null)
+      if (regionManager == null || Content == null)
         return;
 
       regionManager.RemoveFromRegion(RegionName, Content);
