@@ -117,13 +117,13 @@ namespace LorroTix.PrismExtensions
                 if (item != null)
                   _appendedItems.Add(item);
                 targetCollection.Add(item);
+                somethingChanged = true;
               }
             }
             break;
         }
-        // Remove and Reset skip sorting. Removal keeps order, and Reset appends source items
-        // unsorted.
-        if (somethingChanged && args.Action != NotifyCollectionChangedAction.Remove && args.Action != NotifyCollectionChangedAction.Reset && KeepTargetSorted)
+        // Remove skips sorting, since removal keeps order.
+        if (somethingChanged && args.Action != NotifyCollectionChangedAction.Remove && KeepTargetSorted)
         {
           if (Comparer != null)
           {
