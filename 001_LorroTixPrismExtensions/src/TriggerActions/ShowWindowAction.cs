@@ -162,6 +162,12 @@ namespace LorroTix.PrismExtensions.TriggerActions
         {
             var openingMode = OpeningMode;
 
+            if (openingMode == DialogOpeningMode.ModelessSingleInstance && this._window != null)
+            {
+                this._window.Activate();
+                return;
+            }
+
             var callbackArgs = parameter as InteractionRequestedEventArgs;
 
             Notification notification = null;
