@@ -134,7 +134,7 @@ namespace LorroTix.UI.Controls
 
 				// Even steps emit text piece i/2, odd steps emit the (i/2)-th placeholder found.
 				// E.g. "a{1}b{0}" gives tokens "a","b","" and arguments {0:1, 1:0}.
-				for (var i = 0; i < tokens.Length + Arguments.Count; i++)
+				for (var i = 0; i < tokens.Length * 2 - 1; i++)
 				{
 					if (i % 2 == 0) // even
 					{
