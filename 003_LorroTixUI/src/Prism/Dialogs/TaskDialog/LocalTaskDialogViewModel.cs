@@ -109,13 +109,16 @@ namespace LorroTix.UI.Prism.Dialogs.TaskDialog
             try
             {
                 // The callback returns true to keep the dialog open; false closes it. An unset
-                // callback throws, the exception is swallowed, and the dialog stays open.
-                if (!_notification.Callback(this, args, _notification.CallbackData))
+                // callback closes the dialog, and so does a callback that throws, as with the system dialog.
+                if (_notification.Callback == null || !_notification.Callback(this, args, _notification.CallbackData))
                 {
                     this.DialogResult = true;
                 }
             }
-            catch { }
+            catch
+            {
+                this.DialogResult = true;
+            }
         }
 
         /// <summary>
