@@ -89,6 +89,22 @@ namespace LorroTix.UI.Prism.Regions.RegionAdapters
                 // galleries or combo boxes inside the tabs.
                 if (e.OriginalSource == sender)
                 {
+                    foreach (object item in e.RemovedItems)
+                    {
+                        if (Region.Views.Contains(item) && Region.ActiveViews.Contains(item))
+                        {
+                            Region.Deactivate(item);
+                        }
+                    }
+
+                    foreach (object item in e.AddedItems)
+                    {
+                        if (Region.Views.Contains(item) && !Region.ActiveViews.Contains(item))
+                        {
+                            Region.Activate(item);
+                        }
+                    }
+
                     for (int i = 0; i < e.RemovedItems.Count; i++)
                     {
                         var removedItem = e.RemovedItems[i];
