@@ -105,7 +105,7 @@ namespace LorroTix.WpfComponents.Controls {
         /// Until EndInit runs, property changes from markup skip rebuilding; EndInit builds once
         /// with all values set.
         /// </summary>
-        private bool _isInitialized;
+        private bool _isInitialized = true;
         
         public override void BeginInit() {
             base.BeginInit();
@@ -150,6 +150,11 @@ namespace LorroTix.WpfComponents.Controls {
             if (!UseExactMatch) {
                 // Cleanup up the search string
                 var tokens = highlight.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                if (tokens.Length == 0) {
+                    inlines.Add(bindableText);
+                    ContainsHighlights = false;
+                    return;
+                }
                 highlight = string.Join(" ", tokens);
                 highlight = Regex.Escape(highlight);
                 // Regex.Escape turns a space into "\ ", which is swapped for alternation here.
