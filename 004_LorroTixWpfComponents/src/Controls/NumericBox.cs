@@ -215,6 +215,10 @@ namespace LorroTix.WpfComponents.Controls {
                 // Example: "3.14159" with 2 places gives 5 - 2 = 3 characters to drop, leaving
                 // "3.14".
                 var reduceAmount = oldText.Substring(oldText.IndexOf(decimalSeperator) + 1).Length - newDecimalPlaces;
+                if (newDecimalPlaces == 0) {
+                    // With no decimals allowed the separator itself must go as well.
+                    reduceAmount += decimalSeperator.Length;
+                }
                 if (reduceAmount > 0) {
                     // Reduce old value with excess decimals.
                     c.SetCurrentValue(TextProperty, oldText.Substring(0, oldText.Length - reduceAmount));
@@ -269,6 +273,19 @@ namespace LorroTix.WpfComponents.Controls {
             base.OnPreviewTextInput(e);
         }
         
+        /// <summary>
+        /// Called before the PreviewKeyDown event occurs; deleting text makes the last accepted
+        /// text out of date, so it is forgotten.
+        /// </summary>
+        /// <param name="e">Event arguments.</param>
+        protected override void OnPreviewKeyDown(KeyEventArgs e) {
+            if (e.Key == Key.Back || e.Key == Key.Delete) {
+                _lastValidText = null;
+            }
+
+            base.OnPreviewKeyDown(e);
+        }
+
         /// <summary>
         /// Handles pasting events.
         /// </summary>
