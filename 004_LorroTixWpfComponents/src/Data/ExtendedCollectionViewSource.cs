@@ -282,8 +282,11 @@ namespace LorroTix.WpfComponents.Data
 			if (managerType == typeof(CollectionChangedEventManager) || managerType == typeof(PropertyChangedEventManager))
 			{
 				// This will cause the view source to get reapplied...
-				EndEditMode(this.View);
-				this.View.Refresh();
+				if (this.View != null)
+				{
+					EndEditMode(this.View);
+					this.View.Refresh();
+				}
 			}
 
 			return true;
