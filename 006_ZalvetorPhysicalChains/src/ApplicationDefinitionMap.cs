@@ -34,9 +34,9 @@ namespace Zalvetor.Physical.Chains
         public void Override(AutoMapping<ApplicationFeatureDefinition> mapping)
         {
             // Saving a link also saves its feature and its application.
-            mapping.References(c => c.FeatureDefinition).Column("FeatureId").Fetch.Join().Cascade.All();
+            mapping.References(c => c.FeatureDefinition).Column("FeatureId").Fetch.Join().Cascade.SaveUpdate();
 
-            mapping.References(c => c.ApplicationDefinition).Column("ApplicationId").Fetch.Join().Cascade.All();
+            mapping.References(c => c.ApplicationDefinition).Column("ApplicationId").Fetch.Join().Cascade.SaveUpdate();
         }
     }
  
@@ -44,9 +44,9 @@ namespace Zalvetor.Physical.Chains
     {
         public void Override(AutoMapping<OwnedFeatureDefinition> mapping)
         {
-            mapping.References(c => c.FeatureDefinition).Column("FeatureDefinitionId").Fetch.Join().Cascade.All();
+            mapping.References(c => c.FeatureDefinition).Column("FeatureDefinitionId").Fetch.Join().Cascade.SaveUpdate();
 
-            mapping.References(c => c.ApplicationHolderDefinition).Column("ApplicationHolderId").Fetch.Join().Cascade.All();
+            mapping.References(c => c.ApplicationHolderDefinition).Column("ApplicationHolderId").Fetch.Join().Cascade.SaveUpdate();
         }
     }
 
