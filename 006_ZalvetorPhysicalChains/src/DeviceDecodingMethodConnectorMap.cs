@@ -10,9 +10,9 @@ namespace Zalvetor.Physical.Chains
         public void Override(AutoMapping<DeviceDecodingMethodConnector> mapping)
         {
             // These write the DeviceId and DecodingMethodId keys that the collections on both
-            // sides read. Deleting a connector cascades to both ends.
-            mapping.References(c => c.DeviceDefinition).Column("DeviceId").Fetch.Join().Cascade.All();
-            mapping.References(c => c.DecodingMethodDefinition).Column("DecodingMethodId").Fetch.Join().Cascade.All();
+            // sides read. Saving or updating a connector cascades to both ends.
+            mapping.References(c => c.DeviceDefinition).Column("DeviceId").Fetch.Join().Cascade.SaveUpdate();
+            mapping.References(c => c.DecodingMethodDefinition).Column("DecodingMethodId").Fetch.Join().Cascade.SaveUpdate();
         }
     }
 }

@@ -110,7 +110,7 @@ namespace Zalvetor.Physical.Chains.Tests
             {
                 Assert.Empty(repository.GetAllEntities<ChainDefinition>());
                 Assert.Null(repository.GetPluginByName("Parser"));
-                Assert.Null(repository.GetDeviceByName("Phone"));
+                Assert.Empty(repository.GetDeviceByName("Phone").DecodingMethods);
             }
         }
 
