@@ -115,6 +115,19 @@ namespace Zalvetor.Physical.Chains.Tests
         }
 
         [Fact]
+        public void AddingAfterAMiddleCallIsRemoved_PlacesTheNewCallLast()
+        {
+            var chain = new UserDefinedChainDefinition { Name = "Mine" };
+            chain.AddPluginToChain(new NativePluginDefinition { Name = "A" });
+            var middle = chain.AddPluginToChain(new NativePluginDefinition { Name = "B" });
+            chain.AddPluginToChain(new NativePluginDefinition { Name = "C" });
+            chain.RemoveChainMember(middle);
+            chain.AddPluginToChain(new NativePluginDefinition { Name = "D" });
+
+            Assert.Equal(new[] { 0, 2, 3 }, chain.Calls.Select(c => c.PlaceInChain));
+        }
+
+        [Fact]
         public void CreateDb_StartsAnEmptyCatalogOverAnExistingOne()
         {
             CreateCatalog();

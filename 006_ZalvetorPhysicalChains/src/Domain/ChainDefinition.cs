@@ -26,7 +26,8 @@ namespace Zalvetor.Physical.Chains.Domain
         }
 
         /// <summary>
-        /// PlaceInChain is the count before adding, so positions are zero-based and appended. For
+        /// PlaceInChain is the count before adding, or one past the highest position in use if that
+        /// is larger, so positions are zero-based and appended. For
         /// example, the third call gets 2. The plugin's parameters are copied onto the new
         /// component.
         /// </summary>
@@ -35,7 +36,7 @@ namespace Zalvetor.Physical.Chains.Domain
             var chainComponentDefinition = new ChainComponentOfTypePluginDefinition
             {
                 PluginDefinition = pluginDefinition,
-                PlaceInChain = Calls.Count,
+                PlaceInChain = GetNextPlaceInChain(),
                 OwnerChain = this,
                 Description = description,
                 IsDebug = isDebug.HasValue ? isDebug.Value : false
@@ -54,7 +55,7 @@ namespace Zalvetor.Physical.Chains.Domain
             var chainComponentDefinition = new ChainComponentOfTypeChainDefinition
             {
                 ChainDefinition = chainDefinition,
-                PlaceInChain = Calls.Count,
+                PlaceInChain = GetNextPlaceInChain(),
                 OwnerChain = this,
                 Description = description,
                 IsDebug = isDebug.HasValue ? isDebug.Value : false
@@ -143,6 +144,19 @@ namespace Zalvetor.Physical.Chains.Domain
                 }
             }
             return sum;
+        }
+
+        private int GetNextPlaceInChain()
+        {
+            var next = Calls.Count;
+            foreach (var call in Calls)
+            {
+                if (call.PlaceInChain >= next)
+                {
+                    next = (int)call.PlaceInChain + 1;
+                }
+            }
+            return next;
         }
 
         public virtual bool IsBuiltIn()
