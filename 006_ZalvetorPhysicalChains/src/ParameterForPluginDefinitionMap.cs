@@ -10,8 +10,8 @@ namespace Zalvetor.Physical.Chains
         public void Override(AutoMapping<ParameterForPluginDefinition> mapping)
         {
             // This writes PluginId, the key PluginMap.Parameters loads by, and cascades saves and
-            // deletes to the plugin.
-            mapping.References(c => c.PluginDefinition).Column("PluginId").Fetch.Join().Cascade.All();
+            // updates to the plugin.
+            mapping.References(c => c.PluginDefinition).Column("PluginId").Fetch.Join().Cascade.SaveUpdate();
         }
     }
 }
