@@ -10,10 +10,10 @@ namespace Zalvetor.Physical.Chains
 
         public void Override(AutoMapping<SupportedApplicationPluginConnector> mapping)
         {
-            // PluginId feeds PluginMap's PluginId-keyed collections. Cascade.All makes deleting a
-            // connector delete its plugin and application too.
-            mapping.References(c => c.Plugin).Column("PluginId").Fetch.Join().Cascade.All();
-            mapping.References(c => c.Application).Column("SupportedApplicationId").Fetch.Join().Cascade.All();
+            // PluginId feeds PluginMap's PluginId-keyed collections. Cascade.SaveUpdate saves a
+            // connector's plugin and application with it, but deleting a connector leaves them.
+            mapping.References(c => c.Plugin).Column("PluginId").Fetch.Join().Cascade.SaveUpdate();
+            mapping.References(c => c.Application).Column("SupportedApplicationId").Fetch.Join().Cascade.SaveUpdate();
         }
     }
 }

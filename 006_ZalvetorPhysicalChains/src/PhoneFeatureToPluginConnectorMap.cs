@@ -10,10 +10,10 @@ namespace Zalvetor.Physical.Chains
 
         public void Override(AutoMapping<SupportedPhoneFeaturePluginConnector> mapping)
         {
-            // PluginId must match PluginMap's PhoneFeatures key. Cascade.All makes deleting a
-            // connector delete its plugin and feature too.
-            mapping.References(c => c.Plugin).Column("PluginId").Fetch.Join().Cascade.All();
-            mapping.References(c => c.Feature).Column("SupportedFeatureId").Fetch.Join().Cascade.All();
+            // PluginId must match PluginMap's PhoneFeatures key. Cascade.SaveUpdate saves a
+            // connector's plugin and feature with it, but deleting a connector leaves them.
+            mapping.References(c => c.Plugin).Column("PluginId").Fetch.Join().Cascade.SaveUpdate();
+            mapping.References(c => c.Feature).Column("SupportedFeatureId").Fetch.Join().Cascade.SaveUpdate();
         }
     }
 }

@@ -115,6 +115,27 @@ namespace Zalvetor.Physical.Chains.Tests
         }
 
         [Fact]
+        public void DeletingAPlugin_KeepsAFeatureAnotherPluginSupports()
+        {
+            using (var repository = new ChainRepositoryService(ConnectionString, false, true))
+            {
+                var feature = new SupportedPhoneFeatureDefinition { Name = "Contacts" };
+                var gone = new ScriptPluginDefinition { Name = "Gone", ScriptPath = "gone.py" };
+                var kept = new ScriptPluginDefinition { Name = "Kept", ScriptPath = "kept.py" };
+                gone.AddPhoneFeature(feature, 0);
+                kept.AddPhoneFeature(feature, 0);
+                repository.AddEntity(gone);
+                repository.AddEntity(kept);
+                repository.DeletePluginDefinition(gone);
+            }
+
+            using (var repository = new ChainRepositoryService(ConnectionString, false, false))
+            {
+                Assert.Equal("Contacts", repository.GetPluginByName("Kept").PhoneFeatures.Single().Feature.Name);
+            }
+        }
+
+        [Fact]
         public void AddingAfterAMiddleCallIsRemoved_PlacesTheNewCallLast()
         {
             var chain = new UserDefinedChainDefinition { Name = "Mine" };
