@@ -98,13 +98,13 @@ namespace Common.MapLibrary.ViewModels
         {
             _locations.Add(locationItem);
 
-            // The first item sets the field directly, so no Location change is raised. Each later
+            // The first item sets Location to its own point. Each later
             // item moves the marker to the midpoint of the current position and the new point, so
             // older items count for less. For example, (0,0), (4,0), (8,0) gives (2,0) and then
             // (5,0), not their mean (4,0).
             if (_locations.Count == 1)
             {
-                _location = point;
+                Location = point;
             }
             else
             {
