@@ -27,6 +27,9 @@ namespace Zalvetor.Common.Services.Common.Zip
 		private ZipProgressHandler _eventProgressHandler;
 		private ZipFinish _eventZipFinish;
 		readonly ILogger _logger;
+		private long _folderSize;
+		private long _overallRead;
+		private int _prevProg;
 		
 		public ZipService()
 		{
@@ -151,9 +154,13 @@ namespace Zalvetor.Common.Services.Common.Zip
 		void CompressFolder(string pathToCompress, ZipOutputStream zipStream, int folderOffset, CancellationToken cancelToken)
 		{
 			var files = Directory.GetFiles(pathToCompress);
-			long folderSize = GetFolderSize(pathToCompress);
-			long overallRead = 0;
-			int prevProg = 0;
+			bool isRoot = pathToCompress.Length + (pathToCompress.EndsWith("\\") ? 0 : 1) == folderOffset;
+			if (isRoot)
+			{
+				_folderSize = GetFolderSize(pathToCompress);
+				_overallRead = 0;
+				_prevProg = 0;
+			}
 			DateTime? dateTime = null;
 			long size = 0;
 			foreach (string filename in files)
@@ -201,15 +208,15 @@ namespace Zalvetor.Common.Services.Common.Zip
 						{
 							sourceBytes = fs.Read(buffer, 0, buffer.Length);
 							zipStream.Write(buffer, 0, sourceBytes);
-							overallRead += sourceBytes;
+							_overallRead += sourceBytes;
 							var percent = 0;
-							if (folderSize != 0)
+							if (_folderSize != 0)
 							{
-								percent = Convert.ToInt32((double) overallRead/(double) folderSize*100);
+								percent = Convert.ToInt32((double) _overallRead/(double) _folderSize*100);
 							}
-							if (prevProg != percent)
+							if (_prevProg != percent)
 							{
-								prevProg = percent;
+								_prevProg = percent;
 								RaiseProgress(percent);
 							}
 						} while (sourceBytes != 0);
@@ -226,7 +233,8 @@ namespace Zalvetor.Common.Services.Common.Zip
 			{
 				CompressFolder(folder, zipStream, folderOffset,cancelToken);
 			}
-			RaiseProgress(100);
+			if (isRoot)
+				RaiseProgress(100);
 		}
 
 		private static long GetFolderSize(string folder)
