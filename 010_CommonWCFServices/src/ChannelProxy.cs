@@ -88,7 +88,7 @@ namespace Common.WCF.Services
         }
 
         /// <summary>
-        /// Only the first Dispose call on this instance decrements the count; later calls return at
+        /// Each Dispose call decrements the count until it reaches zero; later calls return at
         /// once.
         /// </summary>
         protected virtual void OnDisposing(bool disposing)
@@ -100,15 +100,20 @@ namespace Common.WCF.Services
 
             if (disposing)
             {
-                _isDisposed = true;
                 lock (_countSync)
                 {
+                    if (_isDisposed)
+                    {
+                        return;
+                    }
+
                     Remove();
 
                     // The factory is closed and the cache entry dropped only when the last holder
                     // lets go, for example two holders disposing take the count from 2 to 0.
                     if (_count == 0)
                     {
+                        _isDisposed = true;
                         if (_service != null)
                         {
                             _service.ChannelProxyDisposed(this);
