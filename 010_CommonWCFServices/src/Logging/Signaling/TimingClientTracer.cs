@@ -50,6 +50,7 @@ namespace Common.WCF.Services.Logging.Signaling
         {
             private readonly ILogger _logger;
             private bool _ended;
+            private IContextChannel _owner;
             public bool IsOneWay { get; set; }
             public bool IsReplyStreamed { get; set; }
             public bool IsRequestStreamed { get; set; }
@@ -75,6 +76,7 @@ namespace Common.WCF.Services.Logging.Signaling
             {
                 // A faulted channel may never reach deserialization, so the fault event is what
                 // closes the call then.
+                _owner = owner;
                 owner.Faulted += OnChannelFaultedCallback;
             }
 
@@ -99,6 +101,11 @@ namespace Common.WCF.Services.Logging.Signaling
                 }
 
                 _ended = true;
+
+                if (_owner != null)
+                {
+                    _owner.Extensions.Remove(this);
+                }
 
                 TimeSpan? processingTime = null;
 
@@ -353,6 +360,11 @@ namespace Common.WCF.Services.Logging.Signaling
                     context.ReplyAction = msgContext.ReplyAction;
                     context.IsReplyStreamed = msgContext.IsReplyStreamed;
                     context.ReplySizeInBytes = msgContext.ReplySizeInBytes;
+                }
+
+                if (reply == null)
+                {
+                    return;
                 }
 
                 // Fault replies are not deserialized by the formatter, so the call is closed here.
