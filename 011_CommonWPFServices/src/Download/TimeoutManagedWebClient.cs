@@ -100,7 +100,11 @@ namespace Common.WPF.Services.Download
             if (IsWorking == false)
             {
                 LoggerService.WriteError(String.Format("Download aborted , no progress over {0} sec", TimeSpan.FromMilliseconds(Timeout).TotalSeconds));
-                _watchTimer.Dispose();
+                Timer timer = _watchTimer;
+                if (timer != null)
+                {
+                    timer.Dispose();
+                }
                 Error = _downLoadAbortedTimeOut;
                 WasCanceled = false;
                 Cancel();
@@ -119,6 +123,7 @@ namespace Common.WPF.Services.Download
                 _watchTimer.Dispose();
             }
 
+            Error = null;
             _watchTimer = new Timer(TimerCheckAlive, null, Timeout, Timeout);
 
             return base.GetWebRequest(address);
