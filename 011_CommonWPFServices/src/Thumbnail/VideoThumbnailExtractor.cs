@@ -124,6 +124,11 @@ namespace Common.WPF.Services.Thumbnail
                     }
                 }
 
+                if (sample == null)
+                {
+                    return null;
+                }
+
                 IMFMediaBuffer buffer;
 
                 CheckHResult(sample.ConvertToContiguousBuffer(out buffer));
