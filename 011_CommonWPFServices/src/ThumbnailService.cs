@@ -407,6 +407,10 @@ namespace Common.WPF.Services
                 LoggerService.WriteDebug("PendingStoreRequests count: {0} while disposing: {1}, Waiting for pending requests to finish ", _pendingStoreRequests.Count, disposing);
                 ManualResetEvent waitForPending = new ManualResetEvent(false);
                 _pendingStoreRequests.OnEmpty += () => waitForPending.Set();
+                if (_pendingStoreRequests.Count == 0)
+                {
+                    waitForPending.Set();
+                }
 
                 // signal store worker to processing.
                 _storeRequestsFlag.Set();
@@ -460,7 +464,7 @@ namespace Common.WPF.Services
         /// <returns>extracted thumbnail</returns>
         private Stream ExtractThumbnail(SourceType type, string file, int size)
         {
-            using (FileStream stream = File.Open(file, FileMode.Open))
+            using (FileStream stream = File.Open(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 // An empty file gives null, which the callers turn into the empty image.
                 if (stream.Length == 0) return null;
@@ -517,6 +521,8 @@ namespace Common.WPF.Services
             // The thumbnail keeps the encoding of the source image. Video frames pass through
             // BitmapFromSource first, so their format comes from that Bitmap.
             newImage.Save(imageStream, image.RawFormat);
+            newImage.Dispose();
+            image.Dispose();
             return imageStream;
         }
 
@@ -533,7 +539,7 @@ namespace Common.WPF.Services
                 var encoder = new BmpBitmapEncoder();
                 encoder.Frames.Add(BitmapFrame.Create(bitmapsource));
                 encoder.Save(outStream);
-                bitmap = new Bitmap(outStream);
+                bitmap = new Bitmap(new MemoryStream(outStream.ToArray()));
             }
             return bitmap;
         }
