@@ -94,5 +94,18 @@ namespace Common.WPF.UI.Common
                 SetValue(DifferedValueProperty, Value);
             }
         }
+
+        /// <summary>
+        /// Overridden OnValueChanged, commits changes made without a thumb drag
+        /// </summary>
+        protected override void OnValueChanged(double oldValue, double newValue)
+        {
+            base.OnValueChanged(oldValue, newValue);
+
+            if (!_isDragging)
+            {
+                SetValue(DifferedValueProperty, newValue);
+            }
+        }
     }
 }
