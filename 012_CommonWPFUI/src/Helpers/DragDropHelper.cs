@@ -346,7 +346,7 @@ namespace Common.WPF.UI.Helpers
 
         private static void DragSource_PreviewMouseMove(object sender, MouseEventArgs e)
         {
-            if (_dragInfo != null)
+            if (_dragInfo != null && e.LeftButton == MouseButtonState.Pressed)
             {
                 var dragStartPosition = _dragInfo.DragStartPosition;
 
