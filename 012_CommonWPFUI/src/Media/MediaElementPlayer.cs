@@ -248,7 +248,7 @@ namespace Common.WPF.UI.Media
             }
 
             // The angle accumulates across calls and is not wrapped into 0–360.
-            rotationTransform.Angle -= angle;
+            rotationTransform.Angle += angle;
 
             // Swaps height and width when in auto
             if (HorizontalAlignment == HorizontalAlignment.Stretch ||
