@@ -92,12 +92,12 @@ namespace Components.CollapsibleGroupBox
 
 					if (!value)
 					{
-						// If the box was never painted while expanded, _fullSize is still
-						// Size.Empty and expanding sets an empty size.
+						// Restores the full size recorded while the box was last expanded.
 						Size = _fullSize;
 					}
 					else
 					{
+						_fullSize = Size;
 						// Keeps HandleResize from recording the collapsed height as the full size.
 						_resizingFromCollapse = true;
 						Height = COLLAPSED_HEIGHT;
