@@ -97,7 +97,7 @@ namespace Components.FilterableVirtualListView
             var number = 0L;
             if (text.StartsWith("0x"))
             {
-                number = Convert.ToInt64(text.Substring(2), 16);
+                number = text.Substring(2).TakeWhile(Uri.IsHexDigit).Aggregate(number, (current, c) => current*16 + Uri.FromHex(c));
             }
             else
             {
