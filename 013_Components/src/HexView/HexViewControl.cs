@@ -1656,7 +1656,7 @@ namespace Components.HexView
 
             if (_shiftDown && offset != _selectionStartOffset)
             {
-                offset = Math.Min(_currentByteOffset + count, _dataLength);
+                offset = Math.Max(0, Math.Min(_currentByteOffset + count, _dataLength));
                 UpdateSelection(offset);
                 SetPosition(offset);
             }
