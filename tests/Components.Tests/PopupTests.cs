@@ -34,6 +34,20 @@ namespace Components.Tests
         }
 
         [Fact]
+        public void LinksPopup_ClearingTheLinksRemovesTheirRows()
+        {
+            using (var popup = new LinksPopupControl { Text = "Offset 0x10" })
+            {
+                popup.Links.Add(new Link("First"));
+                int oneLink = popup.Height;
+                popup.Links.Clear();
+                popup.Links.Add(new Link("Second"));
+
+                Assert.Equal(oneLink, popup.Height);
+            }
+        }
+
+        [Fact]
         public void GroupBox_CollapsesToItsCaptionHidingItsChildren_AndExpandsBackToTheSizeLastPainted()
         {
             using (var box = new CollapsibleGroupBoxControl { Size = new Size(200, 120) })

@@ -139,6 +139,13 @@ namespace Components.LinksPopup
 		/// </summary>
 		private void OnLinksModify(object sender, NotifyCollectionChangedEventArgs e)
 		{
+			if (e.Action == NotifyCollectionChangedAction.Replace)
+			{
+				OnLinksModify(sender, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, e.OldItems, e.OldStartingIndex));
+				OnLinksModify(sender, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, e.NewItems, e.NewStartingIndex));
+				return;
+			}
+
 			if (e.Action == NotifyCollectionChangedAction.Add)
 			{
 				// Each link gets an icon box and a link label, both tagged with the link for later
@@ -182,7 +189,7 @@ namespace Components.LinksPopup
 
 				RepositionControls();
 			}
-			else if (e.Action == NotifyCollectionChangedAction.Remove)
+			else if (e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Reset)
 			{
 				var removedControls = new List<Control>();
 				// Controls are collected first because removing them while iterating Controls
@@ -193,8 +200,8 @@ namespace Components.LinksPopup
 					var link = control.Tag as Link;
 					if (link != null)
 					{
-						bool isRemoved = false;
-						foreach (Link removedLink in e.OldItems)
+						bool isRemoved = e.OldItems == null;
+						foreach (Link removedLink in e.OldItems ?? new List<Link>())
 						{
 							if (link == removedLink)
 							{
@@ -217,6 +224,8 @@ namespace Components.LinksPopup
 						control.Click -= OnLinkClick;
 				}
 				RepositionControls();
+				if (e.Action == NotifyCollectionChangedAction.Reset && Links.Count > 0)
+					OnLinksModify(sender, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, new List<Link>(Links)));
 			}
 		}
 
