@@ -187,7 +187,8 @@ namespace Components.PopupWindow
 		/// </summary>
 		protected virtual void OnMouseEnter(object sender, EventArgs e)
 		{
-			_previouseFadeStatus = _fadeStatus;
+			if (_fadeStatus != FadeStatus.Pending)
+				_previouseFadeStatus = _fadeStatus;
 			_fadeStatus = FadeStatus.Pending;
 			_popupForm.Opacity = FullOpacity;
 			_fadeTimer.Stop();
@@ -305,12 +306,12 @@ namespace Components.PopupWindow
 					:
 					Screen.FromControl(_popupForm.Owner).WorkingArea);
 
-				// Only the right and bottom edges are clamped, against width and height, not
-				// against the area's origin.
-				if ((value.X + _popupForm.Width) > workingArea.Width)
-					value.X = workingArea.Width - _popupForm.Width;
-				if ((value.Y + _popupForm.Height) > workingArea.Height)
-					value.Y = workingArea.Height - _popupForm.Height;
+				// Only the right and bottom edges are clamped, against the area's right and
+				// bottom edges.
+				if ((value.X + _popupForm.Width) > workingArea.Right)
+					value.X = workingArea.Right - _popupForm.Width;
+				if ((value.Y + _popupForm.Height) > workingArea.Bottom)
+					value.Y = workingArea.Bottom - _popupForm.Height;
 
 				_popupForm.Location = value;
 			}
