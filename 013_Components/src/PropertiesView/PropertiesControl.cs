@@ -108,6 +108,7 @@ namespace Components.PropertiesView
 				PropertyStore.MarkProperty -= OnMarkProperty;
 				PropertyStore.UpdateProperty -= OnUpdateProperty;
 				PropertyStore.Dispose();
+				Clear();
 			}
 
 			PropertyStore = propertyStore;
@@ -190,7 +191,7 @@ namespace Components.PropertiesView
 					{
 						//If we want to change the display name of a category to a name which is already used by another one,
 						//we have to do nothing (this category is already correctly displayed and updated)
-						PropertyEnumerator destCategoryPropertyEnumerator = GetCategoryEnumerator(property.Category ?? DEFAULT_CATEGORY);
+						PropertyEnumerator destCategoryPropertyEnumerator = GetCategoryEnumerator(!string.IsNullOrEmpty(property.Category) ? property.Category : DEFAULT_CATEGORY);
 						if (destCategoryPropertyEnumerator != null && GetPropertyEnumerator(destCategoryPropertyEnumerator, property.Name) != null)
 						{
 							RemoveProperty(property);
@@ -219,7 +220,7 @@ namespace Components.PropertiesView
 
 					if (parent.Property != null)
 					{
-						if (parent.Property.DisplayName != (property.Category ?? DEFAULT_CATEGORY))
+						if (parent.Property.DisplayName != (!string.IsNullOrEmpty(property.Category) ? property.Category : DEFAULT_CATEGORY))
 						{
 							RemoveProperty(property);
 							AddProperty(property);
@@ -410,9 +411,9 @@ namespace Components.PropertiesView
 		/// </summary>
 		private static PropertyEnumerator GetPropertyEnumerator(PropertyEnumerator categoryEnumerator, string property)
 		{
-			var deepEnumerator = categoryEnumerator.GetDeepEnumerator();
+			var deepEnumerator = categoryEnumerator.GetDeepEnumerator().MoveNext();
 
-			while (deepEnumerator.Property != null)
+			while (deepEnumerator.Property != null && deepEnumerator.Depth > 0)
 			{
 				if (deepEnumerator.Property.DisplayName == property)
 				{
@@ -425,7 +426,7 @@ namespace Components.PropertiesView
 				}
 			}
 
-			return deepEnumerator.Property != null ? deepEnumerator : null;
+			return deepEnumerator.Property != null && deepEnumerator.Depth > 0 ? deepEnumerator : null;
 		}
 
 		/// <summary>
