@@ -78,15 +78,23 @@ namespace Components.VirtualListView
         /// <param name="item">Item to add.</param>
         public void Add(ListViewItem item) // Increases virtual size of owning control
         {
+            //Required due to Invoke needed for changing virtual size of control
+            if (_owner.InvokeRequired)
+            {
+                _owner.Invoke(new Action(() => Add(item)));
+                return;
+            }
             _items.Add(item);
             try
             {
-                // Setting VirtualListSize may throw, for example from a non-UI thread; the item
-                // stays in the list even then, so Count can exceed the control's virtual size.
+                // Setting VirtualListSize may throw; the item is then taken out again so Count
+                // stays equal to the control's virtual size.
                 _owner.VirtualListSize += 1;
             }
             catch
             {
+                _items.RemoveAt(_items.Count - 1);
+                throw;
             }
         }
         /// <summary>
@@ -119,12 +127,14 @@ namespace Components.VirtualListView
             int actualAdded = _items.Count - preCount;
             try
             {
-                // As in Add, a failure here is swallowed after the items are stored, leaving the
-                // control's size behind the list.
+                // As in Add, the items are taken out again on a failure here, so Count stays
+                // equal to the control's virtual size.
                 _owner.VirtualListSize += actualAdded; 
             }
             catch
             {
+                while (_items.Count > preCount) _items.RemoveAt(_items.Count - 1);
+                throw;
             }
         }
         /// <summary>
