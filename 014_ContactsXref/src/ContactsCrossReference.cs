@@ -501,19 +501,19 @@ namespace ContactsXref
                 // it's OK to replace the key if the number of digits in the matched key is
                 // greater than or equal to the digits in the best match so far
 
-                // however, if they're the same but the match is NOT better, then we skip the entry
+                // however, if they're the same but the best match so far is better, then we skip the entry
                 if (numDigitsInMatch >= numDigitsInBestMatch)
                 {
                     // On equal overlap, a candidate that is not strictly better is only considered
                     // further if the current best is not strictly better either. Here bestMatch
                     // may be null, which BetterContact treats as worse.
                     if (!(numDigitsInMatch == numDigitsInBestMatch &&
-                        !BetterContact(matchedContact, bestMatch)))
+                        BetterContact(bestMatch, matchedContact)))
                     {
-                        // skip if number of digits are the same, and the new match has more
-                        // extra digits than the best match so far
+                        // skip if number of digits are the same, the new match is not better,
+                        // and it has more extra digits than the best match so far
                         if (numDigitsInMatch == numDigitsInBestMatch &&
-                            !BetterContact(bestMatch, matchedContact) &&
+                            !BetterContact(matchedContact, bestMatch) &&
                             numDigitsDifference > numDiffDigitsInMatch)
                             continue;
 

@@ -113,6 +113,23 @@ namespace ContactsXref.Tests
         }
 
         [Fact]
+        public void OnAnEqualOverlapTheNumberWithFewerExtraDigitsWins()
+        {
+            var xref = new ContactsCrossReference();
+            xref.BuildContactsCollections(new[]
+            {
+                NewContact("Far", DeletedState.Intact, new PhoneNumber("12 555 1234")),
+                NewContact("Near", DeletedState.Intact, new PhoneNumber("9 555 1234")),
+            });
+            var sms = new SMS();
+            sms.Parties.Add(new Party("555 1234", PartyRole.From));
+
+            xref.FindSMSCrossRefs(new[] { sms });
+
+            Assert.Equal("Near", sms.Parties[0].Name.Value);
+        }
+
+        [Fact]
         public void CallsAndCellTowersAreNamedFromTheirMobileCountryAndNetworkCodes()
         {
             var store = NewStore();
