@@ -70,7 +70,7 @@ namespace ContactsXref
 				return;
 			}
 
-			Match descriptionMatch = CELLTOWER_DESCRIPTION_REGEX.Match(location.Description.Value);
+			Match descriptionMatch = CELLTOWER_DESCRIPTION_REGEX.Match(location.Description.Value ?? string.Empty);
 			if(!descriptionMatch.Success) {
 				return;
 			}
