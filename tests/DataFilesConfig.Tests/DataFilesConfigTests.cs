@@ -99,6 +99,14 @@ namespace DataFilesConfig.Tests
         }
 
         [Fact]
+        public void DataHoldingJustTheHeaderAndTheFooterMatches()
+        {
+            DataSignatureMatchResult result;
+            Assert.True(Match(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }, Descriptor(DataFilesViewModel.JpgHeader, DataFilesViewModel.JpgFooter), out result));
+            Assert.Equal(4, result.Length);
+        }
+
+        [Fact]
         public void SignatureTextIsCheckedAndWrittenBackFromItsElements()
         {
             Assert.True(DataSignatureService.CheckSignature(@"\x89PNG?\x?A"));

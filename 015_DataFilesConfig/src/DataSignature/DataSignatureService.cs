@@ -145,7 +145,7 @@ namespace DataFilesConfig.DataSignature
                // At least one position (offset 0) is always tried, and the search never runs past
                // the point where the footer could no longer fit after the header.
                headerMaxOffset =
-                  (Int32)Math.Min(Math.Max(headerMaxOffset, 1), (length - footerBytesLength - headerBytesLength));
+                  (Int32)Math.Min(Math.Max(headerMaxOffset, 1), (length - footerBytesLength - headerBytesLength + 1));
 
                Boolean headerCorrect = false;
 
@@ -185,7 +185,7 @@ namespace DataFilesConfig.DataSignature
                Int32 footerMaxOffset = signatureDescriptor.FooterMaxOffset;
                // Limits the backward scan so the footer never overlaps the matched header.
                footerMaxOffset =
-                  (Int32)Math.Min(Math.Max(footerMaxOffset, 1), (length - footerBytesLength - headerBytesLength - headerOffset));
+                  (Int32)Math.Min(Math.Max(footerMaxOffset, 1), (length - footerBytesLength - headerBytesLength - headerOffset + 1));
                // no room left for the footer
                if(footerMaxOffset < 0)
                {
