@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Threading;
 
 namespace EmbeddedFilesID
 {
@@ -32,13 +33,13 @@ namespace EmbeddedFilesID
             }
             // Once as many items have been created as the pool can hold, this blocks until another
             // caller hands one back through Done.
-            if (_resourcesInPool >= _resources.BoundedCapacity)
+            if (Interlocked.Increment(ref _resourcesInPool) > _resources.BoundedCapacity)
             {
+                Interlocked.Decrement(ref _resourcesInPool);
                 return _resources.Take();
             }
-            // This counter is never decremented, so at most BoundedCapacity items are ever
+            // This counter stays raised only for generated items, so at most BoundedCapacity items are ever
             // generated.
-            _resourcesInPool++;
             return _resourceGenerator.Invoke();
 
         }
