@@ -24,7 +24,7 @@ namespace Utils.Collections
             _current = new ObservableCollection<T>(original);
         }
 
-        public ChangeTrackingCollection() : this(new T[0]) {}
+        public ChangeTrackingCollection() : this(new List<T>()) {}
 
 
 
