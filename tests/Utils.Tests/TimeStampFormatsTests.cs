@@ -64,5 +64,12 @@ namespace Utils.Tests
             Assert.Null(TimeStampFormats.GetTimeStampEpoch1Jan1970(Hex("9d1d24")));
             Assert.Null(TimeStampFormats.GetTimeStampSymbian(Hex("40610ce454d2e1")));
         }
+
+        [Fact]
+        public void ADoubleBefore2001GivesItsDate_AndAnSmsStampWithMonthZeroGivesNull()
+        {
+            Assert.Equal(new DateTime(2000, 12, 31), TimeStampFormats.GetTimeStampEpoch1Jan2001Double(-86400.0));
+            Assert.Null(TimeStampFormats.GetTimeStampSamsungSMS(Hex("de07000f091e05")));
+        }
     }
 }

@@ -230,8 +230,8 @@ namespace Utils.Types
 
         public static DateTime? GetTimeStampEpoch1Jan2001Double(double secs)
         {
-            // The cast to uint drops the fractional seconds.
-            return GetTimeStampEpoch1Jan2001((uint)secs);
+            // The cast to long drops the fractional seconds.
+            return GetTimeStampEpoch1Jan2001((long)secs);
         }
 
         /// <summary>
@@ -383,7 +383,14 @@ namespace Utils.Types
                 return null;
             }
 
-            return new DateTime(year, mounth, days, hours, minutes, seconds, DateTimeKind.Local);
+            try
+            {
+                return new DateTime(year, mounth, days, hours, minutes, seconds, DateTimeKind.Local);
+            }
+            catch (ArgumentException)
+            {
+                return null;
+            }
         }
 
         /// <summary>
@@ -433,8 +440,15 @@ namespace Utils.Types
             // The second Int32 counts days from 1900-01-01.
             int dateInt = BitConverter.ToInt32(buffer, offset + 4);
             var date = Epoch1Jan1900;
-            date = date.AddDays(dateInt);
-            date = date.AddSeconds(secs);
+            try
+            {
+                date = date.AddDays(dateInt);
+                date = date.AddSeconds(secs);
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                return null;
+            }
             return date;
         }
 
@@ -517,7 +531,14 @@ namespace Utils.Types
                 return null;
 
             // The division truncates toward zero. The check covers only the upper bound.
-            return Epoch1Jan1970.AddSeconds(input / (long)stampMeasureFactor);
+            try
+            {
+                return Epoch1Jan1970.AddSeconds(input / (long)stampMeasureFactor);
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                return null;
+            }
         }
 
         /// <summary>
