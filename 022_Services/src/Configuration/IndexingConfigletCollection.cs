@@ -53,7 +53,12 @@ namespace Services.Configuration
             {
                 // The key is recomputed from the item, so it must still produce the key it was
                 // indexed under.
-                _indexItems.Remove(_indexFunc(item));
+                TKey key = _indexFunc(item);
+                T indexed;
+                if (_indexItems.TryGetValue(key, out indexed) && EqualityComparer<T>.Default.Equals(indexed, item))
+                {
+                    _indexItems.Remove(key);
+                }
                 return true;
             }
             return false;
@@ -62,6 +67,7 @@ namespace Services.Configuration
         public override void Set(IEnumerable<Config> items)
         {
             base.Set(items);
+            _indexItems.Clear();
             foreach (T item in this)
             {
                 IndexItem(item);
