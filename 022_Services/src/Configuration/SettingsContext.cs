@@ -41,11 +41,11 @@ namespace Services.Configuration
                 }
                 catch(Exception)
                 {
-                    // If creating the tables fails, the file at the configuration path is deleted
+                    // If creating the tables fails, the settings file is deleted
                     // and creation retried once; a second failure is not caught.
-                    if(File.Exists(ApplicationService.UserConfigurationPath))
+                    if(File.Exists(GetPath()))
                     {
-                        File.Delete(ApplicationService.UserConfigurationPath);
+                        File.Delete(GetPath());
                     }
                 
                     CreateTables();
