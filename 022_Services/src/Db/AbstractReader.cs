@@ -45,8 +45,13 @@ namespace Services.Db
 
         public IEnumerable<KeyValuePair<Guid, TItem>> Read(IEnumerable<Guid> keys)
         {
-            // Keys are formatted into SQL text; an empty key list yields "IN()".
-            return ReadFromCondition(string.Format("{0} IN({1})", KeyColumn, string.Join(",", keys.Select(k=>GetKeySql(k)).ToArray())));
+            // Keys are formatted into SQL text; an empty key list returns no items without a query.
+            var keySql = keys.Select(k=>GetKeySql(k)).ToArray();
+            if (keySql.Length == 0)
+            {
+                return new List<KeyValuePair<Guid, TItem>>();
+            }
+            return ReadFromCondition(string.Format("{0} IN({1})", KeyColumn, string.Join(",", keySql)));
         }
 
         public IEnumerable<KeyValuePair<Guid, TItem>> ReadAll()
