@@ -28,7 +28,7 @@ namespace Services.IsolatedStorage
 
     /// <summary>
     /// Hands out per-session folders and files under AppFolder and tracks the open streams of each
-    /// file path. Only _isolatedFiles is accessed under a lock.
+    /// file path. _isolatedFiles and _openedStream are changed under a lock on _isolatedFiles.
     /// </summary>
     public static class IsolatedStorageService
     {
@@ -142,6 +142,11 @@ namespace Services.IsolatedStorage
             IsolatedPath filePath = new IsolatedPath(path);
             lock(_isolatedFiles)
             {
+                if (_isolatedFiles.ContainsKey(filePath))
+                {
+                    return CreateIsolatedFilePathInternal(isolatedPath, name, id + 1);
+                }
+
                 _isolatedFiles.Add(filePath, new List<IsolatedFileStream>());
             }
 
@@ -169,9 +174,9 @@ namespace Services.IsolatedStorage
             lock(_isolatedFiles)
             {
                 _isolatedFiles[isolatedFilePath].Add(stream);
+                _openedStream.Add(stream, isolatedFilePath);
             }
 
-            _openedStream.Add(stream, isolatedFilePath);
             return stream;
         }
 
@@ -226,13 +231,13 @@ namespace Services.IsolatedStorage
         public static void CloseIsolatedFile(IsolatedFileStream stream)
         {
             IsolatedPath path;
-            if (!_openedStream.TryGetValue(stream, out path))
-            {
-                throw new ArgumentException("Invalid isolated file stream");
-            }
-
             lock(_isolatedFiles)
             {
+                if (!_openedStream.TryGetValue(stream, out path))
+                {
+                    throw new ArgumentException("Invalid isolated file stream");
+                }
+
                 List<IsolatedFileStream> list = _isolatedFiles[path];
                 // The cast calls the base Dispose. Disposing through the IsolatedFileStream type
                 // would re-enter this method. Errors are swallowed so the stream still leaves its
