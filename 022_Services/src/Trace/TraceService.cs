@@ -61,9 +61,9 @@ namespace Services.Trace
             }
             catch (Exception ex)
             {
-                // If formatting this warning itself throws, this recurses again; it relies on
-                // ex.Message formatting cleanly.
-                Trace(TraceLevel.Warning, "Failed to trace message: {0}", ex.Message);
+                // The warning is written through the unformatted overload, so it does not come
+                // back into this catch.
+                Trace(TraceLevel.Warning, "Failed to trace message: " + ex.Message);
             }
         }
 
