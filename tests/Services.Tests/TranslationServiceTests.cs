@@ -115,6 +115,20 @@ namespace Services.Tests
         }
 
         [Fact]
+        public void AStoppedTranslationStillCallsBackAndKeepsNoPlaceholder()
+        {
+            Guid field = Guid.NewGuid();
+            var requests = new[] { new TranslationRequest(Guid.NewGuid(), field, "Body", "Hello world", English, German) };
+            IEnumerable<TranslationRequestResult> results = null;
+            var done = new ManualResetEventSlim();
+            TranslationService.Translate(requests, new Progress<double>(), new CancellationToken(true), r => { results = r; done.Set(); });
+
+            Assert.True(done.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Null(results);
+            Assert.Null(TranslationService.GetTranslationData(field, "Body"));
+        }
+
+        [Fact]
         public void ImportedTranslationsAreShownUntilTheyAreDeleted()
         {
             Guid owner = Guid.NewGuid(), field = Guid.NewGuid();

@@ -315,9 +315,24 @@ namespace Services.Translation
             }
 
             // The callback runs on a pool thread and receives null when the engine returned no
-            // results.
+            // results or the translation did not complete.
             task.ContinueWith((t) =>
                                {
+                                   if (t.IsFaulted || t.IsCanceled)
+                                   {
+                                       if (t.IsFaulted)
+                                           LoggerService.WriteError(t.Exception);
+                                       int index = 0;
+                                       foreach (TranslationRequest r in requests)
+                                       {
+                                           ((ICollection<KeyValuePair<ItemKey, TranslationData>>)FieldTranslationData).Remove(
+                                               new KeyValuePair<ItemKey, TranslationData>(new ItemKey(r.Id, r.PropertyName), dataList[index++]));
+                                       }
+                                       if (callback != null)
+                                           callback(null);
+                                       return;
+                                   }
+
                                    IEnumerable<TranslationRequestResult> xresult =
                                        ProcessTranslationResults(requests, t.Result, dataList,
                                                                  cancellationToken.IsCancellationRequested);
