@@ -100,6 +100,16 @@ namespace Services.Tests
         }
 
         [Fact]
+        public void SavingAListWithABlankEntryAgainReplacesItsEntries()
+        {
+            WatchListItem list = NewList("Blank", "one", "");
+            Assert.True(WatchListsService.Save(list));
+            Assert.True(WatchListsService.Save(list));
+            Assert.Equal(new[] { "one" }, Values(WatchListsService.LoadByGuid(list.WatchListGuid)));
+            Assert.True(WatchListsService.Delete(list.WatchListGuid));
+        }
+
+        [Fact]
         public void AFailedSaveLeavesTheStoredListAsItWas()
         {
             WatchListItem list = NewList("Kept", "x");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Services.Application;
 using Services.Db;
 using Services.Db.Interfaces;
@@ -124,7 +125,8 @@ namespace Services.WatchLists
         /// <returns>Watch list entries collection.</returns>
         public IEnumerable<WatchListItemEntry> GetEntries(Guid guid)
         {
-            return Query<WatchListItemEntry>(new GetWatchListEntries(guid));
+            // Entries whose value is empty are left out of the loaded list.
+            return Query<WatchListItemEntry>(new GetWatchListEntries(guid)).Where(e => !string.IsNullOrEmpty(e.EntryValue));
         }
 
         #endregion

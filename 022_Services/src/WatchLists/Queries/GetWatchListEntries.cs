@@ -4,7 +4,7 @@ using Services.Db;
 namespace Services.WatchLists.Queries
 {
     /// <summary>
-    /// Finds the ids of one list's entries, leaving out rows whose EntryValue is empty.
+    /// Finds the ids of one list's entries, including rows whose EntryValue is empty.
     /// </summary>
     public class GetWatchListEntries: AbstractQuery
     {
@@ -27,9 +27,9 @@ namespace Services.WatchLists.Queries
 
         protected override string SqlQuery
         {
-            // Because of the EntryValue filter, entries saved with an empty value never load, and
-            // Save's delete by this query leaves them in place.
-            get { return String.Format("select id from wlentries where KeyToFind = '{0}' and EntryValue != ''", _guid.ToString()); }
+            // Entries saved with an empty value are included, so
+            // Save's delete by this query removes them too.
+            get { return String.Format("select id from wlentries where KeyToFind = '{0}'", _guid.ToString()); }
         }
 
         #endregion
