@@ -69,9 +69,10 @@ namespace Data.Analytics
                 }
 
                 // Without a contact the first entry across the buckets (phone first, then e-mail,
-                // then other) supplies the name; with all three lists empty, entry is null and the
-                // next line throws.
+                // then other) supplies the name; with all three lists empty, the name is empty.
                 var entry = PhoneEntries.Union(EmailEntries).Union(OtherEntries).FirstOrDefault(); 
+                if (entry == null)
+                    return string.Empty;
                 return entry.Value.ToString();
 
             }
