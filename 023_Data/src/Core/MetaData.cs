@@ -46,7 +46,7 @@ namespace Data.Core
 		/// Creates a new meta data list with the specified metadata
 		/// fields initially.
 		/// </summary>
-		public MetaData(IEnumerable<MetaDataField> items)
+		public MetaData(IEnumerable<MetaDataField> items) : this()
 		{
 			AddRange(items);
 		}
