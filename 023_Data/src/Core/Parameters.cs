@@ -50,21 +50,21 @@ namespace Data.Core
 			{
 				System.Type t = typeof(T);
 				System.Type storedType = storedValue.GetType();
-				// Only an exact type match skips conversion; any other type, including a base type
-				// of the stored value, goes through Convert.ChangeType.
-				if (t != storedType)
+				// A value already of type T, including a subclass or implementation of it, skips
+				// conversion; any other type goes through Convert.ChangeType.
+				if (!t.IsInstanceOfType(storedValue))
 				{
 					// Convert the value; on a failed cast trace a warning
 					// and return false.
 					try
 					{
-                        // For example, a stored int 5 read as byte gives 5. Only
-                        // InvalidCastException is caught, so a FormatException ("abc" as int) or
-                        // an OverflowException (300 as byte) reaches the caller.
+                        // For example, a stored int 5 read as byte gives 5. A FormatException
+                        // ("abc" as int) or an OverflowException (300 as byte) is handled
+                        // like a failed cast.
                         result = (T)System.Convert.ChangeType(storedValue, t);
                         return true;
 					}
-					catch (System.InvalidCastException)
+					catch (System.Exception ex) when (ex is System.InvalidCastException || ex is System.FormatException || ex is System.OverflowException)
 					{
 						TraceService.Trace(TraceLevel.Warning,
 							"Error casting parameter '{0}' to type '{1}', because stored value is a '{2}'", key, t.Name, storedType.Name);
@@ -119,14 +119,14 @@ namespace Data.Core
 			{
 				System.Type t = typeof(T);
 				System.Type internalType = internalValue.GetType();
-				if (t != internalType)
+				if (!t.IsInstanceOfType(internalValue))
 				{
 					// Convert the value
 					try
 					{
 						return (T)System.Convert.ChangeType(internalValue, t);
 					}
-					catch (System.InvalidCastException)
+					catch (System.Exception ex) when (ex is System.InvalidCastException || ex is System.FormatException || ex is System.OverflowException)
 					{
 						TraceService.Trace(TraceLevel.Warning,
 							"Error casting parameter '{0}' to type '{1}', because stored value is a '{2}'", key, t.Name, internalType.Name);
