@@ -138,10 +138,10 @@ namespace Data.Fields {
             if (other == null)
                 return -1;
 
-            // This is checked before our own value, so when neither value is IComparable, or
-            // other's value is null, the result is -1.
+            // A value that is null or not IComparable sorts after one that is; two such values
+            // are equal.
             if (other.Value is IComparable == false)
-                return -1;
+                return (Value is IComparable) ? -1 : 0;
 
             if (Value is IComparable == false)
                 return 1; // if other IS comparable, and we are not, we should be greater
