@@ -435,6 +435,9 @@ namespace Data.Fields
             }
 
             // if the text is translated, we want to make sure that the translation can be searched as well.
+            if (Owner == null)
+                yield break;
+
             var translated = TranslationService.GetTranslationData(Owner.Id, Owner.GetFieldName(this));
 
             if (translated != null && translated.IsTranslated == true)
