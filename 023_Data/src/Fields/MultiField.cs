@@ -138,8 +138,14 @@ namespace Data.Fields
 				return false;
 
 			var thisValuesCount = new Dictionary<T, int>();
+			var thisNullCount = 0;
 			foreach (var v in Values)
 			{
+				if (v == null)
+				{
+					thisNullCount++;
+					continue;
+				}
 				if (thisValuesCount.ContainsKey(v))
 					thisValuesCount[v]++;
 				else
@@ -148,6 +154,13 @@ namespace Data.Fields
 
 			foreach (var v in other.Values)
 			{
+				if (v == null)
+				{
+					if (thisNullCount == 0)
+						return false;
+					--thisNullCount;
+					continue;
+				}
 				if (!thisValuesCount.ContainsKey(v))
 					return false;
 				
@@ -162,12 +175,12 @@ namespace Data.Fields
 
 		public override int GetHashCode()
 		{
-			// Multiplication binds tighter than XOR, and null items are skipped. For hashes 5 then
-			// 7: 0*33^5 = 5, then 5*33^7 = 165^7 = 162.
+			// Sums the hashes of the values so order and source ranges do not matter, matching
+			// Equals. Null items and null values are skipped.
 			var hash = 0;
 			foreach (var item in this)
-				if (item != null)
-					hash = hash * 33 ^ item.GetHashCode();
+				if (item != null && item.Value != null)
+					hash = unchecked(hash + EqualityComparer<T>.Default.GetHashCode(item.Value));
 
 			return hash;
 		}
