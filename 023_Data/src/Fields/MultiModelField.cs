@@ -261,7 +261,7 @@ namespace Data.Fields
             {
                 var typedItem = (T)item;
                 
-                hashCode = (hashCode * 33) ^ typedItem.GetHashCode();
+                hashCode = unchecked(hashCode + typedItem.GetHashCode());
             }
 			
 			return hashCode;
