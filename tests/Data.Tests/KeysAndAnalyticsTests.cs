@@ -37,6 +37,15 @@ namespace Data.Tests
         }
 
         [Fact]
+        public void AKeyStaysTheSameWhenTheTimeIsShownInAnotherZone()
+        {
+            var im = Im("hello", DeletedState.Intact);
+            var key = im.GetEntityKey();
+            im.TimeStamp.Value.ShiftToTimeZone(TimeZoneInfo.CreateCustomTimeZone("UTC+3", TimeSpan.FromHours(3), "UTC+3", "UTC+3"), false);
+            Assert.Equal(key, im.GetEntityKey());
+        }
+
+        [Fact]
         public void NodeAndBookmarkKeysFollowTheNodeAndMurmurHashIsStable()
         {
             var fs = new FileSystem("fs");

@@ -1215,7 +1215,7 @@ namespace Data.Models
                 return strValue;
 
             var type = value.GetType();
-            switch (type.ToString())
+            switch (type.Name)
             {
                 case "DateTimeOffset":
                     strValue = ((DateTimeOffset)value).ToString("o");
@@ -1228,7 +1228,7 @@ namespace Data.Models
                     strValue = ((TimeSpan)value).ToString("c");
                     break;
                 case "DateTime":
-                    strValue = ((DateTime)value).ToString("dd-MM-yyyy HH:mm:ss");
+                    strValue = ((DateTime)value).ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                     break;
                 default:
                     strValue = value.ToString();
