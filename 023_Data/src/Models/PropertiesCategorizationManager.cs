@@ -161,13 +161,13 @@ namespace Data.Models
 
         public static string GetCategory<T>(T item, PropertyInfo propertyInfo, Func<object, string> categoryDisplayFunction)
         {
-            // Without a display function the value must not be null, since ToString is called on
-            // it.
+            // Without a display function a null value yields an empty string, which groups as
+            // Uncategorized.
             object key = propertyInfo.GetValue(item, null);
             if (categoryDisplayFunction != null)
                 return categoryDisplayFunction.Invoke(key);
             else
-                return key.ToString();
+                return key == null ? string.Empty : key.ToString();
         }
 
         public static bool IsCategorized(Type type, bool forReport=false)
