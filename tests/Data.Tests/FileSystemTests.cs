@@ -59,6 +59,18 @@ namespace Data.Tests
         }
 
         [Fact]
+        public void AMemoryStaysWhileAnotherImageStillUsesIt()
+        {
+            var store = TestStore.NewProject().DataStore;
+            var memory = new MemoryNode("phone", new[] { new Chunk(new MemoryStream(Bytes("data")), 0, 4) });
+            var first = new Image("a", "a.bin") { Memory = memory };
+            store.Images.Add(first);
+            store.Images.Add(new Image("b", "b.bin") { Memory = memory });
+            store.Images.Remove(first);
+            Assert.Same(memory, store.MemoryRanges.Single());
+        }
+
+        [Fact]
         public void PathsIgnoreLeadingAndDoubledSlashesAndGlobFindsEveryNodeOfAPattern()
         {
             var fileSystem = new FileSystem("fs");

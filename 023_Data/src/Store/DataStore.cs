@@ -88,7 +88,9 @@ namespace Data.Store
             {
                 foreach (Image image in e.OldItems)
                 {
-                    MemoryRanges.Remove(image.Memory);
+                    // Kept while another image still uses the same memory object.
+                    if (!Images.Cast<Image>().Any(i => Equals(i.Memory, image.Memory)))
+                        MemoryRanges.Remove(image.Memory);
                 }
             }
             if (e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace)
