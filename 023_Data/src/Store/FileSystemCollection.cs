@@ -147,7 +147,7 @@ namespace Data.Store
         {
             //We should be doing it by optimized implementation, but since this method
             //is for python's list.extend we can aslo allow for Enumerables.
-            var validCollection = collection.Where(f => f != null);
+            var validCollection = collection.Where(f => f != null).ToList();
             // Nulls are filtered out, and nothing is inserted when none remain. A null collection
             // throws ArgumentNullException from Where.
             if (validCollection.Any())
