@@ -49,6 +49,14 @@ namespace FileFormats.Tests
         }
 
         [Fact]
+        public void AFileNoOneHoldsIsNotLockedAndStaysInPlace()
+        {
+            string path = Path.GetTempFileName();
+            Assert.False(ExFiles.IsFileLocked(path));
+            Assert.True(File.Exists(path));
+        }
+
+        [Fact]
         public void StoredFieldCodesMapToFieldTypesWithTheirDefaults()
         {
             Assert.Equal(FieldType.nMobile, TypesDB.Instance[2, false]);

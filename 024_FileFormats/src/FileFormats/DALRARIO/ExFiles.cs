@@ -282,7 +282,7 @@ namespace FileFormats.DALRARIO
             {
                 try
                 {
-                    File.Delete(filePath);
+                    using (File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.None)) { }
                 }
                 catch
                 {
