@@ -152,8 +152,8 @@ namespace FileFormats.DALRARIO
                 from mi in overIns
                 let par = mi.GetParameters()
                 let pars = from index in Enumerable.Range(0, par.Length)
-                           select Tuple.Create(par[index].ParameterType, parameters[index].GetType())
-                where pars.All(p => p.Item1 == p.Item2)
+                           select Tuple.Create(par[index].ParameterType, parameters[index] == null ? null : parameters[index].GetType())
+                where pars.All(p => p.Item2 == null ? (!p.Item1.IsValueType || Nullable.GetUnderlyingType(p.Item1) != null) : p.Item1 == p.Item2)
                 select mi;
 
             var firstIns = ins.FirstOrDefault();
