@@ -73,6 +73,25 @@ namespace FileFormats.Tests
         }
 
         [Fact]
+        public void AZip64ArchiveWhoseEndRecordSaturatesTheDirectorySizeOpens()
+        {
+            byte[] zip = MakeZip();
+            int end = zip.Length - 22;
+            var output = new MemoryStream();
+            var writer = new BinaryWriter(output);
+            writer.Write(zip, 0, end);
+            // ZIP64 end record, then its locator, then the end record with saturated size and start.
+            writer.Write(0x06064b50); writer.Write(44L); writer.Write((short)45); writer.Write((short)45); writer.Write(0L);
+            writer.Write((long)BitConverter.ToUInt16(zip, end + 8)); writer.Write((long)BitConverter.ToUInt16(zip, end + 10));
+            writer.Write((long)BitConverter.ToUInt32(zip, end + 12)); writer.Write((long)BitConverter.ToUInt32(zip, end + 16));
+            writer.Write(0x07064b50); writer.Write(0); writer.Write((long)end); writer.Write(1);
+            writer.Write(zip, end, 12); writer.Write(-1L); writer.Write((short)0);
+
+            var archive = new Archive(new Node("x.zip", NodeType.File) { Data = Range(output.ToArray()) }, Path.GetTempPath());
+            Assert.Equal(new[] { "docs/", "docs/plain.txt", "packed.txt" }, archive.Entries.Select(e => e.Name));
+        }
+
+        [Fact]
         public void DataWithoutAnEndRecordOrWithAMissingSplitPartIsNoArchive()
         {
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));

@@ -181,7 +181,7 @@ namespace FileFormats.ZIP {
 					if( extractedDataRemainingLength > 512 * 1024 * 1024 ) {
 						TraceService.Trace( TraceLevel.Info, "Extracting large compressed file..." );
 						IsolatedPath isolatedPath = IsolatedStorageService.CreateIsolatedPath( "Zip" );
-						IsolatedPath isolatedFilePath = IsolatedStorageService.CreateIsolatedFilePathExact( isolatedPath, zipEntry.Name );
+						IsolatedPath isolatedFilePath = IsolatedStorageService.CreateIsolatedFilePathExact( isolatedPath, Path.GetFileName( zipEntry.Name ) );
 						IsolatedFileStream outputStream = IsolatedStorageService.CreateIsolatedFile( isolatedFilePath, FileMode.Create, FileAccess.ReadWrite, FileShare.Read );
 						StreamUtil.CopyToStream( inflaterStream, outputStream );
 						outputStream.Flush();
@@ -214,7 +214,7 @@ namespace FileFormats.ZIP {
 					if( diskNumber >= ArchiveFiles.Length )
 						throw new ZipException( "Entry data exceeds archive files" );
 					Stream stream = ArchiveFiles[diskNumber];
-					var chunkSize = (int)Math.Min( remainingSize, stream.Length - position );
+					long chunkSize = Math.Min( remainingSize, stream.Length - position );
 					if( chunkSize <= 0 )
 						throw new ZipException( "Entry data exceeds archive files" );
 					chunks.Add( new Chunk( stream, position, chunkSize ) );
@@ -256,7 +256,7 @@ namespace FileFormats.ZIP {
 			if( cdStart == 0xffffffff ) {
 				// 0xffffffff in the 32-bit start field marks a ZIP64 archive. The ZIP64 record is
 				// searched backwards from the EOCD record.
-				long zip64CdrLocation = LocateBlockWithSignature( zipData, CENTRAL_DIRECTORY_SIGNATURE_64_BIT_EXT, eocr, CENTRAL_DIRECTORY_SIGNATURE_64_BIT_EXT_RECORD_BASE_SIZE, (int)cdSize );
+				long zip64CdrLocation = LocateBlockWithSignature( zipData, CENTRAL_DIRECTORY_SIGNATURE_64_BIT_EXT, eocr, CENTRAL_DIRECTORY_SIGNATURE_64_BIT_EXT_RECORD_BASE_SIZE, (int)Math.Min( cdSize, (ulong)int.MaxValue ) );
 				zipData.Seek( zip64CdrLocation, SeekOrigin.Begin );
 				// First field after the signature is the record size, which is skipped.
 				Bits.ReadUInt64( zipData, Endianity.Little ); // Zip64EndOfCentralDirectory
