@@ -107,7 +107,7 @@ namespace FileFormats.ZIP {
 		/// <summary>
 		/// Bzip2 algorithm.
 		/// </summary>
-		BZip2 = 11,
+		BZip2 = 12,
         
         /// <summary>
         /// WinZip AES Encryption.
