@@ -139,9 +139,8 @@ namespace Parser
                 return lstDataType;
             }
 
-            // Parsing always restarts at index 0 and ignores startIdx, which is only checked for
-            // range.
-            for (int idx = 0; idx < subEntryData.Length && idx >= 0; )
+            // Parsing starts at startIdx, which is first checked for range.
+            for (int idx = startIdx; idx < subEntryData.Length && idx >= 0; )
             {
                 String type, data;
                 idx = parseDel(subEntryData, idx, out type, out data);
@@ -345,10 +344,8 @@ namespace Parser
             {
                 return null;
             }
-            // Converts the parsed DateTime's ticks to a span. With a time-only format the date
-            // defaults to today, so the span includes the days since year 1, not just the time of
-            // day.
-            return new TimeSpan(result.Ticks);
+            // Returns only the time of day of the parsed DateTime.
+            return result.TimeOfDay;
         }
 
         public static DateTime? ParseDateTime(String date, String dateFormat, String time, String timeFormat)
@@ -359,8 +356,7 @@ namespace Parser
             if (datePart != null && timePart != null)
             {
                 DateTime result = datePart.Value;
-                // Only the hours, minutes and seconds of the time part are used, so the extra days
-                // carried by ParseTime do not matter.
+                // Only the hours, minutes and seconds of the time part are used.
                 datePart = new DateTime(result.Year, datePart.Value.Month, datePart.Value.Day, timePart.Value.Hours, timePart.Value.Minutes, timePart.Value.Seconds);
             }
             else
