@@ -137,6 +137,16 @@ namespace FileFormats.Tests
         }
 
         [Fact]
+        public void ACalendarWithoutAnOffsetLineIsNotShiftedByTheOffsetOfAnEarlierFile()
+        {
+            Parser.Calendar.ReadParser.ItemsRead(TextFile("first.cal", "GmtOffset=60", "Entry #1", "EventType=1"));
+            var items = Parser.Calendar.ReadParser.ItemsRead(TextFile("second.cal",
+                "Entry #1", "EventType=1", "FieldType=256", "Value=05-03-2012, 14:30:00"));
+
+            Assert.Equal(new DateTime(2012, 3, 5, 14, 30, 0), items.Single().EventStart);
+        }
+
+        [Fact]
         public void PbkLinesGiveAContactWithItsNameSplitAndNumbersTypedByPosition()
         {
             var file = File("contacts.pbk", Encoding.ASCII.GetBytes("1,\"Ann Marie Lee\",\"555-0100\",\"555-0101\"\r\n\r\n2,\"\",\"\"\r\n"));

@@ -15,9 +15,9 @@ namespace Parser.Calendar
         #region inner variables
 
         /// <summary>
-        /// Static, so the offset found in one file stays in effect for every later file that has no
-        /// readable GmtOffset line, and it is shared across threads.
+        /// Per thread, and set again for every file; a file with no readable GmtOffset line uses zero.
         /// </summary>
+        [ThreadStatic]
         private static int iGMTOffSetInMin = 0;
         #endregion
 
@@ -44,9 +44,8 @@ namespace Parser.Calendar
                 // is found only when the file begins with GmtOffset.
                 String sGMTValue = new Regex(@"^GmtOffset.*", RegexOptions.IgnoreCase).Match(sFileData).ToString();
                 Int32 iResult;
-                // If no digits follow, the previous offset is kept rather than reset to zero.
-                if (Int32.TryParse(DigitRegex.Match(sGMTValue).ToString(), out iResult))
-                    iGMTOffSetInMin = iResult;
+                // If no digits follow, the offset is reset to zero.
+                iGMTOffSetInMin = Int32.TryParse(DigitRegex.Match(sGMTValue).ToString(), out iResult) ? iResult : 0;
 
                 // Each entry comes back as an ordered list of key/value pairs, and ApplyEntryData
                 // depends on that order.
