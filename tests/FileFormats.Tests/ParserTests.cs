@@ -248,5 +248,18 @@ namespace FileFormats.Tests
             Assert.False(Parser.Context.ReadParser.ItemsRead(TextFile("old.mms", "VERSION_NUMBER=2", "#1", "Subject=x"), items));
             Assert.Empty(items);
         }
+
+        [Fact]
+        public void MmsKeysInAnotherCaseStillGiveTheirPartiesAndDates()
+        {
+            var mms = Parser.Context.ReadParser.ItemsRead(TextFile("messages.mms",
+                "VERSION_NUMBER=1",
+                "#1",
+                "to=<Name, 5>Carol",
+                "date=<Date, 10>05/03/2012<Time, 8>14:30:00")).Single();
+
+            Assert.Equal("Carol <>", mms.To.Single().ToString());
+            Assert.Equal(new DateTime(2012, 3, 5, 14, 30, 0), mms.Date);
+        }
     }
 }

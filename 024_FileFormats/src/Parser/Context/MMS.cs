@@ -684,10 +684,9 @@ namespace Parser.Context
                     date = date + gmt;
                 }
 
-                // entryType here has the exact casing of the key found in the file. If that casing
-                // differs from the DateEntries key, the case-sensitive dictionary lookup throws,
-                // and the exception aborts the whole file.
-                mmsDataInfo.SetNestedProperty(DateEntries[entryType], date);
+                // entryType here has the exact casing of the key found in the file, so the
+                // DateEntries key is matched ignoring case.
+                mmsDataInfo.SetNestedProperty(DateEntries.First(e => string.Equals(e.Key, entryType, StringComparison.OrdinalIgnoreCase)).Value, date);
             }
         }
 
@@ -703,12 +702,13 @@ namespace Parser.Context
                     }
                 }
 
-                // The same exact-casing requirement applies to the ContactListEntries lookup. Each
+                // The ContactListEntries key is also matched ignoring case. Each
                 // list is created the first time a contact is added to it.
-                var ctcLstProp = mmsDataInfo.GetNestedProperty(ContactListEntries[entryType]) as IList<Contact>;
+                var listName = ContactListEntries.First(e => string.Equals(e.Key, entryType, StringComparison.OrdinalIgnoreCase)).Value;
+                var ctcLstProp = mmsDataInfo.GetNestedProperty(listName) as IList<Contact>;
                 if (ctcLstProp == null) {
                     ctcLstProp = new List<Contact>();
-                    mmsDataInfo.SetNestedProperty(ContactListEntries[entryType], ctcLstProp);
+                    mmsDataInfo.SetNestedProperty(listName, ctcLstProp);
                 }
 
                 ctcLstProp.Add(contact);
