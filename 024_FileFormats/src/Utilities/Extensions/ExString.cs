@@ -59,7 +59,7 @@ namespace Utilities.Extensions
             startIdx = source.IndexOf(startStr, 0);
             if (-1 != startIdx)
             {
-                endIdx = source.IndexOf(endStr, startIdx);
+                endIdx = source.IndexOf(endStr, startIdx + startStr.Length);
                 if (-1 != endIdx)
                 {
                     endIdx = endIdx + endStr.Length;
