@@ -173,8 +173,11 @@ namespace DraroVex
                 {
                     throw new InvalidOperationException("Could not start LEC service", ex);
                 }
-                // Status is read again because WaitForStatus can time out without throwing,
-                // leaving the service still starting.
+                catch (System.ServiceProcess.TimeoutException)
+                {
+                }
+                // Status is read again because a timed-out WaitForStatus leaves the service
+                // still starting.
                 if(lecService.Status == ServiceControllerStatus.Running) 
                 {
                     started = true;
@@ -386,11 +389,16 @@ namespace DraroVex
                 }
                 return getResponseWithCancellationSupportTask.Result;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 if (cancellationToken.IsCancellationRequested)
                 {
                     return null;
+                }
+                var aggregate = ex as AggregateException;
+                if (aggregate != null && aggregate.Flatten().InnerException is XmlException)
+                {
+                    throw aggregate.Flatten().InnerException;
                 }
                 throw;
             }
