@@ -216,7 +216,7 @@ namespace Logic.Chains
 
             foreach (var chainCall in Calls)
             {
-                if (pos == 0) { res = chainCall.Target.Name; break; }
+                if (pos == 0) { res = chainCall.Target != null ? chainCall.Target.Name : string.Empty; break; }
 
                 pos--;
 
@@ -456,6 +456,7 @@ namespace Logic.Chains
                 {
                     usingChain.Calls.Remove(chain);
                 }
+                new UserCatalogContext().SaveChain(usingChain);
             }
             var context = new UserCatalogContext();
             context.SaveChain(this);
