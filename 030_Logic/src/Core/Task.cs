@@ -148,18 +148,20 @@ namespace Logic.Core
         /// </summary>
         private void StartCalling()
         {
-            // On this path any exception is swallowed and the status becomes Finished either way.
-            // Only the async path records FinishedWithError.
+            // On this path any exception is swallowed and the status becomes FinishedWithError,
+            // otherwise Finished.
             try
             {
                 _action.Invoke();
             }
             catch
             {
+                TaskStatus = Status.FinishedWithError;
             }
             finally
             {
-                TaskStatus = Status.Finished;
+                if (TaskStatus != Status.FinishedWithError)
+                    TaskStatus = Status.Finished;
             }
         }
 
@@ -195,8 +197,7 @@ namespace Logic.Core
                     // finished. The thread is aborted only while it is running.
                     TaskStatus = Status.Stopped;
                     if (_thread != null && _thread.IsAlive &&
-                        (_thread.ThreadState == ThreadState.Running ||
-                        _thread.ThreadState == ThreadState.Background))
+                        (_thread.ThreadState & ThreadState.AbortRequested) == 0)
                         _thread.Abort();
                 }
             }

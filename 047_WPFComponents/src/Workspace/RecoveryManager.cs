@@ -1144,7 +1144,7 @@ namespace WPFComponents.Workspace
             try
             {
                 // Kill the recovery thread if it's still working
-                if (_thread != null && _thread.ThreadState == ThreadState.Running)
+                if (_thread != null && _thread.IsAlive)
                 {
                     _thread.Abort();
                 }
