@@ -42,7 +42,7 @@ namespace Logic.PluginVerify
             PgpSecretKey pgpSec = ReadSecretKey();
             PgpPrivateKey pgpPrivKey = pgpSec.ExtractPrivateKey(_password);
             PgpSignatureGenerator sGen = new PgpSignatureGenerator(
-            pgpSec.PublicKey.Algorithm, HashAlgorithmTag.Sha1);
+            pgpSec.PublicKey.Algorithm, HashAlgorithmTag.Sha256);
             sGen.InitSign(PgpSignature.BinaryDocument, pgpPrivKey);
 
             foreach (string userId in pgpSec.PublicKey.GetUserIds())
