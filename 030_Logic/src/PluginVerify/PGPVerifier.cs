@@ -41,11 +41,16 @@ namespace Logic.PluginVerify
             Stream input = PgpUtilities.GetDecoderStream(signedFile);
 
             PgpObjectFactory pgpFact = new PgpObjectFactory(input);
-            PgpCompressedData c1 = (PgpCompressedData)pgpFact.NextPgpObject();
+            PgpObject o = pgpFact.NextPgpObject();
+            PgpCompressedData c1 = o as PgpCompressedData;
 
-            pgpFact = new PgpObjectFactory(c1.GetDataStream());
+            if (c1 != null)
+            {
+                pgpFact = new PgpObjectFactory(c1.GetDataStream());
+                o = pgpFact.NextPgpObject();
+            }
 
-            PgpOnePassSignatureList p1 = (PgpOnePassSignatureList)pgpFact.NextPgpObject();
+            PgpOnePassSignatureList p1 = (PgpOnePassSignatureList)o;
 
             PgpOnePassSignature ops = p1[0];
 
