@@ -213,7 +213,7 @@ namespace Logic.Plugins
 
         private bool TestParty(Party party)
         {
-            if (party == null || party.Identifier.Value == null)
+            if (party == null || party.Identifier == null || party.Identifier.Value == null)
                 return false;
 
             return _commIdentifiers.Contains(NormalizeIdentifier(party.Identifier.Value));
@@ -232,7 +232,7 @@ namespace Logic.Plugins
 
         private bool TestContactEntry(ContactEntry entry)
         {
-            if (entry == null || entry.Value.Value == null)
+            if (entry == null || entry.Value == null || entry.Value.Value == null)
                 return false;
 
             return _commIdentifiers.Contains(NormalizeIdentifier(entry.Value.Value));
