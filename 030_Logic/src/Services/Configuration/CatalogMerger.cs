@@ -14,6 +14,7 @@ namespace Logic.Services.Configuration
     {
         private readonly UserCatalogContext _target;
         private readonly ReadOnlyCatalogContext _source;
+        private readonly HashSet<string> _mergedChainNames = new HashSet<string>();
 
         public CatalogMerger(UserCatalogContext target, ReadOnlyCatalogContext source)
         {
@@ -23,29 +24,32 @@ namespace Logic.Services.Configuration
 
         public void Merge()
         {
+            IEnumerable<UserDefinedDecodingMethodDefinition> decodingMethods;
+            IEnumerable<UserDefinedChainDefinition> chains;
+            IEnumerable<UserDefinedPluginDefinition> plugins;
             try
             {
-                IEnumerable<UserDefinedDecodingMethodDefinition> decodingMethods = _source.ChainRepositoyService.GetAllEntities<UserDefinedDecodingMethodDefinition>();
-                IEnumerable<UserDefinedChainDefinition> chains = _source.ChainRepositoyService.GetAllEntities<UserDefinedChainDefinition>();
-                IEnumerable<UserDefinedPluginDefinition> plugins = _source.ChainRepositoyService.GetAllEntities<UserDefinedPluginDefinition>();
-                foreach (UserDefinedPluginDefinition plugin in plugins)
-                {
-                    AddPlugin(plugin);
-                }
-                foreach (UserDefinedChainDefinition chain in chains)
-                {
-                    AddChain(chain);
-                }
-                foreach (var decodingMethod in decodingMethods)
-                {
-                    AddDecodingMethodDefinition(decodingMethod);
-                }
+                decodingMethods = _source.ChainRepositoyService.GetAllEntities<UserDefinedDecodingMethodDefinition>().ToList();
+                chains = _source.ChainRepositoyService.GetAllEntities<UserDefinedChainDefinition>().ToList();
+                plugins = _source.ChainRepositoyService.GetAllEntities<UserDefinedPluginDefinition>().ToList();
             }
             catch (Exception)
             {
                 //there is nothing there so there is nothing to merge
+                return;
             }
-            
+            foreach (UserDefinedPluginDefinition plugin in plugins)
+            {
+                AddPlugin(plugin);
+            }
+            foreach (UserDefinedChainDefinition chain in chains)
+            {
+                AddChain(chain);
+            }
+            foreach (var decodingMethod in decodingMethods)
+            {
+                AddDecodingMethodDefinition(decodingMethod);
+            }
         }
 
         public void AddDecodingMethodDefinition(DecodingMethodDefinition decodingMethodDefinition)
@@ -78,6 +82,10 @@ namespace Logic.Services.Configuration
 
         private void AddChain(UserDefinedChainDefinition userDefinedChainDefinition)
         {
+            if (!_mergedChainNames.Add(userDefinedChainDefinition.Name))
+            {
+                return;
+            }
             var chainToSave = new UserDefinedChainDefinition()
             {
                 Description = userDefinedChainDefinition.Description,
