@@ -4,6 +4,7 @@ using System.Linq;
 using Logic.ChainPlugins;
 using Logic.Chains;
 using Logic.Services.Configuration;
+using Logic.Services.Configuration.Legacy;
 using Xunit;
 using Zalvetor.Common.Services.Infrastructure;
 using Zalvetor.Physical.Chains;
@@ -107,6 +108,14 @@ namespace Logic.Tests
             Assert.Equal(new[] { "Phone" }, context.DevicesUsingChain(phoneChain).Select(d => d.Name));
             Assert.Equal(new[] { "Outer" }, context.ChainsUsing(phoneChain).Select(c => c.Name));
             Assert.Null(context.DevicesUsingChain(new ChainDef("Not stored")));
+        }
+
+        [Fact]
+        public void AStringConstantOfAnOldCatalogIsReadBackAsWritten()
+        {
+            var written = new System.Xml.Linq.XElement("const", "Tom & Jerry");
+
+            Assert.Equal("Tom & Jerry", Converter.GetFromNode(typeof(string), written.FirstNode));
         }
     }
 }

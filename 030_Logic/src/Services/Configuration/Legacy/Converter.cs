@@ -91,7 +91,7 @@ namespace Logic.Services.Configuration.Legacy
 
         public static object GetFromNode(Type type, XNode node)
         {
-            return ParseAndValidate(type, node == null ? null : node.ToString());
+            return ParseAndValidate(type, node == null ? null : (node is XText ? ((XText)node).Value : node.ToString()));
         }
 
         /// <summary>

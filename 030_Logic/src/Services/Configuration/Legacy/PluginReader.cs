@@ -66,9 +66,8 @@ namespace Logic.Services.Configuration.Legacy
         }
 
         /// <summary>
-        /// Values are the first child node's ToString, so text is kept as it is written in the XML
-        /// and not unescaped. A key with no content maps to null, and a repeated key name throws
-        /// from Dictionary.Add.
+        /// Values are the first child node's text, unescaped. A key with no content maps to null,
+        /// and a repeated key name throws from Dictionary.Add.
         /// </summary>
         private Dictionary<string, object> ReadMetaData(XElement element)
         {
@@ -81,7 +80,7 @@ namespace Logic.Services.Configuration.Legacy
 
             foreach (XElement keyNode in element.Elements("key"))
             {
-                result.Add(keyNode.GetAttribute("name"), keyNode.FirstNode == null ? null : keyNode.FirstNode.ToString());
+                result.Add(keyNode.GetAttribute("name"), keyNode.FirstNode == null ? null : (keyNode.FirstNode is XText ? ((XText)keyNode.FirstNode).Value : keyNode.FirstNode.ToString()));
             }
 
             return result;
