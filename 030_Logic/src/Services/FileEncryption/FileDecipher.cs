@@ -14,6 +14,7 @@ namespace Logic.Services.FileEncryption
             var encrypted = new byte[data.Length];
             byte[] box = new byte[256];
             _box.CopyTo(box, 0);
+            var mt = (uint[])_mt.Clone();
             for (long cnt = 0; cnt < data.Length; cnt++)
             {
                 i = (byte)((i + 1) % 256);
@@ -28,6 +29,7 @@ namespace Logic.Services.FileEncryption
 
                 encrypted[cnt] = (byte)(c ^ k ^ y ^ 0x55);
             }
+            mt.CopyTo(_mt, 0);
             return encrypted;
         }
 
