@@ -266,5 +266,17 @@ namespace DataFilesHandler.Tests
             // The same image again gives none.
             Assert.Null(Step(plugin, "GetImageLocation", fresh));
         }
+
+        [Fact]
+        public void AnImageWhoseGpsValuesAreSingleNumbersGivesNoLocation()
+        {
+            var node = NewFile("one.jpg", new byte[0]);
+            node.MetaData["GPSLatitude"] = "51.5";
+            node.MetaData["GPSLatitudeRef"] = "N";
+            node.MetaData["GPSLongitude"] = "0.1";
+            node.MetaData["GPSLongitudeRef"] = "W";
+
+            Assert.Null(Step(new DataFilesHandler(), "GetImageLocation", node));
+        }
     }
 }

@@ -94,7 +94,8 @@ namespace Logic.Services.Media.Codecs.GenericImage
 			double latDegrees;
 			double latMinutes;
 			double latSeconds;
-			if (!double.TryParse(latitudeParts[0], NumberStyles.Any, CultureInfo.InvariantCulture, out latDegrees)
+			if (latitudeParts.Length < 3
+				|| !double.TryParse(latitudeParts[0], NumberStyles.Any, CultureInfo.InvariantCulture, out latDegrees)
 				|| !double.TryParse(latitudeParts[1], NumberStyles.Any, CultureInfo.InvariantCulture, out latMinutes)
 				|| !double.TryParse(latitudeParts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out latSeconds))
 			{
@@ -108,7 +109,8 @@ namespace Logic.Services.Media.Codecs.GenericImage
 			double longDegrees;
 			double longMinutes;
 			double longSeconds;
-			if (!double.TryParse(longitudeParts[0], NumberStyles.Any, CultureInfo.InvariantCulture, out longDegrees)
+			if (longitudeParts.Length < 3
+				|| !double.TryParse(longitudeParts[0], NumberStyles.Any, CultureInfo.InvariantCulture, out longDegrees)
 				|| !double.TryParse(longitudeParts[1], NumberStyles.Any, CultureInfo.InvariantCulture, out longMinutes)
 				|| !double.TryParse(longitudeParts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out longSeconds))
 			{
