@@ -167,7 +167,7 @@ namespace Logic.Services.Plugins
                 }
 
                 var attributes = t.GetCustomAttributes(typeof(PluginAttribute), true);
-                foreach (DataPluginAttribute a in attributes)
+                foreach (DataPluginAttribute a in attributes.OfType<DataPluginAttribute>())
                 {
                     if (a.Name != name)
                     {
