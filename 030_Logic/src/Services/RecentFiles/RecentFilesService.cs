@@ -27,10 +27,10 @@ namespace Logic.Services.RecentFiles
         {
             var recentFile = GetRecentFiles().FirstOrDefault(rf => rf.Path == path);
 
-            caseNumber = recentFile != null ? recentFile.CaseNumber : String.Empty;
-            caseName = recentFile != null ? recentFile.CaseName : String.Empty;
-            evidenceNumber = recentFile != null ? recentFile.EvidenceNumber : String.Empty;
-            notes = recentFile != null ? recentFile.Notes : String.Empty;
+            caseNumber = caseNumber ?? (recentFile != null ? recentFile.CaseNumber : String.Empty);
+            caseName = caseName ?? (recentFile != null ? recentFile.CaseName : String.Empty);
+            evidenceNumber = evidenceNumber ?? (recentFile != null ? recentFile.EvidenceNumber : String.Empty);
+            notes = notes ?? (recentFile != null ? recentFile.Notes : String.Empty);
             AddRecentFile(new RecentFileConfiglet
                 {
                     DeviceName = deviceName,
@@ -38,7 +38,6 @@ namespace Logic.Services.RecentFiles
                     LoaderGuid = loader,
                     Path = path,
                     Name = name,
-                    DeviceFullName = deviceName,
                     CaseNumber = caseNumber,
                     CaseName = caseName,
                     EvidenceNumber = evidenceNumber,
