@@ -65,11 +65,13 @@ namespace Logic.Services.Reports
             {
                 // remmove exclusions from the file system collection
                 SetExcluded(itemsInCollction, false);
+                RemoveItems(itemsInCollction);
                 Remove(itemsInCollction);
             }
             foreach (IModelCollection collection in e.ProjectState.DataStore.Models)
             {
                 SetExcluded(collection, false);
+                RemoveItems(collection);
                 Remove(collection);
             }
             foreach (var item in e.ProjectState.DataStore.DeviceInfo)
@@ -103,6 +105,14 @@ namespace Logic.Services.Reports
             var ident = obj as IIdentifiable;
             if (ident != null)
                 _setItems.Remove(ident.Id);
+        }
+
+        private void RemoveItems(object obj)
+        {
+            var items = obj as IEnumerable;
+            if (items != null)
+                foreach (var o in items)
+                    Remove(o);
         }
 
         /// <summary>
