@@ -60,7 +60,7 @@ namespace Logic.Services.Reports
                 return null;
             /* Only descriptions what have Timeline model */
             var sortDescriptions = from s in ProjectSortings[projectGuid]
-                                   where s.ModelType.Name == "TimeLineModelVM"
+                                   where s.ModelType != null && s.ModelType.Name == "TimeLineModelVM"
                                    select s;
             var timeLines = new List<SortTimeLineDescription>();
 
