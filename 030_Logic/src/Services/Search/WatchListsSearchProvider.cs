@@ -72,9 +72,9 @@ namespace Logic.Services.Search
                 foreach (var n in nodesToSearch)
                 {
                     List<SearchMatch> matches = n.SearchMatch(searchTerm).ToList();
-                    // Every node that passes the filter yields a result, even when its match list
-                    // is empty.
-                    yield return new SearchResult(n, searchTerm) { Matches = matches };
+                    // A node that passes the filter yields a result only when it has matches.
+                    if (matches.Count > 0)
+                        yield return new SearchResult(n, searchTerm) { Matches = matches };
                 }
             }
         }
