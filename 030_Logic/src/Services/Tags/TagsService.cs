@@ -51,7 +51,10 @@ namespace Logic.Services.Tags
         private static void EraseThread(Thread parent,Thread thread)
         {
             var id = GetThreadId(thread);
-            if(_threadTags.ContainsKey(id)) _threadTags.Remove(GetThreadId(thread));
+            lock(_threadTags)
+                {
+                    if(_threadTags.ContainsKey(id)) _threadTags.Remove(GetThreadId(thread));
+                }
         }
 
         /// <summary>
@@ -61,10 +64,13 @@ namespace Logic.Services.Tags
         private static void DuplicateThread(Thread parent, Thread thread)
         {
             var parentId = GetThreadId(parent);
-            if(!_threadTags.ContainsKey(parentId)) return;
             var childId = (GetThreadId(thread));
-            if(!_threadTags.ContainsKey(childId)) _threadTags.Add(childId, new HashSet<string>());
-            foreach(var change in _threadTags[parentId]) _threadTags[childId].Add(change);
+            lock(_threadTags)
+                {
+                    if(!_threadTags.ContainsKey(parentId)) return;
+                    if(!_threadTags.ContainsKey(childId)) _threadTags.Add(childId, new HashSet<string>());
+                    foreach(var change in _threadTags[parentId]) _threadTags[childId].Add(change);
+                }
         }
 
         /// <summary>
