@@ -175,8 +175,18 @@ namespace Logic.Services.TimeZone
                 Task.Factory.
                     StartNew(() =>
                     {
-                        _instance = new TimeZoneService();
-                        _initResetEvent.Set();
+                        try
+                        {
+                            _instance = new TimeZoneService();
+                        }
+                        catch (Exception error)
+                        {
+                            ServiceLog.Error(error);
+                        }
+                        finally
+                        {
+                            _initResetEvent.Set();
+                        }
                     });
             }
         }
