@@ -1885,7 +1885,7 @@ namespace Logic.Sessions
 			string sessionPath = GetSessionFullPath(sessionFile);
 
 			dumpSession = LoadSession(sessionPath,projectState);
-			return true;
+			return dumpSession != null;
 		}
 
 		private static IEnumerable<HexBookmark> GetHexBookmarks(ProjectState projectState, Session session)
