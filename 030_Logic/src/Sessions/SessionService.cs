@@ -41,7 +41,7 @@ namespace Logic.Sessions
         public static void RemoveDirtyProject(ProjectState projectState)
         {
             if (Projects.Any(p => p.Guid == projectState.Guid))
-                Projects.Remove(projectState);
+                Projects.RemoveAll(p => p.Guid == projectState.Guid);
         }
         #endregion
     }
