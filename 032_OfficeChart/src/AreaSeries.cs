@@ -127,9 +127,9 @@ namespace Office.Chart
                 // Cleared so that a repeated read replaces the points rather than appending to
                 // them.
                 DataPoints.Clear();
-                while (context.ReaderLocalName == "dPt")
+                while (elemContext.ReaderLocalName == "dPt")
                 {
-                    DataPoints.Add(context.ReadElement<DataPoint>());
+                    DataPoints.Add(elemContext.ReadElement<DataPoint>());
                 }
                 DataLabels = elemContext.ReadOptionalElement<DataLabels>("dLbls");
                 while (elemContext.ReaderLocalName == "trendline")
