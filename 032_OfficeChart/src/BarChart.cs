@@ -162,9 +162,9 @@ namespace Office.Chart
                 foreach (var chartLines in ChartLines)
                     writer.WriteElementAs(chartLines, "serLines");
 
-                // An axis id equal to 0 is left out of the output.
-                writer.WriteOptionalElementUIntegerAttribute("axId", "val", this.FirstAxis.Id, 0u);
-                writer.WriteOptionalElementUIntegerAttribute("axId", "val", this.SecondAxis.Id, 0u);
+                // Both axis ids are always written, since the reader requires them.
+                writer.WriteElementUIntegerAttribute("axId", "val", this.FirstAxis.Id);
+                writer.WriteElementUIntegerAttribute("axId", "val", this.SecondAxis.Id);
 
                 writer.WarnIf("crtExt");
             }
