@@ -131,9 +131,11 @@ namespace Office.Chart
             {
                 WriteXmlBase(w);
                 w.WriteOptionalElementBooleanAttribute("invertIfNegative", InvertIfNegative);
-                // Data points are not written out. They are passed to the writer's warning call
-                // instead.
-                w.WarnIf("dPt");
+                // Data points are written out in order, ahead of the data labels.
+                foreach (var dataPoint in DataPoints)
+                {
+                    w.WriteElement(dataPoint);
+                }
                 w.WriteOptionalElement(DataLabels);
                 foreach (var trendLine in trendLines)
                 {
