@@ -276,7 +276,7 @@ namespace Office.Chart
                     container.WriteOptionalElementBooleanAttribute("showSerName", showSerName);
                     container.WriteOptionalElementBooleanAttribute("showPercent", showPercent);
                     container.WriteOptionalElementBooleanAttribute("showBubbleSize", showBubbleSize);
-                    container.WriteOptionalString("separator", separator);
+                    container.WriteOptionalElementString("separator", separator);
 
                     container.WriteOptionalElementBooleanAttribute("showLeaderLines", LeaderLinesVisible);
                     container.WriteOptionalElementAs(LeaderLines, "leaderLines");
