@@ -154,13 +154,16 @@ namespace Office.Chart
 				c.WriteOptionalElementUIntegerAttribute("explosion", "val", this._explosion, 0);
 				c.WriteOptionalElement(this.ShapeProperties);
 				c.WriteOptionalElement(this._pictureOptions);
-				// Null when nothing was read for extLst or the point was built in code; nothing is
-				// written then.
-				if (this.Extensions != null)
+				// Null when the point was built in code, empty when nothing was read for extLst;
+				// nothing is written then.
+				if (this.Extensions != null && this.Extensions.Count != 0)
 				{
-					foreach (ExtensionElement e in Extensions)
+					using (WriteContext ec = c.Write("extLst"))
 					{
-						c.WriteElement(e);
+						foreach (ExtensionElement e in Extensions)
+						{
+							ec.WriteElement(e);
+						}
 					}
 				}
 			}

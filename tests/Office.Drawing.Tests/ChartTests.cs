@@ -62,6 +62,19 @@ namespace Office.Drawing.Tests
         }
 
         [Fact]
+        public void Series_DataPointExtensions_AreWrittenBackInTheirList()
+        {
+            const string flags = "<c:invertIfNegative val='0'/><c:bubble3D val='0'/>";
+            const string points = "<c:dPt><c:idx val='0'/>" + flags + "</c:dPt><c:dPt><c:idx val='1'/>" + flags + "<c:extLst><c:ext uri='{1}'/></c:extLst></c:dPt>";
+            LineSeries series = ReadSeries(points + Literals);
+
+            XNamespace c = C;
+            XElement written = XElement.Parse(XmlAssert.Write(series, new XmlNamespace("c", C, false)));
+            XmlAssert.SameXml("<c:data xmlns:c='" + C + "'>" + points + "</c:data>",
+                              "<c:data xmlns:c='" + C + "'>" + string.Concat(written.Elements(c + "dPt")) + "</c:data>");
+        }
+
+        [Fact]
         public void Series_CategoriesOfAnUnknownKind_AreRefused()
         {
             Assert.Throws<NotSupportedException>(() => ReadSeries("<c:cat><c:dateRef/></c:cat>"));
