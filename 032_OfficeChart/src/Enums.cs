@@ -124,12 +124,12 @@ namespace Office.Chart
 		/// <summary>
 		/// 10,000,000
 		/// </summary>
-		[XmlEnum("tenmillions")]
+		[XmlEnum("tenMillions")]
 		TenMillions,
 		/// <summary>
 		/// 100,000,000
 		/// </summary>
-		[XmlEnum("hundredmillions")]
+		[XmlEnum("hundredMillions")]
 		HundredMillions,
 		/// <summary>
 		/// 1,000,000,000
