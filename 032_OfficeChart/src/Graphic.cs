@@ -50,7 +50,7 @@ namespace Office.Chart
                         // A fresh ChartArea is made so no state from an earlier read or from the
                         // lazy getter remains.
                         this.ChartSpace = new ChartArea();
-                        using (var reader = new XmlTextReader(part.GetStream()))
+                        using (var reader = new XmlTextReader(part.GetStream()) { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null })
                         {
                             var cChartNew = new ReadContext(reader, part, "http://schemas.openxmlformats.org/drawingml/2006/chart");
                             // The new context reads a different part, so shared state from the
