@@ -137,6 +137,8 @@ namespace Office.Chart {
             // several. The result is typed as object because each chart family exposes its own
             // series type. Chart kinds not listed below yield null.
             get {
+                if(this._chart == null || this._chart.PlotArea.Charts.Count == 0)
+                    return null;
                 ChartBase chart = this._chart.PlotArea.Charts[0];
                 if(chart == null)
                     return null;
