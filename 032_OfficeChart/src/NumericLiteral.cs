@@ -12,6 +12,7 @@ namespace Office.Chart
         #region fields
         private NumericReference _parent;
         private readonly ObservableCollection<NumericValue> _numericValues = new ObservableCollection<NumericValue>();
+        private int _declaredPointCount;
         #endregion
 
         /// <summary>
@@ -36,6 +37,7 @@ namespace Office.Chart
 
         public NumericLiteral(params double?[] values)
         {
+            _declaredPointCount = values.Length;
             for (int i = 0; i != values.Length; ++i)
             {
                 double? curr = values[i];
@@ -94,9 +96,9 @@ namespace Office.Chart
             using (Office.Core.Serialization.WriteContext cPt = context.Write(name))
             {
                 cPt.WriteOptionalString("formatCode", FormatCode);
-                // ptCount is written from the collection size, so with gaps from skipped nulls it
-                // counts stored points, not the highest index plus one.
-                cPt.WriteElementIntegerAttribute("ptCount", _numericValues.Count);
+                // ptCount covers every index position, including gaps left by skipped nulls, so it
+                // is never smaller than the number of positions the literal was built with.
+                cPt.WriteElementIntegerAttribute("ptCount", System.Math.Max(_numericValues.Count, _declaredPointCount));
                 foreach (NumericValue curr in this.Values)
                 {
                     curr.WriteXmlCore(cPt);

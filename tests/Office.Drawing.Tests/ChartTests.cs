@@ -75,6 +75,15 @@ namespace Office.Drawing.Tests
         }
 
         [Fact]
+        public void NumericLiteral_WithAMissingValue_CountsEveryPosition()
+        {
+            string written = XmlAssert.Write(new NumericLiteral(new double?[] { 1, null, 4 }), new XmlNamespace("c", C, false));
+
+            XmlAssert.SameXml("<c:numLit xmlns:c='" + C + "'><c:formatCode>General</c:formatCode><c:ptCount val='3'/>" +
+                              "<c:pt idx='0'><c:v>1</c:v></c:pt><c:pt idx='2'><c:v>4</c:v></c:pt></c:numLit>", written);
+        }
+
+        [Fact]
         public void Series_CategoriesOfAnUnknownKind_AreRefused()
         {
             Assert.Throws<NotSupportedException>(() => ReadSeries("<c:cat><c:dateRef/></c:cat>"));
