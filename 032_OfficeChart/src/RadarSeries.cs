@@ -47,9 +47,10 @@ namespace Office.Chart {
             using (M.WriteContext writeContext = context.Write("ser")) {
                 this.WriteXmlBase(writeContext);
                 writeContext.WriteOptionalElement(this.Marker);
-                // Data points are not written here; "dPt" is passed to WarnIf at the place they
-                // would go.
-                writeContext.WarnIf(new string[]{"dPt"});
+                // Data points are written here, each as a "dPt" element, after the marker.
+                foreach (Office.Chart.DataPoint item in this.DataPoints) {
+                    writeContext.WriteOptionalElement(item);
+                }
                 writeContext.WriteOptionalElement(this.DataLabels);
                 // Categories and values are each written as the optional named element shown, in
                 // the order they are read.
