@@ -148,8 +148,8 @@ namespace Office.Chart
         }
 
         /// <summary>
-        /// The write order here places dLbls before trendline, errBars and the rest, and writes no
-        /// dPt elements, so DataPoints read from the document are not written back.
+        /// The write order here places dPt before dLbls, and dLbls before trendline, errBars and the
+        /// rest, so DataPoints read from the document are written back.
         /// </summary>
         internal override void WriteXmlCore(WriteContext context)
         {
@@ -157,6 +157,10 @@ namespace Office.Chart
             {
                 this.WriteXmlBase(writer);
                 writer.WriteOptionalElement(this.Marker);
+
+                foreach (var dataPoint in DataPoints)
+                    writer.WriteElement(dataPoint);
+
                 writer.WriteOptionalElement(this.DataLabels);
 
                 foreach (var trendLine in TrendLines)
