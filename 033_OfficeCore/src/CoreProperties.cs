@@ -453,13 +453,12 @@ namespace Office.Core
       {
          get
          {
-            return getStructValue <DateTime>( "lastPrinted", dctermsNamespaceUri );
+            return getStructValue <DateTime>( "lastPrinted", corePropertiesNamespaceUri );
          }
          set
          {
-            // Stored with a null prefix, so on write this element gets no prefix even though its
-            // namespace is dcterms.
-            setValue( "lastPrinted", null, dctermsNamespaceUri, value );
+            // Stored with a null prefix, like the other core-properties elements.
+            setValue( "lastPrinted", null, corePropertiesNamespaceUri, value );
          }
       }
 
@@ -467,13 +466,14 @@ namespace Office.Core
       {
          get
          {
-            // Read as a string from the core-properties namespace, while ReadXml stores a parsed
-            // "modified" element as a DateTime, so the two meet only if the namespaces differ.
-            return getValue <String>( "modified", corePropertiesNamespaceUri );
+            // ReadXml stores a parsed dcterms "modified" element as a DateTime, so it is
+            // converted back to its string form here.
+            var date = getStructValue <DateTime>( "modified", dctermsNamespaceUri );
+            return date.HasValue ? XmlConvert.ToString( date.Value, XmlDateTimeSerializationMode.Utc ) : null;
          }
          set
          {
-            setValue( "modified", null, corePropertiesNamespaceUri, value );
+            setValue( "modified", "dcterms", dctermsNamespaceUri, value == null ? null : (Object) XmlConvert.ToDateTime( value, XmlDateTimeSerializationMode.Utc ) );
          }
       }
 

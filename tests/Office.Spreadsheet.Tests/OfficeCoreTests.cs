@@ -96,6 +96,21 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void CoreProperties_StandardLastPrintedAndModified_AreRead()
+        {
+            const string cpNs = "http://schemas.openxmlformats.org/package/2006/metadata/core-properties";
+            string coreXml =
+                "<cp:coreProperties xmlns:cp=\"" + cpNs + "\" xmlns:dcterms=\"http://purl.org/dc/terms/\" " +
+                "xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><cp:lastPrinted>2011-02-03T04:05:06Z</cp:lastPrinted>" +
+                "<dcterms:modified xsi:type=\"dcterms:W3CDTF\">2012-03-04T05:06:07Z</dcterms:modified></cp:coreProperties>";
+
+            CoreProperties properties = Read<CoreProperties>(coreXml, cpNs);
+
+            Assert.Equal(new System.DateTime(2011, 2, 3, 4, 5, 6), properties.LastPrinted);
+            Assert.Equal("2012-03-04T05:06:07Z", properties.Modified);
+        }
+
+        [Fact]
         public void ExtensionElement_KeepsAttributesTextAndNestedElements()
         {
             const string xml = "<x:ext xmlns:x=\"urn:x\" uri=\"{42}\"><x:a c=\"1\">text<x:b/></x:a>tail<x:empty/></x:ext>";
