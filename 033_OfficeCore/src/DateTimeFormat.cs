@@ -54,11 +54,12 @@ namespace Office.Core
         {
             if (_usesTotalHours)
             {
-                // Argument 1 is whole hours since 1899-12-31. For example 1900-01-02 06:00 gives
-                // 54, so [h] can exceed 24.
+                // Argument 1 is whole hours since 1899-12-31, plus the 29 February 1900 that the
+                // serial numbers count from 1900-03-01 on. For example 1900-01-02 06:00 gives 54,
+                // so [h] can exceed 24.
                 return String.Format(_actualCode, dt, 
                     /* [h]:mm:ss - Elapsed time - hours that may exceed 24 */
-                    (int)Math.Floor((dt - new DateTime(1899, 12, 31)).TotalHours));
+                    (int)Math.Floor((dt - new DateTime(1899, 12, dt < new DateTime(1900, 3, 1) ? 31 : 30)).TotalHours));
             }
             return String.Format(_actualCode, dt);
         }
