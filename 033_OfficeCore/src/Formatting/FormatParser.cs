@@ -193,7 +193,7 @@ namespace Office.Core.Formatting
 						{
 							int length;
 							int temp = 1;
-							if (content[1] == '=')
+							if (content.Length > 1 && content[1] == '=')
 								temp++;
 							length = temp;
 							// The whole bracket content, operator included, goes into the token.
@@ -203,7 +203,7 @@ namespace Office.Core.Formatting
 						{
 							int length;
 							int temp = 1;
-							if (content[1] == '=')
+							if (content.Length > 1 && content[1] == '=')
 								temp++;
 							length = temp;
 							Tokens.Add(new ConditionToken(content));
