@@ -24,7 +24,7 @@ namespace Office.Core.Formatting
       {
          get
          {
-            return Value.ToString();
+            return "*" + Value.ToString();
          }
       }      
    }
