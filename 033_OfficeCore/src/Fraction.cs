@@ -53,7 +53,7 @@ namespace Office.Core
 
             string denominator = split[1];
             int den;
-            if (!int.TryParse(denominator, out den))
+            if (!int.TryParse(denominator, out den) || den == 0)
             {
                 return false;
             }
