@@ -122,6 +122,7 @@ namespace Office.Core
 							// followed by "0".
 							fp.Tokens.Insert(lastIndex + 1, new NumericToken("0"));
 							fp.Tokens.Insert(lastIndex + 1, new DotToken());
+							i += 2;
 						}
 					}
 					last = null;
