@@ -1164,13 +1164,15 @@ namespace Office.Core.Serialization
         }
 
         /// <summary>
-        /// Caches one value-to-name map per enum type, built by reflection on first use. It is not
-        /// thread-safe, and an undefined value throws KeyNotFoundException.
+        /// Caches one value-to-name map per enum type, built by reflection on first use. It is
+        /// shared between threads under a lock, and an undefined value throws KeyNotFoundException.
         /// </summary>
         private class EnumConverter
         {
             public string GetValue<T>(T s)
             {
+                lock (map)
+                {
                 if (!map.ContainsKey(typeof(T)))
                 {
                     Dictionary<object, string> list = new Dictionary<object, String>();
@@ -1193,6 +1195,7 @@ namespace Office.Core.Serialization
                 }
 
                 return map[typeof(T)][s];
+                }
             }
 
             private readonly Dictionary<Type, Dictionary<object, string>> map = new Dictionary<Type, Dictionary<object, string>>();
