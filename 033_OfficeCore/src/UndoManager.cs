@@ -139,14 +139,20 @@ namespace Office.Core
             if (State != UndoState.Normal)
                 throw new System.InvalidOperationException();
             State = UndoState.Undo;
-            var unit2 = UndoStack.Pop();
-            unit2.Do();
-            while (!ReferenceEquals(unit2, unit) && UndoStack.Count > 0 && unit != null)
+            try
             {
-                unit2 = UndoStack.Pop();
+                var unit2 = UndoStack.Pop();
                 unit2.Do();
+                while (!ReferenceEquals(unit2, unit) && UndoStack.Count > 0 && unit != null)
+                {
+                    unit2 = UndoStack.Pop();
+                    unit2.Do();
+                }
             }
-            State = UndoState.Normal;
+            finally
+            {
+                State = UndoState.Normal;
+            }
         }
 
         /// <summary>
@@ -226,14 +232,20 @@ namespace Office.Core
             if (State != UndoState.Normal)
                 throw new System.InvalidOperationException();
             State = UndoState.Redo;
-            IUndoUnit headUnit = RedoStack.Pop();
-            headUnit.Do();
-            while (!ReferenceEquals(headUnit, unit) && RedoStack.Count > 0 && unit != null)
+            try
             {
-                headUnit = RedoStack.Pop();
+                IUndoUnit headUnit = RedoStack.Pop();
                 headUnit.Do();
+                while (!ReferenceEquals(headUnit, unit) && RedoStack.Count > 0 && unit != null)
+                {
+                    headUnit = RedoStack.Pop();
+                    headUnit.Do();
+                }
             }
-            State = UndoState.Normal;
+            finally
+            {
+                State = UndoState.Normal;
+            }
         }
     }
 }

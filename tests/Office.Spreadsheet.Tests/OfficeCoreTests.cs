@@ -171,6 +171,20 @@ namespace Office.Spreadsheet.Tests
             Assert.Single(manager.UndoStack);
         }
 
+        [Fact]
+        public void Undo_WithNothingToUndo_LeavesLaterUndoWorking()
+        {
+            UndoManager manager = new UndoManager();
+            Holder cell = new Holder(manager, "a");
+            Assert.Throws<System.InvalidOperationException>(() => manager.Undo());
+
+            using (manager.CreateUndoScope("Typing"))
+                cell.Set("b");
+            manager.Undo();
+
+            Assert.Equal("a", cell.Value);
+        }
+
         /// <summary>
         /// A value that records the old value for undo whenever it is set, as document properties do.
         /// </summary>
