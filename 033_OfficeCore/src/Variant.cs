@@ -25,9 +25,8 @@ namespace Office.Core
 
         public static object ReadItem(ReadContext context)
         {
-            // The switch is on the element's local name as a vt type code. Number parsing uses the
-            // current culture, while writing uses the invariant culture, so the two can disagree
-            // in some locales.
+            // The switch is on the element's local name as a vt type code. Integer parsing uses the
+            // current culture, while floating-point parsing uses the invariant culture, as writing does.
             switch (context.ReaderLocalName)
             {
                 case "lpstr":
@@ -52,9 +51,9 @@ namespace Office.Core
                     return UInt64.Parse(context.ReadElementString(context.ReaderLocalName));
 
                 case "r4":
-                    return Single.Parse(context.ReadElementString(context.ReaderLocalName));
+                    return Single.Parse(context.ReadElementString(context.ReaderLocalName), System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                 case "r8":
-                    return Double.Parse(context.ReadElementString(context.ReaderLocalName));
+                    return Double.Parse(context.ReadElementString(context.ReaderLocalName), System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                 case "bool":
                     return Boolean.Parse(context.ReadElementString(context.ReaderLocalName));
                 case "variant":
