@@ -49,7 +49,14 @@ namespace Office.Drawing
 				stream.Position = 0;
 				this._extension = extension;
 				this._rawData = new byte[stream.Length];
-				stream.Read(this._rawData, 0, this._rawData.Length);
+				int read = 0;
+				while (read < this._rawData.Length)
+				{
+					int n = stream.Read(this._rawData, read, this._rawData.Length - read);
+					if (n <= 0)
+						break;
+					read += n;
+				}
 			}
 		}
 
@@ -64,7 +71,7 @@ namespace Office.Drawing
 			if (this._rawData != null)
 			{
 				Uri partUriTarget = parentContext.GetAvailableUri("../media/image{0}" + this._extension);
-				PackagePart iM = currentContext.Part.Package.CreatePart(partUriTarget, "image/" + this._extension);
+				PackagePart iM = currentContext.Part.Package.CreatePart(partUriTarget, "image/" + this._extension.TrimStart('.'));
 				parentContext.Part.CreateRelationship(partUriTarget, TargetMode.Internal, "http://schemas.openxmlformats.org/officeDocument/2006/relationships/image");
 				using (Stream st = iM.GetStream())
 				{

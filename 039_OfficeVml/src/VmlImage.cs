@@ -55,7 +55,7 @@ namespace Office.Vml
 				case ".wmf":
 					stream.Position = 0;
 					byte[] data = new byte[stream.Length];
-					stream.Read(data, 0, data.Length);
+					for (int offset = 0, read; offset < data.Length && (read = stream.Read(data, offset, data.Length - offset)) > 0; offset += read) { }
 					return new VmlImage(data, ext, part.ContentType);
 				default:
 					break;
@@ -65,7 +65,7 @@ namespace Office.Vml
             byte[] buf = new byte[stream.Length];
             // The stream is rewound after the bytes are copied because the decoder reads from the
             // current position.
-            stream.Read(buf, 0, buf.Length);
+            for (int offset = 0, read; offset < buf.Length && (read = stream.Read(buf, offset, buf.Length - offset)) > 0; offset += read) { }
             stream.Position = 0;
 			var img = new VmlImage(buf, ext, part.ContentType);
 			// A failed decode is swallowed. The image then keeps only its raw bytes, and Write
