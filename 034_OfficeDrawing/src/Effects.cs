@@ -356,9 +356,9 @@ namespace Office.Drawing {
 				Sy = r.GetOptionalInteger("sy", 100000);
 				Kx = r.GetOptionalInteger("kx", 0);
 				Ky = r.GetOptionalInteger("ky", 0);
-				// Alignment is read as Top when "algn" is absent, and Top is also the value the
+				// Alignment is read as Bottom when "algn" is absent, and Bottom is also the value the
 				// writer leaves out.
-				alignment = r.GetOptionalEnum<RectAlignment>("algn", RectAlignment.Top);
+				alignment = r.GetOptionalEnum<RectAlignment>("algn", RectAlignment.Bottom);
 				RotateWithShape = r.GetOptionalBoolean("rotWithShape", true);
 				// The colour is read as a child element after all attributes, inside the same
 				// "outerShdw" scope.
@@ -392,7 +392,7 @@ namespace Office.Drawing {
 				w.SetOptionalInteger("sy", Sy, 100000);
 				w.SetOptionalInteger("kx", Kx, 0);
 				w.SetOptionalInteger("ky", Ky, 0);
-				w.SetOptionalEnum<RectAlignment>("algn", Alignment, RectAlignment.Top);
+				w.SetOptionalEnum<RectAlignment>("algn", Alignment, RectAlignment.Bottom);
 				w.SetOptionalBoolean("rotWithShape", RotateWithShape, true);
 				w.WriteElement(Color);
 			}
