@@ -165,7 +165,7 @@ namespace Office.Drawing
             PathGeometry myPathGeometry = new System.Windows.Media.PathGeometry();
 
             PathFigure myPathFigure = new PathFigure();
-            myPathFigure.StartPoint = new System.Windows.Point(0, 114);
+            myPathFigure.StartPoint = new System.Windows.Point(0, 144);
             myPathFigure.IsClosed = true;
             myPathFigure.IsFilled = true;
 
