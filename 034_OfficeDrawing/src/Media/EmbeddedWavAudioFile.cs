@@ -30,7 +30,9 @@ namespace Office.Drawing.Media
 				using (var stream = audioPart.GetStream())
 				{
 					data = new byte[stream.Length];
-					stream.Read(data, 0, data.Length);
+					int offset = 0, read;
+					while (offset < data.Length && (read = stream.Read(data, offset, data.Length - offset)) > 0)
+						offset += read;
 				}
 
 				_name = r.GetOptionalString("name");
@@ -70,7 +72,9 @@ namespace Office.Drawing.Media
 				using (var stream = audioPart.GetStream())
 				{
 					data = new byte[stream.Length];
-					stream.Read(data, 0, data.Length);
+					int offset = 0, read;
+					while (offset < data.Length && (read = stream.Read(data, offset, data.Length - offset)) > 0)
+						offset += read;
 				}
 
 				_name = r.GetOptionalString("name");

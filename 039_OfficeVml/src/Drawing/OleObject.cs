@@ -40,9 +40,10 @@ namespace Office.Vml.Drawing
                     var part = rc.Part.Package.GetPart(PackUriHelper.ResolvePartUri(rel.SourceUri, rel.TargetUri));
                     using (var stream = part.GetStream())
                     {
-                        // A single Read call is taken to fill the whole buffer.
                         _data = new byte[stream.Length];
-                        stream.Read(_data, 0, _data.Length);
+                        int offset = 0, read;
+                        while (offset < _data.Length && (read = stream.Read(_data, offset, _data.Length - offset)) > 0)
+                            offset += read;
                     }
                 }
 
