@@ -39,11 +39,11 @@ namespace Office.Drawing
                 // of the two is set after a read.
                 this.fill = FillProperties.ReadFillProperties(c);
                 if (this.fill == null)
-                    this.fillRef = c.ReadElementAs<StyleMatrixReference>("fillRef");
+                    this.fillRef = c.ReadOptionalElementAs<StyleMatrixReference>("fillRef");
                 // Same either-or rule for the effect and the effect reference.
                 this.effect = EffectProperties.ReadEffectProperties(c);
                 if (this.effect == null)
-                    this.effectRef = c.ReadElementAs<StyleMatrixReference>("effectRef");
+                    this.effectRef = c.ReadOptionalElementAs<StyleMatrixReference>("effectRef");
             }
         }
         public void WriteXml(WriteContext context)
