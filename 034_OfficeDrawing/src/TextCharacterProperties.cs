@@ -230,10 +230,10 @@ namespace Office.Drawing
 				this.FontSize = sz.HasValue 
 					? sz.Value/100.0 * 4.0/3.0 
 					: (double?)null;
-				// Bold has no default, so a missing "b" stays null and is not applied to the text,
-				// while a missing "i" reads as false and is applied as Normal.
+				// Bold and italic have no default, so a missing "b" or "i" stays null and is not
+				// applied to the text.
 				this.b = rc.GetOptionalBoolean("b");
-				this.i = rc.GetOptionalBoolean("i", defVal: false);
+				this.i = rc.GetOptionalBoolean("i");
 				this.u = rc.GetOptionalEnum("u", defVal: TextUnderlineType.None);
 				this.strike = rc.GetOptionalEnum("strike", defVal: TextStrikeType.NoStrike);
 				this.kern = rc.GetOptionalInteger("kern");
