@@ -165,6 +165,7 @@ namespace Office.Drawing
             clone._colorScheme = this._colorScheme;
             clone._undoManager = this._undoManager;
             clone._fmtScheme = this._fmtScheme;
+            clone._extraColorSchemes = this._extraColorSchemes == null ? null : new List<ColorSchemeAndMapping>(this._extraColorSchemes);
             return clone;
         }
 
