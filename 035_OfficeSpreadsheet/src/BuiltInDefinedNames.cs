@@ -8,42 +8,42 @@ namespace Office.Spreadsheet
         /// <summary>
         /// The range of cells that are specified as the print area in a worksheet. 
         /// </summary>
-        public const string PrintArea = "_xlnm .Print_Area";
+        public const string PrintArea = "_xlnm.Print_Area";
 
         /// <summary>
         /// Rows or columns that are to be repeated at the top or left of each printed page.
         /// </summary>
-        public const string PrintTitles = "_xlnm .Print_Titles";
+        public const string PrintTitles = "_xlnm.Print_Titles";
 
         /// <summary>
         /// The range of cells that is specified as the search criteria in a worksheet. 
         /// </summary>
-        public const string Criteria = "_xlnm .Criteria";
+        public const string Criteria = "_xlnm.Criteria";
 
         /// <summary>
         /// The range of cells that is specified as the AutoFilter area in a worksheet. 
         /// </summary>
-        public const string FilterDatabase = "_xlnm ._FilterDatabase";
+        public const string FilterDatabase = "_xlnm._FilterDatabase";
 
         /// <summary>
         /// The range of cells that are set by using the Set Extract button when advanced filtering is specified.
         /// </summary>
-        public const string Extract = "_xlnm .Extract";
+        public const string Extract = "_xlnm.Extract";
 
         /// <summary>
         /// Consolidated output when using the Data Consolidation command from the Data tab.
         /// </summary>
-        public const string ConsolidateArea = "_xlnm .Consolidate_Area";
+        public const string ConsolidateArea = "_xlnm.Consolidate_Area";
 
         /// <summary>
         /// A list in a worksheet. 
         /// </summary>
-        public const string Database = "_xlnm .Database";
+        public const string Database = "_xlnm.Database";
 
         /// <summary>
         /// The title for a chart sheet. 
         /// </summary>
-        public const string SheetTitle = "_xlnm .Sheet_Title";
+        public const string SheetTitle = "_xlnm.Sheet_Title";
 
         /// <summary>
         /// Returns true only when name equals one of the eight constants above exactly. A string
