@@ -200,6 +200,7 @@ namespace Office.Spreadsheet {
 						&& ColorScale == null
 						&& DataBar == null
 						&& DifferentialStyleRecord == null
+						&& ConditionalFormatting == null
 						&& FormulaWithoutEqual == null
 						&& RowSpan == 1
 						&& ColumnSpan == 1
@@ -940,7 +941,7 @@ namespace Office.Spreadsheet {
 			}
 			if (this.Table != null && hasDefaultStyleRecord()) {
 				dr = this.Table.GetDifferentialStyleFor(this, pred);
-				if (dr != null && dr.Font != null) {
+				if (dr != null && pred(dr)) {
 					return dr;
 				}
 			}
@@ -1614,7 +1615,7 @@ namespace Office.Spreadsheet {
 						Value = null;
 					}
 					Expression = null;
-					if (_extraData != null && _extraData.FormulaWithoutEqual == null) {
+					if (_extraData != null && _extraData.FormulaWithoutEqual != null) {
 						_extraData.FormulaWithoutEqual = null;
 						ForgetExtraData();
 					}
@@ -2146,7 +2147,7 @@ namespace Office.Spreadsheet {
 				return 90 - o;
 			}
 			set {
-				StyleRecord r = new StyleRecord();
+				StyleRecord r = newStyleRecord();
 				if (value >= 0) {
 					r.TextRotation = value;
 				} else {
@@ -2172,7 +2173,7 @@ namespace Office.Spreadsheet {
 					Value = null;
 				}
 				Expression = null;
-				if (_extraData != null && _extraData.FormulaWithoutEqual == null) {
+				if (_extraData != null && _extraData.FormulaWithoutEqual != null) {
 					_extraData.FormulaWithoutEqual = null;
 					ForgetExtraData();
 				}
