@@ -20,7 +20,7 @@ namespace Office.Spreadsheet
             if (double.TryParse(formula, out d))
                 return new DoubleFormula(d);
 
-            if (formula.StartsWith("\"") & formula.EndsWith("\"")) // 引用符だった場合
+            if (formula.Length > 1 && formula.StartsWith("\"") & formula.EndsWith("\"")) // 引用符だった場合
             {
                 return new StringFormula(formula.Substring(1, formula.Length - 2));
             }

@@ -224,7 +224,7 @@ namespace Office.Spreadsheet
             double d;
             if (double.TryParse(formula, out d))
                 return d;
-            if (formula.StartsWith("\"") & formula.EndsWith("\""))
+            if (formula.Length > 1 && formula.StartsWith("\"") & formula.EndsWith("\""))
                 return formula.Substring(1, formula.Length - 2);
             ExpressionParser p = new ExpressionParser(cell.Worksheet, cell, false, CellReferenceMode.Dynamic);
             Expression exp = p.Expression(formula);
