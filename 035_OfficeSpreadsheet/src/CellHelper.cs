@@ -30,7 +30,7 @@ namespace Office.Spreadsheet {
       if (value is Range) {
         Range range = (Range)value;
         if (range.Surface == 1) {
-          return range.FirstCell;
+          return range.FirstCell.Value;
         }
 
         return Errors.ValueError;
