@@ -65,6 +65,8 @@ namespace Office.Spreadsheet.Chart
             get
             {
                 // Only non-empty cells are yielded, so blanks do not appear as entries.
+                if (invalidRange.Range == null)
+                    yield break;
                 foreach (var cell in invalidRange.Range.GetNonEmptyCells())
                     yield return cell.Value;
             }
