@@ -89,7 +89,7 @@ namespace Office.Spreadsheet
 					Views.Clear();
 					while (views.ReaderLocalName == "sheetView")
 					{
-						Views.Add(chartsheetContext.ReadElement<ChartsheetView>());
+						Views.Add(views.ReadElement<ChartsheetView>());
 					}
 				}
 
