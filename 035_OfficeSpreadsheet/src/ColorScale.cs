@@ -71,7 +71,7 @@ namespace Office.Spreadsheet
 
         public ColorScale Clone() 
         {
-            var colorScale = new ColorScale(Conditions, Colors);
+            var colorScale = new ColorScale(new ObservableCollection<ConditionalFormatValueObject>(Conditions), new ObservableCollection<SpreadsheetColor>(Colors));
             return(colorScale);
         }
     }
