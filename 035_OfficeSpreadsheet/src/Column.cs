@@ -316,9 +316,9 @@ namespace Office.Spreadsheet
         internal void WriteAttributes(WriteContext context)
         {
             double? width;
-			// A styled column is always written with a width of 8 characters, and its own
-			// CharacterWidth is not used.
-			if(this.StyleRecord != null)
+			// A styled column with no CharacterWidth of its own is written with a width of
+			// 8 characters.
+			if(this.StyleRecord != null && this.CharacterWidth == null)
 				width = 8;//this value is equal to Excel's default character width
             else
                 width = this.CharacterWidth;
