@@ -117,8 +117,8 @@ namespace Office.Spreadsheet
                     {
                         // Clamps the one-based bounds to the valid columns before they are turned
                         // into zero-based indexes.
-                        int min = Math.Max(context.GetInteger("min"), 1);
-                        int max = Math.Min(context.GetInteger("max"), MaxIndex + 1);
+                        int min = Math.Max(colContext.GetInteger("min"), 1);
+                        int max = Math.Min(colContext.GetInteger("max"), MaxIndex + 1);
 
                         for (int i = min; i <= max; i++)
                         {
