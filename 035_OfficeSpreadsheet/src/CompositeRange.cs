@@ -132,7 +132,7 @@ namespace Office.Spreadsheet
 
         internal override bool IsSingleCell
         {
-            get { return this.GetAllCells().Distinct().Take(2).Count() > 1; }
+            get { return this.GetAllCells().Distinct().Take(2).Count() == 1; }
         }
 
         /// <summary>
