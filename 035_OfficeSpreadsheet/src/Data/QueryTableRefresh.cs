@@ -85,12 +85,12 @@ namespace Office.Spreadsheet.Data {
 			c.SetOptionalInteger("minimumVersion", MinimumVersion, 0);
 			// queryTableFields is always written with its count, even when empty. Deleted fields
 			// are written only when there is at least one.
-			using(var f = context.Write("queryTableFields")) {
+			using(var f = c.Write("queryTableFields")) {
 				f.SetInteger("count", Fields.Count);
 				foreach(var field in Fields)
 					f.WriteElement(field);
 			}
-			if(DeletedFields.Count > 0) using(var d = context.Write("queryTableDeletedFields")) {
+			if(DeletedFields.Count > 0) using(var d = c.Write("queryTableDeletedFields")) {
 				d.SetInteger("count", DeletedFields.Count);
 				d.WriteElements(DeletedFields);
 			}
