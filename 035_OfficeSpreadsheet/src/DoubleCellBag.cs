@@ -165,7 +165,9 @@ namespace Office.Spreadsheet {
 
 		internal void AddCell(Cell cell) {
 			if (cell.IsVolatile) {
-				addVolatileCell(cell);
+				lock (VolatileCellLock) {
+					addVolatileCell(cell);
+				}
 			} else {
 				AddNonVolatileCell(cell);
 			}
