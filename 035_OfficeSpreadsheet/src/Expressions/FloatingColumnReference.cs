@@ -28,7 +28,7 @@ namespace Office.Spreadsheet.Expressions
 
 		internal override Column GetColumn(EvaluationContext context)
 		{
-			return _worksheet.Columns[context.Target.Column.Index + _offset];
+			return _worksheet.Columns[context.Target.Column.Index + context.Offset.Column + _offset];
 		}
 
 		/// <summary>

@@ -32,7 +32,7 @@ namespace Office.Spreadsheet.Expressions
 
 		internal override Row GetRow( EvaluationContext context )
 		{
-			return _worksheet.Rows[context.Target.Row.Index + _offset];
+			return _worksheet.Rows[context.Target.Row.Index + context.Offset.Row + _offset];
 		}
 		/// <summary>
 		/// The reference stays relative to its target, so offsetting returns the same instance.
