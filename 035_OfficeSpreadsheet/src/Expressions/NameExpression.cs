@@ -75,14 +75,16 @@ namespace Office.Spreadsheet.Expressions
 
 		protected override object GetObjectImp(EvaluationContext context)
 		{
-			if (_worksheet == null)
+			Worksheet worksheet = _worksheet ?? context.Worksheet;
+
+			if (worksheet == null)
 			{
 				throw new ErrorException(Errors.RefError);
 			}
 			
 			// A range on the sheet takes precedence. Only when none is found are the workbook's
 			// defined names searched.
-			Range range = _worksheet.GetRange(Name);
+			Range range = worksheet.GetRange(Name);
 
 			if (range is SingleCellRange)
 			{
@@ -91,11 +93,11 @@ namespace Office.Spreadsheet.Expressions
 			else if (range == null)
 			{
 				DefinedName formula = 
-					_worksheet.Workbook.DefinedNames.FirstOrDefault(n => n.Name == Name);
+					worksheet.Workbook.DefinedNames.FirstOrDefault(n => n.Name == Name);
 
 				if (formula != null)
 				{
-					ExpressionParser parser = new ExpressionParser(_worksheet, null, false,
+					ExpressionParser parser = new ExpressionParser(worksheet, null, false,
 						CellReferenceMode.Dynamic);
 
 					// The stored formula has no leading "=", but the parser expects one.
@@ -128,7 +130,12 @@ namespace Office.Spreadsheet.Expressions
 				// takes the column instead. A range that spans both gives #VALUE!.
 				if (range.ColumnSpan == 1)
 				{
-					return range.Worksheet[context.Target.Row.Index,
+					int row = context.Target.Row.Index;
+					if (row < range.TopLeft.Row.Index || row >= range.TopLeft.Row.Index + range.RowSpan)
+					{
+						return new CellError(Errors.ValueError);
+					}
+					return range.Worksheet[row,
 						range.TopLeft.Column.Index];
 				}
 				else if (range.RowSpan == 1)
@@ -162,7 +169,12 @@ namespace Office.Spreadsheet.Expressions
 
 				if (range.ColumnSpan == 1)
 				{
-					return range.Worksheet[context.Target.Row.Index,
+					int row = context.Target.Row.Index;
+					if (row < range.TopLeft.Row.Index || row >= range.TopLeft.Row.Index + range.RowSpan)
+					{
+						return Errors.ValueError;
+					}
+					return range.Worksheet[row,
 						range.TopLeft.Column.Index].Value;
 				}
 				else if (range.RowSpan == 1)
