@@ -82,6 +82,13 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void PercentFormula_Transposed_KeepsItsPercent()
+        {
+            Expressions.Expression fifty = new Expressions.PercentExpression(new Expressions.DoubleConstantExpression("50", 50)).Transposed(null);
+            Assert.Equal(0.5, fifty.GetValue(null));
+        }
+
+        [Fact]
         public void InlineString_IsWrittenBackWithItsText()
         {
             RichTextParagraph paragraph = Reader("<is xmlns=\"" + MainNs + "\"><t>plain</t></is>").ReadElementAs<RichTextParagraph>("is");

@@ -16,7 +16,7 @@ namespace Office.Spreadsheet.Expressions
 
         internal override Expression Transposed(Cell target)
         {
-            return Inner.Transposed(target);
+            return new PercentExpression(Inner.Transposed(target));
         }
 
         protected override object GetObjectImp(EvaluationContext context)
