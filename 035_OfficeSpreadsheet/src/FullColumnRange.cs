@@ -172,7 +172,7 @@ namespace Office.Spreadsheet {
 					if (cell.Borders == null) {
 						cell.Borders = new Borders ();
 					}
-					if (cell.Row.Index != 0 && cell.Borders.Top != null && cell.Row.Borders != null) {
+					if (cell.Row.Index != 0 && (cell.Borders.Top != null || cell.Row.Borders != null)) {
 						cell.SetBorder (border, BorderType.TopEdge);
 					}
 					if (cell.Row.Index != 1048575 && 
