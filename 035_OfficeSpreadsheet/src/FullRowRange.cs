@@ -293,7 +293,7 @@ namespace Office.Spreadsheet
                         if (cell.Row.Index == firstRow.Index + RowSpan - 1)
                             return Worksheet[firstRow.Index, 0];
                         else
-                            return Worksheet[firstRow.Index, cell.Column.Index + 1];
+                            return Worksheet[cell.Row.Index + 1, 0];
                     else
                         return Worksheet[cell.Row.Index, cell.Column.Index + 1];
                 case CellNavigationDirection.Backward:
@@ -301,7 +301,7 @@ namespace Office.Spreadsheet
                         if (cell.Row.Index == firstRow.Index)
                             return Worksheet[firstRow.Index + RowSpan - 1, 0];
                         else
-                            return Worksheet[firstRow.Index, cell.Column.Index - 1];
+                            return Worksheet[cell.Row.Index - 1, ColumnSpan];
                     else
                         return Worksheet[cell.Row.Index, cell.Column.Index - 1];
                 default:
