@@ -260,6 +260,10 @@ namespace Office.Spreadsheet.Internals
 
 			if (newFirst != null || newLast != null)
 			{
+				if (newFirst == null)
+					newFirst = this.First;
+				if (newLast == null)
+					newLast = this.Last;
 				var tempParent = this.Parent;
 				// Update group;
 				Die();
