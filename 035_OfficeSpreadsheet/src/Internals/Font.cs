@@ -58,7 +58,7 @@ namespace Office.Spreadsheet.Internals
                 return false;
             }
 
-            if (f.FontFamily != FontFamily)
+            if (!object.Equals(f.FontFamily, FontFamily))
             {
                 return false;
             }
