@@ -82,7 +82,7 @@ namespace Office.Spreadsheet
             double d1 = CellHelper.DoubleValue(value);
             double d2 = CellHelper.DoubleValue(minimun);
             double d3 = CellHelper.DoubleValue(maximum);
-            return (d1 >= d2 && d1 < d3);
+            return (d1 >= d2 && d1 <= d3);
         }
         /// <summary>
         /// Returns true for the same reference or two nulls, and false when only one is null. Two
