@@ -33,7 +33,10 @@ namespace Office.Spreadsheet
                     using (Stream stream = context.OpenRelatedStream(id))
                     {
                         data = new byte[stream.Length];
-                        stream.Read(data, 0, data.Length);
+                        int offset = 0;
+                        int read;
+                        while (offset < data.Length && (read = stream.Read(data, offset, data.Length - offset)) > 0)
+                            offset += read;
                     }
                 }
             }

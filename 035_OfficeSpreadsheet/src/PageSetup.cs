@@ -294,7 +294,11 @@ namespace Office.Spreadsheet {
                         // The buffer is sized from the stream's total length, so the related
                         // stream must report a length.
                         data = new byte[stream.Length];
-                        stream.Read(data, 0, data.Length);
+                        int offset = 0;
+                        int read;
+                        while (offset < data.Length && (read = stream.Read(data, offset, data.Length - offset)) > 0) {
+                            offset += read;
+                        }
                     }
                 }
                 _paperSize = (PaperSize) pageSetupContext.GetOptionalInteger("paperSize", 1);
