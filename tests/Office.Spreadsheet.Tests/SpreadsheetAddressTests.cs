@@ -54,6 +54,23 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void A1_LowerCaseColumnI_IsReadUnderTurkishCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("tr-TR");
+            try
+            {
+                CellAddress address;
+                Assert.True(CellNamingConventions.A1NamingConvention.TryParse("i3", out address));
+                Assert.Equal(new CellAddress(2, 8), address);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void R1C1_ParsesAbsoluteReference()
         {
             CellReferenceToken token = CellNamingConventions.R1C1NamingConvention.ParseCellReference("R3C2");

@@ -58,7 +58,7 @@ namespace Office.Spreadsheet.Parsing
                 return false;
             }
             // Upper-casing makes the letters case-insensitive.
-            s = s.ToUpper();
+            s = s.ToUpperInvariant();
 
             if (string.IsNullOrEmpty(s))
             {
@@ -200,6 +200,11 @@ namespace Office.Spreadsheet.Parsing
                         if (parser.NextIs(TokenId.Numeric))
                         {
                             int rowIndex = parser.ReadInteger() - 1;
+                            if (rowIndex < 0)
+                            {
+                                parser.CurrentToken = start;
+                                return null;
+                            }
                             return new CellReferenceToken(rowIndex, colLock, index, rowLock);
                         }
                         // 列のレンジ参照になる
@@ -230,6 +235,11 @@ namespace Office.Spreadsheet.Parsing
                         bool lock2 = parser.Has(TokenId.Dollar);
                         d = (double)parser.Numeric().Value;
                         int index2 = ((int)d) - 1;
+                        if (index1 < 0 || index2 < 0)
+                        {
+                            parser.CurrentToken = start;
+                            return null;
+                        }
                         return new RowReferenceToken(index1, rowLock, index2, lock2);
                     }
             }
