@@ -26,7 +26,7 @@ namespace Office.Spreadsheet.Parsing
     /// </summary>
     protected string WorksheetsText
     {
-      get { return _worksheets.Concat(ww => ww.SafeName, ":"); }
+      get { return _worksheets.Count < 3 ? _worksheets.Concat(ww => ww.SafeName, ":") : _worksheets[0].SafeName + ":" + _worksheets[_worksheets.Count - 1].SafeName; }
     }
   }
 }
