@@ -14,7 +14,7 @@ namespace Office.Spreadsheet {
         public PartialRowOrColumnRange(Worksheet worksheet, CellAddress topLeft, int length, RowOrColumn direction) {
             this.worksheet = worksheet;
             this.topLeft = topLeft;
-            this.Index = topLeft.Row;
+            this.Index = direction == RowOrColumn.Column ? topLeft.Column : topLeft.Row;
             for (int i = 0; i < length; i++) {
                 if (direction == RowOrColumn.Column)
                     Cells.Add(worksheet[topLeft + new CellRelativeAddress(i, 0)]);
