@@ -91,6 +91,23 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void PivotNumber_SavedUnderADecimalCommaCulture_KeepsAPoint()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                PivotTableNumber number = new PivotTableNumber();
+                number.ReadXml(Reader("<n xmlns=\"" + MainNs + "\" v=\"1.5\"/>"));
+                Assert.Equal("1.5", (string)XElement.Parse(Write(number.WriteXml)).Attribute("v"));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void StandardFormats_MapBuiltInIds()
         {
             Assert.Equal(0, StandardFormats.GetFormatId("General"));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Office.Core.Serialization;
 using Office.Spreadsheet.Data;
 
@@ -63,7 +64,7 @@ namespace Office.Spreadsheet.PivotTable
             {
                 // The value is written through a string conversion, while the other attributes use
                 // typed setters.
-                c.SetString("v", _v.ToString());
+                c.SetString("v", _v.ToString("R", CultureInfo.InvariantCulture));
                 c.SetOptionalBoolean("u", _u);
                 c.SetOptionalBoolean("f", _f);
                 c.SetOptionalString("c", _c);
