@@ -359,7 +359,7 @@ namespace Office.Spreadsheet {
                 if (this._height != null) {
                     // Written only when the height is fixed; it is converted from pixels to
                     // points, the unit the file uses.
-                    x.SetDouble("ht", PointsToPixelConverter.ToPoint(this.ActualHeight));
+                    x.SetDouble("ht", PointsToPixelConverter.ToPoint(this._height.Value));
                 }
                 // A fixed height always counts as custom in the file, even when the flag itself is
                 // false.
