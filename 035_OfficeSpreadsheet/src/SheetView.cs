@@ -156,7 +156,7 @@ namespace Office.Spreadsheet
         {
             get
             {
-                if (this.ZoomScale == 0)
+                if (this._zoomScaleNormal == 0)
                     return this.ZoomScale;
 
                 return this._zoomScaleNormal;
@@ -456,7 +456,7 @@ namespace Office.Spreadsheet
 
                 writer.SetOptionalEnum<SheetViewType>("view", this._viewType, SheetViewType.Normal);
                 writer.SetOptionalInteger("zoomScale", this.ZoomScale, 100);
-                writer.SetOptionalInteger("zoomScaleNormal", this.ZoomScaleNormal, 0);
+                writer.SetOptionalInteger("zoomScaleNormal", this._zoomScaleNormal, 0);
                 writer.SetOptionalInteger("zoomScaleSheetLayoutView", this._zoomScaleSheetLayoutView, 0);
                 writer.SetOptionalInteger("zoomScalePageLayoutView", this._zoomScalePageLayoutView, 0);
                 // Always written, although reading treats it as optional with default 0.
@@ -517,7 +517,7 @@ namespace Office.Spreadsheet
         private InternalSelection _bottomLeftSelection;
         private InternalSelection _bottomRightSelection;
         private bool _defaultGridColor = true;
-        private bool _showOutlineSymbols;
+        private bool _showOutlineSymbols = true;
         private Pane _pane;
         private PivotSelection _pivotSelection;
         #endregion

@@ -67,6 +67,19 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void SheetView_NewIsSavedWithOutlineSymbolsShown_ReadZoomIsTheNormalZoom()
+        {
+            StringWriter text = new StringWriter();
+            using (XmlTextWriter writer = new XmlTextWriter(text))
+                ((IOfficeXmlSerializable)new SheetView(null)).WriteXml(new WriteContext(new XmlNamespace(null, MainNs, false), writer, null));
+            Assert.DoesNotContain("showOutlineSymbols", text.ToString());
+
+            SheetView view = new SheetView(null);
+            ((IOfficeXmlSerializable)view).ReadXml(Reader("<sheetView xmlns=\"" + MainNs + "\" zoomScale=\"150\" workbookViewId=\"0\"/>"));
+            Assert.Equal(150, view.ZoomScaleNormal);
+        }
+
+        [Fact]
         public void SumAndMax_OverARangeAndACell_TakeTheirNumbersAndSkipTheirText()
         {
             object[] range = { new ValueCell(1.0), new ValueCell("x"), new ValueCell(2.0) };
