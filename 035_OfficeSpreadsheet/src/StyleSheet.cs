@@ -248,7 +248,7 @@ namespace Office.Spreadsheet
 							    sr.Parent = cellStyleXfs[c1.GetInteger("xfId")];
 							}
 
-							sr.ReadXml(c);
+							sr.ReadXml(c1);
 							_styleRecords.Add(sr);
 							first = false;
 						}
