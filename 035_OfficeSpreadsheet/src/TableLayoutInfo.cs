@@ -35,10 +35,10 @@ namespace Office.Spreadsheet {
             // Wraps predicate so absent elements or elements without a style record never match.
             Predicate<TableStyleElement> prediate = r => r != null && r.StyleRecord != null && predicate(r.StyleRecord);
             var relativeAddress = cell - Range.TopLeft;
-            // Corner checks use row 0 of the range and do not look at HeaderRowCount.
-            if (prediate(Style.FirstHeaderCell) && relativeAddress.Equals(new CellRelativeAddress(0, 0)))
+            // Corner checks use row 0 of the range and apply only when HeaderRowCount is above zero.
+            if (HeaderRowCount > 0 && prediate(Style.FirstHeaderCell) && relativeAddress.Equals(new CellRelativeAddress(0, 0)))
                 return Style.FirstHeaderCell;
-            else if (prediate(Style.LastHeaderCell) && relativeAddress.Equals(new CellRelativeAddress(0, Range.ColumnSpan - 1)))
+            else if (HeaderRowCount > 0 && prediate(Style.LastHeaderCell) && relativeAddress.Equals(new CellRelativeAddress(0, Range.ColumnSpan - 1)))
                 return Style.LastHeaderCell;
             else {
                 var topleft = Range.TopLeft;
