@@ -59,7 +59,7 @@ namespace Office.Spreadsheet
 	                // TimeSpan.Days truncates toward zero. A date 6.9 days ago gives 6 and
 	                // matches; one exactly 7 days ago gives 7 and does not.
 	                int days = -(dt - DateTime.Now).Days;
-	                return days < 7 && days >= 0;
+	                return days < 7 && days >= 0 && dt.Date <= DateTime.Today;
 	                
 				case TimePeriod.Today:
 					// Only the date part is compared, so the time of day is ignored.
@@ -116,12 +116,12 @@ namespace Office.Spreadsheet
 
         /// <summary>
         /// DayOfWeek counts Sunday as 0, so a Wednesday (3) steps back 3 days. The time of day is
-        /// kept.
+        /// dropped.
         /// </summary>
         private static DateTime FirstDay(DateTime thisWeek)
         {
             int i = (int) thisWeek.DayOfWeek;
-            return thisWeek.AddDays(- i);
+            return thisWeek.Date.AddDays(- i);
         }
     }
 }
