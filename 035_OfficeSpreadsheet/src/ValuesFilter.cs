@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Office.Core.Serialization;
@@ -46,19 +47,19 @@ namespace Office.Spreadsheet {
 
         internal override bool GetValue(Cell cell) {
             var val = cell.Value;
-            // A cell with no value always passes.
+            // A cell with no value passes only when blanks are included.
             if (val == null)
-                return true;
+                return Blank;
             if (val is String)
                 return Filters.Contains(val.ToString());
             // Numbers are compared through double.ToString, so the stored strings must match that
             // text exactly.
             if (val is double)
-                return Filters.Contains(val.ToString());
+                return Filters.Contains(((double)val).ToString(CultureInfo.InvariantCulture));
             // Dates are turned into the workbook's serial number and compared as its text.
             if (val is DateTime) {
                 double dateTimeVal = cell.Worksheet.Workbook.DateTimeToDouble((DateTime)val);
-                return Filters.Contains(dateTimeVal.ToString());
+                return Filters.Contains(dateTimeVal.ToString(CultureInfo.InvariantCulture));
             }
 
             // Any other value type throws.
