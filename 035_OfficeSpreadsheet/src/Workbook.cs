@@ -456,7 +456,7 @@ namespace Office.Spreadsheet
 					notifyPropertyChanged("FontFamily");
 					// Column widths depend on MaximumDigitWidth, whose cache was just cleared, so
 					// every column is told to re-measure.
-					foreach (Worksheet ws in Sheets)
+					foreach (Worksheet ws in Sheets.OfType<Worksheet>())
 					{
 						foreach (Column col in ws.Columns)
 						{
@@ -666,6 +666,8 @@ namespace Office.Spreadsheet
 					var impossibleName = name.Substring(beginImposibleName + 1, endImposibleName - beginImposibleName - 1);
 					var after = name.Substring(endImposibleName + 1, name.Length - endImposibleName - 1);
 					var link = getExternalLink(before + impossibleName);
+					if (link == null)
+						return null;
 					return link.ExternalBook.GetWorksheet(after);
 				}
 			}
@@ -727,7 +729,7 @@ namespace Office.Spreadsheet
 			// are invalidated.
 			if (e.PropertyName == "FontScheme")
 			{
-				foreach (Worksheet ws in Sheets)
+				foreach (Worksheet ws in Sheets.OfType<Worksheet>())
 				{
 					foreach (Cell cell in ws.NonVolatileCells)
 					{
