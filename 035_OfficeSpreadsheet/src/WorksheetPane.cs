@@ -355,7 +355,8 @@ namespace Office.Spreadsheet {
 				break;
 			case System.Collections.Specialized.NotifyCollectionChangedAction.Reset:
 				recompute( true );
-				computeCells( Left, Top );
+				Cells.Clear();
+				computeCells( Right - 1, Bottom - 1 );
 				break;
 			case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
 				throw new NotSupportedException();
