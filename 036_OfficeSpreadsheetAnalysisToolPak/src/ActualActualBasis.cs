@@ -22,7 +22,7 @@ namespace Office.Spreadsheet.AnalysisToolPak
         {
             if (d1 < d2)
                 return -YearDifference(d2, d1);
-            bool addYearOverflow = d2.AddYears(1) < d2;
+            bool addYearOverflow = d2.AddYears(1) < d1;
             if (!addYearOverflow)
             {
                 // Divides by 366 when d2 falls in a leap year before March, or d1 falls in a leap
@@ -32,7 +32,7 @@ namespace Office.Spreadsheet.AnalysisToolPak
             int t = d1.Year + 1 - d2.Year;
             DateTime d = new DateTime(d2.Year, 1, 1);
             DateTime d3 = new DateTime(d1.Year, 1, 1);
-            var days = (d3 - d).Days - 365 * (d1.Year + 1 - d2.Year);
+            var days = (d3 - d).Days + DaysInYear(d1) - 365 * (d1.Year + 1 - d2.Year);
             double b = 365d + (double)days / (double)t;
             return (d1 - d2).Days / b;
         }

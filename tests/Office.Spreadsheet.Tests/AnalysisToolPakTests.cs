@@ -25,6 +25,12 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void YearFrac_ActualActualOverSeveralYears_UsesTheAverageYear()
+        {
+            Assert.Equal(3.496235, AnalysisToolPak.DateFunctions.YearFrac(new System.DateTime(2000, 1, 1), new System.DateTime(2003, 7, 1), DateBasisType.ActualActual), 6);
+        }
+
+        [Fact]
         public void Erf_UsesTheStandardAddInErrorFunction()
         {
             Assert.Equal(0.7079289, (double)EngineeringFunctions.Erf(0.745, double.NaN), 6);
