@@ -183,8 +183,8 @@ class Bessel
     private const double BIGNI = 1.0e-10;
     public static double BesselJ(double x, int n)
     {
-        // Returns 0 for every order at x = 0, including order 0.
-        if (x == 0)
+        // Returns 0 for every nonzero order at x = 0; order 0 is handled by BesselJ0.
+        if (x == 0 && n != 0)
             return 0;
 
         if (n == 0)

@@ -31,6 +31,12 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void BesselJ_OfOrderZeroAtZero_IsOne()
+        {
+            Assert.Equal(1, (double)EngineeringFunctions.BesselJ(0, 0), 6);
+        }
+
+        [Fact]
         public void Erf_UsesTheStandardAddInErrorFunction()
         {
             Assert.Equal(0.7079289, (double)EngineeringFunctions.Erf(0.745, double.NaN), 6);
