@@ -31,6 +31,12 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void YearFrac_European360_CountsThe31stAs30()
+        {
+            Assert.Equal(60 / 360d, AnalysisToolPak.DateFunctions.YearFrac(new System.DateTime(2024, 1, 31), new System.DateTime(2024, 3, 30), DateBasisType.European360), 9);
+        }
+
+        [Fact]
         public void BesselJ_OfOrderZeroAtZero_IsOne()
         {
             Assert.Equal(1, (double)EngineeringFunctions.BesselJ(0, 0), 6);
