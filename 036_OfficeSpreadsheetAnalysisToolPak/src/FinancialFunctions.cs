@@ -65,7 +65,7 @@ namespace Office.Spreadsheet.AnalysisToolPak
         {
             var d = maturity;
             var i = 12*(maturity.Year - settlement.Year) + maturity.Month - settlement.Month;
-            d = d.AddMonths(i);
+            d = d.AddMonths(-i);
             var endOfMonth = true;
             if (endOfMonth && maturity.Day == DateTime.DaysInMonth(maturity.Year, maturity.Month))
             {
@@ -178,7 +178,7 @@ namespace Office.Spreadsheet.AnalysisToolPak
         {
             if (per < 1 || per >= nper + 1) //nper + 1, because per may be equal to nper as the upper limit
                 return Errors.NumError;
-            return LoanFunctions.InterestPayment(rate, per, nper, pv, fv, type);
+            return LoanFunctions.Payment(rate, nper, pv, fv, type) - LoanFunctions.InterestPayment(rate, per, nper, pv, fv, type);
         }
 
         public static object PriceDisc(DateTime settlement, DateTime maturity,

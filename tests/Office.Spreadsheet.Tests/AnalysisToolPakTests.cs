@@ -25,6 +25,18 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void PPmt_IsThePrincipalPartOfThePayment()
+        {
+            Assert.Equal(-75.62, (double)FinancialFunctions.PPmt(0.1 / 12, 1, 24, 2000, 0, PaymentType.EndOfPeriod), 2);
+        }
+
+        [Fact]
+        public void CoupNum_SettlementBeforeAClampedCouponDay_CountsThatCoupon()
+        {
+            Assert.Equal(2, FinancialFunctions.COUPNUM(new System.DateTime(2024, 2, 28), new System.DateTime(2024, 8, 30), Frequency.SemiAnnual, DateBasisType.Nasd30360));
+        }
+
+        [Fact]
         public void YearFrac_ActualActualOverSeveralYears_UsesTheAverageYear()
         {
             Assert.Equal(3.496235, AnalysisToolPak.DateFunctions.YearFrac(new System.DateTime(2000, 1, 1), new System.DateTime(2003, 7, 1), DateBasisType.ActualActual), 6);
