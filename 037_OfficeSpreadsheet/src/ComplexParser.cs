@@ -46,6 +46,7 @@ namespace Office.Spreadsheet
                 }
 
                 this.text = sb.ToString();
+                this.position = 0;
                 // GetInverted returns a sign factor of +1 or -1 and consumes the sign if present.
                 double num1 = GetInverted();
                 double num2 = GetNumber();
