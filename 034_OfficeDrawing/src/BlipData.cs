@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Packaging;
 using System.Windows.Media.Imaging;
+using Office.Core;
 using Office.Core.Serialization;
 
 namespace Office.Drawing
@@ -49,14 +50,7 @@ namespace Office.Drawing
 				stream.Position = 0;
 				this._extension = extension;
 				this._rawData = new byte[stream.Length];
-				int read = 0;
-				while (read < this._rawData.Length)
-				{
-					int n = stream.Read(this._rawData, read, this._rawData.Length - read);
-					if (n <= 0)
-						break;
-					read += n;
-				}
+				StreamUtilities.ReadFully(stream, this._rawData);
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System.IO;
+using Office.Core;
 using Office.Core.Serialization;
 
 namespace Office.Spreadsheet
@@ -33,10 +34,7 @@ namespace Office.Spreadsheet
                     using (Stream stream = context.OpenRelatedStream(id))
                     {
                         data = new byte[stream.Length];
-                        int offset = 0;
-                        int read;
-                        while (offset < data.Length && (read = stream.Read(data, offset, data.Length - offset)) > 0)
-                            offset += read;
+                        StreamUtilities.ReadFully(stream, data);
                     }
                 }
             }

@@ -294,11 +294,7 @@ namespace Office.Spreadsheet {
                         // The buffer is sized from the stream's total length, so the related
                         // stream must report a length.
                         data = new byte[stream.Length];
-                        int offset = 0;
-                        int read;
-                        while (offset < data.Length && (read = stream.Read(data, offset, data.Length - offset)) > 0) {
-                            offset += read;
-                        }
+                        StreamUtilities.ReadFully(stream, data);
                     }
                 }
                 _paperSize = (PaperSize) pageSetupContext.GetOptionalInteger("paperSize", 1);

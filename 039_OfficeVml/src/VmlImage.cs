@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Windows.Media.Imaging;
+using Office.Core;
 
 using PackagePart = System.IO.Packaging.PackagePart;
 using PackageRelationship = System.IO.Packaging.PackageRelationship;
@@ -55,7 +56,7 @@ namespace Office.Vml
 				case ".wmf":
 					stream.Position = 0;
 					byte[] data = new byte[stream.Length];
-					for (int offset = 0, read; offset < data.Length && (read = stream.Read(data, offset, data.Length - offset)) > 0; offset += read) { }
+					StreamUtilities.ReadFully(stream, data);
 					return new VmlImage(data, ext, part.ContentType);
 				default:
 					break;
@@ -65,7 +66,7 @@ namespace Office.Vml
             byte[] buf = new byte[stream.Length];
             // The stream is rewound after the bytes are copied because the decoder reads from the
             // current position.
-            for (int offset = 0, read; offset < buf.Length && (read = stream.Read(buf, offset, buf.Length - offset)) > 0; offset += read) { }
+            StreamUtilities.ReadFully(stream, buf);
             stream.Position = 0;
 			var img = new VmlImage(buf, ext, part.ContentType);
 			// A failed decode is swallowed. The image then keeps only its raw bytes, and Write

@@ -1,5 +1,6 @@
 using System;
 using System.IO.Packaging;
+using Office.Core;
 using Office.Core.Serialization;
 
 namespace Office.Drawing.Media
@@ -30,9 +31,7 @@ namespace Office.Drawing.Media
 				using (var stream = audioPart.GetStream())
 				{
 					data = new byte[stream.Length];
-					int offset = 0, read;
-					while (offset < data.Length && (read = stream.Read(data, offset, data.Length - offset)) > 0)
-						offset += read;
+					StreamUtilities.ReadFully(stream, data);
 				}
 
 				_name = r.GetOptionalString("name");
@@ -72,9 +71,7 @@ namespace Office.Drawing.Media
 				using (var stream = audioPart.GetStream())
 				{
 					data = new byte[stream.Length];
-					int offset = 0, read;
-					while (offset < data.Length && (read = stream.Read(data, offset, data.Length - offset)) > 0)
-						offset += read;
+					StreamUtilities.ReadFully(stream, data);
 				}
 
 				_name = r.GetOptionalString("name");

@@ -1,5 +1,6 @@
 using System;
 using System.IO.Packaging;
+using Office.Core;
 using Office.Core.Serialization;
 using Office.Vml.Serialization;
 
@@ -41,9 +42,7 @@ namespace Office.Vml.Drawing
                     using (var stream = part.GetStream())
                     {
                         _data = new byte[stream.Length];
-                        int offset = 0, read;
-                        while (offset < _data.Length && (read = stream.Read(_data, offset, _data.Length - offset)) > 0)
-                            offset += read;
+                        StreamUtilities.ReadFully(stream, _data);
                     }
                 }
 
