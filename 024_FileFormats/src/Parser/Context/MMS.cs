@@ -424,7 +424,7 @@ namespace Parser.Context
         {
             get {
                 if (_DateEntries == null)
-                    _DateEntries = new Dictionary<string, string> {{"Date", "Date"}, {"DateSent", "DateSent"}, {"NetworkDate", "NetworkDate"}, {"DateCreated", "DateCreated"}, {"DateModified", "DateModified"}, {"DateReceived", "DateReceived"}};
+                    _DateEntries = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase) {{"Date", "Date"}, {"DateSent", "DateSent"}, {"NetworkDate", "NetworkDate"}, {"DateCreated", "DateCreated"}, {"DateModified", "DateModified"}, {"DateReceived", "DateReceived"}};
 
                 return _DateEntries;
             }
@@ -451,7 +451,7 @@ namespace Parser.Context
         {
             get {
                 if (_ContactListEntries == null)
-                    _ContactListEntries = new Dictionary<string, string> {{"From", "From"}, {"To", "To"}, {"Cc", "Cc"}, {"Bcc", "Bcc"}, {"ReplyTo", "ReplyTo"}};
+                    _ContactListEntries = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase) {{"From", "From"}, {"To", "To"}, {"Cc", "Cc"}, {"Bcc", "Bcc"}, {"ReplyTo", "ReplyTo"}};
 
                 return _ContactListEntries;
             }
@@ -684,9 +684,9 @@ namespace Parser.Context
                     date = date + gmt;
                 }
 
-                // entryType here has the exact casing of the key found in the file, so the
-                // DateEntries key is matched ignoring case.
-                mmsDataInfo.SetNestedProperty(DateEntries.First(e => string.Equals(e.Key, entryType, StringComparison.OrdinalIgnoreCase)).Value, date);
+                // entryType here has the exact casing of the key found in the file; DateEntries
+                // matches its keys ignoring case.
+                mmsDataInfo.SetNestedProperty(DateEntries[entryType], date);
             }
         }
 
@@ -702,13 +702,12 @@ namespace Parser.Context
                     }
                 }
 
-                // The ContactListEntries key is also matched ignoring case. Each
+                // ContactListEntries also matches its keys ignoring case. Each
                 // list is created the first time a contact is added to it.
-                var listName = ContactListEntries.First(e => string.Equals(e.Key, entryType, StringComparison.OrdinalIgnoreCase)).Value;
-                var ctcLstProp = mmsDataInfo.GetNestedProperty(listName) as IList<Contact>;
+                var ctcLstProp = mmsDataInfo.GetNestedProperty(ContactListEntries[entryType]) as IList<Contact>;
                 if (ctcLstProp == null) {
                     ctcLstProp = new List<Contact>();
-                    mmsDataInfo.SetNestedProperty(listName, ctcLstProp);
+                    mmsDataInfo.SetNestedProperty(ContactListEntries[entryType], ctcLstProp);
                 }
 
                 ctcLstProp.Add(contact);
