@@ -191,7 +191,7 @@ namespace Components.PropertiesView
 					{
 						//If we want to change the display name of a category to a name which is already used by another one,
 						//we have to do nothing (this category is already correctly displayed and updated)
-						PropertyEnumerator destCategoryPropertyEnumerator = GetCategoryEnumerator(!string.IsNullOrEmpty(property.Category) ? property.Category : DEFAULT_CATEGORY);
+						PropertyEnumerator destCategoryPropertyEnumerator = GetCategoryEnumerator(GetCategoryName(property));
 						if (destCategoryPropertyEnumerator != null && GetPropertyEnumerator(destCategoryPropertyEnumerator, property.Name) != null)
 						{
 							RemoveProperty(property);
@@ -220,7 +220,7 @@ namespace Components.PropertiesView
 
 					if (parent.Property != null)
 					{
-						if (parent.Property.DisplayName != (!string.IsNullOrEmpty(property.Category) ? property.Category : DEFAULT_CATEGORY))
+						if (parent.Property.DisplayName != GetCategoryName(property))
 						{
 							RemoveProperty(property);
 							AddProperty(property);
@@ -306,11 +306,17 @@ namespace Components.PropertiesView
 			_propertyGrid.EndUpdate();
 		}
 
+		/// <summary>
+		/// A property with no category, null or empty, goes to the default category.
+		/// </summary>
+		private static string GetCategoryName(Property property)
+		{
+			return !string.IsNullOrEmpty(property.Category) ? property.Category : DEFAULT_CATEGORY;
+		}
+
 		private void AddProperty(Property property)
 		{
-			string category = !string.IsNullOrEmpty(property.Category) ? property.Category : DEFAULT_CATEGORY;
-
-			PropertyEnumerator categoryEnumerator = GetOrCreateCategoryEnumerator(category);
+			PropertyEnumerator categoryEnumerator = GetOrCreateCategoryEnumerator(GetCategoryName(property));
 			PropertyEnumerator enumerator = categoryEnumerator.GetVisibleSiblingEnumerator();
 
 			AddValue(property, enumerator);
