@@ -36,6 +36,26 @@ namespace Office.Spreadsheet.Tests
             public int RowIndex { get { return 0; } }
         }
 
+        /// <summary>
+        /// A range of one column of cells, as the formula engine hands a reference to a function.
+        /// </summary>
+        private class ColumnRange : IRange
+        {
+            private readonly ICell[] _cells;
+            public ColumnRange(params object[] values) { _cells = System.Array.ConvertAll(values, v => (ICell)new ValueCell(v)); }
+            public IEnumerable<ICell> GetNonEmptyCells() { return _cells; }
+            public ICell FirstCell { get { return _cells[0]; } }
+            public int ColumnSpan { get { return 1; } }
+            public int RowSpan { get { return _cells.Length; } }
+            public ICell this[int row, int column] { get { return _cells[row]; } }
+            public int RowIndex { get { return 0; } }
+            public int ColumnIndex { get { return 0; } }
+            public int Areas { get { return 1; } }
+            public IWorksheet Worksheet { get { return null; } }
+            public IRange GetRowRange(int index) { return null; }
+            public IRange GetColumnRange(int index) { return this; }
+        }
+
         private class Probe : AddInFunction
         {
             public Probe(string name, System.Type type) : base(type.GetMethod(name), null) { }
@@ -85,6 +105,18 @@ namespace Office.Spreadsheet.Tests
             object[] range = { new ValueCell(1.0), new ValueCell("x"), new ValueCell(2.0) };
             Assert.Equal(7.0, new Probe("Sum", typeof(MathFunctions)).Call(range, new ValueCell(4.0)));
             Assert.Equal(4.0, new Probe("Max", typeof(StatisticalFunctions)).Call(range, new ValueCell(4.0)));
+        }
+
+        [Fact]
+        public void Median_OverARangeHoldingTrue_TakesOnlyItsNumbers()
+        {
+            Assert.Equal(2.0, new Probe("Median", typeof(StatisticalFunctions)).Call(new ColumnRange(1.0, true, 3.0)));
+        }
+
+        [Fact]
+        public void ImSum_OfTextThatIsNoComplexNumber_GivesTheConversionError()
+        {
+            Assert.Equal(Errors.NumError, new Probe("ImSum", typeof(AnalysisToolPak.EngineeringFunctions)).Call("abc"));
         }
 
         [Fact]

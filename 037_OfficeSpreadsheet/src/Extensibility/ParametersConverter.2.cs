@@ -251,8 +251,8 @@ namespace Office.Spreadsheet.Extensibility
         }
 
         /// <summary>
-        /// A single range argument is flattened to its non-empty numeric cells, skipping text and
-        /// nulls; the first Error cell aborts the call.
+        /// A single range argument is flattened to its non-empty numeric cells, skipping text,
+        /// booleans and nulls; the first Error cell aborts the call.
         /// </summary>
         static object[] toDoubleArray( object[] args, IWorksheet worksheet, ref Error error, Boolean useBooleans )
         {
@@ -267,7 +267,7 @@ namespace Office.Spreadsheet.Extensibility
                         error = (Error) cell.Value;
                         return null;
                     }
-                    if ( !( cell.Value is String ) && cell.Value != null )
+                    if ( !( cell.Value is String ) && !( cell.Value is bool ) && cell.Value != null )
                         list.Add( toDouble( cell.Value ) );
                 }
                 var city = new double[list.Count];
@@ -335,8 +335,8 @@ namespace Office.Spreadsheet.Extensibility
                         var conversionData = new ConversionData( workbook, worksheet, obj, typeof( T ) );
                         converter.Convert( conversionData );
                         object convertedArg = resultOf( conversionData );
-                        // This only checks the incoming error; conversion errors are not copied
-                        // out here.
+                        // Conversion errors are copied out and end the call.
+                        error = conversionData.Error;
                         if ( error != null )
                             return null;
                         if ( !conversionData.Ignore )
@@ -351,6 +351,7 @@ namespace Office.Spreadsheet.Extensibility
                     object convertedArg = resultOf( conversionData );
                     if ( !conversionData.Ignore )
                     {
+                        error = conversionData.Error;
                         if ( error != null )
                             return null;
                         // Values still not of type T throw, except Missing, which is dropped.
