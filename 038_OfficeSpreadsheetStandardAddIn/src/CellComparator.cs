@@ -19,12 +19,12 @@ namespace Office.Spreadsheet.StandardAddIn {
                 return CompareValues(v1, (double)(int)v2);
             // An empty value is read as 0 against a number and as the empty string otherwise.
             if (v1 == null) {
-                if (v2 is double)
+                if (v2 is double || v2 is DateTime)
                     return CompareValues((double)0, v2);
                 v1 = "";
             }
             if (v2 == null) {
-                if (v1 is double)
+                if (v1 is double || v1 is DateTime)
                     return CompareValues(v1, (double)0);
                 v2 = "";
             }
