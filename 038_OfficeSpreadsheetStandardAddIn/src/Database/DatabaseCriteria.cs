@@ -1,4 +1,5 @@
 namespace Office.Spreadsheet.StandardAddIn.Database {
+  using System;
   using System.Collections.Generic;
 
   using Office.Spreadsheet.Extensibility;
@@ -11,14 +12,16 @@ namespace Office.Spreadsheet.StandardAddIn.Database {
     public static DatabaseCriteria Create(IRange source, IRange range) {
       var orCriteria = new OrDatabaseCriteria();
 
-      var indexes = new Dictionary<string, int>();
+      var indexes = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
       for (int i = 0; i < source.ColumnSpan; i++) {
         var value = source[0, i].Value;
         if (value == null)
           continue;
         string s = value.ToString();
-        // Blank source headers are not indexed. Duplicate header text makes Dictionary.Add throw.
-        indexes.Add(s, i);
+        // Blank source headers are not indexed. Of headers alike but for case, the first is kept,
+        // as DataSource finds its field.
+        if (!indexes.ContainsKey(s))
+          indexes.Add(s, i);
       }
 
       for (int i = 1; i < range.RowSpan; i++) {
