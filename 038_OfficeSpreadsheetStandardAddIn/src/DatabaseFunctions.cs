@@ -2,6 +2,7 @@ namespace Office.Spreadsheet.StandardAddIn
 {
     using Office.Spreadsheet.Extensibility;
     using Office.Spreadsheet.StandardAddIn.Database;
+    using System.Linq;
 
     /// <summary>
     /// Database functions: the field column is picked from the database range, rows are filtered by
@@ -36,7 +37,7 @@ namespace Office.Spreadsheet.StandardAddIn
             return StatisticalFunctions.Count(queryDoubles);
         }
         /// <summary>
-        /// Counts every matching entry, not only numbers, through QueryObjects.
+        /// Counts every non-empty matching entry, not only numbers, through QueryObjects.
         /// </summary>
         public static object DCountA(IRange database, string field, IRange criteria)
         {
@@ -46,7 +47,7 @@ namespace Office.Spreadsheet.StandardAddIn
                 return Errors.ValueError;
             }
             var queryObjects = dataSource.QueryObjects(field, criteria);
-            return queryObjects.Length;
+            return queryObjects.Count(o => o != null);
         }
 
         /// <summary>
