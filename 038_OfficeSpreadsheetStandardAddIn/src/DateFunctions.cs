@@ -18,12 +18,15 @@ namespace Office.Spreadsheet.StandardAddIn {
                 year = 1900 + year;
 
             // A month beyond 12 rolls into later years, e.g. month 14 becomes February of the next
-            // year. A month of 0 is not handled here.
+            // year. A month of 0 rolls back to December of the previous year.
             if (month > 12)
                 return Date(year + 1, month - 12, day);
+            if (month == 0)
+                return new DateTime(year, 1, 1).AddMonths(-1).AddDays(day - 1);
 
-            // A day past the month's end rolls forward, e.g. 2 Feb 31 becomes 3 Mar.
-            if (day > DateTime.DaysInMonth(year, month))
+            // A day past the month's end rolls forward, e.g. 2 Feb 31 becomes 3 Mar; a day of 0
+            // rolls back to the last day of the previous month.
+            if (day == 0 || day > DateTime.DaysInMonth(year, month))
                 return new DateTime(year, month, 1).AddDays(day - 1);
 
             return new DateTime(year, month, day);
