@@ -48,11 +48,14 @@ namespace Office.Spreadsheet.StandardAddIn {
             double rate, double periodCount,
             double presentValue, double payment, 
             PaymentType type) {
-            return -(
+            double interest = -(
                     presentValue * MathHelper.XPlus1PowerY(rate, periodCount) * rate
                         +
-                    payment * MathHelper.XPlus1PowerYMinus1(rate, periodCount)
+                    payment * (1 + rate * (int)type) * MathHelper.XPlus1PowerYMinus1(rate, periodCount)
                 );
+            if (type == PaymentType.StartOfPeriod)
+                interest = periodCount == 0 ? 0 : interest / (1 + rate);
+            return interest;
         }
 
         /// <summary>

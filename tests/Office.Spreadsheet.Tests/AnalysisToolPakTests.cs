@@ -31,6 +31,13 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void PPmt_AtStartOfPeriod_TheFirstPaymentIsAllPrincipal()
+        {
+            Assert.Equal(-91.53, (double)FinancialFunctions.PPmt(0.1 / 12, 1, 24, 2000, 0, PaymentType.StartOfPeriod), 2);
+            Assert.Equal(-75.62, (double)FinancialFunctions.PPmt(0.1 / 12, 2, 24, 2000, 0, PaymentType.StartOfPeriod), 2);
+        }
+
+        [Fact]
         public void CoupNum_SettlementBeforeAClampedCouponDay_CountsThatCoupon()
         {
             Assert.Equal(2, FinancialFunctions.COUPNUM(new System.DateTime(2024, 2, 28), new System.DateTime(2024, 8, 30), Frequency.SemiAnnual, DateBasisType.Nasd30360));
