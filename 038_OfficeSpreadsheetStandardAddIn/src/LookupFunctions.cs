@@ -191,13 +191,18 @@ namespace Office.Spreadsheet.StandardAddIn {
               return Errors.NaError;
             return index + 1;
           }
-        case -1:
+        case -1: {
+            int index = SearchGreaterThanOrEqual(lookupAccessor, lookup_value, lookup_array.RowSpan * lookup_array.ColumnSpan);
+            if (index < 0)
+              return Errors.NaError;
+            return index + 1;
+          }
         case 1: {
             int index = BinarySearchLessThanOrEqual(lookupAccessor, lookup_value, lookup_array.RowSpan * lookup_array.ColumnSpan);
-            // The only negative index is -1 from the fallback scan, so ~index returns 0 when no
-            // value is less than or equal.
+            // The only negative index is -1 from the fallback scan, which means no value is less
+            // than or equal, so #N/A is returned.
             if (index < 0)
-              return ~index;
+              return Errors.NaError;
             return index + 1;
           }
         default: {
@@ -246,6 +251,19 @@ namespace Office.Spreadsheet.StandardAddIn {
       for (int i = length - 1; i >= 0; i--) {
         int comparison = CellComparator.CompareValues(a(i).Value, value);
         if (comparison <= 0)
+          return i;
+      }
+      return -1;
+    }
+
+    /// <summary>
+    /// For a range in descending order, returns the highest position whose value compares greater
+    /// than or equal to value, or -1 when none does.
+    /// </summary>
+    static int SearchGreaterThanOrEqual(CellAccessor a, object value, int length) {
+      for (int i = length - 1; i >= 0; i--) {
+        int comparison = CellComparator.CompareValues(a(i).Value, value);
+        if (comparison >= 0)
           return i;
       }
       return -1;

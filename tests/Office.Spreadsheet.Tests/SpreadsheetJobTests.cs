@@ -120,6 +120,13 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void Match_DescendingFindsTheSmallestValueNotBelow_AscendingWithNoneBelowIsNa()
+        {
+            Assert.Equal(2, LookupFunctions.Match(7.0, new ColumnRange(10.0, 8.0, 6.0, 4.0), -1));
+            Assert.Equal(Errors.NaError, LookupFunctions.Match(1.0, new ColumnRange(4.0, 6.0, 8.0), 1));
+        }
+
+        [Fact]
         public void FunctionsOnCells_IfTakesACellsNumber_DateTakesNumbersForItsIntegers()
         {
             Assert.Equal("yes", new Probe("If", typeof(LogicalFunctions)).Call(new ValueCell(1.0), "yes", "no"));
