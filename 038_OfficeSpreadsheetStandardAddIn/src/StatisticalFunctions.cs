@@ -160,10 +160,13 @@ namespace Office.Spreadsheet.StandardAddIn
             int dim = actual_range.RowCount;
             if (dim == 1)
                 dim = actual_range.ColumnCount;
+            int df = dim - 1;
+            if (actual_range.RowCount > 1 && actual_range.ColumnCount > 1)
+                df = (actual_range.RowCount - 1) * (actual_range.ColumnCount - 1);
 
-            // Degrees of freedom are taken from one dimension only: the row count, or the column
-            // count for a single row. Pairs where either cell is not a number are skipped.
-            return (new ChiSquareTest()).Test(y, x, dim - 1);
+            // Degrees of freedom are (rows-1)*(cols-1) for a table, or the length minus one for a
+            // single row or column. Pairs where either cell is not a number are skipped.
+            return (new ChiSquareTest()).Test(y, x, df);
         }
 
         public static object Confidence(double alpha, double standard_dev, int size)
