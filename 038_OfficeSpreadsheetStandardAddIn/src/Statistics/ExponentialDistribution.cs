@@ -31,14 +31,14 @@ namespace Office.Spreadsheet.StandardAddIn.Statistics {
 
 
         /// <summary>
-        /// Probability 1 maps to infinity; this inverse multiplies by Mean, whereas the CDF uses it
+        /// Probability 1 maps to infinity; this inverse divides by Mean, matching the CDF's use of it
         /// as a rate.
         /// </summary>
         public override double InverseCumulativeProbability(double probability) {
             CheckValidProperty(probability);
             if (probability == 1)
                 return double.PositiveInfinity;
-            return -Mean * Math.Log(1 - probability);
+            return -Math.Log(1 - probability) / Mean;
         }
 
         protected override SolverParameters GetSolverParameters(double probability) {
