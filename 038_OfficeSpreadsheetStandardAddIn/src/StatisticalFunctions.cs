@@ -305,7 +305,7 @@ namespace Office.Spreadsheet.StandardAddIn
 
         public static object GammaInv(double probability, double alpha, double beta)
         {
-            if (!Distribution.IsValidProbabilty(probability) || alpha == 0 || beta == 0)
+            if (!Distribution.IsValidProbabilty(probability) || alpha <= 0 || beta <= 0)
             {
                 return Errors.NumError;
             }

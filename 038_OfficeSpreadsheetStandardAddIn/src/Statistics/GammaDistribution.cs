@@ -9,7 +9,7 @@ namespace Office.Spreadsheet.StandardAddIn.Statistics
     {
         public GammaDistribution(double alpha, double beta)
         {
-            // The check uses "or", so it passes when only one of the two parameters is positive.
+            // The check uses "and", so it passes only when both parameters are positive.
             if (!IsValidParameters(alpha, beta))
             {
                 throw new ArgumentOutOfRangeException("alpha or beta");
@@ -78,7 +78,7 @@ namespace Office.Spreadsheet.StandardAddIn.Statistics
 
         internal static bool IsValidParameters(double alpha, double beta)
         {
-            return ((alpha > 0.0) || (beta > 0.0));
+            return ((alpha > 0.0) && (beta > 0.0));
         }
     }
 }
