@@ -100,7 +100,7 @@ namespace Office.Spreadsheet.StandardAddIn {
             if (num_chars < 0 || start_num <= 0)
                 return Errors.ValueError;
 
-            if (0 == num_chars)
+            if (0 == num_chars || start_num > text.Length)
                 return "";
 
             return text.Substring(start_num - 1, Math.Min(num_chars, text.Length - start_num + 1));
@@ -141,7 +141,7 @@ namespace Office.Spreadsheet.StandardAddIn {
 
             string part1 = "";
             if (start_num > 1)
-                part1 = old_text.Substring(0, start_num - 1);
+                part1 = old_text.Substring(0, Math.Min(start_num - 1, old_text.Length));
 
             string part2 = "";
             if (start_num - 1 + num_chars < old_text.Length)
@@ -198,7 +198,7 @@ namespace Office.Spreadsheet.StandardAddIn {
         static System.Collections.Generic.IEnumerable<string> Split(string s, string sep) {
 
             int startIndex = 0;
-            int endIndex = s.IndexOf(sep);
+            int endIndex = sep.Length == 0 ? -1 : s.IndexOf(sep);
             while (endIndex != -1) {
                 yield return s.Substring(startIndex, endIndex - startIndex);
                 startIndex = endIndex + sep.Length;

@@ -56,6 +56,14 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void Substitute_OfEmptyText_ReturnsTheTextUnchanged()
+        {
+            var call = System.Threading.Tasks.Task.Run(() => TextFunctions.Substitute("abc", "", "x", 1));
+            Assert.True(call.Wait(10000));
+            Assert.Equal("abc", call.Result);
+        }
+
+        [Fact]
         public void IsNaAndIsErr_TellNaFromOtherErrors()
         {
             Assert.True(InformationFunctions.IsNa(Errors.NaError));
