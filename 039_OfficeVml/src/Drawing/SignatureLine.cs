@@ -15,7 +15,7 @@ namespace Office.Vml.Drawing
 
         internal override void ReadXmlCore(ReadContext context)
         {
-            using (ReadContext signatureline = context.Read(VmlConstants.WordNamespace + "signatrueline"))
+            using (ReadContext signatureline = context.Read(VmlConstants.WordNamespace + "signatureline"))
             {
                 _ext = signatureline.GetOptionalEnum<Ext>(VmlConstants.VmlNamespace + "ext");
                 _issignatureline = signatureline.GetOptionalBoolean("issignatureline");
@@ -24,7 +24,7 @@ namespace Office.Vml.Drawing
 
         internal override void WriteXmlCore(WriteContext context)
         {
-            using (WriteContext signatureline = context.Write(VmlConstants.WordNamespace + "signatrueline"))
+            using (WriteContext signatureline = context.Write(VmlConstants.WordNamespace + "signatureline"))
             {
                 signatureline.SetOptionalEnum<Ext>(VmlConstants.VmlNamespace + "ext", _ext);
                 signatureline.SetOptionalBoolean("issignatureline", _issignatureline);
