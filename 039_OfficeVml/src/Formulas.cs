@@ -30,9 +30,9 @@ namespace Office.Vml
                 // Stops at the first child that is not f.
                 while (element.ReaderLocalName == "f")
                 {
-                    // The child is read through the outer context, which advances past each f
+                    // The child is read through the formulas element context, which advances past each f
                     // element.
-                    using (ReadContext f = context.Read("f"))
+                    using (ReadContext f = element.Read("f"))
                     {
                         Equations.Add(f.GetString("eqn"));
                     }
