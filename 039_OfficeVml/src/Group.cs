@@ -81,8 +81,8 @@ namespace Office.Vml
         }
 
         /// <summary>
-        /// Returns null when the reader has no current element, or when the element is one that
-        /// ShapeElement.ReadShapeElement reads; that element is then dropped from Elements.
+        /// Returns null when the reader has no current element; an element that
+        /// ShapeElement.ReadShapeElement reads is returned like any other group item.
         /// </summary>
         internal static IOfficeXmlSerializable ReadGroupItem(ReadContext context)
         {
@@ -125,7 +125,7 @@ namespace Office.Vml
                     ShapeElement element = ShapeElement.ReadShapeElement(context);
                     if (element != null)
                     {
-                        return null;
+                        return element;
                     }
                     break;
             }

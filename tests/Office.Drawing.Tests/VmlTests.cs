@@ -174,6 +174,15 @@ namespace Office.Drawing.Tests
         }
 
         [Fact]
+        public void Group_ReadThenWritten_KeepsItsShapeElements()
+        {
+            string xml = "<xml " + Namespaces + "><v:group id='_x0000_s1026' coordsize='100,100'><o:lock v:ext='edit'/>" +
+                         "<v:rect id='_x0000_s1027'/></v:group></xml>";
+
+            XmlAssert.SameXml(xml, WriteDrawing(ReadDrawing(xml)));
+        }
+
+        [Fact]
         public void Style_ValuesAreFoundWithoutRegardToCaseAndReplacedInPlace()
         {
             Style style = Style.Parse(" position:absolute ; Width:108pt;;height:59.25pt");
