@@ -25,6 +25,7 @@ namespace Office.Vml
         string _chromakey;
         VmlImage _img;
         VmlImage _AlternateImageData;
+        System.IO.Packaging.PackageRelationship _hrefRelationship;
 
         /// <summary>
         /// Reads attributes in any order; the relationship ids are resolved into loaded images
@@ -61,8 +62,11 @@ namespace Office.Vml
                 {
                     _AlternateImageData = VmlImage.Load(element, fallback);
                 }
-                // HRef is read here but is not written back by WriteXmlCore.
+                // HRef is a relationship id; its relationship is kept so that WriteXmlCore makes it
+                // again in the part written.
                 HRef = element.GetOptionalString(OfficeConstants.RelationshipNamespace + "href");
+                if (HRef != null)
+                    _hrefRelationship = element.Part.GetRelationship(HRef);
             }
         }
 
@@ -84,6 +88,9 @@ namespace Office.Vml
                 element.SetOptionalString(VmlConstants.OfficeNamespace + "oleid", OleId);
                 element.SetOptionalString(VmlConstants.OfficeNamespace + "detectmouseclick", DetectMouseClick);
                 element.SetOptionalString(VmlConstants.OfficeNamespace + "movie", movie);
+                if (_hrefRelationship != null)
+                    element.SetString(OfficeConstants.RelationshipNamespace + "href", element.Part.CreateRelationship(
+                        _hrefRelationship.TargetUri, _hrefRelationship.TargetMode, _hrefRelationship.RelationshipType).Id);
                 // A new relationship id is made for the inline part on each write, and relid is
                 // emitted only when Data is set.
                 if (Data != null) 
