@@ -12,9 +12,9 @@ namespace Office.Vml.Parsing
             int byteIdx = byteIndex;           
             int charIdx = charIndex;           
             // Only whole four-byte groups are decoded; 1 to 3 trailing bytes are left unread. Each
-            // group is assembled with its last byte most significant: 00 00 01 00 gives 0x10000.
+            // group is assembled with its first byte most significant: 00 01 00 00 gives 0x10000.
             while (byteIdx + 3 < byteCount) 
-            { codePoint = ((uint) (bytes[byteIdx + 3]) << 0x18) | ((uint) (bytes[byteIdx + 2]) << 0x10) | ((uint)(bytes[byteIdx + 1]) << 8) | ((uint)(bytes[byteIdx]));    
+            { codePoint = ((uint) (bytes[byteIdx]) << 0x18) | ((uint) (bytes[byteIdx + 1]) << 0x10) | ((uint)(bytes[byteIdx + 2]) << 8) | ((uint)(bytes[byteIdx + 3]));    
                 if (codePoint > 0x10ffff)        
                 {       
                     throw new Exception("Invalid character 0x" + codePoint.ToString("x") + " in encoding");
