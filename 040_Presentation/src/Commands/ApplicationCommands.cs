@@ -500,10 +500,10 @@ namespace Presentation.Commands
                 {
 
 
-                    // The trigger is built with true as its argument.
+                    // The trigger is built with false as its argument.
                     _phytonRunScriptCommand =
                             new TriggerCommand(
-                                new IronPhytonRunScriptCommandTrigger(true))
+                                new IronPhytonRunScriptCommandTrigger(false))
                     {
                         Header = ResourceService.GetString("ClientWorkspaceDefaultMenuStripPythonRunScript"),
                         ImageSource = new Uri(@"pack://application:,,,/Presentation;component/Resources/Python.png", UriKind.Absolute),
@@ -519,9 +519,8 @@ namespace Presentation.Commands
             {
                 if (_phytonRunScriptDebugCommand == null)
                 {
-                    // This debug command passes true to IronPhytonRunScriptCommandTrigger, the
-                    // same argument as the run command above. The two differ here only in header
-                    // and cached field.
+                    // This debug command passes true to IronPhytonRunScriptCommandTrigger, while
+                    // the run command above passes false.
                     _phytonRunScriptDebugCommand = new TriggerCommand(
                         new IronPhytonRunScriptCommandTrigger(true))
                     {
