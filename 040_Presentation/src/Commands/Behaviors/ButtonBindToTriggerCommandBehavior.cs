@@ -64,6 +64,8 @@ namespace Presentation.Commands.Behaviors
                 // Clears every binding on the button, including ones set outside this behavior,
                 // before new bindings are made.
                 BindingOperations.ClearAllBindings(button);
+                button.Command = null;
+                button.Content = null;
             }
             var command = e.NewValue as TriggerCommand;
             if (command != null)
