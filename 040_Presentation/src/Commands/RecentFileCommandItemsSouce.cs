@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Threading;
 using System.Windows.Input;
@@ -14,7 +15,7 @@ using Separator=System.Windows.Controls.Separator;
 
 namespace Presentation.Commands
 {
-    public class RecentFileCommandItemsSouce : IEnumerable<object>, INotifyPropertyChanged
+    public class RecentFileCommandItemsSouce : IEnumerable<object>, INotifyPropertyChanged, INotifyCollectionChanged
     {
         private readonly Dispatcher _dispatcher;
         private readonly int _threadId;
@@ -82,10 +83,14 @@ namespace Presentation.Commands
                     return;
                 _recentFiles = value;
                 RaisePropertyChanged("RecentFiles");
+                if (CollectionChanged != null)
+                    CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
+
+        public event NotifyCollectionChangedEventHandler CollectionChanged;
 
         private void RaisePropertyChanged (string propertyName)
         {
