@@ -168,7 +168,9 @@ namespace Presentation.Configuration.SaveConfiguration
                                                              Name = additionalField.Name,
                                                              DefaultValue = additionalField.DefaultValue,
                                                              Options = additionalField.Options,
-                                                             Required = additionalField.Required
+                                                             Required = additionalField.Required,
+                                                             FieldType = additionalField.FieldType.ToString(),
+                                                             IsSystem = additionalField.IsSystem
                                                          };
                 additionalFieldsConfigurationSavings.AdditonalFieldConfigletSavings.Add(additonalFieldConfigletSavings);
             }
@@ -450,7 +452,7 @@ namespace Presentation.Configuration.SaveConfiguration
                         if (t != null)
                         {
                             var converter = TypeDescriptor.GetConverter(t);
-                            if (converter != null)
+                            if (converter != null && converter.CanConvertFrom(typeof(string)))
                                 reportDefaultConfiglet.Value = converter.ConvertFromInvariantString(item.Value);
                             else
                                 switch (Type.GetType(item.ValueType).Name.ToLower())

@@ -417,7 +417,7 @@ namespace WPFComponents.Configuration.SaveConfiguration
                         if (type == null)
                             continue;
                         var typeConverter = TypeDescriptor.GetConverter(type);
-                        if (typeConverter != null)
+                        if (typeConverter != null && typeConverter.CanConvertFrom(typeof(string)))
                         {
                             configlet.Value = typeConverter.ConvertFromInvariantString((string)item.Value);
                         }
