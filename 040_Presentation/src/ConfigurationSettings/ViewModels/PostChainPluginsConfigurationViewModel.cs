@@ -258,7 +258,7 @@ namespace Presentation.ConfigurationSettings.ViewModels
         {
             // Copied to a list first because removing while enumerating the live collection would
             // throw.
-            IList<PostChainPluginViewModel> plugins = Plugins.Where(p => p.IsSelected).ToList();
+            IList<PostChainPluginViewModel> plugins = Plugins.Where(p => p.IsSelected && p.Plugin is UserDefinedPluginDefinition).ToList();
             foreach (var plugin in plugins)
             {
                 Plugins.Remove(plugin);
