@@ -99,6 +99,10 @@ namespace WPFComponents.Core
         /// </summary>
         protected virtual void LoadDataDone()
         {
+            if (IsDisposed)
+            {
+                return;
+            }
             // Clearing the source marks loading as finished, so Dispose no longer cancels or waits
             // on it.
             _asyncLoadingCancellation = null;
