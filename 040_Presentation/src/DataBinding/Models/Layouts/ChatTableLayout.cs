@@ -36,12 +36,12 @@ namespace Presentation.DataBinding.Models.Layouts
 			{
 				return;
 			}
-			// The type check and the cast test different types, so a value passing the check still
-			// fails the cast unless it is also a MultiModelField of Party.
-			if (!(value is MultiField<string>))
+			// Any value that is not a MultiModelField of Party throws instead of showing
+			// raw text.
+			if (!(value is MultiModelField<Party>))
 			{
 				throw new ArgumentException(string.Format(
-				@"Can't format object '{0}' because it is not a MultiField<string>", value.GetType().Name), "value");
+				@"Can't format object '{0}' because it is not a MultiModelField<Party>", value.GetType().Name), "value");
 			}
 			MultiModelField<Party> participantsField = (MultiModelField<Party>)value;
 			text = ChatVM.FormatParticipants(participantsField);
