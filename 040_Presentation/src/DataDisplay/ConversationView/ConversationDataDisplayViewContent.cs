@@ -68,18 +68,20 @@ namespace Presentation.DataDisplay.ConversationView
 
         /// <summary>
         /// Clears DataContext before disposing the view model so the window stops binding to a
-        /// disposed object. Assumes BindContext was called; otherwise the unsubscribe throws on
-        /// null.
+        /// disposed object. Skips the view model when BindContext was never called.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing)
             {
                 ConversationWindow.DataContext = null;
-                _conversationViewModel.PrintConversationHandler -= Print;
-                _conversationViewModel.PrintPreviewConversationHandler -= PrintPreview;
-                _conversationViewModel.Dispose();
-                _conversationViewModel = null;
+                if (_conversationViewModel != null)
+                {
+                    _conversationViewModel.PrintConversationHandler -= Print;
+                    _conversationViewModel.PrintPreviewConversationHandler -= PrintPreview;
+                    _conversationViewModel.Dispose();
+                    _conversationViewModel = null;
+                }
             }
 
             base.Dispose(disposing);
