@@ -87,9 +87,10 @@ namespace Presentation.DataDisplay.DataBase
             _tablesView = (CollectionView)CollectionViewSource.GetDefaultView(_tables);
             _tablesView.CurrentChanged += _collectionView_CurrentChanged;           
             _view.Tables = _tablesView;
-            // Moving to the first table raises CurrentChanged, which loads that table's rows into
-            // the grid.
+            // The default view already points at the first table, so CurrentChanged does not fire;
+            // that table's rows are loaded into the grid directly.
             _tablesView.MoveCurrentToFirst();
+            _collectionView_CurrentChanged(_tablesView, EventArgs.Empty);
         }
         
         /// <summary>
@@ -198,7 +199,7 @@ namespace Presentation.DataDisplay.DataBase
                                 if (table.Columns[i].DataType == typeof(String))
                                 {
                                     sb.AppendFormat("\"{0}\"",
-                                        row[i].ToString().Replace("\n", " "));
+                                        row[i].ToString().Replace("\r", " ").Replace("\n", " ").Replace("\"", "\"\""));
                                 }
                                 else
                                 {

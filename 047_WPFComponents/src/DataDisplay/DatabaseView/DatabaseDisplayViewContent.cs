@@ -54,7 +54,7 @@ namespace WPFComponents.DataDisplay.DatabaseView
         #region Public
         /// <summary>
         /// Throws on a null or empty path. Tables are listed synchronously, then row counts fill in
-        /// on a background thread; moving to the first table loads its rows.
+        /// on a background thread; the first table's rows are loaded at once.
         /// </summary>
         public void LoadDBFile(string dbFilePath, string fileName)
         {
@@ -66,10 +66,12 @@ namespace WPFComponents.DataDisplay.DatabaseView
 
             FillTables();
             _tablesView = CollectionViewSource.GetDefaultView(_tables) as CollectionView;
-            // Subscribed before MoveCurrentToFirst so the first table's rows load immediately.
             _tablesView.CurrentChanged += _collectionView_CurrentChanged;
             _view.Tables = _tablesView;
+            // The default view already points at the first table, so CurrentChanged does not fire;
+            // that table's rows are loaded directly.
             _tablesView.MoveCurrentToFirst();
+            _collectionView_CurrentChanged(_tablesView, EventArgs.Empty);
         }
 
         #endregion Public
