@@ -161,8 +161,8 @@ namespace Presentation.DataDisplay.DataBase
                 if (table.Columns[i].DataType == typeof(string))
                 {
                   // Newlines become spaces so each record stays on one line. Embedded quotes are
-                  // left unchanged.
-                  sb.AppendFormat("\"{0}\"", row[i].ToString().Replace("\n", " "));
+                  // doubled.
+                  sb.AppendFormat("\"{0}\"", row[i].ToString().Replace("\r\n", " ").Replace("\r", " ").Replace("\n", " ").Replace("\"", "\"\""));
                 }
                 else
                 {
