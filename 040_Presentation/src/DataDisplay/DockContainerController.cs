@@ -51,12 +51,10 @@ namespace Presentation.DataDisplay
                             }
                             displayer.ViewContent = displayer.ViewContent;
                             double priority = DataDisplayService.GetDisplayerPriority(displayer.GetType());
-                            // Adding double.MinValue to any displayer priority yields negative
-                            // infinity or stays there, so a third collision on that value loops
-                            // forever.
+                            // A colliding priority is moved to the next lower representable value.
                             while (sortedDisplayers.ContainsKey(priority))
                             {
-                                priority += double.MinValue;
+                                priority = NextLower(priority);
                             }
                             sortedDisplayers.Add(priority, displayer);
                             // One pair per display type the descriptor handles, so one displayer
@@ -154,6 +152,16 @@ namespace Presentation.DataDisplay
         internal void OnClose()
         {
             _displayers.Clear();
+        }
+
+        private static double NextLower(double value)
+        {
+            if (value == 0)
+            {
+                return -double.Epsilon;
+            }
+            long bits = BitConverter.DoubleToInt64Bits(value);
+            return BitConverter.Int64BitsToDouble(value > 0 ? bits - 1 : bits + 1);
         }
 
         #region Nested Types
