@@ -67,6 +67,14 @@ namespace Presentation.DataDisplay.Hex.Dialogs
         /// true if window should be set to bookmark, false if it's a standard dialg
         /// </summary>
         private bool _bookmark;
+        /// <summary>
+        /// Serializes background reads of the source stream
+        /// </summary>
+        private readonly object _readLock = new object();
+        /// <summary>
+        /// Identifies the most recent value request
+        /// </summary>
+        private int _readVersion;
 
         #region Dispose
 
@@ -542,42 +550,56 @@ namespace Presentation.DataDisplay.Hex.Dialogs
             }
             textBoxValue.Text = Common.Resources.ResourceService.GetString("ClientServicesProgressDialogProgressDialogWindowPleaseWait");
             var format = comboBoxShowAs.Text;
+            int version = System.Threading.Interlocked.Increment(ref _readVersion);
             Task readTask = new Task(() => 
                 {
-                    string returnString = string.Empty;
-                    try
+                    lock (_readLock)
                     {
-                        byte[] bytes = StreamUtil.ReadBytes((Stream)_source, offset, length);
-
-                        switch (format)
+                        if (version != System.Threading.Thread.VolatileRead(ref _readVersion))
                         {
-                            case "Hex":
-                                returnString = GetHexString(bytes);
-                                break;
-                            case "ASCII":
-                                TextOperations.CleanAsciiNullValues(bytes);
-                                returnString = TextOperations.ReadString(bytes, 0, bytes.Length, TextEncoding.Ascii);
-                                break;
-                            case "Unicode":
-                                TextOperations.CleanUnicodeNullValues(bytes);
-                                returnString = TextOperations.ReadString(bytes, 0, bytes.Length, TextEncoding.Unicode, Endianity.LittleEndian);
-                                break;
-                            case "UTF8":
-                                TextOperations.CleanAsciiNullValues(bytes);
-                                returnString = TextOperations.ReadString(bytes, 0, bytes.Length, TextEncoding.UTF8);
-                                break;
-                            case "7Bit":
-                                returnString = TextOperations.ReadString(bytes, 0, bytes.Length, TextEncoding.SevenBitEncoded,Endianity.LittleEndian);
-                                break;
+                            return;
                         }
-                        
-                        SetControlPropertyThreadSafe(textBoxValue, "Text", returnString);
-                    }
-                    catch (System.Exception ex)
-                    {
-                        TraceService.Trace(TraceLevel.Error, "Error occured while trying to open file externally: {0}", ex.Message);
-                        ServiceLog.Error(ex);
-                        SetControlPropertyThreadSafe(textBoxValue, "Text", returnString);
+                        string returnString = string.Empty;
+                        try
+                        {
+                            byte[] bytes = StreamUtil.ReadBytes((Stream)_source, offset, length);
+
+                            switch (format)
+                            {
+                                case "Hex":
+                                    returnString = GetHexString(bytes);
+                                    break;
+                                case "ASCII":
+                                    TextOperations.CleanAsciiNullValues(bytes);
+                                    returnString = TextOperations.ReadString(bytes, 0, bytes.Length, TextEncoding.Ascii);
+                                    break;
+                                case "Unicode":
+                                    TextOperations.CleanUnicodeNullValues(bytes);
+                                    returnString = TextOperations.ReadString(bytes, 0, bytes.Length, TextEncoding.Unicode, Endianity.LittleEndian);
+                                    break;
+                                case "UTF8":
+                                    TextOperations.CleanAsciiNullValues(bytes);
+                                    returnString = TextOperations.ReadString(bytes, 0, bytes.Length, TextEncoding.UTF8);
+                                    break;
+                                case "7Bit":
+                                    returnString = TextOperations.ReadString(bytes, 0, bytes.Length, TextEncoding.SevenBitEncoded,Endianity.LittleEndian);
+                                    break;
+                            }
+                            
+                            if (version == System.Threading.Thread.VolatileRead(ref _readVersion))
+                            {
+                                SetControlPropertyThreadSafe(textBoxValue, "Text", returnString);
+                            }
+                        }
+                        catch (System.Exception ex)
+                        {
+                            TraceService.Trace(TraceLevel.Error, "Error occured while trying to open file externally: {0}", ex.Message);
+                            ServiceLog.Error(ex);
+                            if (version == System.Threading.Thread.VolatileRead(ref _readVersion))
+                            {
+                                SetControlPropertyThreadSafe(textBoxValue, "Text", returnString);
+                            }
+                        }
                     }
                     
                 }, OperationThread.Background);
