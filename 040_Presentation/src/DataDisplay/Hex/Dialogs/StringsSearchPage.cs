@@ -213,10 +213,11 @@ namespace Presentation.DataDisplay.Hex.Dialogs
         /// </summary>
         private void GetTextTypes()
         {
-            checkBoxTypeASCII.Checked = (_textTypes & TextTypes.Ascii) != 0;
-            checkBoxType7Bit.Checked = (_textTypes & TextTypes.SevenBit) != 0;
-            checkBoxType7BitReversed.Checked = (_textTypes & TextTypes.SevenBitReversed) != 0;
-            checkBoxTypeUnicode.Checked = (_textTypes & TextTypes.Unicode) != 0;
+            var textTypes = _textTypes;
+            checkBoxTypeASCII.Checked = (textTypes & TextTypes.Ascii) != 0;
+            checkBoxType7Bit.Checked = (textTypes & TextTypes.SevenBit) != 0;
+            checkBoxType7BitReversed.Checked = (textTypes & TextTypes.SevenBitReversed) != 0;
+            checkBoxTypeUnicode.Checked = (textTypes & TextTypes.Unicode) != 0;
         }
 
         /// <summary>
