@@ -74,10 +74,9 @@ namespace Presentation.DataDisplay.Hex
 		public void UpdateView(MemoryRange memoryRange)
 		{
 			var show = memoryRange != null && memoryRange.Owner != null && memoryRange.Owner is Node;
-			// The button is only ever hidden here, never shown again, so once hidden it stays
-			// hidden for this strip.
-			if (!show)
-				_showFileInTree.Visible = false;
+			// The button follows the current range, so it is shown again when a later range
+			// comes from a file node.
+			_showFileInTree.Visible = show;
 		}
 
 		private void GotoAddress(object sender, EventArgs e)
