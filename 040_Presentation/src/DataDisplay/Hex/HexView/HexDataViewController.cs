@@ -134,6 +134,8 @@ namespace Presentation.DataDisplay.Hex.HexView
             // Chunk highlights describe the previous data, so they are cleared when the data
             // changes.
             ClearHightlightsLevel(GetHighlightLevels());
+            _highlightsCacheOffset = -1;
+            UpdateChunksHighlight(false);
         }
 
         public void OnOffsetChanged(object sender, EventArgs e)
