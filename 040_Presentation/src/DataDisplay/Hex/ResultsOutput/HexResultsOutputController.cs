@@ -54,6 +54,11 @@ namespace Presentation.DataDisplay.Hex.ResultsOutput
         {
             ClearHighlights();
 
+            var stored = new List<ResultsItem>(_results);
+            ViewContent.ClearResults();
+            _results.Clear();
+            _results.AddRange(stored);
+
             // Only the stored items are re-coloured, with the current property colours, which
             // subclasses refresh beforehand.
             UpdateResultsItems(_results); //any color change needed?
@@ -120,6 +125,11 @@ namespace Presentation.DataDisplay.Hex.ResultsOutput
                         }
 
                         hexView.RemoveHighlight(offsets, HighlightLevels);
+                    }
+
+                    foreach (ResultsListItem obj in e.ChangedItems)
+                    {
+                        _results.Remove(obj.ResultsItem);
                     }
 
                     hexView.Redraw();

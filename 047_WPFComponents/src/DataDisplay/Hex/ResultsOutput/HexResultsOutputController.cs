@@ -110,6 +110,10 @@ namespace WPFComponents.DataDisplay.Hex.ResultsOutput
 
                         dataDisplayControl.RemoveHighlight(offsets, HighlightLevels);
                     }
+                    // Removed rows leave the pending results too, so a configuration update does
+                    // not bring them back.
+                    foreach (ResultsListItem rli in e.ChangedItems)
+                        _results.Remove(rli.ResultsItem);
                     dataDisplayControl.Redraw();
                 }
                 else if (e.Type == ItemsChangedEventArgs.ChangeType.Add)
@@ -197,6 +201,7 @@ namespace WPFComponents.DataDisplay.Hex.ResultsOutput
         public void ClearResults()
         {
             ViewContent.ClearResults();
+            _results.Clear();
             ClearHighlights();
             SetResultsCount(ViewContent.OutputName);
         }
