@@ -74,7 +74,8 @@ namespace Presentation.DataDisplay.Hex.Search.Data.Providers
                     return false;
 
 
-                char current = Encoding.UTF8.GetChars(buffer, offset + offDelta, charStart)[0];
+                char[] decodedChars = Encoding.UTF8.GetChars(buffer, offset + offDelta, charStart);
+                char current = decodedChars[0];
                 if (!_caseSensitive)
                 {//make it lower in case it needs not to be case sensitive
                     if (char.ToLower(current) != char.ToLower(_termChars[i]))
@@ -85,6 +86,14 @@ namespace Presentation.DataDisplay.Hex.Search.Data.Providers
                 else if (current != _termChars[i])
                 {
                     return false;
+                }
+
+                // A four-byte sequence decodes to a surrogate pair whose low half is the next term character.
+                if (decodedChars.Length > 1 && char.IsHighSurrogate(current))
+                {
+                    i++;
+                    if (i >= _termChars.Length || decodedChars[1] != _termChars[i])
+                        return false;
                 }
 
                 // Advances by the byte length of the decoded character, for example 2 for a

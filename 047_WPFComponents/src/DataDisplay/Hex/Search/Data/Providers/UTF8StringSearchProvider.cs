@@ -77,9 +77,8 @@ namespace WPFComponents.DataDisplay.Hex.Search.Data.Providers
                     return false;
                 }
 
-                // Only the first char decoded is compared, so a character that needs a surrogate
-                // pair is checked by its first half only.
-                char character = Encoding.UTF8.GetChars(buffer, offset + currentOffset, characterLength)[0];
+                char[] characters = Encoding.UTF8.GetChars(buffer, offset + currentOffset, characterLength);
+                char character = characters[0];
 
                 if (!_caseSensitive)
                 {
@@ -91,6 +90,17 @@ namespace WPFComponents.DataDisplay.Hex.Search.Data.Providers
                 else
                 {
                     if (character != _termChars[i])
+                    {
+                        return false;
+                    }
+                }
+
+                // A four-byte sequence decodes to a surrogate pair; its low half is compared with the
+                // next term character.
+                if (characters.Length > 1 && Char.IsHighSurrogate(character))
+                {
+                    i++;
+                    if (i >= _termChars.Length || characters[1] != _termChars[i])
                     {
                         return false;
                     }
