@@ -96,7 +96,7 @@ namespace Presentation.DataDisplay.ResultList
             // are marshalled there.
             if (WorkspaceManager.InvokeRequired)
             {
-                WorkspaceManager.SafeThreadCall<string>(SetResultsCount, name);
+                WorkspaceManager.SafeThreadCall<string>(n => SetResultCountForFilter(n, origCount), name);
                 return;
             }
 

@@ -98,9 +98,7 @@ namespace WPFComponents.DataDisplay.ResultList
         {
             if (WorkspaceManager.InvokeRequired)
             {
-                // Marshalled to the UI thread, this falls back to the plain count title without
-                // the total.
-                WorkspaceManager.SafeThreadCall<string>(SetResultsCount, name);
+                WorkspaceManager.SafeThreadCall<string, int>(SetResultCountForFilter, name, origCount);
                 return;
             }
 
