@@ -65,7 +65,7 @@ namespace Presentation.DataDisplay.SearchResults
                         group.Remove(searchItem);
                         // A group left with no items is dropped so empty headers are not shown.
                         if (group.Count == 0)
-                            _searchResults.Groups.Remove(searchItem);
+                            _searchResults.Groups.Remove(group);
                     }
                 }
             }
