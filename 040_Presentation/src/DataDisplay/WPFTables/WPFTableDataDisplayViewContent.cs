@@ -145,7 +145,7 @@ namespace Presentation.DataDisplay.WPFTables
 
             // Tagged tables keep only matches tied to a data file field; untagged tables keep only
             // the others.
-            if (TableData.Tags != null)
+            if (TableData.Tags != null && TableData.Tags.Any())
             {
                 return matches.Where(m => m.SearchMatch.DataFileField != null);
             }
@@ -180,7 +180,7 @@ namespace Presentation.DataDisplay.WPFTables
         /// <param name="item">Data File item to select</param>
         public void SetSelectedItem(Node item)
         {
-            if (!TableData.DataType.IsAssignableFrom(typeof(DataFileItem)))
+            if (!typeof(DataFileItem).IsAssignableFrom(TableData.DataType))
                 return;
 
             foreach (DataFileItem dataFileVM in _dataGridVM.VirtualDataView.Collection.Cast<DataFileItem>())

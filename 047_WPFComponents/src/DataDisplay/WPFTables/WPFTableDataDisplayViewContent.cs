@@ -158,7 +158,7 @@ namespace WPFComponents.DataDisplay.WPFTables
             // Tagged tables keep only matches tied to a data file field, and untagged tables keep
             // only matches with no field. This way a file list and a record list do not pick up
             // each other's hits.
-            if (TableData.Tags != null)
+            if (TableData.Tags != null && TableData.Tags.Any())
             {
                 return highlights.Where(m => m.SearchMatch.DataFileField != null);
             }
