@@ -147,18 +147,6 @@ namespace WPFComponents.Debugger
         /// </summary>
         private TracebackDelegate OnTracebackReceived(TraceBackFrame frame, string result, object payload)
         {
-            if (_CurrentState == OperationHandleEnum.StepIn)
-            {
-                _event.WaitOne();
-            }
-            else if (_CurrentState == OperationHandleEnum.RunToBreakPoint
-                    && BreakPoints.Contains(_lastLine - 1))
-            {
-                // Breakpoints hold zero-based line numbers and are matched against the 1-based
-                // line last reached.
-                _event.WaitOne();
-            }
-
             // Pseudo file names such as "<string>" start with '<' and never cause a file switch.
             if (!string.IsNullOrEmpty(frame.f_code.co_filename)
                    && frame.f_code.co_filename[0] != '<'
@@ -223,8 +211,9 @@ namespace WPFComponents.Debugger
                 {
                     _event.WaitOne();
                 }
-                else if (_CurrentState == OperationHandleEnum.RunToBreakPoint && BreakPoints.Contains(_lastLine - 1))
+                else if (_CurrentState == OperationHandleEnum.RunToBreakPoint && BreakPoints.Contains(currentLine - 1))
                 {
+                    // Breakpoints hold zero-based line numbers; the line reached is 1-based.
                     _event.WaitOne();
                 }
                 _lastLine = currentLine;
