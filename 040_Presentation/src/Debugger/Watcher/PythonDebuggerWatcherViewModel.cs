@@ -103,14 +103,16 @@ namespace Presentation.Debugger.Watcher
             {
                 foreach (IPythonVariableViewModel pythonVariableViewModel in e.OldItems)
                 {
-                    pythonVariableViewModel.Variables.CollectionChanged -= OnVariablesOnCollectionChanged;
+                    if (pythonVariableViewModel.Variables != null)
+                        pythonVariableViewModel.Variables.CollectionChanged -= OnVariablesOnCollectionChanged;
                 }
             }
             else if (e.Action == NotifyCollectionChangedAction.Add)
             {
                 foreach (IPythonVariableViewModel pythonVariableViewModel in e.NewItems)
                 {
-                    pythonVariableViewModel.Variables.CollectionChanged += OnVariablesOnCollectionChanged;
+                    if (pythonVariableViewModel.Variables != null)
+                        pythonVariableViewModel.Variables.CollectionChanged += OnVariablesOnCollectionChanged;
                 }
             }
             else if (e.Action == NotifyCollectionChangedAction.Reset)
@@ -119,7 +121,8 @@ namespace Presentation.Debugger.Watcher
                 // to subscribe to each item's children.
                 foreach (IPythonVariableViewModel pythonVariableViewModel in (System.Collections.IEnumerable)sender)
                 {
-                    pythonVariableViewModel.Variables.CollectionChanged += OnVariablesOnCollectionChanged;
+                    if (pythonVariableViewModel.Variables != null)
+                        pythonVariableViewModel.Variables.CollectionChanged += OnVariablesOnCollectionChanged;
                 }
             }
             
@@ -128,7 +131,7 @@ namespace Presentation.Debugger.Watcher
 
         private void OnVariablesOnCollectionChanged(object s, NotifyCollectionChangedEventArgs e)
         {
-            VariablesChanged();
+            VariablesCollectionChanged(s, e);
         }
 
         /// <summary>
