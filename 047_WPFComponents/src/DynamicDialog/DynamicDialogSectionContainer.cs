@@ -280,6 +280,10 @@ namespace WPFComponents.DynamicDialog
                 else
                     throw new ArgumentException();
 
+                // Read-only strings are shown as labels; their text is not a member value.
+                if (control is Label)
+                    continue;
+
                 object value;
                 if (propertyType == typeof(string))
                     value = control.Text;
@@ -338,8 +342,8 @@ namespace WPFComponents.DynamicDialog
 
             errorMessages = new List<string>();
 
-            // Only the first section object is validated. An empty collection, or an exception
-            // thrown by Validate, counts as valid.
+            // Only the first section object is validated. An empty collection counts as valid; an
+            // exception thrown by Validate counts as invalid.
             if (DynamicDialogSectionCollection.Count > 0)
             {
                 IDynamicDialogSection section = DynamicDialogSectionCollection[0];
@@ -373,6 +377,8 @@ namespace WPFComponents.DynamicDialog
                 {
                     TraceService.Trace(TraceLevel.Warning, "Failed to validate dialog section: {0}", e.Message);
                     ServiceLog.Error(e);
+                    ((List<string>)errorMessages).Add(e.Message);
+                    return false;
                 }
             }
 
