@@ -188,6 +188,10 @@ namespace Presentation.ExportCommands
             {
                 // Read by EndExporting to pick the failure message.
                 _failed = true;
+                if (_progressMonitor != null)
+                {
+                    _progressMonitor.Done();
+                }
                 TraceService.Trace(TraceLevel.Error, "Failed to export journeys");
                 ServiceLog.Error("ExportJourneysToKmlCommand.BeginExporting error: {0}\r\n{1}", ex.Message, ex.StackTrace);
             }

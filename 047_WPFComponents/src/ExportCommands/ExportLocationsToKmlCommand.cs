@@ -247,6 +247,10 @@ namespace WPFComponents.ExportCommands
             catch (Exception ex)
             {
                 _failed = true;
+                if (_progressMonitor != null)
+                {
+                    _progressMonitor.Done();
+                }
                 TraceService.Trace(TraceLevel.Error, "Failed to export locations");
                 ServiceLog.Error("ExportLocationsToKmlCommand.BeginExporting error: {0}\r\n{1}", ex.Message, ex.StackTrace);
             }
