@@ -576,17 +576,19 @@ namespace Presentation.ModelViewers.WpfDataGrid
             string category;
             // The first tag takes precedence over the category property name.
             string catName = _tableData.Tags != null ? _tableData.Tags.FirstOrDefault() : (_tableData.Category != null ? _tableData.Category.PropertyName : null);
-            // FirstOrDefault followed by .Data throws a NullReferenceException on an empty table.
+            // An empty table falls back to its declared data type.
             // The sort key is the tuple of project, model type, category caption and tag or
             // category property name.
-            Type type = _tableData.Data.Cast<ModelVM>().FirstOrDefault().Data.GetType();
+            var firstVm = _tableData.Data.Cast<ModelVM>().FirstOrDefault();
+            Type type = firstVm != null ? firstVm.Data.GetType() : _tableData.DataType;
             category = _tableData.Category != null ? _tableData.Category.CategoryCaption : null;
             return SortManager.GetSortDescriptions(ProjectGuid, type, category, catName);
         }
 
         protected override void UpdateSortManager(GridSortEventArgs args)
         {
-            Type type = _tableData.Data.Cast<ModelVM>().FirstOrDefault().Data.GetType();
+            var firstVm = _tableData.Data.Cast<ModelVM>().FirstOrDefault();
+            Type type = firstVm != null ? firstVm.Data.GetType() : _tableData.DataType;
             string catName = _tableData.Tags != null ? _tableData.Tags.FirstOrDefault() : (_tableData.Category != null ? _tableData.Category.PropertyName : null);
             string category = _tableData.Category != null ? _tableData.Category.CategoryCaption : null;
             // The existing entry for the column is removed before the new one is added, so each

@@ -1114,10 +1114,11 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
         {
             string modelNameForSort = null;
             // The sort key is the first tag when tags exist, otherwise the category's property
-            // name, otherwise null. The model type is read from the first row, so an empty table
-            // throws.
+            // name, otherwise null. The model type is read from the first row; an empty table
+            // falls back to its declared data type.
             string propNameForSort = _tableData.Tags == null ? (_tableData.Category == null ? null : _tableData.Category.PropertyName) : _tableData.Tags.FirstOrDefault();
-            Type modelType = ((ModelVM)_tableData.Data.Cast<ModelVM>().FirstOrDefault()).Data.GetType();
+            var firstVm = _tableData.Data.Cast<ModelVM>().FirstOrDefault();
+            Type modelType = firstVm != null ? firstVm.Data.GetType() : _tableData.DataType;
 
             modelNameForSort = _tableData.Category == null ? null : _tableData.Category.CategoryCaption;
             return SortManager.GetSortDescriptions(ProjectGuid, modelType, modelNameForSort, propNameForSort);
@@ -1125,7 +1126,8 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
 
         protected override void UpdateSortManager(GridSortEventArgs args)
         {
-            Type modelType = ((ModelVM)_tableData.Data.Cast<ModelVM>().FirstOrDefault()).Data.GetType();
+            var firstVm = _tableData.Data.Cast<ModelVM>().FirstOrDefault();
+            Type modelType = firstVm != null ? firstVm.Data.GetType() : _tableData.DataType;
             string propNameForSort = _tableData.Tags == null ? (_tableData.Category == null ? null : _tableData.Category.PropertyName) : _tableData.Tags.FirstOrDefault();
             string modelNameForSort = _tableData.Category == null ? null : _tableData.Category.CategoryCaption;
             // Removed before adding so each field keeps only one sort entry, with its latest
