@@ -56,12 +56,16 @@ namespace Presentation.ModelViewers.WpfDataGrid
         }
 
         /// <summary>
-        /// Assumes the collection holds at least one row; an empty collection fails on the index
-        /// below.
+        /// With an empty collection, no row is selected.
         /// </summary>
         public override void Initialize(object param)
         {
             base.Initialize(param);
+            if (VirtualDataView.Collection.Count == 0)
+            {
+                ModelItemsProvider.SetIndexes();
+                return;
+            }
             var current = VirtualDataView.Collection[0];
             // move the selected item to be one further
             // in timeline, the first item is a group marker

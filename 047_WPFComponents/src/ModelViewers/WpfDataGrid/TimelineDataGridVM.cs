@@ -85,10 +85,14 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
         public override void Initialize(object param)
         {
             base.Initialize(param);
+            if (VirtualDataView.Collection.Count == 0)
+            {
+                ModelItemsProvider.SetIndexes();
+                return;
+            }
 
-            // Assumes the view holds at least one element; Collection[0] fails on an empty
-            // timeline. When grouping puts a group header first, the first data row after it is
-            // selected instead.
+            // When grouping puts a group header first, the first data row after it is selected
+            // instead.
             var element = VirtualDataView.Collection[0];
             if (typeof(GroupItem).IsAssignableFrom(element.GetType()))
             {
