@@ -98,6 +98,7 @@ namespace Presentation.ProjectTree
                             // The group name is recorded before recursing, so later passes treat
                             // this group as existing.
                             _childGroupNames.Add(groupFieldName);
+                            currentNode.Nodes.Add(n);
                             this.InsertAllCategories(child, n, n.Collection);    
                         }
                     }

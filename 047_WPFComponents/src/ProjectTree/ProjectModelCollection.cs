@@ -104,6 +104,7 @@ namespace WPFComponents.ProjectTree
                 if (node.Collection.Count > 0)
                 {                    
                     _childGroupNames.Add(groupFullGroupName);
+                    currentNode.Nodes.Add(node);
                     InsertAllCategories(group, node, node.Collection);
                 }                
             }
