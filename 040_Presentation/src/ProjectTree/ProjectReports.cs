@@ -29,8 +29,8 @@ namespace Presentation.ProjectTree
         public ProjectReports(ProjectState projectState, ObservableList<ReportInfo> reportInfos)
             : base(ProjectNodeType.ReportCollection, ResourceService.GetString("PresentationProjectTreeProjectReportsText"))
         {
-            // Starts disabled; only removing the last carver of this project enables it.
-            IsEnabled = false;
+            // Starts disabled only if a carver already runs for this project.
+            IsEnabled = !CarvingService.CarverExists(projectState);
 
             _projectState = projectState;
             _reportInfos = reportInfos;
