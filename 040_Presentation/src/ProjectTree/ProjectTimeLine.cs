@@ -123,17 +123,17 @@ namespace Presentation.ProjectTree
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    // The count moves by the number of items in the change, e.g. 3 added to a
-                    // count of 10 gives 13.
-                    _count += e.NewItems.Count;
+                    // The count is recomputed with the same scan the project load uses, so only
+                    // timed records, messages and waypoints are counted.
+                    _count = GetTimelineModels().Count;
                     break;
 
                 case NotifyCollectionChangedAction.Remove:
-                    _count -= e.OldItems.Count;
+                    _count = GetTimelineModels().Count;
                     break;
 
                 case NotifyCollectionChangedAction.Reset:
-                    var dataContent = GetDataContents(DisplayMethod.Table).FirstOrDefault();
+                    _count = GetTimelineModels().Count;
                     break;
             }
 
@@ -146,8 +146,8 @@ namespace Presentation.ProjectTree
             // project guid are acted on.
             if (e.ProjectState.Guid == _projectGuid)
             {
-                // Only the first load of this project sets the count from a full scan; after that
-                // it is kept current by collection change deltas.
+                // Only the first load of this project sets the count from a full scan here; after that
+                // it is rescanned on collection changes.
                 ProjectService.ProjectLoaded -= ProjectService_ProjectLoaded;
                 List<Model> models = GetTimelineModels();
                 _count = models.Count;
