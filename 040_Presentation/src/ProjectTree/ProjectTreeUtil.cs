@@ -44,10 +44,16 @@ namespace Presentation.ProjectTree
             List<TNode> nodes = new List<TNode>();
 
             // Each node type needs a constructor taking the item alone, or CreateInstance throws.
-            // The built nodes are not attached to the owner here.
+            // The built nodes are attached to the owner at the given index, or at the end.
             foreach (TItem item in items)
                 if (addFilter(item))
                     nodes.Add((TNode)Activator.CreateInstance(typeof(TNode), item));
+
+            if (index < 0 || index > owner.Nodes.Count)
+                owner.Nodes.AddRange(nodes.ToArray());
+            else
+                foreach (TNode node in nodes)
+                    owner.Nodes.Insert(index++, node);
         }
 
         public static void Remove<TNode, TItem>(ProjectNode owner, IEnumerable items, TreeRemoveFilterDelegate<TNode, TItem> removeFilter) where TNode : ProjectNode
@@ -55,11 +61,15 @@ namespace Presentation.ProjectTree
             foreach (TItem item in items)
                 foreach (TNode node in owner.Nodes)
                     if (removeFilter(node, item))
+                    {
+                        owner.Nodes.Remove(node);
                         break;
+                    }
         }
 
         public static void Clear(ProjectNode owner)
         {
+            owner.Nodes.Clear();
         }
 
         /// <summary>
@@ -152,8 +162,8 @@ namespace Presentation.ProjectTree
                 else if (e.Action == NotifyCollectionChangedAction.Replace)
                 {
                     ProjectTreeUtil.Remove<TNode, TItem>(Owner, e.OldItems, RemoveFilter);
-                    // The new items are built as ProjectFileSystemNode whatever TNode is.
-                    ProjectTreeUtil.Generate<ProjectFileSystemNode, TItem>(Owner, e.NewItems, AddFilter, e.NewStartingIndex);
+                    // The new items are built as TNode.
+                    ProjectTreeUtil.Generate<TNode, TItem>(Owner, e.NewItems, AddFilter, e.NewStartingIndex);
                 }
             }
         }

@@ -73,7 +73,7 @@ namespace WPFComponents.ProjectTree {
                 }
                 else if (e.Action == NotifyCollectionChangedAction.Replace) {
                     Remove(Owner, e.OldItems, RemoveFilter);
-                    Generate<ProjectFileSystemNode, TItem>(Owner, e.NewItems, AddFilter, e.NewStartingIndex);
+                    Generate<TNode, TItem>(Owner, e.NewItems, AddFilter, e.NewStartingIndex);
                 }
             }
 
@@ -103,6 +103,11 @@ namespace WPFComponents.ProjectTree {
                 if (addFilter(item))
                     nodes.Add((TNode)Activator.CreateInstance(typeof(TNode), item));
             }
+            if (index < 0 || index > owner.Nodes.Count)
+                owner.Nodes.AddRange(nodes.ToArray());
+            else
+                foreach (TNode node in nodes)
+                    owner.Nodes.Insert(index++, node);
         }
 
         public static void Remove<TNode, TItem>(ProjectNode owner, IEnumerable items, TreeRemoveFilterDelegate<TNode, TItem> removeFilter) where TNode : ProjectNode {
@@ -110,13 +115,16 @@ namespace WPFComponents.ProjectTree {
                 // At most one node is matched per item: the inner loop stops at the first child
                 // removeFilter accepts.
                 foreach (TNode node in owner.Nodes) {
-                    if (removeFilter(node, item))
+                    if (removeFilter(node, item)) {
+                        owner.Nodes.Remove(node);
                         break;
+                    }
                 }
             }
         }
 
         public static void Clear(ProjectNode owner) {
+            owner.Nodes.Clear();
         }
 
         /// <summary>
