@@ -129,11 +129,12 @@ namespace Presentation.ProjectTree
             _watchListData = watchListData;
             _watchListData.ResultsChanged += OnWatchListResultsChanged;
 
+            _project = project;
+
             _watchListItem = WatchListsService.LoadByGuid(WatchListId);
 
             // When no watch list item is found for the id, construction stops here: terms,
-            // project, guid and selected views keep their defaults, so Guid is empty and
-            // OnProjectClosed would dereference a null project.
+            // guid and selected views keep their defaults, so Guid is empty.
             if (_watchListItem == null)
             {
                 return;

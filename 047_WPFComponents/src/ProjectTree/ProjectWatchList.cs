@@ -34,8 +34,9 @@ namespace WPFComponents.ProjectTree
             WatchListId = watchListData.WatchListId;
             _watchListData = watchListData;
             _watchListData.ResultsChanged += OnWatchListResultsChanged;
+            _project = project;
             _watchListItem = WatchListsService.LoadByGuid(WatchListId);
-            // With no stored watch list, the terms, project and selected views stay null.
+            // With no stored watch list, the terms and selected views stay null.
             if (_watchListItem == null)
                 return;
             _terms = from t in _watchListItem.Entries
