@@ -98,6 +98,15 @@ namespace Presentation.ProjectTree
             // that window, the handlers only see the children that exist so far.
             this._eventAggregator.GetEvent<TagActionEvent>().Subscribe(this.OnTagAction);
             this._project.DataStore.Models.CollectionChanged += this.ModelStoreCollectionChanged;
+            foreach (IModelCollection modelCollection in this._project.DataStore.Models)
+            {
+                modelCollection.CollectionChanged += this.ModelCollectionCollectionChanged;
+                foreach (Model model in modelCollection)
+                {
+                    model.PropertyChanged += this.ModelPropertyChanged;
+                }
+            }
+
             ProjectService.ProjectClosing += this.ProjectClosing;
             this._watchLists = project.ActiveWatchLists;
 
@@ -247,9 +256,9 @@ namespace Presentation.ProjectTree
                            var results = WatchListSearchService.SearchNodeByTerms(eventArgs.Node, projectWatchList.Terms, this._project);
                             if (results.Count() == 0)
                             {
-                                // A node with no hits ends the whole handler, so watch lists later
-                                // in _children are not searched for this tag event.
-                                return;
+                                // A node with no hits adds nothing for this watch list; the
+                                // remaining watch lists are still searched.
+                                break;
                             }
 
                             foreach (var searchResult in results)
@@ -309,11 +318,12 @@ namespace Presentation.ProjectTree
                     }
 
                     break;
-                // After a reset the old item list is gone, so everything is detached, including
-                // this store-level handler, and only the collections now in the store are hooked
-                // again.
+                // After a reset the old item list is gone, so everything is detached, the
+                // store-level handler is attached again, and the collections now in the store
+                // are hooked again.
                 case NotifyCollectionChangedAction.Reset:
                     this.UnregisterModelCollections();
+                    this._project.DataStore.Models.CollectionChanged += this.ModelStoreCollectionChanged;
                     foreach (IModelCollection newItem in this._project.DataStore.Models)
                     {
                         newItem.CollectionChanged += this.ModelCollectionCollectionChanged;

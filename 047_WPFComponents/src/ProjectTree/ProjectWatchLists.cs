@@ -84,6 +84,14 @@ namespace WPFComponents.ProjectTree
             // node alive after the project closes.
             _eventAggregator.GetEvent<TagActionEvent>().Subscribe(OnTagAction);
             _project.DataStore.Models.CollectionChanged += ModelStoreCollectionChanged;
+            foreach (IModelCollection modelCollection in _project.DataStore.Models)
+            {
+                modelCollection.CollectionChanged += ModelCollectionCollectionChanged;
+                foreach (Model model in modelCollection)
+                {
+                    model.PropertyChanged += ModelPropertyChanged;
+                }
+            }
             ProjectService.ProjectClosing += ProjectClosing;
 
             _watchLists = project.ActiveWatchLists;
@@ -201,7 +209,7 @@ namespace WPFComponents.ProjectTree
 
                                 if (results.Count() == 0)
                                 {
-                                    return;
+                                    break;
                                 }
 
                                 foreach (SearchResult result in results)
@@ -257,8 +265,9 @@ namespace WPFComponents.ProjectTree
                     break;
                 case NotifyCollectionChangedAction.Reset:
                     // After a Reset the old items are not reported, so all handlers are dropped
-                    // and every current collection is subscribed again.
+                    // and the store and every current collection are subscribed again.
                     UnregisterModelCollections();
+                    _project.DataStore.Models.CollectionChanged += ModelStoreCollectionChanged;
                     foreach (IModelCollection modelCollection in _project.DataStore.Models)
                     {
                         modelCollection.CollectionChanged += ModelCollectionCollectionChanged;
