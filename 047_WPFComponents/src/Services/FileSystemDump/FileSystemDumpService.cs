@@ -555,10 +555,13 @@ namespace WPFComponents.Services.FileSystemDump
 
                 	// A file root with children is passed as itself so DumpNodes creates its
                 	// ".EMBEDDED" folder; otherwise only its children are dumped.
+                	bool completed;
                 	if (rootNode.Type.HasFlag(NodeType.File) && rootNode.Children.Count != 0)
-                        DumpNodes(new[] {rootNode}, currentFileSystemPath, configuration.SaveDeletedFiles, configuration.MarkDeletedFiles, configuration.RenageDuplicateFiles, progress, token, false);
+                        completed = DumpNodes(new[] {rootNode}, currentFileSystemPath, configuration.SaveDeletedFiles, configuration.MarkDeletedFiles, configuration.RenageDuplicateFiles, progress, token, false);
                     else
-						DumpNodes(rootNode.Children, currentFileSystemPath, configuration.SaveDeletedFiles, configuration.MarkDeletedFiles, configuration.RenageDuplicateFiles, progress, token, false);
+						completed = DumpNodes(rootNode.Children, currentFileSystemPath, configuration.SaveDeletedFiles, configuration.MarkDeletedFiles, configuration.RenageDuplicateFiles, progress, token, false);
+                    if (!completed)
+                        break;
 
                     // Directory times are set last, because writing children updates the folder's
                     // own timestamps.
@@ -702,6 +705,7 @@ namespace WPFComponents.Services.FileSystemDump
                     catch (Exception ex)
                     {
                         TraceService.Trace(TraceLevel.Error, "Failed to write file {0}: {1}", node.Name, ex.Message);
+                        _skippedFiles++;
                     }
                 }
             }
