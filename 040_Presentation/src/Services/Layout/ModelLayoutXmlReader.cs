@@ -225,8 +225,8 @@ namespace Presentation.Services.Layout
         }
 
         /// <summary>
-        /// Overwrites the user file with the embedded default. It is called both for first creation
-        /// and for the version reset in GetModelLayout.
+        /// Overwrites the user file with the embedded default. It is called only through
+        /// CreateUserModelLayoutFile, for first creation and for the version reset.
         /// </summary>
         private static void CreateUserLayoutFromDefault()
         {
@@ -578,7 +578,7 @@ namespace Presentation.Services.Layout
             // against a default Ver of 1.3 triggers the reset.
             if (layout.Ver == null || (layout.Ver < defaultLayout.Ver))
             {
-                CreateUserLayoutFromDefault();
+                CreateUserModelLayoutFile();
                 layout = defaultLayout;
             }
             else
@@ -613,7 +613,7 @@ namespace Presentation.Services.Layout
             xDoc.Load(UserFileLocation);
 
             // Gives an empty document a Layouts root so the new layout has a parent.
-            if (xDoc.DocumentElement == null || xDoc.DocumentElement.IsEmpty)
+            if (xDoc.DocumentElement == null)
             {
                 xDoc.AppendChild(xDoc.CreateElement(XmlLayouts));
             }

@@ -609,7 +609,7 @@ namespace WPFComponents.Services.Layout
                 {
                     // When the defaults are newer, the whole user file is replaced, so custom
                     // settings for every model are lost, not just this one.
-                    CreateUserLayoutFromDefault();
+                    CreateUserModelLayoutFile();
                     userLayout = defaultLayout;
                 }
                 else
@@ -636,8 +636,8 @@ namespace WPFComponents.Services.Layout
                 doc.XmlResolver = null;
                 doc.Load(UserFileLocation);
                 
-                // An empty root gets a Layouts element appended.
-                if (doc.DocumentElement == null || doc.DocumentElement.IsEmpty)
+                // A document without a root gets a Layouts element appended.
+                if (doc.DocumentElement == null)
                 {
                     doc.AppendChild(doc.CreateElement(XmlLayouts));
                 }
