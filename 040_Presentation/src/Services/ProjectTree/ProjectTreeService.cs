@@ -147,6 +147,8 @@ namespace Presentation.Services.ProjectTree
                 return null;
 
             var alalysisSystemNode = GetNode(projectState.Guid, TreeNodeCategories.Analyzed);
+            if (alalysisSystemNode == null)
+                return null;
 
             ITreeNode rootNode = null;
             // Keeps scanning after a match, so if several images share the memory, the last one
