@@ -86,5 +86,21 @@ namespace WPFComponents.Tests
                 Assert.NotNull(dumper.Icon);
             }
         }
+
+        [Fact]
+        public void TheDumpTypeDialogClosedByTheUserDoesNotHoldUpTheApplicationExit()
+        {
+            var dialog = USBDumperSelectionDialog.Instance;
+            dialog.Show();
+            dialog.Close();
+            Assert.False(dialog.IsDisposed);
+
+            var exit = new System.ComponentModel.CancelEventArgs();
+            Application.Exit(exit);
+            // Takes the quit message that the exit posts, so later message boxes of the run show.
+            Application.DoEvents();
+
+            Assert.False(exit.Cancel);
+        }
     }
 }

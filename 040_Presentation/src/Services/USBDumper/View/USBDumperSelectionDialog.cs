@@ -48,8 +48,12 @@ namespace Presentation.Services.USBDumper.View
 		{
 			// Cancelling and hiding keeps the form undisposed, so Instance can show the same
 			// object again. A plain close of a modeless form would dispose it.
-			e.Cancel = true;
-			Hide();
+			if (e.CloseReason == CloseReason.UserClosing)
+			{
+				e.Cancel = true;
+				Hide();
+			}
+			base.OnFormClosing(e);
 		}
 
 		#endregion

@@ -53,16 +53,20 @@ namespace WPFComponents.Services.USBDumper.View
         #region Overriden methods
 
         /// <summary>
-        /// Hides the form instead of closing it.
+        /// Hides the form instead of closing it when the user closes it.
         /// </summary>
         /// <param name="e">A <see cref="FormClosingEventArgs"/> event argument, which contains the event data.</param>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            // Do not really close the form, so keep the settings alive.
-            e.Cancel = true;
-            // The close was cancelled, so without hiding the form would stay on screen. Hiding
-            // keeps this single instance and its controls for the next showing.
-            Hide();
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                // Do not really close the form, so keep the settings alive.
+                e.Cancel = true;
+                // The close was cancelled, so without hiding the form would stay on screen. Hiding
+                // keeps this single instance and its controls for the next showing.
+                Hide();
+            }
+            base.OnFormClosing(e);
         }
 
         #endregion
