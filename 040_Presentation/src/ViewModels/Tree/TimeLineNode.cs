@@ -37,6 +37,7 @@ namespace Presentation.ViewModels.Tree
         /// recount.
         /// </summary>
         private readonly AutoResetEvent _taskDoRefresh = new AutoResetEvent(false);
+        private readonly object _collectionsLock = new object();
         private int _total;
         private Task _refreshTask;
 
@@ -134,6 +135,7 @@ namespace Presentation.ViewModels.Tree
         {
             int count = 0;
             int i;
+            lock (_collectionsLock)
             for (var x = 0; x < _modelCollections.Count; ++x)
             {
                 var collection = _modelCollections[x];
@@ -244,6 +246,7 @@ namespace Presentation.ViewModels.Tree
         {
             switch (collection.ModelType.Name)
             {
+                case "BluetoothDevice":
                 case "Call":
                 case "SMS":
                 case "Email":
@@ -276,7 +279,8 @@ namespace Presentation.ViewModels.Tree
             var collection = (IModelCollection)newItem;
             if (IsTimeLineModel(collection))
             {
-                _modelCollections.Add(collection);
+                lock (_collectionsLock)
+                    _modelCollections.Add(collection);
                 collection.CollectionChanged += ModelCollection_CollectionChanged;
                 Refresh();
                 return true;
@@ -308,7 +312,8 @@ namespace Presentation.ViewModels.Tree
         protected override bool OnRemoveItem(object oldItem)
         {
             var collection = (IModelCollection)oldItem;
-            _modelCollections.Remove(collection);
+            lock (_collectionsLock)
+                _modelCollections.Remove(collection);
             collection.CollectionChanged -= ModelCollection_CollectionChanged;
             Refresh();
             return true;
