@@ -45,9 +45,13 @@ namespace Presentation.ViewModels.Tree
             _project = project;
             NodeCategory = TreeNodeCategories.WatchListsNode;
             EventAggregator.GetEvent<TagActionEvent>().Subscribe(OnTagAction);
-            // Only store-level changes are subscribed here. Handlers on individual model
-            // collections are attached when a collection is added or the store is reset.
+            // Store-level changes and the model collections already in the store are subscribed
+            // here. Later collections are attached when they are added or the store is reset.
             _project.DataStore.Models.CollectionChanged += ModelStoreCollectionChanged;
+            foreach (var collection in _project.DataStore.Models)
+            {
+                collection.CollectionChanged += ModelCollectionCollectionChanged;
+            }
             ProjectService.ProjectClosing += ProjectClosing;
 
             _watchLists = project.ActiveWatchLists;
@@ -167,9 +171,9 @@ namespace Presentation.ViewModels.Tree
                 // subscription is detached and the current collections are subscribed again.
                 case NotifyCollectionChangedAction.Reset:
                     // UnregisterModelCollections also detaches this handler from DataStore.Models,
-                    // so after a Reset the store-level Add and Remove events are no longer
-                    // received here.
+                    // so it is attached again to keep receiving store-level events.
                     UnregisterModelCollections();
+                    _project.DataStore.Models.CollectionChanged += ModelStoreCollectionChanged;
                     foreach (var collection in _project.DataStore.Models)
                     {
                         collection.CollectionChanged += ModelCollectionCollectionChanged;

@@ -56,9 +56,13 @@ namespace WPFComponents.ViewModels.Tree
             NodeCategory = TreeNodeCategories.WatchLists;
             EventAggregator.GetEvent<TagActionEvent>().Subscribe(OnTagAction);
             EventAggregator.GetEvent<global::Services.Translation.TranslationChangedEvent>().Subscribe(OnTranslationChanged, ThreadOption.UIThread);
-            // Only the store-level event is hooked here; per-collection handlers are attached when
-            // the store raises Add or Reset.
+            // The store-level event and the collections already in the store are hooked here;
+            // later collections are attached when the store raises Add or Reset.
             _project.DataStore.Models.CollectionChanged += ModelStoreCollectionChanged;
+            foreach (var col in _project.DataStore.Models)
+            {
+                col.CollectionChanged += ModelCollectionCollectionChanged;
+            }
             ProjectService.ProjectClosing += ProjectClosing;
             _watchLists = project.ActiveWatchLists;
             // Registers this project's watch lists with the search service; ProjectClosing and
@@ -187,9 +191,10 @@ namespace WPFComponents.ViewModels.Tree
                     break;
                 // On Reset the old collections are not listed, so every handler is detached first
                 // and then reattached to the current collections. UnregisterModelCollections also
-                // removes this store-level handler.
+                // removes this store-level handler, so it is attached again.
                 case NotifyCollectionChangedAction.Reset:
                     UnregisterModelCollections();
+                    _project.DataStore.Models.CollectionChanged += ModelStoreCollectionChanged;
                     foreach (var col in _project.DataStore.Models)
                     {
                         col.CollectionChanged += ModelCollectionCollectionChanged;
