@@ -270,16 +270,20 @@ namespace Presentation.Workspace.Command
             // aborted nor finished.
             if (e.ProjectState.Guid == _projectGuid && _task != null && _task.TaskStatus != Logic.Core.Task.Status.Aborted && _task.TaskStatus != Logic.Core.Task.Status.Finished)
             {
-                foreach (Chain chain in _openFileCommand.ProjectChainsRepository.Chains)
+                if (_openFileCommand != null && _openFileCommand.ProjectChainsRepository != null)
                 {
-                    chain.Cancel(); // Will cancell all chain plugins
+                    foreach (Chain chain in _openFileCommand.ProjectChainsRepository.Chains)
+                    {
+                        chain.Cancel(); // Will cancell all chain plugins
+                    }
                 }
                 _task.Stop();
 
 
             }
      
-            _openFileCommand.ProjectChainsRepository = null;
+            if (_openFileCommand != null)
+                _openFileCommand.ProjectChainsRepository = null;
         }
 
         /// <summary>
