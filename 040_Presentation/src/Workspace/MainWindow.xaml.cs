@@ -35,9 +35,9 @@ namespace Presentation.Workspace
             if (totalWork > 0)
             {
                 TaskbarItemInfo.ProgressState = TaskbarItemProgressState.Normal;
-                // ProgressValue runs from 0 to 1, so workDone is read as a percentage and
-                // totalWork only picks the mode: 40 gives 0.4.
-                TaskbarItemInfo.ProgressValue = (double)workDone / 100;
+                // ProgressValue runs from 0 to 1, so workDone is read as a share of
+                // totalWork: 40 of 100 gives 0.4.
+                TaskbarItemInfo.ProgressValue = (double)workDone / totalWork;
             }
             else
             {
