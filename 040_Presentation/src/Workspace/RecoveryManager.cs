@@ -521,7 +521,7 @@ namespace Presentation.Workspace
             {
                 // Stops a recovery still in progress so the shutdown does not wait on a blocked
                 // load; failures here are only logged.
-                if ((_thread != null) && (_thread.ThreadState == ThreadState.Running))
+                if ((_thread != null) && _thread.IsAlive)
                 {
                     _thread.Abort();
                 }
