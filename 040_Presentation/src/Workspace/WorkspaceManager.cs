@@ -505,7 +505,7 @@ namespace Presentation.Workspace
         {
             get 
             {
-                return _workCount == 0;
+                return _workCount > 0;
             }
             // The count is shared across threads, so it is changed with Interlocked. The cursor
             // changes only on the 0→1 and 1→0 transitions. Example: two overlapping loads make the
