@@ -2375,7 +2375,7 @@ namespace ReportReader
 		private void FillModelFromAttributes(Model model, XmlReader reader)
 		{
 			var id = reader.GetAttribute("id");
-			if(!_idDictionary.ContainsKey(id))
+			if(id != null && !_idDictionary.ContainsKey(id))
 			{
 				_idDictionary.Add(id, model.Id);
 			}

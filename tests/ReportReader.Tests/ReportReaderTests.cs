@@ -354,6 +354,17 @@ namespace ReportReader.Tests
         }
 
         [Fact]
+        public void AModelWithoutAnIdDoesNotStopTheReport()
+        {
+            string report = WriteFile("report.xml", AnalyzerReport("1.0", "files/Image/a.jpg").Replace(@"<model type=""Party"" id=""", @"<model type=""Party"" x="""));
+            var store = NewStore(report);
+
+            RunAnalyzerReport(store);
+
+            Assert.Equal("+15550001", store.Models.GetCollection<SMS>().Single().Parties.Single().Identifier.Value);
+        }
+
+        [Fact]
         public void APackedReportIsReadWithItsFilesFromTheArchive()
         {
             string packed = Path.Combine(_dir, "case.ufdr");
