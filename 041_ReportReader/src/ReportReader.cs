@@ -273,7 +273,7 @@ namespace ReportReader
                                                                               };
 
         /// <summary>
-        /// Only these two report_type values are mapped; ReadDeviceInfo indexes this directly.
+        /// Only these two report_type values are mapped; ReadDeviceInfo keeps other values as is.
         /// </summary>
         private static readonly Dictionary<string, string> ReportTypes = new Dictionary<string, string>
                                                                              {
@@ -397,9 +397,9 @@ namespace ReportReader
                 // The probe reader above advanced the stream, so it has to be rewound before the
                 // full load.
                 stream.Seek(0, SeekOrigin.Begin);
-                // CheckCharacters is not set here, unlike the probe reader, so invalid XML
-                // characters make this load throw.
-                XDocument document = XDocument.Load(XmlReader.Create(stream));
+                // CheckCharacters is off here too, as in the probe reader, so invalid XML
+                // characters do not make this load throw.
+                XDocument document = XDocument.Load(XmlReader.Create(stream, new XmlReaderSettings { CheckCharacters = false }));
                 // The raw images and ranges are cleared only after the document is loaded, so a
                 // load failure leaves them in place.
                 DataStore.Images.Clear();
@@ -1129,9 +1129,9 @@ namespace ReportReader
                     // below then consumes it from the start.
                     source.Seek(0, SeekOrigin.Begin);
 
-                    // Disposing the StreamReader also disposes the file's MemoryRange, which is
-                    // the same object that is returned as the source.
-                    using (var streamReader = new StreamReader(file.Data))
+                    // The StreamReader leaves the file's MemoryRange open, because it is the
+                    // same object that is returned as the source.
+                    using (var streamReader = new StreamReader(file.Data, Encoding.UTF8, true, 1024, true))
                     {
                         return streamReader.ReadToEnd();
                     }
@@ -1395,7 +1395,7 @@ namespace ReportReader
                     this.DataStore.ProjectState.ExtractionData.Add(
                         new MetaDataField(
                             ResourceService.GetString("DeviceInfoReportType"),
-                            ReportTypes[reportType],
+                            ReportTypes.ContainsKey(reportType) ? ReportTypes[reportType] : reportType,
                             null,
                             null));
                 }
@@ -1807,15 +1807,18 @@ namespace ReportReader
         }
 
         /// <summary>
-        /// TimeSpan.Parse throws on a malformed duration, and ParseCall does not catch it, so one
-        /// bad duration aborts the rest of the report.
+        /// A malformed duration gives null, like a missing one.
         /// </summary>
         private static TimeSpan? GetDuration(XElement element)
         {
             XElement timeElement = element.Element("duration");
             if (timeElement != null && timeElement.Value != EmptyElement)
             {
-                return TimeSpan.Parse(timeElement.Value);
+                TimeSpan duration;
+                if (TimeSpan.TryParse(timeElement.Value, out duration))
+                {
+                    return duration;
+                }
             }
             return null;
         }
@@ -1904,13 +1907,12 @@ namespace ReportReader
 
                 bool hasOffset = g_offset.Success;
                 int offset_hour = 0, offset_minute = 0;
-                // The sign is glued to the hour so both offset parts take it from one parse:
-                // "-05:30" gives offset_hour -5, but offset_minute stays +30, so the TimeSpan is
-                // -4:30, not -5:30.
+                // The sign is glued to both the hour and the minute: "-05:30" gives offset_hour
+                // -5 and offset_minute -30, so the TimeSpan is -5:30.
                 bool hasOffsetTime = g_offset_sign.Success && g_offset_hour.Success &&
                                      g_offset_minute.Success &&
                                      int.TryParse(g_offset_sign.Value + g_offset_hour.Value, out offset_hour) &&
-                                     int.TryParse(g_offset_minute.Value, out offset_minute);
+                                     int.TryParse(g_offset_sign.Value + g_offset_minute.Value, out offset_minute);
                 if (hasOffsetTime)
                 {
                     var offset = new TimeSpan(offset_hour, offset_minute, 0);

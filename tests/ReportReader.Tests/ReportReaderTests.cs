@@ -196,6 +196,22 @@ namespace ReportReader.Tests
             Assert.Empty(store.Models.GetCollection<Contact>());
         }
 
+        [Fact]
+        public void AnUnlistedReportTypeABadDurationAndAControlCharacterStillLetTheReportBeReadWithItsWestOffsets()
+        {
+            var store = RunLogicalReport(@"<reports><report>
+    <general_information><selected_model>Phone X</selected_model><report_type>usim</report_type></general_information>
+    <sms_messages><sms_message><number>+15550001</number><text>ring&#x7;</text><type>Outgoing</type><timestamp>2011-07-25T10:48:00-05:30</timestamp></sms_message></sms_messages>
+    <call_logs><incoming_call><number>+15550001</number><timestamp>2011-07-25</timestamp><duration>1 min</duration></incoming_call></call_logs>
+  </report></reports>");
+
+            Assert.Contains(store.ProjectState.ExtractionData, f => f.Value == "usim");
+            var sms = store.Models.GetCollection<SMS>().Single();
+            Assert.Equal("ring\a", sms.Body.Value);
+            Assert.Equal(new DateTimeOffset(2011, 7, 25, 10, 48, 0, new TimeSpan(-5, -30, 0)), sms.TimeStamp.Value.Value);
+            Assert.Null(store.Models.GetCollection<Call>().Single().Duration.Value);
+        }
+
         #endregion
 
         #region the analyzer's XML report (PAReportReader)
