@@ -64,13 +64,13 @@ namespace Reports.NewDocumentReport.Elements.Strings
             // blank lines never produce empty lines.
             var lines = content.Split(new[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
 
-            // Only sets the warning from the line count; lines are not dropped here, so every line
-            // of the possibly cut text is still returned.
+            // Sets the warning from the line count; only the first maxLines lines of the possibly
+            // cut text are returned.
             if (!_setWarning)
             {
                 _setWarning = lines.Count() > maxLines && maxLines > 0;
             }
-            return lines.Select(i => new StringElement(i));
+            return (maxLines > 0 ? lines.Take(maxLines.Value) : lines).Select(i => new StringElement(i));
         }
 
         private static Stack GetContent(string fullFilePath, string relativePath, int linesLimit, string content)
