@@ -13,7 +13,7 @@ namespace Reports.NewDocumentReport.Elements.Strings.WordSimpleElements
     public class PairStringElement : Element<KeyValuePair<String, object>>
     {
         /// <summary>
-        /// The field is added to RelatedFields, and the content becomes an empty string.
+        /// The field is added to RelatedFields and is itself the content, written as its text.
         /// </summary>
         public PairStringElement(string caption, IField field)
             : this(caption, field, string.Empty)
@@ -38,9 +38,9 @@ namespace Reports.NewDocumentReport.Elements.Strings.WordSimpleElements
             Content = new KeyValuePair<string, object>(caption, content);
 			if (content is IEnumerable)
 			{
-				// The check tests the type of the Cast<object>() wrapper, not that of the items,
-				// so for sequences it does not depend on what the items are.
-				StructeredContent = typeof(IElement).IsAssignableFrom(((IEnumerable)content).Cast<object>().GetType());
+				// The sequence is structured when it has items and every item is an element.
+				var items = ((IEnumerable)content).Cast<object>();
+				StructeredContent = items.Any() && items.All(i => i is IElement);
 			}
 			else
 			{
