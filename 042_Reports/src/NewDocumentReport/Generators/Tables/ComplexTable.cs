@@ -78,8 +78,8 @@ namespace Reports.NewDocumentReport.Generators.Tables
 
                 tempNoHeader = true;
                 var itemElements = GetItemElements(item);
-                // An item whose columns fail is skipped. Because the select is lazy, though,
-                // exceptions from GetContent may only surface later.
+                // An item whose columns fail is skipped. The column contents are built eagerly,
+                // so exceptions from GetContent surface here.
                 if (itemElements == null) continue;
                 categoryTable.Add(new Row(itemElements));
                 allElements.Add(categoryTable);
@@ -142,7 +142,7 @@ namespace Reports.NewDocumentReport.Generators.Tables
         {
             try
             {
-                return _columns.Select(c => c.GetContent(item));
+                return _columns.Select(c => c.GetContent(item)).ToList();
             }
             catch (Exception ex)
             {
