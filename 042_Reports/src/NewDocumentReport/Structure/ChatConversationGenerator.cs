@@ -299,10 +299,19 @@ namespace Reports.NewDocumentReport.Structure
                     {
                         var encoder = new BmpBitmapEncoder();
 
-                        encoder.Frames.Add(BitmapFrame.Create(new BitmapImage { StreamSource = exportedConversationItem.ProfileImage.Source }));
+                        var sourceImage = new BitmapImage();
+                        sourceImage.BeginInit();
+                        sourceImage.CacheOption = BitmapCacheOption.OnLoad;
+                        sourceImage.StreamSource = exportedConversationItem.ProfileImage.Source;
+                        sourceImage.EndInit();
+
+                        encoder.Frames.Add(BitmapFrame.Create(sourceImage));
                         encoder.Save(mem);
 
-                        bmpImg = new Bitmap(mem);
+                        using (var streamBitmap = new Bitmap(mem))
+                        {
+                            bmpImg = new Bitmap(streamBitmap);
+                        }
                     }
 
                     return new Image(bmpImg, "", 20, 20);
