@@ -278,6 +278,21 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void ABookmarkWithoutAModifiedDateKeepsItsRowInThePdfBookmarksTable()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+            project.EntityBookmarks.Add(new EntityBookmark { Entity = sms, EntityTypeName = "SMS", Name = "Key message", BookmarkId = 1 });
+            ServiceManager.Get<ReportService>().EntityFavoritesManager.SetExcluded(sms.Id, true);
+
+            var run = Write(project, "pdf");
+
+            Assert.True(run.Results.Single().Value, string.Join(";", run.Errors));
+            Assert.Contains("Key message", PdfText(Path.Combine(_dir, "pdf", "report.pdf")));
+        }
+
+        [Fact]
         public void ABookmarkWithoutDatesKeepsItsSheet()
         {
             SMS sms;

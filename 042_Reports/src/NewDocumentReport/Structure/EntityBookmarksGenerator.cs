@@ -126,7 +126,7 @@ namespace Reports.NewDocumentReport.Structure
                         new TableColumn<EntityBookmark, Strong>(ResourceService.GetString("GlobalName"), d => new Strong(d.Name)),
                         new TableColumn<EntityBookmark, Strong>(ResourceService.GetString("GlobalDescription"), d => new Strong(d.Description), 0),
                         new TableColumn<EntityBookmark, Strong>(ResourceService.GetString("GlobalCreated"), d => new Strong(d.CreationDate == null ? "" : d.CreationDate.ToString())),
-                        new TableColumn<EntityBookmark, Strong>(ResourceService.GetString("GlobalModified"), d => new Strong(d.LastModifiedDate.Value.DateTime == DateTime.MinValue ? "" : d.LastModifiedDate.ToString()))
+                        new TableColumn<EntityBookmark, Strong>(ResourceService.GetString("GlobalModified"), d => new Strong(d.LastModifiedDate == null || d.LastModifiedDate.Value.DateTime == DateTime.MinValue ? "" : d.LastModifiedDate.ToString()))
                     };
 
                 if (!_isSingleReport)
