@@ -181,9 +181,9 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
 			// element follows the header.
 			if (items != null && items.Any(i => i.HasContent))
 			{
-				// Every call's party list is flattened, so a call whose Parties is null here would
-				// throw, unlike the null checks above.
-				return StructureHelper.GetInferredWarning(items.SelectMany(c => c.Parties));
+				// Every call's party list is flattened; a call whose Parties is null contributes
+				// no parties, like the null checks above.
+				return StructureHelper.GetInferredWarning(items.SelectMany(c => c.Parties ?? Enumerable.Empty<Party>()));
 			}
 			
 			return null;
