@@ -199,13 +199,13 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
 			foreach (var message in subSet)
 			{
 				var rowContent = new ListOfPairStringElement();
-				// Only the identifier is used whenever From has content; otherwise the sender text
+				// The identifier is used when present, else the name; without From the sender text
 				// is empty.
-				var from = message.From.HasContent ? (message.From.HasContent ? message.From.Value.Identifier : message.From.Value.Name).ToString() : "";
+				var from = message.From.HasContent ? (message.From.Value.Identifier.HasContent ? message.From.Value.Identifier : message.From.Value.Name).ToString() : "";
 				// Recipients without content are dropped and the rest joined by commas, e.g.
 				// "a,b"; the guard keeps Aggregate from running on an empty sequence, which would
 				// throw.
-				var to = !(message.To.HasContent && message.To.Any(party => party.HasContent)) ? "" : message.To.Where(i => i.HasContent).Select(t => t.HasContent ? t.Identifier.ToString() : t.Name.ToString()).Aggregate((s1, s2) => s1 + "," + s2);
+				var to = !(message.To.HasContent && message.To.Any(party => party.HasContent)) ? "" : message.To.Where(i => i.HasContent).Select(t => t.Identifier.HasContent ? t.Identifier.ToString() : t.Name.ToString()).Aggregate((s1, s2) => s1 + "," + s2);
 				var messageDetails = new PairStringElement("", string.Format("{0},  {1}  ==>  {2}", message.TimeStamp, from, to)) { BoldContent = true, HighlightColor = Color.LightGray, IsHighlighted = true };
 				var attachmentsValue = GetAttachmentsPair(message);
 				var messageBody = new PairStringElement("", message.Body) { CaptionAsTitle = true, Size = 12 };
