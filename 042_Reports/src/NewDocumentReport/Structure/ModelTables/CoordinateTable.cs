@@ -33,7 +33,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
 			{
 				// A single-object report always shows the address line, even when the report does
 				// not ask for addresses. An address without content prints as an empty red line.
-				if (Report.IncludeMapAddress || Report.IsSingleReport)
+				if (Report != null && (Report.IncludeMapAddress || Report.IsSingleReport))
 					yield return new TableColumn<Coordinate, ListOfPairStringElement>(ResourceService.GetString("Model_Coordinate"), coordinate => new ListOfPairStringElement(new[] { new PairStringElement("", coordinate.ToString()), new PairStringElement("", coordinate.PositionAddress.HasContent ? coordinate.PositionAddress.Value : "") { Color = System.Drawing.Color.Red } }), 150);
 				else
 					yield return new TableColumn<Coordinate, StringElement>(ResourceService.GetString("Model_Coordinate"), c => new StringElement(c.ToString()), 150);
