@@ -327,7 +327,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
                 wasTruncated = lines.Count() > maxLines && maxLines>0;
             }
 
-            return lines.Aggregate((l1, l2) => l1 + "\n" + l2);
+            return lines.Take(maxLines.HasValue && maxLines.Value > 0 ? maxLines.Value : lines.Length).Aggregate((l1, l2) => l1 + "\n" + l2);
         }
 
         /// <summary>
