@@ -58,7 +58,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
 			{
 				// The map address is shown when the report asks for it or when this is a single
 				// report.
-				yield return new LocationPositionColumn(250, Report.IncludeMapAddress || Report.IsSingleReport);
+				yield return new LocationPositionColumn(250, Report != null && (Report.IncludeMapAddress || Report.IsSingleReport));
 				yield return new LocationInfoColumn(0);
 			}
 
@@ -91,7 +91,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
 		public IEnumerable<ITableColumn> GetSimpleColumns()
 		{
 			// Items position
-			if (Report.IncludeMapAddress || Report.IsSingleReport)
+			if (Report != null && (Report.IncludeMapAddress || Report.IsSingleReport))
 			{
 				yield return new TableColumn<Location, ListOfPairStringElement>(
 					ResourceService.GetString("LocationPosition"),
