@@ -91,7 +91,7 @@ namespace Reports.NewDocumentReport.Structure
                 // Numbering continues across groups: startIndex grows by each group's count, so
                 // with groups of 5 and 3 items the second table's counter starts after the first
                 // five rows.
-                foreach (var group in listGroups.OrderBy(x => x == null ? null : x.Name))
+                foreach (var group in listGroups)
                 {
                     if (group != null)
                     {

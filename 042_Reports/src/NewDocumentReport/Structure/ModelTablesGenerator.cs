@@ -207,6 +207,7 @@ namespace Reports.NewDocumentReport.Structure
                 _report = documentReport;
                 
                 var result = new Dictionary<string, IEnumerable<IElement>>();
+                var resultOrder = new Dictionary<string, Tuple<string, int>>();
                 var commonElements = new List<IElement>();
 
                 var modelGroups = new List<ISetGroup>(SplitSetGroups(documentReport));
@@ -229,6 +230,7 @@ namespace Reports.NewDocumentReport.Structure
 
                     int currentIndex = 0;
                     Type prevModelType = null;
+                    string typeSortKey = null;
 
                     if (!documentReport.IsSingleReport)
                     {
@@ -242,6 +244,7 @@ namespace Reports.NewDocumentReport.Structure
                         if (modelGroup.Type != prevModelType)
                         {
                             currentIndex = 0;
+                            typeSortKey = modelGroup.Name;
                         }
 
                         prevModelType = modelGroup.Type;
@@ -289,15 +292,17 @@ namespace Reports.NewDocumentReport.Structure
                         }
 
                         result.Add(modelGroup.Name, elements);
+                        resultOrder.Add(modelGroup.Name, Tuple.Create(typeSortKey, resultOrder.Count));
 
                         PageRepo.Instance.AddRangeBookmark(IdExtractor.Extract(elements));
                         PageRepo.Instance.CurrentPageIndex++;
                     }
                 }
-                // Groups are emitted ordered by group name, not by category iteration order. A
+                // Groups are emitted ordered by the name of the first group of their type, then in
+                // generation order, not by category iteration order. A
                 // duplicate group name would make result.Add throw, and the catch below would then
                 // return an empty list.
-                return result.OrderBy(o => o.Key).SelectMany(l => l.Value);
+                return result.OrderBy(o => resultOrder[o.Key].Item1).ThenBy(o => resultOrder[o.Key].Item2).SelectMany(l => l.Value);
             }
             catch (Exception ex)
             {
@@ -348,11 +353,10 @@ namespace Reports.NewDocumentReport.Structure
                 }
                 else
                 {
-                    // The sort order comes from the first non-null description, but the property
-                    // name is read from index 0. Both point to the same entry only when the first
-                    // entry is non-null.
+                    // The sort order and the property name both come from the first non-null
+                    // description.
                     var sort = sortings.First(s => s != null);
-                    var propertyName = sortings[0].PropertyName;
+                    var propertyName = sort.PropertyName;
 
                     if (SortManager.MultiplePropertyExists(type, propertyName))
                     {
