@@ -86,9 +86,16 @@ namespace Reports.NewDocumentReport.Structure
         {
             if (_bookmarks.Count > 0)
             {
-                // With no matching bookmark, FirstOrDefault yields a default pair with key 0, so
-                // an unknown id resolves to page 0's name if one exists.
-                int pageIndex = this._bookmarks.FirstOrDefault(p => p.Value.Contains(id)).Key;
+                // With no matching bookmark, FirstOrDefault yields a default pair with a null set,
+                // so an unknown id returns an empty string.
+                var match = this._bookmarks.FirstOrDefault(p => p.Value.Contains(id));
+
+                if (match.Value == null)
+                {
+                    return "";
+                }
+
+                int pageIndex = match.Key;
 
                 return this.GetPageName(pageIndex) ?? "";
             }
