@@ -215,9 +215,9 @@ namespace Reports.NewDocumentReport.Structure
             var active = taggedGroups
                 .Where(c => c.Active)
                 .SelectMany(m => m);
-            // The row's included count sums the group Count of every tagged group, active or not.
+            // The row's included count sums the group Count of every active tagged group.
             // The deleted count comes only from active groups.
-            var total = taggedGroups.Sum(t => t.Count);
+            var total = taggedGroups.Where(t => t.Active).Sum(t => t.Count);
             var deleted = active.Count(f => f.Node.Deleted == DeletedState.Deleted);
             var title = isCarved ? CarvedFilesTitle : DataFilesTitle;
             var totalDeleted = taggedGroups.Sum(t => t.TotalDeleted);
