@@ -33,9 +33,8 @@ namespace Reports.NewDocumentReport.Structure.Utils {
             // standalone locations.
             var allLocations = locations.Concat(journeys.SelectMany(i => i.WayPoints));
 
-            // Position.Value throws if any location or waypoint has no position, so every one must
-            // carry a value.
-            var allcoordinates = coordinates.Concat(allLocations.Select(i => i.Position.Value));
+            // Locations or waypoints without a position are skipped.
+            var allcoordinates = coordinates.Concat(allLocations.Select(i => i.Position.Value).Where(i => i != null));
 
             var hMap = new HeatMap(allcoordinates);
 
