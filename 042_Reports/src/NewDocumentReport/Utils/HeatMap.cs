@@ -46,10 +46,10 @@ namespace Reports.NewDocumentReport.Utils
             {
                 if (_mapper == null)
                 {
-                    // A zero MapWidth is replaced by MAP_HEIGHT and a zero MapHeight by MAP_WIDTH.
+                    // A zero MapWidth is replaced by MAP_WIDTH and a zero MapHeight by MAP_HEIGHT.
                     // The mapper is built once, so width, height and locations set after the first
                     // access are ignored.
-                    _mapper = new BucketMappper(MapWidth == 0 ? MAP_HEIGHT : MapWidth, MapHeight == 0 ? MAP_WIDTH : MapHeight, new Size(VERTICAL_RESOLUTION, HORIZONTAL_RESOLUTION));
+                    _mapper = new BucketMappper(MapWidth == 0 ? MAP_WIDTH : MapWidth, MapHeight == 0 ? MAP_HEIGHT : MapHeight, new Size(VERTICAL_RESOLUTION, HORIZONTAL_RESOLUTION));
                     _mapper.AddRange(_locations);
                 }
 
