@@ -100,15 +100,16 @@ namespace Reports.NewDocumentReport.Utils
                 _failed = true;
             }
 
-            // This runs even after the try block failed, and the save result overwrites _failed.
-            // _extractionPath may then be null.
-            if (_isEmail)
+            // This runs even after the try block failed, and a failed save also sets _failed.
+            // It is skipped when _extractionPath was never set.
+            if (_isEmail && _extractionPath != null)
             {
                 var exportMessageData = new ExportMessageData((Email)email);
+                var failedBefore = _failed;
                 _failed = false;
 
                 var success = CreateMailExtension.SaveMail(exportMessageData, Path.Combine(_extractionPath, string.Format("mes-{0}.eml", _id)));
-                _failed = !success;
+                _failed = failedBefore || !success;
             }
         }
 
