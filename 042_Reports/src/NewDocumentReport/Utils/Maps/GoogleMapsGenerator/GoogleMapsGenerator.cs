@@ -128,7 +128,10 @@ namespace Reports.NewDocumentReport.Utils.Maps.GoogleMapsGenerator
                 }
                 // Backslashes are escaped before quotes; the reverse order would double the
                 // backslash added for each quote.
-                return str.Replace(@"\", @"\\").Replace("'", @"\'");
+                return str.Replace(@"\", @"\\").Replace("'", @"\'")
+                    .Replace("\r", @"\r").Replace("\n", @"\n")
+                    .Replace("\u2028", @"\u2028").Replace("\u2029", @"\u2029")
+                    .Replace("<", @"\u003C").Replace(">", @"\u003E");
             }
         }
     }
