@@ -24,9 +24,9 @@ namespace Reports.NewDocumentReport.Utils
             wasTruncated = false;
             int i = 0, rowsCounter = 0;
 
-            // CRLF pairs are removed, not turned into a newline, so lines separated by CRLF are
-            // joined and only a lone CR or LF counts as a row break.
-            content = content.Replace("\r\n", "");
+            // CRLF pairs are turned into a single newline, so each CRLF, lone CR or lone LF
+            // counts as one row break.
+            content = content.Replace("\r\n", "\n");
 
             for (i = 0; i < content.Length - 1; i++)
             {
