@@ -47,7 +47,10 @@ namespace Aspose.Words
 
     public enum BorderType
     {
-        Bottom
+        Top,
+        Bottom,
+        Left,
+        Right
     }
 
     public enum SaveFormat
@@ -230,6 +233,11 @@ namespace Aspose.Words
         public BorderLine Bottom { get; private set; }
         public BorderLine Left { get; private set; }
         public BorderLine Right { get; private set; }
+
+        public BorderLine this[BorderType borderType]
+        {
+            get { return Sides[(int)borderType]; }
+        }
 
         private BorderLine[] Sides
         {

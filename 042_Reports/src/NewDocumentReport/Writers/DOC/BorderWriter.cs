@@ -55,9 +55,15 @@ namespace Reports.NewDocumentReport.Writers.DOC
             // Reads the widest row after autofit and applies it to the cell, so the cell keeps its
             // width after the borders are cleared.
             var cellWidth = table.Rows.Cast<Row>().Select(r => r.Cells.Cast<Cell>().Sum(c => c.CellFormat.Width)).Max();
-            // Clears the table-level borders; the cell borders set through the builder's cell
-            // format stay in place.
+            // Clears the table and cell borders, then applies the cell borders from the builder's
+            // cell format again.
             table.ClearBorders();
+            foreach (var side in new[] { BorderType.Top, BorderType.Bottom, BorderType.Left, BorderType.Right })
+            {
+                cell.CellFormat.Borders[side].LineStyle = cellFormat.Borders[side].LineStyle;
+                cell.CellFormat.Borders[side].Color = cellFormat.Borders[side].Color;
+                cell.CellFormat.Borders[side].LineWidth = cellFormat.Borders[side].LineWidth;
+            }
             cell.CellFormat.Width = cellWidth;
 
             table.Rows[0].RowFormat.HeightRule = HeightRule.Auto;
