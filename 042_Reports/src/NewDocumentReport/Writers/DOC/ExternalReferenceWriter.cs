@@ -20,11 +20,14 @@ namespace Reports.NewDocumentReport.Writers.DOC
             if (typeof(StringElement).IsAssignableFrom(content.GetType()))
             {
                 // A badge is drawn bold white on grey; the grey shading is set on the builder's
-                // paragraph format, so it carries over to later paragraphs.
+                // font, so only the badge's runs take it, and the previous shading is restored
+                // after the badge is written.
+                Color? previousBack = null;
                 if (content is Badge)
                 {
                     var badge = content as StringElement;
-                    var back = repo.DocumentBuilder.ParagraphFormat.Shading;
+                    var back = repo.DocumentBuilder.Font.Shading;
+                    previousBack = back.BackgroundPatternColor;
                     back.BackgroundPatternColor = Color.Gray;
 
                     badge.Color = Color.White;
@@ -38,6 +41,8 @@ namespace Reports.NewDocumentReport.Writers.DOC
                     : new StringWriter(element.Url);
 
                 stringWriter.Write(content, repo);
+                if (previousBack.HasValue)
+                    repo.DocumentBuilder.Font.Shading.BackgroundPatternColor = previousBack.Value;
                 return;
             }
 

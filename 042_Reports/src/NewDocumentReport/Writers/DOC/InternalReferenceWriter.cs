@@ -19,10 +19,14 @@ namespace Reports.NewDocumentReport.Writers.DOC
 
             if (typeof(StringElement).IsAssignableFrom(content.GetType()))
             {
+                // The grey goes on the builder's font, so only the badge's runs take it, and the
+                // previous shading is restored after the badge is written.
+                Color? previousBack = null;
                 if (content is Badge)
                 {
                     var badge = content as StringElement;
-                    var back = repo.DocumentBuilder.ParagraphFormat.Shading;
+                    var back = repo.DocumentBuilder.Font.Shading;
+                    previousBack = back.BackgroundPatternColor;
                     back.BackgroundPatternColor = Color.Gray;
 
                     badge.Color = Color.White;
@@ -35,6 +39,8 @@ namespace Reports.NewDocumentReport.Writers.DOC
                     : new StringWriter(DocContentUtils.GetValidDocId(element.Target, true));
 
                 stringWriter.Write(content, repo);
+                if (previousBack.HasValue)
+                    repo.DocumentBuilder.Font.Shading.BackgroundPatternColor = previousBack.Value;
                 return;
             }
 
