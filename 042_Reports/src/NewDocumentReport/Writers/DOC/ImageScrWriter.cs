@@ -71,9 +71,8 @@ namespace Reports.NewDocumentReport.Writers.DOC
 
                 if (sizeExceedsLimits)
                 {
-                    // Scales by the larger side only, so the other side may still exceed its limit
-                    // when the limits aren't square.
-                    bool normalizeByWidth = size.WidthPoints > size.HeightPoints;
+                    // Scales by the side that is tighter against its limit, so both sides fit.
+                    bool normalizeByWidth = size.WidthPoints*imageHeight > size.HeightPoints*imageWidth;
                     double coefficient = normalizeByWidth
                         ? imageWidth/size.WidthPoints
                         : imageHeight/size.HeightPoints;
