@@ -78,11 +78,11 @@ namespace Reports.NewDocumentReport.Writers.DOC
 
                         if (element.StructeredContent)
                         {
-                            // Structured content writes the whole value, not the i-th item, once
-                            // per item, and it must be an IElement, or the cast throws.
+                            // Structured content writes the i-th item, which must be an IElement,
+                            // or the cast throws.
                             IElement structeredContent = string.IsNullOrEmpty(link)
-                            ? (IElement)content.Value
-                            : new ExternalReference((IElement)content.Value, link);
+                            ? (IElement)values.ElementAt(i)
+                            : new ExternalReference((IElement)values.ElementAt(i), link);
                             repo.Write(structeredContent);
                         }
                         else
