@@ -167,9 +167,9 @@ namespace Aspose.Words
                     : format.Alignment == ParagraphAlignment.Right ? W.JustificationValues.Right
                     : W.JustificationValues.Left
             };
-            if (format.Style.Font.Size > 0)
+            if (paragraph.ParagraphBreakFont.Size != 10)
             {
-                var size = HalfPoints(format.Style.Font.Size);
+                var size = HalfPoints(paragraph.ParagraphBreakFont.Size);
                 properties.ParagraphMarkRunProperties = new W.ParagraphMarkRunProperties(new W.FontSize { Val = size }, new W.FontSizeComplexScript { Val = size });
             }
             var result = new W.Paragraph(properties);

@@ -133,32 +133,11 @@ namespace Aspose.Words
         }
     }
 
-    /// <summary>A paragraph's own style; its font sizes the paragraph mark, so an empty paragraph takes its height from it.</summary>
-    public class Style
-    {
-        internal Style()
-        {
-            Font = new Font();
-            Font.Size = 0;
-        }
-
-        /// <summary>Only a size above 0 is written.</summary>
-        public Font Font { get; private set; }
-
-        internal Style Clone()
-        {
-            var copy = (Style)MemberwiseClone();
-            copy.Font = Font.Clone();
-            return copy;
-        }
-    }
-
     public class ParagraphFormat
     {
         internal ParagraphFormat()
         {
             Shading = new Shading();
-            Style = new Style();
         }
 
         public ParagraphAlignment Alignment { get; set; }
@@ -166,13 +145,11 @@ namespace Aspose.Words
         /// <summary>Space before and after the paragraph, in points.</summary>
         public double SpaceBefore { get; set; }
         public double SpaceAfter { get; set; }
-        public Style Style { get; private set; }
 
         internal ParagraphFormat Clone()
         {
             var copy = (ParagraphFormat)MemberwiseClone();
             copy.Shading = Shading.Clone();
-            copy.Style = Style.Clone();
             return copy;
         }
     }

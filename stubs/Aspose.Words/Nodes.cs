@@ -354,9 +354,13 @@ namespace Aspose.Words
             : base(document)
         {
             ParagraphFormat = new ParagraphFormat();
+            ParagraphBreakFont = new Font();
         }
 
         public ParagraphFormat ParagraphFormat { get; internal set; }
+
+        /// <summary>The font of the paragraph mark; an empty paragraph takes its height from it.</summary>
+        public Font ParagraphBreakFont { get; private set; }
 
         public bool IsInCell
         {
@@ -373,6 +377,7 @@ namespace Aspose.Words
         {
             var copy = CloneChildren(new Paragraph(Document), deep);
             copy.ParagraphFormat = ParagraphFormat.Clone();
+            copy.ParagraphBreakFont = ParagraphBreakFont.Clone();
             return copy;
         }
     }

@@ -156,7 +156,7 @@ namespace Reports.NewDocumentReport.Writers.DOC
 		{
 			c1.CellFormat.HorizontalMerge = CellMerge.First;
 
-			foreach (var node in c2.ChildNodes)
+			foreach (var node in c2.ChildNodes.Cast<Node>().ToList())
 			{
 				c1.AppendChild(node);
 			}
@@ -167,7 +167,7 @@ namespace Reports.NewDocumentReport.Writers.DOC
 		{
 			c1.CellFormat.VerticalMerge = CellMerge.First;
 
-			foreach (var node in c2.ChildNodes)
+			foreach (var node in c2.ChildNodes.Cast<Node>().ToList())
 			{
 				c1.AppendChild(node);
 			}
@@ -233,7 +233,7 @@ namespace Reports.NewDocumentReport.Writers.DOC
 		public Paragraph GetNullParagraph()
 		{
 			var result = new Paragraph(Document);
-			result.ParagraphFormat.Style.Font.Size = 1;
+			result.ParagraphBreakFont.Size = 1;
 			return result;
 		}
 
@@ -267,6 +267,7 @@ namespace Reports.NewDocumentReport.Writers.DOC
 				var tableEle = (TableElement)element;
 
 				hasHeaders = tableEle.Headers != null && tableEle.Headers.Count > 0 && !tableEle.NoHeaders && !tableEle.IsInnerRowTable;
+				if (!tableEle.Any()) return;
 				columnsCount = tableEle.First().Count();
 				noGrids = tableEle.WithoutGridlines;
 
@@ -329,8 +330,8 @@ namespace Reports.NewDocumentReport.Writers.DOC
 				if (grid.Defs == null)
 				{
 					columnsCount = grid.First().Count;
-					widths.AddRange(grid.Select(t => 100d / columnsCount));
-					aligns.AddRange(grid.Select(t => CellAlignment.Left));
+					widths.AddRange(Enumerable.Repeat(100d / columnsCount, columnsCount));
+					aligns.AddRange(Enumerable.Repeat(CellAlignment.Left, columnsCount));
 				}
 				else
 				{
