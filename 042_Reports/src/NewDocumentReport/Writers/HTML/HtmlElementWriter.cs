@@ -12,8 +12,8 @@ namespace Reports.NewDocumentReport.Writers.HTML
     {
         public override XElement Get(HtmlElement element, Repo repo)
         {
-            // With no body, logo or footer, a single line break stands in for the whole block.
-            if (element.Body == null && string.IsNullOrEmpty(element.LogoPath) && element.Footer == null)
+            // With no body, logo, image or footer, a single line break stands in for the whole block.
+            if (element.Body == null && string.IsNullOrEmpty(element.LogoPath) && string.IsNullOrEmpty(element.ResourcePath) && element.Footer == null)
             {
                 return new XElement("br");
             }
