@@ -103,7 +103,7 @@ namespace Reports.NewDocumentReport.Writers.HTML
         public void WriteToSplittedFiles(string path)
         {
             var xmlWriterDir = Path.GetDirectoryName(path);
-            var maxPageIndex = _elements.Max(l => l.PageIndex);
+            var maxPageIndex = _elements.Select(l => l.PageIndex).DefaultIfEmpty().Max();
             var settings = new XmlWriterSettings();
             settings.CheckCharacters = false;
 
