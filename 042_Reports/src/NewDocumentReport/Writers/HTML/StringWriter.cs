@@ -7,12 +7,12 @@ namespace Reports.NewDocumentReport.Writers.HTML
     public class StringWriter : ElementWriter<StringElement>
     {
         /// <summary>
-        /// A null content falls back to the text "&amp;nbsp", which XElement escapes, so it is
-        /// output as literal text and not as a space entity.
+        /// A null content falls back to a non-breaking space character, so it is
+        /// output as a blank space.
         /// </summary>
         public override XElement Get(StringElement element, Repo repo)
         {
-            var value = element.Content ?? "&nbsp";
+            var value = element.Content ?? "\u00A0";
             var className = GetClass(element, repo);
 
             // The underline branch matches only when Underline is the sole style; Underline
