@@ -11,21 +11,20 @@ using System.Linq;
 namespace Reports.NewDocumentReport.Writers.HTML
 {
     /// <summary>
-    /// _noHeaders is static, so it is shared by every instance and thread; a nested table rendered
-    /// inside a cell overwrites it for the outer table's rows that are still being written.
+    /// Whether a table has headers is worked out per table, so a nested table rendered inside a cell
+    /// does not affect the outer table's rows.
     /// </summary>
     public class TableElementWriter : ElementWriter<TableElement>
     {
-        private static bool _noHeaders;
         public override XElement Get(TableElement element, Repo repo)
         {
             // Split tables are treated like header-less ones, so their column widths move from th
             // onto each td.
-            _noHeaders = element.IsSplittedTable || element.NoHeaders;
+            var noHeaders = element.IsSplittedTable || element.NoHeaders;
 
             return new XElement("table",
                 element.WithoutGridlines ? new XAttribute("border", "0") : new XAttribute("border", "1"),
-                _noHeaders ? new XAttribute("class", "no-headers") : null,
+                noHeaders ? new XAttribute("class", "no-headers") : null,
                 GetHeader(element, repo),
                 new XElement("tbody", GetRows(element, repo))
                 );
@@ -35,6 +34,7 @@ namespace Reports.NewDocumentReport.Writers.HTML
         {
             List<XElement> elementsList = new List<XElement>();
             var odd = true;
+            var noHeaders = element.IsSplittedTable || element.NoHeaders;
            
             // Both branches build identical rows; this one only adds progress reporting through
             // the report task.
@@ -62,7 +62,7 @@ namespace Reports.NewDocumentReport.Writers.HTML
                         elementsList.Add(new XElement("tr", new XAttribute("class", clazz),
                                     repo.Get(row.Cast<IElement>())
                                         .Select((el, i) => GetCell(el, element.Headers[i].Alignment,
-                                                        element.Headers[i].NoPadding, _noHeaders? element.Headers[i].Width:-1))));
+                                                        element.Headers[i].NoPadding, noHeaders? element.Headers[i].Width:-1))));
                         odd = !odd;
                     });
                 }
@@ -85,7 +85,7 @@ namespace Reports.NewDocumentReport.Writers.HTML
                     elementsList.Add(new XElement("tr", new XAttribute("class", clazz),
                                 repo.Get(row.Cast<IElement>())
                                     .Select((el, i) => GetCell(el, element.Headers[i].Alignment,
-                                                    element.Headers[i].NoPadding, _noHeaders ? element.Headers[i].Width : -1))));
+                                                    element.Headers[i].NoPadding, noHeaders ? element.Headers[i].Width : -1))));
                     odd = !odd;
                 
                     
@@ -122,10 +122,10 @@ namespace Reports.NewDocumentReport.Writers.HTML
                 cellClassName += " np";
             }
 
-            // The width attribute depends on the static _noHeaders and not on the width argument.
+            // The width attribute is written only when a width argument is given.
             return new XElement("td",
                 cellClassName == "" ? null : new XAttribute("class", cellClassName), el,
-                  _noHeaders? new XAttribute("width", GetWidth(width)): null,
+                  width != -1 ? new XAttribute("width", GetWidth(width)): null,
                 new XAttribute("style", @"word-wrap:break-word"));
         }
 
