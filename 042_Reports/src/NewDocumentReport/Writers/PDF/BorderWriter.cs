@@ -40,7 +40,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                 // The reported width adds the padding back, e.g. 100 content with 3 padding gives
                 // 106.
                 var totalWidth = rpe.CompositeWidth + 2 * padding;
-                table.SetTotalWidth(new[] { totalWidth > parentWidth ? parentWidth : totalWidth });
+                table.SetTotalWidth(new[] { parentWidth != 0 && totalWidth > parentWidth ? parentWidth : totalWidth });
 
 
                 if (element.Bottom != null)

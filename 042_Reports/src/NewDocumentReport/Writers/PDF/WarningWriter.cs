@@ -29,7 +29,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                 cellContent.AddElement(rpe.Element);
                 table.AddCell(cellContent);
                 // The table width is the content width, clamped to the parent width.
-                table.SetTotalWidth(new float[] { rpe.CompositeWidth > parentWidth ? parentWidth : rpe.CompositeWidth});
+                table.SetTotalWidth(new float[] { parentWidth != 0 && rpe.CompositeWidth > parentWidth ? parentWidth : rpe.CompositeWidth});
                 return new ReportPdfElement(table, "", parentWidth, rpe.CompositeWidth);
             }
             catch (Exception ex)
