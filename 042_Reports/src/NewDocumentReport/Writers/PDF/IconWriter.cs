@@ -82,9 +82,9 @@ namespace Reports.NewDocumentReport.Writers.PDF
 
                 if (element.Content != null)
                 {
-                    // Content gets the parent width minus the base icon column, so it fits beside
+                    // Content gets the parent width minus the icon column, so it fits beside
                     // the icon.
-                    var rpe = repo.Get(element.Content, parentWidth - 12f);
+                    var rpe = repo.Get(element.Content, parentWidth - totalIconWidth);
                     contentTable.AddElement(rpe.Element);
                     totalContentWidth = rpe.CompositeWidth;
                 }
