@@ -39,7 +39,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                         cell.AddElement(itextImg);
                         if (element.BackgroundColor != Color.Transparent)
                             cell.BackgroundColor = new BaseColor(element.BackgroundColor);
-                        imgWidth += itextImg.Width;
+                        imgWidth += itextImg.ScaledWidth;
                     }
                 }
                 table.AddCell(cell);
