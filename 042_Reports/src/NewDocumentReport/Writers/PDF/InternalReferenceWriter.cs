@@ -55,6 +55,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                                 {
                                     foreach (var cell in row.GetCells())
                                     {
+                                        if (cell == null) continue;
                                         // Assumes each cell's first composite element is a list of
                                         // elements; otherwise the cast fails and the catch returns
                                         // a placeholder.
