@@ -202,6 +202,20 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void APdfReportThatCannotWriteItsFileIsReportedFailed()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+            // A folder stands where the report's file goes.
+            Directory.CreateDirectory(Path.Combine(_dir, "pdf", "report.pdf"));
+
+            var run = Write(project, "pdf");
+
+            Assert.False(run.Results.Single().Value);
+        }
+
+        [Fact]
         public void AnExcelReportWithAPasswordOpensWithThatPasswordOnly()
         {
             SMS sms;

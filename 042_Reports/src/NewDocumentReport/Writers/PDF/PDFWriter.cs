@@ -163,10 +163,12 @@ namespace Reports.NewDocumentReport.Writers.PDF
 			}
 			catch (Exception e)
 			{
-				// Errors are only logged. The partly written document remains for
-				// SaveDocumentToFile to close.
+				// Errors are logged and rethrown. The caller then skips SaveDocumentToFile, so the
+				// partly written document is closed here first.
 				global::Services.Logger.ServiceLog.Error(string.Format("PdfWriter.WriteToFile(): {0}", e.StackTrace));
 				Console.WriteLine(e.Message);
+				SaveDocumentToFile();
+				throw;
 			}
 		}
 
