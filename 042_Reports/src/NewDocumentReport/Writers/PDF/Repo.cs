@@ -316,7 +316,8 @@ namespace Reports.NewDocumentReport.Writers.PDF
             // Input with no '%' is returned unchanged.
             if (hexString.IndexOf('%') < 0) return hexString;
             var splitText = hexString.Split('%');
-            foreach (var text in splitText)
+            sb.Append(splitText[0]);
+            foreach (var text in splitText.Skip(1))
             {
                 if (text.Length < 2)
                 {
