@@ -91,7 +91,7 @@ namespace Reports.NewExcelReport.Infra
                     var first = true;
                     foreach (var item in _contactEntries)
                     {
-                        if (!Services.Translation.TranslationService.IsTranslated(item.Id))
+                        if (item == null || !Services.Translation.TranslationService.IsTranslated(item.Id))
                             continue;
 
                         if (first)
