@@ -49,7 +49,7 @@ namespace Reports.NewExcelReport.Infra
                 {
                     // Unlike the constructor this does not skip null values, so indexes line up
                     // one-to-one with _field.Items.
-                    string[] vals = _field.Items.Select(p => p.Value.ToString()).ToArray();
+                    string[] vals = _field.Items.Select(p => p.Value == null ? string.Empty : p.Value.ToString()).ToArray();
                    
                     var itemTranslationData = TranslationService.GetItemTranslationData(_field.Owner.Id);
                     int counter = 1;
