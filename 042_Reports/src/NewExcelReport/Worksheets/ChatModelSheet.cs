@@ -103,12 +103,13 @@ namespace Reports.NewExcelReport.Worksheets
                             new RealDateTimeCellValue(message.DateRead.Value),
                             new UtcCellValue(message.DateRead.Value));
                         var attachments = GetAttachments(message);
-                        // A message with fewer attachments than the column count leaves the
-                        // remaining columns unfilled. Deleted and bookmark cells then come
-                        // straight after, so they sit under the wrong headers unless the message
-                        // has the full count.
+                        // A message with fewer attachments than the column count gets empty cells
+                        // for the remaining columns, so the deleted and bookmark cells stay under
+                        // their own headers.
                         if (attachments != null && attachments.Length > 0)
                             row.AddCells(attachments);
+                        for (var k = attachments == null ? 0 : attachments.Length; k < _attachmentsCount; k++)
+                            row.AddCells(new StringCellValue((object)string.Empty));
                         // For each message row, the deleted and bookmark cells follow the
                         // attachment cells, matching the column order that ends with the message's
                         // deleted and note columns.
