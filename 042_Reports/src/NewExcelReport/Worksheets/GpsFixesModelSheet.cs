@@ -32,7 +32,7 @@ namespace Reports.NewExcelReport.Worksheets
             yield return new StringColumn(ResourceService.GetString("ReportTemplateLongitude"));
             // The map address column is added only for a single report or when map addresses are
             // requested; GetRows tests the same condition so cells stay under their headers.
-            if (Report.IsSingleReport || Report.IncludeMapAddress)
+            if (Report != null && (Report.IsSingleReport || Report.IncludeMapAddress))
                 yield return new StringColumn(ResourceService.GetString("LocationMapAddress"));
             yield return new StringColumn(ResourceService.GetString("ReportTemplateElevation"));
             yield return new StringColumn(ResourceService.GetString("ReportTemplateMap"));
@@ -52,7 +52,7 @@ namespace Reports.NewExcelReport.Worksheets
                              new StringCellValue(item.Longitude.Value));
                 // Must match the condition in GetColumns, otherwise every later cell shifts one
                 // column left or right.
-                if (Report.IsSingleReport || Report.IncludeMapAddress)
+                if (Report != null && (Report.IsSingleReport || Report.IncludeMapAddress))
                     row.AddCell(new StringCellValue(item.PositionAddress.Value ?? ""));
                 row.AddCells(new StringCellValue(item.Elevation.Value),
                              new StringCellValue(item.Map.Value),
