@@ -56,7 +56,7 @@ namespace Reports.NewExcelReport.Worksheets
         /// </summary>
         public override IEnumerable<ManualEvidenceExportedNode> DefaultOrder(IEnumerable<ManualEvidenceExportedNode> items)
         {
-            return items.OrderBy(x => x.Node.Name);
+            return items.OrderBy(x => x.Node != null ? x.Node.Name : null);
         }
 
         public override IEnumerable<IModelColumn> GetColumns()
