@@ -45,9 +45,9 @@ namespace Reports.Utils {
                     var finalPath = Path.Combine(_attachmentsPath, fileName);
                     try
                     {
-                        // OpenWrite does not truncate, so an existing longer file keeps its
-                        // trailing bytes.
-                        using (var stream = File.OpenWrite(finalPath))
+                        // File.Create truncates an existing file, so no old trailing
+                        // bytes remain.
+                        using (var stream = File.Create(finalPath))
                         {
                             var imageFormat =
                                 fileName.IndexOf(@".jpg", StringComparison.OrdinalIgnoreCase) > 0 ? ImageFormat.Jpeg :
