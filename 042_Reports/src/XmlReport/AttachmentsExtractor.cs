@@ -78,9 +78,9 @@ namespace Reports.XmlReport
 
                         try
                         {
-                            // OpenWrite does not truncate, so a shorter payload over an existing
-                            // file leaves its old tail bytes in place.
-                            using (FileStream fs = File.OpenWrite(filePath))
+                            // FileMode.Create truncates any existing file before the new payload
+                            // is written.
+                            using (FileStream fs = new FileStream(filePath, FileMode.Create, FileAccess.Write))
                             {
                                 // The match is on the extension text anywhere after the first
                                 // character, so "a.jpg.txt" also counts as Jpeg.
