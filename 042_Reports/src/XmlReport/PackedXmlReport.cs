@@ -140,6 +140,7 @@ namespace Reports.XmlReport
                 {
                     zipService.Store(path, _zipCancelToken.Token, zip);
                     zip.Close();
+                    zip = null;
                 }
                 sw.Stop();
                 TraceService.Trace(TraceLevel.Verbose, "UFDR zipped in {0} seconds.", sw.Elapsed.TotalSeconds);
@@ -179,6 +180,11 @@ namespace Reports.XmlReport
             {
                 try
                 {
+                    if (zip != null)
+                    {
+                        zip.Close();
+                        zip = null;
+                    }
                     if (File.Exists(tempPath))
                     {
                         File.Delete(tempPath);
