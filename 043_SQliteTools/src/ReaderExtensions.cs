@@ -4,7 +4,7 @@ using System.Data;
 namespace SQliteTools
 {
     /// <summary>
-    /// Shortcuts for any IDbConnection. Commands created here are never disposed, and readers
+    /// Shortcuts for any IDbConnection. Commands created by Read, Execute and ExecuteScalar are never disposed, and readers
     /// returned by Read stay open until the caller disposes them.
     /// </summary>
     public static class ReaderExtensions
@@ -18,14 +18,21 @@ namespace SQliteTools
 
         /// <summary>
         /// Yields the same reader object for every row, so each record is valid only until the next
-        /// MoveNext; copy values before advancing. The reader is not disposed by this method.
+        /// MoveNext; copy values before advancing. The reader and its command are disposed when
+        /// enumeration ends or the enumerator is disposed.
         /// </summary>
         public static IEnumerable<IDataRecord> ReadEnumerable(this IDbConnection connection, string sql)
         {
-            IDataReader reader = connection.Read(sql);
-            while (reader.Read())
+            using (IDbCommand c = connection.CreateCommand())
             {
-                yield return reader;
+                c.CommandText = sql;
+                using (IDataReader reader = c.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        yield return reader;
+                    }
+                }
             }
         }
 
