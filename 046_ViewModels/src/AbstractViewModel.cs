@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using Common.Resources;
@@ -46,7 +47,7 @@ namespace ViewModels
 
         public virtual Bitmap Icon
         {
-            get { return SmallClassIcon ?? Icons.model_16; }
+            get { return Icons.model_16; }
         }
 
         public virtual Bitmap ClassIcon
@@ -89,10 +90,18 @@ namespace ViewModels
             // A null bitmap gives an empty source rather than reaching the interop call.
             if (bitmap == null) { return Utilities.GetEmptySource(); }
 
-            return Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), 
-                                                         IntPtr.Zero, 
-                                                         System.Windows.Int32Rect.Empty, 
-                                                         BitmapSizeOptions.FromEmptyOptions());
+            IntPtr hBitmap = bitmap.GetHbitmap();
+            try
+            {
+                return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, 
+                                                             IntPtr.Zero, 
+                                                             System.Windows.Int32Rect.Empty, 
+                                                             BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                AbstractViewModelGdi.DeleteObject(hBitmap);
+            }
         }
 
         #region IViewModel
@@ -156,5 +165,11 @@ namespace ViewModels
                 _content.PropertyChanged += OnContentChanged;
             }
         }
+    }
+
+    internal static class AbstractViewModelGdi
+    {
+        [DllImport("gdi32.dll")]
+        internal static extern bool DeleteObject(IntPtr hObject);
     }
 }
