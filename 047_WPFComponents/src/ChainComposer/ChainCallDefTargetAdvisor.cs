@@ -36,10 +36,11 @@ namespace WPFComponents.ChainComposer
             IChainComponentViewModel dragItem = GetData(obj);
             int oldNndx = Collection.IndexOf(dragItem) + 1;
             Collection.Remove(dragItem);
-            // A miss (-1) or a gap at or past the shortened list's end appends the item.
-            if (newNdx >= 0 && newNdx < Collection.Count)
+            bool wasBeforeGap = oldNndx > 0 && oldNndx <= newNdx;
+            // A miss (-1) or a gap, shifted for the removal, at or past the shortened list's end appends the item.
+            if (newNdx >= 0 && newNdx - (wasBeforeGap ? 1 : 0) < Collection.Count)
             {
-                if (oldNndx > newNdx)
+                if (!wasBeforeGap)
                 {
                     Collection.Insert(newNdx, dragItem);
                 }
