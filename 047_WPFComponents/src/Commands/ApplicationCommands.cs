@@ -674,8 +674,8 @@ namespace WPFComponents.Commands
             {
                 if (_phytonRunScriptCommand == null)
                 {
-                    // The trigger is constructed with the argument true.
-                    _phytonRunScriptCommand = new TriggerCommand(new IronPhytonRunScriptCommandTrigger(true))
+                    // The trigger is constructed with the argument false.
+                    _phytonRunScriptCommand = new TriggerCommand(new IronPhytonRunScriptCommandTrigger(false))
                                                   {
                                                       Header = ResourceService.GetString("ClientWorkspaceDefaultMenuStripPythonRunScript"),
                                                       ImageSource = new Uri("pack://application:,,,/WPFComponents;component/Resources/Python.png"),
@@ -694,8 +694,8 @@ namespace WPFComponents.Commands
             {
                 if (_phytonRunScriptDebugCommand == null)
                 {
-                    // This trigger is also constructed with true, the same argument as
-                    // PhytonRunScriptCommand. The two commands differ only in their header text.
+                    // This trigger is constructed with true, while PhytonRunScriptCommand passes
+                    // false.
                     _phytonRunScriptDebugCommand = new TriggerCommand(new IronPhytonRunScriptCommandTrigger(true))
                                                   {
                                                       Header = ResourceService.GetString("ClientWorkspaceDefaultMenuStripPythonRunScriptDebug"),
