@@ -54,5 +54,25 @@ namespace WPFComponents.Tests
             stored.InitializeProperties(true);
             Assert.Equal(8, stored.AnalyticsPhoneDigits);
         }
+
+        [Fact]
+        public void AdditionalFieldsKeepTheirTypeAndSystemFlagWhenAConfigurationFileIsLoaded()
+        {
+            var fields = ConfigurationHelper.ReportConfiguration.AddtionalFields;
+            fields.Clear();
+            fields.Add(new AdditionalFieldConfiglet { Name = "Examiner", FieldType = AdditionalFieldType.ExaminerName, IsSystem = true });
+            ConfigurationHelper.SaveAllConfigurations();
+            string file = Path.Combine(Root, "fields.cnf");
+            SaveConfigurationManager.SaveCurrentSettings(file);
+            fields.Clear();
+            ConfigurationHelper.SaveAllConfigurations();
+
+            SaveConfigurationManager.LoadConfigurationSettings(file);
+
+            var loaded = ConfigurationHelper.ReportConfiguration.AddtionalFields.Single();
+            Assert.Equal("Examiner", loaded.Name);
+            Assert.Equal(AdditionalFieldType.ExaminerName, loaded.FieldType);
+            Assert.True(loaded.IsSystem);
+        }
     }
 }

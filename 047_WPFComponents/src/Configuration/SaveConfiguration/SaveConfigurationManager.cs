@@ -167,7 +167,9 @@ namespace WPFComponents.Configuration.SaveConfiguration
 						Name = item.Name,
 						DefaultValue = item.DefaultValue,
 						Options = item.Options,
-						Required = item.Required
+						Required = item.Required,
+						FieldType = item.FieldType.ToString(),
+						IsSystem = item.IsSystem
 					};
 				additionalFieldsConfigurationSavings.AdditonalFieldConfigletSavings.Add(entry);
 			}
