@@ -102,6 +102,7 @@ namespace WPFComponents.ConfigurationSettings.ViewModels
 
                 _extensions = value;
                 OnPropertyChanged("Extensions");
+                var error = this["DataSignatures"];
             }
         }
         public ObservableCollection<DataFilesConfig.DataSignature.DataSignatureDescriptor> DataSignatures { get; private set; }
