@@ -247,7 +247,10 @@ namespace WPFComponents.ConfigurationSettings.ViewModels
                     return false;
                 else
                 {
+                    Entries.CollectionChanged -= EntriesCollectionChanged;
                     Entries = _originalEntries;
+                    Entries.CollectionChanged += EntriesCollectionChanged;
+                    OnPropertyChanged("Entries");
                     RestartRequired = false;
                     return true;
                 }
@@ -315,10 +318,9 @@ namespace WPFComponents.ConfigurationSettings.ViewModels
                     break;
                 }
 
-                // Every stored signature needs a view-model signature with the same Active, Name
-                // and both max offsets. Header and footer contents are not compared, so an edit
-                // that touches only those bytes is not seen here.
-                if (configEntry.DataSignatures.Select(signature => vmEntry.DataSignatures.Any(s => s.Active == signature.Active && s.Name == signature.Name && s.FooterMaxOffset == signature.MaxFooterOffset && s.HeaderMaxOffset == signature.MaxHeaderOffset)).Any(founded => !founded))
+                // Every stored signature needs a view-model signature with the same Active, Name,
+                // both max offsets and the same header and footer contents.
+                if (configEntry.DataSignatures.Select(signature => vmEntry.DataSignatures.Any(s => s.Active == signature.Active && s.Name == signature.Name && s.FooterMaxOffset == signature.MaxFooterOffset && s.HeaderMaxOffset == signature.MaxHeaderOffset && SignaturePartText(s.Header) == (signature.Header ?? string.Empty) && SignaturePartText(s.Footer) == (signature.Footer ?? string.Empty))).Any(founded => !founded))
                 {
                     changed = true;
                     break;
@@ -382,6 +384,11 @@ namespace WPFComponents.ConfigurationSettings.ViewModels
 
                     yield return entry;
             }
+        }
+
+        private static string SignaturePartText(DataSignaturePart part)
+        {
+            return part != null ? part.ToString() : string.Empty;
         }
 
         private void UpdateViewModelFromGui()
