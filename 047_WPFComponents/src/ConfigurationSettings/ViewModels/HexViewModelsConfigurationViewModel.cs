@@ -136,6 +136,8 @@ namespace WPFComponents.ConfigurationSettings.ViewModels
             _phoneColors[ResourceService.GetString("ClientConfigurationHexViewConfigurationPageOther")] = knownModels["PhoneDataTypeOther"];
 
 
+            PhoneColorsView.Refresh();
+            PhoneColorsView_CurrentChanged(PhoneColorsView, System.EventArgs.Empty);
             OnPropertyChanged("PhoneColors");
 
             // Attached only after the dictionary is filled, so filling it does not mark the page
