@@ -214,7 +214,7 @@ namespace WPFComponents.ConfigurationSettings.ViewModels
 		{
 			// Copied to a list first because removing while enumerating the live collection would
 			// throw.
-			List<PostChainPluginViewModel> pluginViewModels = Plugins.Where(p => p.IsSelected).ToList();
+			List<PostChainPluginViewModel> pluginViewModels = Plugins.Where(p => p.IsSelected && p.Plugin is UserDefinedPluginDefinition).ToList();
 			foreach (PostChainPluginViewModel viewModel in pluginViewModels)
 			{
 				Plugins.Remove(viewModel);
