@@ -24,11 +24,14 @@ namespace WPFComponents.ConfigurationViews
 
         private void PostChainPluginsConfigurationView_Loaded(object sender, RoutedEventArgs e)
         {
+            if (_model != null)
+                _model.AddPluginsNotice -= AddPluginsNotice;
+
             // The DataContext must implement IPostChainPluginsConfigurationViewModel, or the cast
             // throws.
             _model = (IPostChainPluginsConfigurationViewModel) DataContext;
 
-            // Subscribed on every Loaded event, so reloading the control adds the handler again.
+            // Subscribed on every Loaded event; the earlier subscription is removed first.
             _model.AddPluginsNotice += AddPluginsNotice;
         }
 
