@@ -52,8 +52,7 @@ namespace WPFComponents.DataBinding.DeviceInfo
             {
                 // Reset clears the list and rebuilds it from the whole device info; the cleared
                 // properties are not disposed here.
-                Properties.Clear();
-                AddProperties(_deviceInfo);
+                ResetProperties(_deviceInfo);
             }
             else if (e.Action == NotifyCollectionChangedAction.Replace)
             {
@@ -81,6 +80,17 @@ namespace WPFComponents.DataBinding.DeviceInfo
             }
         }
 
+        private void ResetProperties(IEnumerable fields)
+        {
+            if (Workspace.WorkspaceManager.InvokeRequired)
+            {
+                Workspace.WorkspaceManager.SafeThreadCall<IEnumerable>(ResetProperties, fields);
+                return;
+            }
+            Properties.Clear();
+            AddProperties(fields);
+        }
+
         private void RemoveProperties(IEnumerable fields)
         {
             if (Workspace.WorkspaceManager.InvokeRequired)
@@ -100,9 +110,7 @@ namespace WPFComponents.DataBinding.DeviceInfo
                 {
                     property.Dispose();
                     Properties.RemoveAt(i);
-                    // Stops after the first match, so only one property is removed per call even
-                    // if more fields were passed.
-                    break;
+                    // Every property matching one of the passed fields is removed.
                 }
             }
         }
