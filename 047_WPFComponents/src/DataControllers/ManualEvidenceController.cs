@@ -47,10 +47,9 @@ namespace WPFComponents.DataControllers
             
             var layout = LayoutService.GetModelLayoutByName("ManualEvidence." + mediaType);
 
-            // Tags come from the first item, so an empty item list throws here; callers must pass
-            // at least one evidence item.
+            // Tags come from the first item; an empty item list passes no tags.
             var result = new TableData<global::Logic.Services.ManualEvidence.ManualEvidenceDataFileItem>(layout, dataFileItems,
-                d => new DataFileItemDocumentWrapper(d).Open(), dataFileItems.First().Node.Tags)
+                d => new DataFileItemDocumentWrapper(d).Open(), dataFileItems.FirstOrDefault()?.Node.Tags)
             { ProjectGuid = projectId };
 
             return result;
