@@ -94,12 +94,9 @@ namespace WPFComponents.DataDisplay.Analytics
             {
                 try
                 {
-                    // This return leaves from inside the try, so when nothing was bound the
-                    // cleanup and base.Dispose below never run.
-                    if (_itableData == null)
-                        return;
-
-                    if (_itableData.Layout != null && _itableData.Layout.SaveChanges)
+                    // Nothing is saved when no table was bound; cleanup and base.Dispose
+                    // below still run.
+                    if (_itableData != null && _itableData.Layout != null && _itableData.Layout.SaveChanges)
                     {
                         var currentLayout = _view.Grid.GetCurrentColumnsLayout();
                         TableLayout setLayout = null;
