@@ -187,9 +187,9 @@ namespace WPFComponents.DataDisplay.ConversationView
 			var target = Extract(dependencyPropertyChangedEventArgs.NewValue);
 			//always visible
 			System.Windows.Controls.ContextMenuService.SetShowOnDisabled(button, true);
+			if (target == null) { button.IsBookmarked = false; return; }
 			button.IsBookmarked = button._bookmarkManager.IsExcluded(target);
-			// Throws if the new Target yields no IIdentifiable, for example when Target is set to
-			// null.
+			// The new Target yields an IIdentifiable here, so its Id can be read.
 			var targetId = target.Id;
 			if (button._project == null)
 			{
@@ -310,10 +310,10 @@ namespace WPFComponents.DataDisplay.ConversationView
 				return;
 			}
 
-			var target = (IIdentifiable)GetValue(TargetProperty);
+			var target = Extract(GetValue(TargetProperty));
 			// Entities with an empty Id are never updated, because their changes cannot be
 			// matched.
-			if (target.Id != Guid.Empty && itemExclusionChangedEventArgs.IsContained(target))
+			if (target != null && target.Id != Guid.Empty && itemExclusionChangedEventArgs.IsContained(target))
 			{
 				// Queued through the dispatcher so the property changes after the current
 				// exclusion notification has finished.
