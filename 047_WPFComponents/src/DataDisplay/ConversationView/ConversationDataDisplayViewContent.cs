@@ -61,18 +61,21 @@ namespace WPFComponents.DataDisplay.ConversationView
 
 		/// <summary>
 		/// Detaches the handlers before disposing so the view model keeps no reference back to this
-		/// view. This assumes BindContext ran, because _conversationViewModel would otherwise be
-		/// null.
+		/// view. The view model is skipped when BindContext never ran, because _conversationViewModel
+		/// is then null.
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing)
 			{
 				_conversationWindow.DataContext = null;
-				_conversationViewModel.PrintConversationHandler -= Print;
-				_conversationViewModel.PrintPreviewConversationHandler -= PrintPreview;
-				_conversationViewModel.Dispose();
-				_conversationViewModel = null;
+				if (_conversationViewModel != null)
+				{
+					_conversationViewModel.PrintConversationHandler -= Print;
+					_conversationViewModel.PrintPreviewConversationHandler -= PrintPreview;
+					_conversationViewModel.Dispose();
+					_conversationViewModel = null;
+				}
 			}
 
 			base.Dispose(disposing);
