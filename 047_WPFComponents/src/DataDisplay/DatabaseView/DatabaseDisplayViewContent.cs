@@ -169,10 +169,10 @@ namespace WPFComponents.DataDisplay.DatabaseView
                                 // the copy; values are compared by index.
                                 if (table.Columns[i].DataType == typeof(string))
                                 {
-                                    // String cells are written as ="value" so a spreadsheet keeps
+                                    // String cells are written as a quoted ="value" field so a spreadsheet keeps
                                     // them as text, and newlines become spaces to keep one record
                                     // per line.
-                                    valuesBuilder.AppendFormat("=\"{0}\"", row[i].ToString().Replace("\n"," "));
+                                    valuesBuilder.AppendFormat("\"=\"\"{0}\"\"\"", row[i].ToString().Replace("\r\n", " ").Replace("\r", " ").Replace("\n", " ").Replace("\"", "\"\"\"\""));
                                 }
                                 else
                                 {
@@ -191,6 +191,7 @@ namespace WPFComponents.DataDisplay.DatabaseView
             catch (Exception exc)
             {
                 Trace.WriteLine(exc.ToString());
+                System.Windows.MessageBox.Show(exc.Message, TITLE, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
             }
 
         }
