@@ -53,11 +53,11 @@ namespace WPFComponents.DataDisplay
                             }
                             dataDisplayer.ViewContent = dataDisplayer.ViewContent;
                             double priority = DataDisplayService.GetDisplayerPriority(dataDisplayer.GetType());
-                            // Adding double.MinValue to a priority shifts it down by a large
-                            // amount so duplicate priorities still get distinct keys in the sorted
-                            // list.
+                            // Stepping a priority down to the next representable value gives
+                            // duplicate priorities distinct keys just below the original in the
+                            // sorted list.
                             while (displayers.ContainsKey(priority))
-                                priority += double.MinValue;
+                                priority = NextLowerPriority(priority);
                             displayers.Add(priority, dataDisplayer);
                             foreach (var pair in ddd.DisplayTypes)
                             {
@@ -149,6 +149,14 @@ namespace WPFComponents.DataDisplay
         internal void OnClose()
         {
             _displayers.Clear();
+        }
+
+        private static double NextLowerPriority(double value)
+        {
+            if (value == 0)
+                return -double.Epsilon;
+            long bits = BitConverter.DoubleToInt64Bits(value);
+            return BitConverter.Int64BitsToDouble(value > 0 ? bits - 1 : bits + 1);
         }
 
         /// <summary>
