@@ -418,7 +418,8 @@ namespace WPFComponents.DataDisplay.ExtractionData
 
             CanVerify = true;
             // An interrupted run is shown as Cancelled and does not read the images result.
-            VerificationStatus = operationCompleted ? _verifiedImagesVM.VerificationState : VerificationState.Cancelled;
+            VerificationStatus = !operationCompleted ? VerificationState.Cancelled
+                : (null != _verifiedImagesVM ? _verifiedImagesVM.VerificationState : VerificationStatus);
             OnPropertyChanged("VerificationStatus");
 
             // Detaches from the command so each run's handler is removed after one use.
