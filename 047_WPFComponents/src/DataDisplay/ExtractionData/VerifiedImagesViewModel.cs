@@ -49,6 +49,11 @@ namespace WPFComponents.DataDisplay.ExtractionData
                 {
                     return VerificationState.Verified;
                 }
+                var hasFailure = state.ContainsValue(VerificationState.Failure);
+                if (hasFailure)
+                {
+                    return VerificationState.Failure;
+                }
                 // Reached only when no image is verified or failed. CalculatedNoSourceValues ranks
                 // above HasDataButNotCalculated.
                 var hasMissingImage = state.ContainsValue(VerificationState.CalculatedNoSourceValues);
@@ -61,8 +66,8 @@ namespace WPFComponents.DataDisplay.ExtractionData
                 {
                     return VerificationState.HasDataButNotCalculated;
                 }
-                // Images in the Failure state never decide the result here. If all images are
-                // Failure, the summary falls back to OsNotCalculated.
+                // Images in the Failure state are handled above, so the summary falls back to
+                // OsNotCalculated here.
                 return VerificationState.OsNotCalculated;
             }
         }
