@@ -29,6 +29,8 @@ namespace WPFComponents.DataDisplay.Hex.Dialogs
         private long _length;
         private string _textValue;
         private bool _bookmark;
+        private readonly object _sourceLock = new object();
+        private int _previewVersion;
 
         /// <summary>
         /// Each Text assignment below fires TextChanged, which runs the preview. That is why
@@ -234,15 +236,19 @@ namespace WPFComponents.DataDisplay.Hex.Dialogs
             // The format is read here on the UI thread, because the task body runs off that
             // thread.
             string format = comboBoxShowAs.Text;
+            int version = ++_previewVersion;
             Task task = new Task(() =>
             {
                 string txt = String.Empty;
                 try
                 {
-                    _source.Seek(offset, SeekOrigin.Begin);
                     // A zero length gives an empty buffer and an empty preview.
                     byte[] bytes = new byte[length];
-                    _source.Read(bytes, 0, bytes.Length);
+                    lock (_sourceLock)
+                    {
+                        _source.Seek(offset, SeekOrigin.Begin);
+                        _source.Read(bytes, 0, bytes.Length);
+                    }
 
                     switch (format)
                     {
@@ -266,7 +272,7 @@ namespace WPFComponents.DataDisplay.Hex.Dialogs
                             break;
                     }
                     // The task is not on the UI thread, so the write is marshalled through Invoke.
-                    SetControlPropertyThreadSafe(textBoxValue, "Text", txt);
+                    SetPreviewText(version, txt);
                 }
                 catch (Exception exp)
                 {
@@ -274,10 +280,21 @@ namespace WPFComponents.DataDisplay.Hex.Dialogs
                     ServiceLog.Error(exp);
                     // On failure the preview shows whatever txt held, usually empty, replacing the
                     // wait text.
-                    SetControlPropertyThreadSafe(textBoxValue, "Text", txt);
+                    SetPreviewText(version, txt);
                 }                
             }, OperationThread.Background);
             task.Start();
+        }
+
+        private void SetPreviewText(int version, string txt)
+        {
+            if (textBoxValue.InvokeRequired)
+            {
+                textBoxValue.Invoke(new MethodInvoker(() => SetPreviewText(version, txt)));
+                return;
+            }
+            if (version == _previewVersion)
+                textBoxValue.Text = txt;
         }
 
         private static string GetHexString(byte[] bytes)
