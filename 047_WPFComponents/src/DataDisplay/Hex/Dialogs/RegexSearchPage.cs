@@ -374,14 +374,22 @@ namespace WPFComponents.DataDisplay.Hex.Dialogs
 						library.Entries.Add(entry);
 					}
 					XmlSerializer xmlSerializer = new XmlSerializer(typeof(RegexSerialization.RegexLibrary));
-					using (TextWriter tw = new StreamWriter(fileDialog.FileName))
+					try
 					{
-						xmlSerializer.Serialize(tw, library);
+						using (TextWriter tw = new StreamWriter(fileDialog.FileName))
+						{
+							xmlSerializer.Serialize(tw, library);
+						}
+						// The path is recorded after the file is written, so the next start reloads
+						// this library.
+						RegexLibraryConfiguration config = ConfigurationService.GetSection<RegexLibraryConfiguration>();
+						config.LibraryFile = fileDialog.FileName;
 					}
-					// The path is recorded after the file is written, so the next start reloads
-					// this library.
-					RegexLibraryConfiguration config = ConfigurationService.GetSection<RegexLibraryConfiguration>();
-					config.LibraryFile = fileDialog.FileName;
+					catch (Exception exception)
+					{
+						MessageService.Show(exception.Message,
+                            ResourceService.GetString("GlobalError"), MessageInput.OK, MessageType.Error);
+					}
 				}
 			}
 		}
