@@ -55,7 +55,7 @@ namespace WPFComponents.DataDisplay.Hex.Dialogs
                 // pushes into the checkboxes. The parameters must be swapped in before
                 // UpdateParameters, since the control events it triggers write back into whatever
                 // _searchParameters holds at that moment.
-                _searchParameters = _configuration.StringSearchParameters;
+                _searchParameters = _configuration.StringSearchParameters ?? _searchParameters;
             }
 
             UpdateParameters();
@@ -536,7 +536,7 @@ namespace WPFComponents.DataDisplay.Hex.Dialogs
             set
             {
                 // Assigning a configuration reconfigures the visible controls and replaces the
-                // parameters with the configuration's own object. Assigning null only re-syncs the
+                // parameters with the configuration's own object, if it has one. Assigning null only re-syncs the
                 // controls from the current parameters.
                 _configuration = value;
                 UpdateConfiguration();
