@@ -75,8 +75,7 @@ namespace WPFComponents.DataDisplay.Hex
         }
 
         /// <summary>
-        /// Only hides the command: once a non-file range hides it, a later file range does not show
-        /// it again.
+        /// Shows the command for a file range and hides it for any other range.
         /// </summary>
         public void UpdateView(Data.Memory.MemoryRange memoryRange)
         {
@@ -86,6 +85,10 @@ namespace WPFComponents.DataDisplay.Hex
             if (!isFileRange)
             {
                 _showFileInTree.Visible = false;
+            }
+            else
+            {
+                _showFileInTree.Visible = true;
             }
         }
        
