@@ -281,9 +281,10 @@ namespace WPFComponents.DataDisplay.Hex.HexView
             }
 
             // Old chunk regions describe the previous data, so they are dropped;
-            // _highlightsCacheOffset is not reset, so a later rebuild depends on the visible
-            // window leaving the cached range or on RefreshChunksHighlight.
+            // _highlightsCacheOffset is reset so the highlights are rebuilt for the new data.
             ClearHightlightsLevel(GetHighlightLevels());
+            _highlightsCacheOffset = -1;
+            UpdateChunksHighlight(false);
         }
 
         /// <summary>
