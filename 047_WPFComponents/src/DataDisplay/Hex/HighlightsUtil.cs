@@ -73,11 +73,12 @@ namespace WPFComponents.DataDisplay.Hex
 		public static string GetChunkText(Chunk chunk)
 		{
 			OwnedChunk ownedChunk = chunk as OwnedChunk;
-			return ownedChunk == null ? null : GetChunkText(ownedChunk.Owner as MemoryRange);
+			MemoryRange chunkOwner = ownedChunk == null ? null : ownedChunk.Owner as MemoryRange;
+			return chunkOwner == null ? null : GetChunkText(chunkOwner);
 		}
 
 		/// <summary>
-		/// The range must not be null. The Chunk overload can pass null here when an owned chunk's
+		/// The range must not be null. The Chunk overload returns null itself when an owned chunk's
 		/// owner is not a MemoryRange.
 		/// </summary>
 		public static string GetChunkText(MemoryRange chunkOwner)
