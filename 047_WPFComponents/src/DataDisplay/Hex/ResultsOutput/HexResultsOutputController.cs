@@ -41,14 +41,16 @@ namespace WPFComponents.DataDisplay.Hex.ResultsOutput
         }
 
         /// <summary>
-        /// Default refresh: clears highlights, recolours pending results and re-adds them as rows,
-        /// which re-adds their highlights.
+        /// Default refresh: clears highlights, recolours pending results and adds their highlights
+        /// again; the rows stay as they are.
         /// </summary>
         protected virtual void OnConfigurationUpdate(ConfigurationUpdateEventArgs configurationUpdateEventArgs)
         {
             ClearHighlights();
             UpdateResultsItems(_results);
-            EndUpdate();
+            var dataDisplayControl = ((HexDataDisplayerWorkItem)ViewContent.WorkItem).HexDataViewController;
+            dataDisplayControl.AddHightlightRange(_results);
+            dataDisplayControl.Redraw();
         }
 
         protected virtual void UpdateResultsItems(IEnumerable<ResultsItem> resultsItems)
