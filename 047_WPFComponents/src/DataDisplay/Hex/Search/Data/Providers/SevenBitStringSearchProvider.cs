@@ -113,7 +113,7 @@ namespace WPFComponents.DataDisplay.Hex.Search.Data.Providers
                     var searchBuffer = _searchBuffers[bufferIndex];
 
                     // Ensure offset does not exceed buffer length
-                    if (i*8 + searchBuffer.BitOffset + searchBuffer.BitCount > length*8)
+                    if (i*8 + searchBuffer.BitOffset + searchBuffer.BitCount > (length + addtionalLength)*8)
                     {
                         continue;
                     }
