@@ -62,18 +62,18 @@ namespace WPFComponents.DataDisplay.Hex.Search.Data.Providers
                 }
 
                 var correct = false;
-                Endianity endian = Endianity.BigEndian;
-                // A big-endian match starts at i, where the low byte comes second; the
-                // little-endian form starts one byte before i, where the low byte comes first.
-                // With i equal to 0 that is offset -1.
+                Endianity endian = Endianity.LittleEndian;
+                // A little-endian match starts at i, where the low byte comes first; the
+                // big-endian form starts one byte before i, where the low byte comes second.
+                // With i equal to 0 there is no byte before i.
                 if (CheckSpecificEndianity(buffer, i, endian))
                 {
                     correct = true;
                 }
                 else
                 {
-                    endian = Endianity.LittleEndian;
-                    if (CheckSpecificEndianity(buffer, i - 1, endian))
+                    endian = Endianity.BigEndian;
+                    if (i > 0 && CheckSpecificEndianity(buffer, i - 1, endian))
                     {
                         correct = true;
                     }
@@ -82,12 +82,12 @@ namespace WPFComponents.DataDisplay.Hex.Search.Data.Providers
                 if (correct)
                 {
                     int termLength = _termChars.Length*2;
-                    int offset = endian == Endianity.LittleEndian ? 1 : 0;
+                    int offset = endian == Endianity.BigEndian ? 1 : 0;
                     // Ignoring case, the text is read back from the buffer so the case found is
                     // shown.
                     string foundString = _caseSensitive ? _stringSearchConfiguration.Term : TextOperations.ReadString(buffer, i - offset, termLength, TextEncoding.Unicode, endian);
 
-                    // The reported offset is where the 2-byte sequence starts, so a little-endian
+                    // The reported offset is where the 2-byte sequence starts, so a big-endian
                     // match is one byte before i.
                     var searchResult = new SearchResult(i - offset, termLength, foundString);
                     searchResults.Add(searchResult);
