@@ -79,8 +79,7 @@ namespace WPFComponents.DataDisplay.Map
             // loaded project matches the table's project guid.
             _project = ProjectService.Projects.FirstOrDefault(p => p.Guid == TableData.ProjectGuid) ??
                        ProjectService.ActiveProject;
-            // Both subscriptions are removed in Dispose; _project must be set here or Dispose will
-            // fail on it.
+            // Both subscriptions are removed in Dispose once _project has been set here.
             _project.ActiveWatchLists.CollectionChanged += WatchListsOnCollectionChanged;
             WatchListSearchService.SearchResultsChanged += RefreshHighlightedMatches;
             _viewModel = new MapDataGridVM();
@@ -178,7 +177,8 @@ namespace WPFComponents.DataDisplay.Map
             }
 
             base.Dispose(disposing);
-            _project.ActiveWatchLists.CollectionChanged -= WatchListsOnCollectionChanged;
+            if (_project != null)
+                _project.ActiveWatchLists.CollectionChanged -= WatchListsOnCollectionChanged;
             WatchListSearchService.SearchResultsChanged -= RefreshHighlightedMatches;
             if (_areOfflineMapsInstalled)
             {
