@@ -28,11 +28,18 @@ namespace WPFComponents.DataDisplay.PropertiesView
 
         public void Display(IDataContent dataContent, DisplayMethod displayMethod, bool forceClearFilter = false)
         {
-            // The lookup is cleared on every call, including for display methods other than
-            // SetData, so later field changes of the previous data are no longer forwarded.
-            _propertiesDictionary.Clear();
+            // On SetData the handlers of the previous data are detached and the lookup is cleared.
             if (displayMethod == DisplayMethod.SetData)
             {
+                if (_metaData != null)
+                {
+                    _metaData.CollectionChanged -= MetaDataCollectionChanged;
+                }
+                foreach (MetaDataField field in _propertiesDictionary.Keys)
+                {
+                    field.PropertyChanged -= FieldPropertyChanged;
+                }
+                _propertiesDictionary.Clear();
                 _metaData = dataContent.Data as MetaData;
 
                 if (_metaData != null)
