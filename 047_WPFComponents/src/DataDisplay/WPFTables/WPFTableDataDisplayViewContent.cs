@@ -168,9 +168,9 @@ namespace WPFComponents.DataDisplay.WPFTables
 
         public void SetSelectedItem(Model item)
         {
-            // This checks that the table's type can hold a ModelVM. For tables of a derived record
-            // type this check is false, so nothing is selected.
-            if (!TableData.DataType.IsAssignableFrom(typeof(ModelVM)))
+            // This checks that the table's type is ModelVM or a type derived from it. For other
+            // tables nothing is selected.
+            if (!typeof(ModelVM).IsAssignableFrom(TableData.DataType))
             {
                 return;
             }
@@ -187,7 +187,7 @@ namespace WPFComponents.DataDisplay.WPFTables
 
         public void SetSelectedItem(Node item)
         {
-            if (!TableData.DataType.IsAssignableFrom(typeof(DataFileItem)))
+            if (!typeof(DataFileItem).IsAssignableFrom(TableData.DataType))
             {
                 return;
             }
