@@ -21,6 +21,7 @@ namespace WPFComponents.DataVirtualization
         private bool _disposed;
         private readonly object _lockObject = new object();
         private List<object> _groupedCollection;
+        private string _groupedPropertyName;
 
         #endregion //fields
 
@@ -174,6 +175,7 @@ namespace WPFComponents.DataVirtualization
             // An empty or null name turns grouping off. A non-empty name rebuilds the groups
             // straight away.
             _groupCollectionByProperty = !string.IsNullOrEmpty(propertyName);
+            _groupedPropertyName = propertyName;
             if (_groupCollectionByProperty)
             {
                 RefreshData();
@@ -190,9 +192,9 @@ namespace WPFComponents.DataVirtualization
         {
             if (_groupCollectionByProperty && _groupHandler != null)
             {
-                // Groups are built from the unfiltered source, using the current sort field as the
-                // property name.
-                _groupedCollection = _groupHandler(_localList, _sortField);
+                // Groups are built from the unfiltered source, using the property name last
+                // passed to GroupProperty.
+                _groupedCollection = _groupHandler(_localList, _groupedPropertyName);
             }
         }
         #endregion //other
