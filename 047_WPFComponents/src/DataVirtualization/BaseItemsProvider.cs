@@ -722,7 +722,20 @@ namespace WPFComponents.DataVirtualization
 
             // While _localList is still the same instance as _sourceList, the counts already match
             // after the add above, so the item is not added a second time.
-            if (!_localList.Count.Equals(_sourceList.Count))
+            if (CheckFlag(ItemsProviderFlags.Grouped))
+            {
+                _localList.Add(wrappedItem);
+                ReGroup();
+                if (CheckFlag(ItemsProviderFlags.Sorted))
+                {
+                    SortGroups();
+                }
+                // The item lands inside its group, not at the end, so the view reloads through
+                // NeedsRefresh and -1 keeps the caller from appending it as the last row.
+                RaiseRefreshEvent();
+                return -1;
+            }
+            else if (!_localList.Count.Equals(_sourceList.Count))
             {
                 _localList.Add(wrappedItem);
             }
@@ -774,6 +787,10 @@ namespace WPFComponents.DataVirtualization
                 ItemRemoved(item as T);
 
                 _localList.Remove(item);
+                if (CheckFlag(ItemsProviderFlags.Grouped))
+                {
+                    ReGroup();
+                }
                 RaiseRefreshEvent();
                 return true;
             }
@@ -795,6 +812,8 @@ namespace WPFComponents.DataVirtualization
         {
             _localList.Clear();
             _sourceList.Clear();
+            _internalGroupIndexs.Clear();
+            _groupItems.Clear();
             RaiseRefreshEvent();
         }
 
