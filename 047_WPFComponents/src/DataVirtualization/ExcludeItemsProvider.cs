@@ -49,7 +49,7 @@ namespace WPFComponents.DataVirtualization
                 if (item is GroupItem)
                     continue;
 
-                if (!_exclusionManager.IsExcluded(item))
+                if (_exclusionManager.IsExcluded(item))
                     count++;
             }
             return count;
