@@ -49,7 +49,15 @@ namespace WPFComponents.DataVirtualization
 
 			// Batching the updates keeps outside listeners from getting one notification per item.
 			_selectedItems.BeginUpdate();
-			SelectedItems.Clear();
+			if (select)
+			{
+				for (int i = 0; i < SelectedItems.Count; i++)
+				{
+					OnSelectedItemCallback(SelectedItems[i], false);
+				}
+				SelectedItems.Clear();
+				_selectedItemsHash.Clear();
+			}
 			for (int i = 0; i < items.Count; i++)
 			{
 				var item = items[i];
@@ -57,14 +65,11 @@ namespace WPFComponents.DataVirtualization
 				{
 					continue;
 				}
-				SelectedItems.Add(item);
-				OnSelectedItemCallback(item, true);
+				InternalSelectItem(item, true, select);
 			}
 			_selectedItems.EndUpdate();
 
-			// The hash takes every entry of the list, GroupItem rows included, while SelectedItems
-			// skips them. The select argument is not used: this always selects.
-			_selectedItemsHash = new HashSet<object>(items);
+			// The hash holds the same entries as SelectedItems; GroupItem rows are skipped in both.
 
 			_internalChange = false;
 		}
@@ -169,9 +174,8 @@ namespace WPFComponents.DataVirtualization
 						if (!_selectedItemsHash.Contains(item))
 						{
 							_selectedItemsHash.Add(item);
-							// This path calls SelectItemFunc without a null check, unlike
-							// OnSelectedItemCallback.
-							SelectItemFunc(item as T, true);
+							// This path reports through OnSelectedItemCallback, which checks for null.
+							OnSelectedItemCallback(item as T, true);
 						}
 					}
 					return;
@@ -181,7 +185,7 @@ namespace WPFComponents.DataVirtualization
 						if (_selectedItemsHash.Contains(item))
 						{
 							_selectedItemsHash.Remove(item);
-							SelectItemFunc(item as T, false);
+							OnSelectedItemCallback(item as T, false);
 						}
 					}
 					return;
@@ -192,7 +196,7 @@ namespace WPFComponents.DataVirtualization
 					{
 						if (_selectedItemsHash.Contains(item))
 						{
-							SelectItemFunc(item as T, false);
+							OnSelectedItemCallback(item as T, false);
 						}
 					}
 					_selectedItemsHash.Clear();
