@@ -176,6 +176,8 @@ namespace WPFComponents.DataVirtualization
                     Collection = null;
                     OnPropertyChanged(nameof(Collection));
                 }
+                if (_itemsProvider != null)
+                    _itemsProvider.NeedsRefresh -= ItemsProvider_NeedRefresh;
                 _itemsProvider = null;
                 IsDisposed = true;
             }
