@@ -233,10 +233,13 @@ namespace WPFComponents.DataVirtualization
 			object oldCurrentItem = this.CurrentItem;
 			int oldCurrentPosition = this.CurrentPosition;
 
+			if (withEvents) RiseCurrentChanging();
+
 			if (position == -1)
 			{
 				this._isCurrentBeforeFirst = true;
 				this._currentItem = null;
+				this._currentPosition = -1;
 			}
 			else if (position >= this.Collection.Count)
 			{
@@ -256,6 +259,8 @@ namespace WPFComponents.DataVirtualization
 				{
 					this._currentPosition = position;
 					this._currentItem = item;
+					this._isCurrentBeforeFirst = false;
+					this._isCurrentAfterLast = false;
 				}
 
 			}
@@ -268,6 +273,7 @@ namespace WPFComponents.DataVirtualization
 				if (oldIsCurrentAfterLast != this._isCurrentAfterLast) OnPropertyChanged("IsCurrentAfterLast");
 				if (oldCurrentPosition != this._currentPosition) OnPropertyChanged("CurrentPosition");
 				if (!object.ReferenceEquals(oldCurrentItem, this._currentItem)) OnPropertyChanged("CurrentItem");
+				RiseCurrentChanged();
 			}
 
 
@@ -438,7 +444,7 @@ namespace WPFComponents.DataVirtualization
 
 		private void UpdateGroupDescription()
 		{
-			foreach (GroupItemDescription groupItem in this.Groups)
+			foreach (GroupItemDescription groupItem in this._groups)
 			{
 				foreach (SortDescription sortDescription in this.SortDescriptions.Where(sortDescription => sortDescription.PropertyName == groupItem.Name))
 				{
