@@ -184,14 +184,14 @@ namespace WPFComponents.DatabaseView
 						if (builder.Length != 0)
 							builder.Append(" OR ");
 
-						builder.AppendFormat("Convert({0}, 'System.String') LIKE '%{1}%'", string.Format("[{0}]", column.Caption), stringValue);
+						builder.AppendFormat("Convert({0}, 'System.String') LIKE '%{1}%'", string.Format("[{0}]", column.ColumnName), stringValue);
 					}
 				}
 				else
 				{
 					if (builder.Length != 0)
 						builder.Append(" OR ");
-					builder.AppendFormat("[{0}] LIKE '%{1}%'", column.Caption, stringValue);
+					builder.AppendFormat("[{0}] LIKE '%{1}%'", column.ColumnName, stringValue);
 				}
 			}
 			return builder.ToString();
