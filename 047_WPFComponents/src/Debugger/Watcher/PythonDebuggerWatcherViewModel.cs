@@ -180,6 +180,8 @@ namespace WPFComponents.Debugger.Watcher
                     // Child views get the same filter as the root view so a hidden type disappears
                     // at every level.
                     CollectionViewSource.GetDefaultView(v.Variables).Filter = FilterVariable;
+                    v.Variables.CollectionChanged -= OnVariablesOnCollectionChanged;
+                    v.Variables.CollectionChanged += OnVariablesOnCollectionChanged;
                 }
             });
 
