@@ -115,6 +115,7 @@ namespace WPFComponents.Debugger.Watcher
                 // Value is the display text; a null RealValue gives a null Value, not an empty
                 // string.
                 Value = _realValue == null ? null : _realValue.ToString();
+                if (!_variables.Any() && HasSubItems) _variables.Add(new PythonVariablePlaceHolder());
             }
         }
 
