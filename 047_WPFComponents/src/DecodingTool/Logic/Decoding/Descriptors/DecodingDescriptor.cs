@@ -21,6 +21,7 @@ namespace WPFComponents.DecodingTool.Logic.Decoding.Descriptors
             _description = description;
             _category = category;
             _editorResourceKey = editorResourceKey;
+            Id = Guid.NewGuid();
         }
 
         public Guid Id { get; internal set; }
