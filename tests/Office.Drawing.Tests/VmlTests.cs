@@ -183,6 +183,36 @@ namespace Office.Drawing.Tests
         }
 
         [Fact]
+        public void OleObjects_ALinkedOneIsRead_AnEmbeddedOneIsWrittenWithTheOleObjectType()
+        {
+            const string oleObjectType = "http://schemas.openxmlformats.org/officeDocument/2006/relationships/oleObject";
+            using (Package package = Package.Open(new MemoryStream(), FileMode.Create, FileAccess.ReadWrite))
+            {
+                PackagePart drawing = package.CreatePart(new Uri("/xl/drawings/vmlDrawing1.vml", UriKind.Relative), VmlConstants.VmlContentType);
+                drawing.CreateRelationship(new Uri("file:///C:/Book.xlsx"), TargetMode.External, oleObjectType, "rId1");
+                PackagePart bin = package.CreatePart(new Uri("/xl/embeddings/oleObject1.bin", UriKind.Relative), "application/vnd.openxmlformats-officedocument.oleObject");
+                using (Stream stream = bin.GetStream())
+                    stream.Write(new byte[] { 1, 2, 3 }, 0, 3);
+                drawing.CreateRelationship(new Uri("../embeddings/oleObject1.bin", UriKind.Relative), TargetMode.Internal, oleObjectType, "rId2");
+                string xml = "<xml " + Namespaces + " xmlns:r='" + OfficeConstants.RelationshipNamespace.NamespaceUri + "'>" +
+                             "<o:OLEObject Type='Link' ProgID='Excel.Sheet.12' ShapeID='_x0000_s1025' r:id='rId1'/>" +
+                             "<o:OLEObject Type='Embed' ProgID='Package' ShapeID='_x0000_s1026' r:id='rId2'/></xml>";
+
+                List<IOfficeXmlSerializable> items;
+                using (XmlReader reader = new XmlTextReader(new StringReader(xml)))
+                    items = ReadDrawing(new ReadContext(reader, drawing));
+
+                PackagePart written = package.CreatePart(new Uri("/xl/drawings/vmlDrawing2.vml", UriKind.Relative), VmlConstants.VmlContentType);
+                using (var writer = new XmlTextWriter(new StringWriter()))
+                using (var root = new WriteContext("xml", null, null, writer, written))
+                    items[1].WriteXml(root);
+                foreach (PackageRelationship relationship in written.GetRelationships())
+                    Assert.Equal(oleObjectType, relationship.RelationshipType);
+                Assert.Single(written.GetRelationships());
+            }
+        }
+
+        [Fact]
         public void Style_ValuesAreFoundWithoutRegardToCaseAndReplacedInPlace()
         {
             Style style = Style.Parse(" position:absolute ; Width:108pt;;height:59.25pt");

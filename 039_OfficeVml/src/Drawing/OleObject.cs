@@ -32,17 +32,20 @@ namespace Office.Vml.Drawing
                 DrawAspect = rc.GetOptionalEnum<OleDrawAspect>("DrawAspect");
                 ObjectID = rc.GetOptionalString("ObjectID");
 
-                // The relationship is resolved only when r:id is present; without it there is no
-                // data and none is written.
+                // The relationship is resolved only when r:id is present, and its part read only
+                // when it is inside the package; without it there is no data and none is written.
                 string p = rc.GetOptionalString(OfficeConstants.RelationshipNamespace + "id");
                 if (p != null)
                 {
                     var rel = rc.Part.GetRelationship(p);
-                    var part = rc.Part.Package.GetPart(PackUriHelper.ResolvePartUri(rel.SourceUri, rel.TargetUri));
-                    using (var stream = part.GetStream())
+                    if (rel.TargetMode == TargetMode.Internal)
                     {
-                        _data = new byte[stream.Length];
-                        StreamUtilities.ReadFully(stream, _data);
+                        var part = rc.Part.Package.GetPart(PackUriHelper.ResolvePartUri(rel.SourceUri, rel.TargetUri));
+                        using (var stream = part.GetStream())
+                        {
+                            _data = new byte[stream.Length];
+                            StreamUtilities.ReadFully(stream, _data);
+                        }
                     }
                 }
 
@@ -71,7 +74,7 @@ namespace Office.Vml.Drawing
                 {
                     var uri = context.GetAvailableUri(@"_data{0}.bin");
                     var part = context.Part.Package.CreatePart(uri, @"data/.bin");
-                    var rel = context.Part.CreateRelationship(uri, TargetMode.Internal, "http://schemas.openxmlformats.org/officeDocument/2006/relationships/image");
+                    var rel = context.Part.CreateRelationship(uri, TargetMode.Internal, "http://schemas.openxmlformats.org/officeDocument/2006/relationships/oleObject");
                     wc.SetString(OfficeConstants.RelationshipNamespace + "id", rel.Id);
                     using (var stream = part.GetStream())
                     {
