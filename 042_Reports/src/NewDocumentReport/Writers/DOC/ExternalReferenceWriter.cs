@@ -19,30 +19,12 @@ namespace Reports.NewDocumentReport.Writers.DOC
 
             if (typeof(StringElement).IsAssignableFrom(content.GetType()))
             {
-                // A badge is drawn bold white on grey; the grey shading is set on the builder's
-                // font, so only the badge's runs take it, and the previous shading is restored
-                // after the badge is written.
-                Color? previousBack = null;
-                if (content is Badge)
-                {
-                    var badge = content as StringElement;
-                    var back = repo.DocumentBuilder.Font.Shading;
-                    previousBack = back.BackgroundPatternColor;
-                    back.BackgroundPatternColor = Color.Gray;
-
-                    badge.Color = Color.White;
-                    badge.Size = 9;
-                    badge.Style = FontStyle.Bold;
-                }
-
                 // An empty URL falls back to a plain string writer without a hyperlink.
                 var stringWriter = string.IsNullOrEmpty(element.Url)
                     ? new StringWriter()
                     : new StringWriter(element.Url);
 
-                stringWriter.Write(content, repo);
-                if (previousBack.HasValue)
-                    repo.DocumentBuilder.Font.Shading.BackgroundPatternColor = previousBack.Value;
+                WriteString(stringWriter, content, repo);
                 return;
             }
 
@@ -62,6 +44,31 @@ namespace Reports.NewDocumentReport.Writers.DOC
 
             // Other content types are written without a link.
             repo.Write(element.Content);
+        }
+
+        /// <summary>
+        /// Writes a string element with the given writer. A badge is drawn bold white on grey; the
+        /// grey shading is set on the builder's font, so only the badge's runs take it, and the
+        /// previous shading is restored after the badge is written.
+        /// </summary>
+        internal static void WriteString(StringWriter stringWriter, IElement content, Repo repo)
+        {
+            Color? previousBack = null;
+            if (content is Badge)
+            {
+                var badge = content as StringElement;
+                var back = repo.DocumentBuilder.Font.Shading;
+                previousBack = back.BackgroundPatternColor;
+                back.BackgroundPatternColor = Color.Gray;
+
+                badge.Color = Color.White;
+                badge.Size = 9;
+                badge.Style = FontStyle.Bold;
+            }
+
+            stringWriter.Write(content, repo);
+            if (previousBack.HasValue)
+                repo.DocumentBuilder.Font.Shading.BackgroundPatternColor = previousBack.Value;
         }
     }
 }

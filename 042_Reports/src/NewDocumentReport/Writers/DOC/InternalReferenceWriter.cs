@@ -1,4 +1,3 @@
-using System.Drawing;
 using Reports.NewDocumentReport.Elements;
 using Reports.NewDocumentReport.Elements.Specialized;
 using Reports.NewDocumentReport.Elements.Strings;
@@ -19,28 +18,11 @@ namespace Reports.NewDocumentReport.Writers.DOC
 
             if (typeof(StringElement).IsAssignableFrom(content.GetType()))
             {
-                // The grey goes on the builder's font, so only the badge's runs take it, and the
-                // previous shading is restored after the badge is written.
-                Color? previousBack = null;
-                if (content is Badge)
-                {
-                    var badge = content as StringElement;
-                    var back = repo.DocumentBuilder.Font.Shading;
-                    previousBack = back.BackgroundPatternColor;
-                    back.BackgroundPatternColor = Color.Gray;
-
-                    badge.Color = Color.White;
-                    badge.Size = 9;
-                    badge.Style = FontStyle.Bold;
-                }
-
                 var stringWriter = string.IsNullOrEmpty(element.Target)
                     ? new StringWriter()
                     : new StringWriter(DocContentUtils.GetValidDocId(element.Target, true));
 
-                stringWriter.Write(content, repo);
-                if (previousBack.HasValue)
-                    repo.DocumentBuilder.Font.Shading.BackgroundPatternColor = previousBack.Value;
+                ExternalReferenceWriter.WriteString(stringWriter, content, repo);
                 return;
             }
 
