@@ -33,8 +33,8 @@ namespace Reports.NewDocumentReport.Structure.Utils {
             // standalone locations.
             var allLocations = locations.Concat(journeys.SelectMany(i => i.WayPoints));
 
-            // Locations or waypoints without a position are skipped.
-            var allcoordinates = coordinates.Concat(allLocations.Select(i => i.Position.Value).Where(i => i != null));
+            // A location or waypoint without a position gives null, which HeatMap leaves out.
+            var allcoordinates = coordinates.Concat(allLocations.Select(i => i.Position.Value));
 
             var hMap = new HeatMap(allcoordinates);
 
