@@ -58,11 +58,7 @@ namespace WPFComponents.ViewModels.Tree
             EventAggregator.GetEvent<global::Services.Translation.TranslationChangedEvent>().Subscribe(OnTranslationChanged, ThreadOption.UIThread);
             // The store-level event and the collections already in the store are hooked here;
             // later collections are attached when the store raises Add or Reset.
-            _project.DataStore.Models.CollectionChanged += ModelStoreCollectionChanged;
-            foreach (var col in _project.DataStore.Models)
-            {
-                col.CollectionChanged += ModelCollectionCollectionChanged;
-            }
+            RegisterModelCollections();
             ProjectService.ProjectClosing += ProjectClosing;
             _watchLists = project.ActiveWatchLists;
             // Registers this project's watch lists with the search service; ProjectClosing and
@@ -194,11 +190,7 @@ namespace WPFComponents.ViewModels.Tree
                 // removes this store-level handler, so it is attached again.
                 case NotifyCollectionChangedAction.Reset:
                     UnregisterModelCollections();
-                    _project.DataStore.Models.CollectionChanged += ModelStoreCollectionChanged;
-                    foreach (var col in _project.DataStore.Models)
-                    {
-                        col.CollectionChanged += ModelCollectionCollectionChanged;
-                    }
+                    RegisterModelCollections();
                     break;
             }
         }
@@ -265,6 +257,18 @@ namespace WPFComponents.ViewModels.Tree
                 EventAggregator.GetEvent<TagActionEvent>().Unsubscribe(OnTagAction);
             }
             catch (Exception) {}
+        }
+
+        /// <summary>
+        /// Hooks the store-level event and each collection now in the store.
+        /// </summary>
+        private void RegisterModelCollections()
+        {
+            _project.DataStore.Models.CollectionChanged += ModelStoreCollectionChanged;
+            foreach (var col in _project.DataStore.Models)
+            {
+                col.CollectionChanged += ModelCollectionCollectionChanged;
+            }
         }
 
         public void UnregisterModelCollections()
