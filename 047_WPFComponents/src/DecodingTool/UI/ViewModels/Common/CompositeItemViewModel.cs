@@ -13,10 +13,10 @@ namespace WPFComponents.DecodingTool.UI.ViewModels.Common
         #region Children
 
         /// <summary>
-        /// Not initialised here; Children stays null until set, and the visitors that walk it would
-        /// then throw.
+        /// Initialised to an empty collection, so markup content and the visitors that walk it
+        /// always have a collection to use.
         /// </summary>
-        public ObservableCollection<TChildren> Children { get; set; }
+        public ObservableCollection<TChildren> Children { get; set; } = new ObservableCollection<TChildren>();
 
         #endregion
     }
