@@ -119,5 +119,27 @@ namespace WPFComponents.Tests
             DecodingCommands.AddFunctionCommand.Execute(null);
             Assert.Equal("Unix time", sent.Model.DecodingFunctions.Single().Descriptor.DisplayName);
         }
+
+        [Fact]
+        public void AColumnPreviewedInOneTableIsNotDecodedAfterTheUserPicksAnotherTable()
+        {
+            var model = new DecodingModel();
+            var db = Open(model, _dbPath);
+            var tree = new DataTreeViewModel(db);
+            var table = new DataTableViewModel(db);
+
+            var database = tree.Databases.Single();
+            tree.DataSourceSelectedCommand.Execute(database.Children.First());
+            var sent = table.Columns.Single(c => c.Model.Name == "sent");
+            Assert.True(table.PreviewDecodingFunctionCommand.CanExecute(sent));
+            table.PreviewDecodingFunctionCommand.Execute(sent);
+            table.FunctionsPreviewViewModel.SelectedPreviewFunction = table.FunctionsPreviewViewModel.PreviewFunctions.Single();
+
+            // The user picks the other table before applying.
+            tree.DataSourceSelectedCommand.Execute(database.Children.Last());
+
+            Assert.False(table.ApplyDecodingFunctionCommand.CanExecute(true));
+            Assert.Empty(sent.Model.DecodingFunctions);
+        }
     }
 }

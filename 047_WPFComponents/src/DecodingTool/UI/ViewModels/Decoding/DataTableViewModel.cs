@@ -190,6 +190,7 @@ namespace WPFComponents.DecodingTool.UI.ViewModels.Decoding
             if (Equals(_tableData, tableData))
                 return;
             _tableData = tableData;
+            _previewColumn = null;
             _rows.Clear();
             _columns.Clear();
             if (tableData == null)
