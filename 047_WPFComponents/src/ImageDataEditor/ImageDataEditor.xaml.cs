@@ -68,8 +68,8 @@ namespace WPFComponents.ImageDataEditor
                 }
 
                 _path = value;
-                // Setting Path to null raises only HasValue, not Path.
-                if (_path != null) OnPropertyChanged("Path");
+                // Setting Path raises both Path and HasValue.
+                OnPropertyChanged("Path");
                 OnPropertyChanged("HasValue");
             }
         }

@@ -69,13 +69,7 @@ namespace WPFComponents.Utils.Configuration
                 }
 
                 _path = value;
-                // Path change is announced only for non-null values, while HasValue is announced
-                // on every change.
-                if (_path != null)
-                {
-                    OnPropertyChanged("Path");
-                }
-
+                OnPropertyChanged("Path");
                 OnPropertyChanged("HasValue");
             }
         }
