@@ -308,6 +308,34 @@ namespace WPFComponents.ImageTable
                     layout.Size = _rightPaneColumn.Width;
                 }
             }
+
+            if (IsLeftPaneOpen)
+            {
+                layout = ViewLayout.Panes[PaneTypes.Left];
+                layout.IsOpen = true;
+                if (_leftPaneColumn.Width.IsStar)
+                {
+                    layout.Size = new GridLength(GetRelativeValue(_mainColumn.Width.Value, _leftPaneColumn.Width.Value), GridUnitType.Star);
+                }
+                else
+                {
+                    layout.Size = _leftPaneColumn.Width;
+                }
+            }
+
+            if (IsBottomPaneOpen)
+            {
+                layout = ViewLayout.Panes[PaneTypes.Bottom];
+                layout.IsOpen = true;
+                if (_bottomPaneRow.Height.IsStar)
+                {
+                    layout.Size = new GridLength(GetRelativeValue(_mainRow.Height.Value, _bottomPaneRow.Height.Value), GridUnitType.Star);
+                }
+                else
+                {
+                    layout.Size = _bottomPaneRow.Height;
+                }
+            }
         }
 
         /// <summary>
@@ -624,7 +652,7 @@ namespace WPFComponents.ImageTable
                     continue;
                 }
 
-                var disposable = container as IDisposable;
+                var disposable = container.Content as IDisposable;
                 if (disposable != null)
                 {
                     disposable.Dispose();
