@@ -47,8 +47,8 @@ namespace WPFComponents.ModelPresenter
         }
 
         /// <summary>
-        /// Built once and cached; later count changes are not reflected because the cache is never
-        /// reset.
+        /// Built once and cached; later count changes are reflected only after RefreshAnalytics
+        /// resets the cache.
         /// </summary>
         public List<AnaliticsChartData> AnalyticsPieData
         {
@@ -79,9 +79,11 @@ namespace WPFComponents.ModelPresenter
 
         public void RefreshAnalytics()
         {
-            // Raises "AnalyticsData", which names no property on this class and leaves both caches
-            // in place.
-            OnPropertyChanged("AnalyticsData");
+            // Clears both caches so the next read rebuilds them from the current counts.
+            _analyticsData = null;
+            _analyticsInfo = null;
+            OnPropertyChanged("AnalyticsPieData");
+            OnPropertyChanged("AnalyticsChartData");
         }
 
         /// <summary>
@@ -358,23 +360,23 @@ namespace WPFComponents.ModelPresenter
             var mms = data as Data.Models.MMS;
             if (mms != null)
             {
-                // MMS parties are compared raw against phone entries, without normalization.
-                if (mms.From.HasContent && MatchesEntries(mms.From.Value.Identifier.Value,PhoneEntries))
+                // MMS parties and phone entries are both normalized before they are compared.
+                if (mms.From.HasContent && MatchesPhoneEntries(mms.From.Value.Identifier.Value,PhoneEntries))
                 {
                     return true;
                 }
 
-                if (mms.To.HasContent && mms.To.Any(p=>MatchesEntries(p.Identifier.Value,PhoneEntries)))
+                if (mms.To.HasContent && mms.To.Any(p=>MatchesPhoneEntries(p.Identifier.Value,PhoneEntries)))
                 {
                     return true;
                 }
 
-                if (mms.Cc.HasContent && mms.Cc.Any(p => MatchesEntries(p.Identifier.Value, PhoneEntries)))
+                if (mms.Cc.HasContent && mms.Cc.Any(p => MatchesPhoneEntries(p.Identifier.Value, PhoneEntries)))
                 {
                     return true;
                 }
 
-                if (mms.Bcc.HasContent && mms.Bcc.Any(p => MatchesEntries(p.Identifier.Value, PhoneEntries)))
+                if (mms.Bcc.HasContent && mms.Bcc.Any(p => MatchesPhoneEntries(p.Identifier.Value, PhoneEntries)))
                 {
                     return true;
                 }
@@ -417,6 +419,16 @@ namespace WPFComponents.ModelPresenter
         private static bool MatchesEntries(string value, IEnumerable<ModelVM> entries)
         {
             return entries.Any(e => ((ContactEntry) ((ModelVM) e).Data).Value.Value == value);
+        }
+
+        /// <summary>
+        /// Like MatchesEntries, but the value and each entry are normalized first, so
+        /// "+1 555-123-4567" matches an entry "15551234567" and one "+1 (555) 123-4567".
+        /// </summary>
+        private static bool MatchesPhoneEntries(string value, IEnumerable<ModelVM> entries)
+        {
+            var phone = AnalyticsHelper.NormalizePhoneNumber(value);
+            return entries.Any(e => AnalyticsHelper.NormalizePhoneNumber(((ContactEntry) e.Data).Value.Value) == phone);
         }
     }
 }
