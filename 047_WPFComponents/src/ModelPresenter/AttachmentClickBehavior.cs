@@ -35,9 +35,8 @@ namespace WPFComponents.ModelPresenter
         {
             FrameworkElement element = target as FrameworkElement;
 
-            // The handler is attached only if DataContext is already set when the property
-            // changes, and only on the null to non-null transition.
-            if (element != null && element.DataContext != null)
+            // The handler is attached only on the null to non-null transition.
+            if (element != null)
             {
                 if (e.NewValue != null && e.OldValue == null)
                 {
