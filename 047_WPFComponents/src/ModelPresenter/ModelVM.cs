@@ -26,6 +26,7 @@ namespace WPFComponents.ModelPresenter
     {
         #region private fields       
         private readonly object _initializationLock = new object();       
+        private volatile bool _fieldsReady;
         private string _localizedTypeName;
         private SilentDictionary<string, FieldVM> _fields;
         #endregion
@@ -135,7 +136,7 @@ namespace WPFComponents.ModelPresenter
         /// </summary>
         public override void Load()
         {
-            if (_isInitialized)
+            if (_fieldsReady)
                 return;
 
             lock (_initializationLock)
@@ -150,6 +151,7 @@ namespace WPFComponents.ModelPresenter
                 
                 this.InitializeFields();
                 this.InitializeJumpTargets();
+                _fieldsReady = true;
                 
                 // Raised after the dictionary is filled so bindings that read Fields or IsEmpty
                 // see the loaded state.
@@ -182,6 +184,7 @@ namespace WPFComponents.ModelPresenter
                 this._fields.Clear();               
                 this._jumpTargets.Clear();
 
+                _fieldsReady = false;
                 _isInitialized = false;
             }
         }
