@@ -22,9 +22,9 @@ namespace WPFComponents.ModelPresenter
         protected override void RefreshCollection()
         {
             var t = (IMultiField)Instance;
-            // The collection is rebuilt only when the count differs; a change that keeps the same
-            // count is not picked up here.
-            if (t.Count == Items.Count)
+            // The collection is rebuilt when the count or any of the values differs.
+            if (t.Count == Items.Count
+                && t.Items.Zip(Items, (p, i) => object.Equals(p.Value, i.OriginalValue)).All(e => e))
             {
                 return;
             }
@@ -93,6 +93,7 @@ namespace WPFComponents.ModelPresenter
 
         public override void Refresh()
         {
+            RefreshCollection();
             base.Refresh();
             foreach (var item in Items)
             {
