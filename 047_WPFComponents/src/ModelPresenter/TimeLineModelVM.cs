@@ -71,9 +71,9 @@ namespace WPFComponents.ModelPresenter
             // present throws.
             Fields.Add(TIMESTAMP_COLUMN, Fields[timeLineModel.GetTimeLineField(TimeLineFields.TimeStampType)]);
             Fields.Add(DESCRIPTION_COLUMN, Fields[timeLineModel.GetTimeLineField(TimeLineFields.Description)]);
-            // ToString is called without a null check, so a timeline model without a direction
-            // value throws.
-            Direction = timeLineModel.GetTimeLineFieldValue(TimeLineFields.Direction).ToString();
+            // A timeline model without a direction value leaves Direction null.
+            object directionValue = timeLineModel.GetTimeLineFieldValue(TimeLineFields.Direction);
+            Direction = directionValue != null ? directionValue.ToString() : null;
             // The as casts leave these null when the stored value has another type.
             Parties = timeLineModel.GetTimeLineFieldValue(TimeLineFields.Party) as List<string>;
             Position = timeLineModel.GetTimeLineFieldValue(TimeLineFields.Position) as string;
