@@ -1027,6 +1027,10 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
 					{
 						return (((SizeSearchField)f).Filter(dataFile.Node.Size));
 					}
+					if (f.Name == "CountSourceModels")
+					{
+						return (((SizeSearchField)f).Filter(dataFile.Node.SourceModels == null ? 0 : dataFile.Node.SourceModels.Count));
+					}
 					if (f.Name == "MetaData")
 					{
 						return dataFile.MetaData.Any(m => ((TextSearchField)f).Filter(m.Value));
@@ -1058,7 +1062,7 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
 					{
 						// A passing event-type match does not return here. It continues through
 						// the later name checks to the final true.
-						if (dataFile.Node.SourceModels.Count == 0)
+						if (dataFile.Node.SourceModels == null || dataFile.Node.SourceModels.Count == 0)
 						{
 							return false;
 						}
@@ -1090,7 +1094,7 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
 
 					if (f.Name == "EventDirection")
 					{
-						if (dataFile.Node.SourceModels.Count == 0)
+						if (dataFile.Node.SourceModels == null || dataFile.Node.SourceModels.Count == 0)
 						{
 							return false;
 						}
@@ -1164,6 +1168,7 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
 			{
 				if (item == null ||
 					item.Node == null ||
+					item.Node.SourceModels == null ||
 					item.Node.SourceModels.Count == 0)
 				{
 					continue;
