@@ -93,6 +93,7 @@ namespace WPFComponents.ProjectSettingsWindow.ViewModels
                     _projectState.DataStore.RestoreOriginalTimeZoneForTimeStamps();
                 }
             }
+            _daylightSavingsChanged = false;
             // Raised even when nothing was saved, so bindings recompute against the store as it
             // now stands.
             OnPropertyChanged("IsDirty");
