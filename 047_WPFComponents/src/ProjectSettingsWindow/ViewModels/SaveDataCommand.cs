@@ -28,6 +28,10 @@ namespace WPFComponents.ProjectSettingsWindow.ViewModels
             return _viewModel.SelectedItem.IsDirty;
         }
 
-        public event EventHandler CanExecuteChanged;
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
     }
 }
