@@ -233,7 +233,7 @@ namespace WPFComponents.ProjectTree
                         // items, Remove when called with the old ones.
                         action = list == e.NewItems ? NotifyCollectionChangedAction.Add : NotifyCollectionChangedAction.Remove;
                     }
-                    CollectionChanged(this, new NotifyCollectionChangedEventArgs(action, list));
+                    CollectionChanged(this, new NotifyCollectionChangedEventArgs(action, (IList)filteredItems));
                 }
             }
         }
