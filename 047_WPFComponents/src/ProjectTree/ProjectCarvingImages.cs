@@ -251,13 +251,13 @@ namespace WPFComponents.ProjectTree
 		}
 
 		/// <summary>
-		/// Caption when idle, e.g. with 12 images: "&lt;GlobalImages&gt; (12)". The indexer expects
-		/// "Images" to exist.
+		/// Caption when idle, e.g. with 12 images: "&lt;GlobalImages&gt; (12)". A missing
+		/// "Images" counts as 0.
 		/// </summary>
 		private void FormatNodeName()
 		{
 			string image = _imagesCarver == null
-				? string.Format(" ({0})", _projectState.DataStore.CarvedFileSystems["Images"].Children.Count)
+				? string.Format(" ({0})", ImagesFileSystem != null ? ImagesFileSystem.Children.Count : 0)
 				: string.Format(" - {0}...", ResourceService.GetString("GlobalInitializing"));
 
 			Text = string.Format("{0}{1}", GlobalImagesResource, image);
@@ -265,7 +265,8 @@ namespace WPFComponents.ProjectTree
 
 		private void FormatNodeName(int stage, int percentage)
 		{
-			string name = string.Format(" ({0})", _projectState.DataStore.CarvedFileSystems["Images"].Children.Count);
+			FileSystem images = ImagesFileSystem;
+			string name = string.Format(" ({0})", images != null ? images.Children.Count : 0);
 			if (stage == 0)
 			{
 				name += string.Format(" - {0}...", ResourceService.GetString("CarvingImagesInitializingNextStage"));
