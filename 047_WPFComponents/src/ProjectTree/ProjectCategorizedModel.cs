@@ -31,7 +31,7 @@ namespace WPFComponents.ProjectTree
 
 			_id = Guid.NewGuid();
 
-		    // Only models present now get a handler. Removed ones lose it in OnCollectionChanged.
+		    // Models present now get a handler here. Added ones get it and removed ones lose it in OnCollectionChanged.
 		    foreach (Data.Models.Model item in collection)
 		        item.PropertyChanged += ModelPropertyChanged;
 		}
@@ -54,6 +54,13 @@ namespace WPFComponents.ProjectTree
 		        {
 		            var m = item as Data.Models.Model;
 		            if (m != null) m.PropertyChanged -= ModelPropertyChanged;
+		        }
+
+		    if (e.NewItems != null)
+		        foreach (var item in e.NewItems)
+		        {
+		            var m = item as Data.Models.Model;
+		            if (m != null) m.PropertyChanged += ModelPropertyChanged;
 		        }
 		}
 
