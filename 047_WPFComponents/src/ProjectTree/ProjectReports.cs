@@ -33,9 +33,8 @@ namespace WPFComponents.ProjectTree
         public ProjectReports(ProjectState projectState, ObservableList<ReportInfo> reportInfos)
             : base(ProjectNodeType.ReportCollection, ResourceService.GetString("PresentationProjectTreeProjectReportsText"))
         {
-            // Starts disabled and stays so until a carver-removed event for this project finds no
-            // carver left.
-            IsEnabled = false;
+            // Starts disabled only while a carver already runs for this project.
+            IsEnabled = !CarvingService.CarverExists(projectState);
             _projectState = projectState;
             _reportInfos = reportInfos;
 
