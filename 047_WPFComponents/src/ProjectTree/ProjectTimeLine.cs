@@ -53,6 +53,7 @@ namespace WPFComponents.ProjectTree
                     // On Reset, handlers on every collection and on the store are removed first,
                     // so no collection gets the handler twice when the loop below re-subscribes.
                     UnregisterAllCollection();
+                    _modelStore.CollectionChanged += ModelStore_CollectionChanged;
                     foreach (var collection in _modelStore.ModelCollections)
                     {
                         // Only collections whose model type is listed in ModelInTimeLine add to
@@ -207,7 +208,7 @@ namespace WPFComponents.ProjectTree
                     var supportTimeline = modelCollection as IEnumerable<ISupportTimeLine>;
                     foreach (ISupportTimeLine model in supportTimeline)
                     {
-                        modelCollection.AddRange(model.TimeLineItems);
+                        timelineModels.AddRange(model.TimeLineItems);
                     }
                 }
             }
