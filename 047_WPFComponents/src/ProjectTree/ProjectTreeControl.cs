@@ -33,7 +33,7 @@ namespace WPFComponents.ProjectTree {
             ImageMap.AddRange(Enum.GetValues(typeof(ProjectNodeType)).Cast<ProjectNodeType>());
             // 32 bit colour depth keeps the icons' alpha edges; the default depth would render
             // them with jagged outlines.
-            this.ImageList = new ImageList {ColorDepth = ColorDepth.Depth32Bit};
+            this.ImageList = IconImageList = new ImageList {ColorDepth = ColorDepth.Depth32Bit};
             // The index of each image is its position in this sequence, so inserting or removing a
             // line shifts every index after it.
             this.ImageList.Images.Add(Resources.ProjectRoot);
