@@ -326,6 +326,7 @@ namespace WPFComponents.ProjectTree.Reports
         {
             var paths = new List<string>();
             var canceled = false;
+            Report currentReport = null;
             Thread.CurrentThread.CurrentUICulture = UILocalizationService.CurrentCultureInfo;
             WorkspaceManager.Working = true;
             string reportTask = ResourceService.GetString("PresentationReportsReportServiceGeneratingReport");
@@ -369,11 +370,11 @@ namespace WPFComponents.ProjectTree.Reports
                 }
             };
 
-            // Only a Report sender is honoured here; the confirmed cancel marks that report and
-            // also stops the loop before the next one.
+            // The confirmed cancel marks the report that is running and also stops the loop
+            // before the next one.
             _cancelDelegate = (sender, args) =>
             {
-                Report rep = sender as Report;
+                Report rep = currentReport;
                 if (rep == null)
                 {
                     return;
@@ -392,6 +393,7 @@ namespace WPFComponents.ProjectTree.Reports
                     break;
                 }
                 _currentReportIndex++;
+                currentReport = rep;
                 rep.ProgressChanged += _reportProgressDelegate;
                 rep.SubTaskProgressChanged += _reportSubTaskProgressDelegate;
                 rep.SubTaskShowChanged += _subTaskShowDelegate;
@@ -412,12 +414,10 @@ namespace WPFComponents.ProjectTree.Reports
                 rep.SubTaskProgressChanged -= _reportSubTaskProgressDelegate;
                 rep.SubTaskShowChanged -= _subTaskShowDelegate;
                 _progressMonitor.Canceled -= _cancelDelegate;
-                // The delegates are cleared after every successful report, so the next iteration
-                // subscribes null handlers, which adds nothing, and FinishRunReports finds no
-                // cancel handler to remove.
-                _cancelDelegate = null;
-                _reportProgressDelegate = null;
+                // The shared delegates stay set so every later report subscribes the same
+                // handlers; FinishRunReports clears the cancel handler.
             }
+            _reportProgressDelegate = null;
             _progressMonitor.Done();
             WorkspaceManager.Working = false;
         }
