@@ -100,7 +100,7 @@ namespace WPFComponents.PythonShell.Language
 
         private bool IsComment(string code)
         {
-            return StringOps.startswith(code.Trim(), "#");
+            return code.Split('\n').Select(l => l.Trim()).Where(l => l != "").All(l => StringOps.startswith(l, "#"));
         }
 
         private int GetNextIndent(string code)
