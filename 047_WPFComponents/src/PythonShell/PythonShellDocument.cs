@@ -69,9 +69,8 @@ namespace WPFComponents.PythonShell
             }
 
             /// <summary>
-            /// The range is computed and stored before the dispatcher hop, from the length after
-            /// CRLF is folded to LF, so it covers the full untruncated text even when less is
-            /// shown.
+            /// The range is computed and stored before the dispatcher hop, from the length of the
+            /// shown text after CRLF is folded to LF.
             /// </summary>
             public void Write(string buffer, string tag)
             {
@@ -101,13 +100,13 @@ namespace WPFComponents.PythonShell
                                                              // Moving the read-only boundary to the end of this
                                                              // output also clears undo history, so undo can never
                                                              // reach back into written output.
-                                                             _document.ReadOnlyEndOffset = range.EndOffset;
+                                                             _document.ReadOnlyEndOffset = _document.CurrentSnapshot.TextRange.EndOffset;
                                                              // Don't fold errors
                                                              if (tag != "Exception" && buffer.Length > FoldingExpansionLengthLimit)
                                                              {
                                                                  // Large non-exception results get a manual outlining
                                                                  // node so they can be folded; the node spans the
-                                                                 // stored range, not the truncated text.
+                                                                 // stored range, the shown text.
                                                                  _document.OutliningManager.AddManualNode(
                                                                      new TextSnapshotRange(_document.CurrentSnapshot, range),
                                                                      new BigResultNodeDefinition(buffer));
@@ -122,7 +121,7 @@ namespace WPFComponents.PythonShell
             private TextRange CreateTextRangeFromBuffer(string buffer)
             {
                 // The document stores LF line ends, so "a\r\nb" (4 chars) is ranged as 3.
-                buffer = buffer.Replace("\r\n", "\n");
+                buffer = (buffer.Length > MaxOuput ? buffer.Substring(0, MaxOuput) : buffer).Replace("\r\n", "\n");
                 int start = _document.CurrentSnapshot.TextRange.EndOffset;
                 int end = start + buffer.Length;
                 return new TextRange(start, end);
