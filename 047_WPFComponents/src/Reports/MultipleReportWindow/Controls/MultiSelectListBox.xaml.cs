@@ -57,13 +57,18 @@ namespace WPFComponents.Reports.MultipleReportWindow.Controls
             var listStrings = new List<string>();
             var combo = d as MultiSelectListBox;
 
-            // A null or empty source leaves the previous ListSource in place.
+            // A null source leaves the previous ListSource in place; an empty one clears it.
             if (e.NewValue == null)
             {
                 return;
             }
 
             var collection = (e.NewValue as IEnumerable).Cast<object>();
+            if (combo != null && !collection.Any())
+            {
+                combo.ListSource = new ObservableCollection<string>();
+                return;
+            }
             if (combo != null && collection.Count() > 0)
             {
                 if (!string.IsNullOrEmpty(combo.PathToDisplay))
@@ -189,6 +194,10 @@ namespace WPFComponents.Reports.MultipleReportWindow.Controls
             }
 
             var collection = ItemsSource.Cast<object>();
+            if (!collection.Any())
+            {
+                return;
+            }
             // Only a public, writable bool instance property is written; otherwise only the label
             // updates.
             PropertyInfo prop = collection.First().GetType().GetProperty(PathToCheck, BindingFlags.Public | BindingFlags.Instance);
