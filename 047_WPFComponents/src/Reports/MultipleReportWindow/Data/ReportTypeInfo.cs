@@ -84,9 +84,10 @@ namespace WPFComponents.Reports.MultipleReportWindow.Data
             foreach (var configOption in ReportInstance)
             {
                 var configOption1 = configOption;
-                // Matching here uses DbKey alone, so an option with an empty DbKey only receives a
-                // value if the storage scheme has an entry with the same empty key.
-                var savedConfiglet = storageScheme.FirstOrDefault(i => i.DbKey == configOption1.DbKey);
+                // Matching here uses DbKey, or Name when DbKey is empty, as loading does.
+                var savedConfiglet = string.IsNullOrEmpty(configOption1.DbKey)
+                    ? storageScheme.FirstOrDefault(i => string.IsNullOrEmpty(i.DbKey) && i.Name == configOption1.Name)
+                    : storageScheme.FirstOrDefault(i => i.DbKey == configOption1.DbKey);
 
                 if (savedConfiglet != null)
                 {
