@@ -84,8 +84,8 @@ namespace WPFComponents.Reports.MultipleReportWindow.ViewModels
 
         public bool HasCategory
         {
-            // Returns true when PageCategoryName is null or empty.
-            get { return string.IsNullOrEmpty(PageCategoryName); }
+            // Returns true when PageCategoryName is neither null nor empty.
+            get { return !string.IsNullOrEmpty(PageCategoryName); }
         }
 
         public virtual bool IsValid
