@@ -326,6 +326,7 @@ namespace WPFComponents.Reports.MultipleReportWindow.ViewModels
             // before the extra handlers below.
             ProjectInfo = projectInfo;
             ProjectInfo.PropertyChanged += OnProjectInfoChanged;
+            _showIncludeUfedReader = _projectInfo.CanIncludeUfedReader;
 
             foreach (var g in _projectInfo.DataStoreInfo.ExtractionGroups)
             {
