@@ -97,14 +97,12 @@ namespace WPFComponents.RichTextEditor.AttachedProperties
         {
             var richTextBox = sender as RichTextBox;
             var textRange = new TextRange(richTextBox.Document.ContentStart, richTextBox.Document.ContentEnd);
-            // Replaces the content with its plain text, using "\n" line endings, before it is
-            // saved.
-            textRange.Text = textRange.Text.Replace("\r\n", "\n");
+            // The saved content uses "\n" line endings.
             using (var stream = new MemoryStream())
             {
                 textRange.Save(stream, DataFormats.Xaml);
 
-                string rtf = Encoding.UTF8.GetString(stream.ToArray());
+                string rtf = Encoding.UTF8.GetString(stream.ToArray()).Replace("\r\n", "\n");
                 SetBoundDocument(richTextBox, rtf);
             }
         }
