@@ -114,7 +114,7 @@ namespace WPFComponents.Services.SaveStreamProgressService
                 using (var file = new FileStream(_pathToSave, FileMode.Create, FileAccess.Write, FileShare.Read))
                 {
                     var buffer = new byte[0x2000];
-                    long originalPosition = data.Position;
+                    long originalPosition = data.CanSeek ? data.Position : 0L;
 
                     // The whole stream is saved from the start. A stream that cannot seek is
                     // accepted only if it is already at position 0.
@@ -127,16 +127,17 @@ namespace WPFComponents.Services.SaveStreamProgressService
                         throw new Exception("Stream must support seeking or be at position 0");
                     }
 
-                    long left = data.Length;
+                    long length = data.CanSeek ? data.Length : 0L;
+                    long left = length;
                     int n;
                     do
                     {
                         n = data.Read(buffer, 0, buffer.Length);
                         file.Write(buffer, 0, n);
                         left -= n;
-                        // Percent done: 3000 of 12000 bytes gives 25. An empty stream, or reading
-                        // past Length, reports 100.
-                        _progressMonitor.WorkDone = data.Length == 0 || (data.Length - left) > data.Length ? 100 : (int)((data.Length - left) * 100 / data.Length);
+                        // Percent done: 3000 of 12000 bytes gives 25. An empty or non-seekable
+                        // stream, or reading past Length, reports 100.
+                        _progressMonitor.WorkDone = length == 0 || (length - left) > length ? 100 : (int)((length - left) * 100 / length);
                         _progressMonitor.TaskName = ResourceService.GetString("SaveStreamProgressDone", _progressMonitor.WorkDone);
                     }
                     while (n != 0 && _finishStatus == SavingFinishStatus.Successfull);
