@@ -462,7 +462,7 @@ namespace WPFComponents.Services.USBDumper.View
             tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 64F));
             tableLayoutPanel1.Controls.Add(listBoxDisks, 0, 0);
             tableLayoutPanel1.Controls.Add(textBoxTargetPath, 1, 1);
-            tableLayoutPanel1.Controls.Add(progressBar, 2, 3);
+            tableLayoutPanel1.Controls.Add(progressBar, 0, 4);
             tableLayoutPanel1.Controls.Add(buttonStart, 0, 5);
             tableLayoutPanel1.Controls.Add(buttonRefresh, 2, 5);
             tableLayoutPanel1.Controls.Add(labelTargetPath, 0, 1);
