@@ -85,6 +85,7 @@ namespace WPFComponents.TextViewer
         private static void OnDataFileItemChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
         {
             TextViewer textViewer = (TextViewer)dependencyObject;
+            textViewer._savedPath = "";
             if (textViewer.PrimaryEncodings != null)
             {
                 textViewer._delayedTimerService.SetTimer(textViewer.LoadDocument);
@@ -375,7 +376,7 @@ namespace WPFComponents.TextViewer
             {
                 ServiceLog.Error(
                                  "TextViewer - Error importing file ''{0}'': {1} \n{2}",
-                                 Source.Name ?? "",
+                                 (Source != null ? Source.Name : null) ?? "",
                                  ex.Message,
                                  ex.StackTrace);
                 IsHtml = true;
