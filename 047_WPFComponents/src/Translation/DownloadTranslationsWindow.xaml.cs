@@ -34,6 +34,12 @@ namespace WPFComponents.Translation
                 _instance.Initialize();
 
                 viewModel.Start();
+
+                // Start may already have closed the window, which clears the instance.
+                if (_instance == null)
+                {
+                    return;
+                }
             }
 
             // An existing instance only gets Show; no second view model is created or started.
