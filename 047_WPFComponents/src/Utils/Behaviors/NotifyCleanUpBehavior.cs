@@ -22,14 +22,23 @@ namespace WPFComponents.Utils.Behaviors
 
         #endregion
 
+        Action _unsubscribeNotifier;
+
         static void OnNotifierChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
+            var thisInstance = (NotifyCleanUpBehavior) d;
+            if (thisInstance._unsubscribeNotifier != null)
+            {
+                thisInstance._unsubscribeNotifier();
+                thisInstance._unsubscribeNotifier = null;
+            }
             if (e.NewValue != null)
             {
-                var thisInstance = (NotifyCleanUpBehavior) d;
                 INotifyCleanUp notifier = (INotifyCleanUp) e.NewValue;
-                notifier.BeforeCleanup +=
+                var handler =
                     WeakEventHandler.Wrap(thisInstance.OnBeforeCleanUp, eh => notifier.BeforeCleanup -= eh);
+                notifier.BeforeCleanup += handler;
+                thisInstance._unsubscribeNotifier = () => notifier.BeforeCleanup -= handler;
             }
         }
 
