@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Data;
 using System.Globalization;
+using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
 namespace WPFComponents.Utils
@@ -33,12 +34,10 @@ namespace WPFComponents.Utils
             }
             catch (Exception)
             {
-                // On failure an empty initialised bitmap is returned, so the binding shows nothing
+                // On failure a blank transparent bitmap is returned, so the binding shows nothing
                 // instead of throwing.
-                BitmapImage source = new BitmapImage();
-                source.BeginInit();
-                
-                source.EndInit();
+                BitmapSource source = BitmapSource.Create(1, 1, 96, 96, PixelFormats.Bgra32, null, new byte[4], 4);
+                source.Freeze();
                 return source;
             }
         }
