@@ -146,7 +146,7 @@ namespace WPFComponents.ConfigurationSettings.ViewModels
          {
              _configs.Clear();
 
-             Items = GetConfig(ReportTypeSelectorViewModel.SelectedReport.GetType()).Cast<IConfigOption>();
+             Items = ReportTypeSelectorViewModel.SelectedReport == null ? null : GetConfig(ReportTypeSelectorViewModel.SelectedReport.GetType()).Cast<IConfigOption>();
 
              CommonItems = GetConfig(typeof (MultipleReport));
          }

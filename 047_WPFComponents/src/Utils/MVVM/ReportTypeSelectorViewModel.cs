@@ -31,10 +31,13 @@ namespace WPFComponents.Utils.MVVM
 
                 // Capability flags come from DirectoryName: "xml" and "ufdr" both count as XML,
                 // and only pdf, excel and docx can be protected.
-                IsHtmlReport = SelectedReport.ReportInfo.DirectoryName == "html";
-                IsXmlReport = SelectedReport.ReportInfo.DirectoryName == "xml" || SelectedReport.ReportInfo.DirectoryName == "ufdr";
-                CanProtect = SelectedReport.ReportInfo.DirectoryName == "pdf" || SelectedReport.ReportInfo.DirectoryName == "excel" || SelectedReport.ReportInfo.DirectoryName == "docx";
-                IsWordReport = SelectedReport.ReportInfo.DirectoryName == "docx";
+                if (SelectedReport != null)
+                {
+                    IsHtmlReport = SelectedReport.ReportInfo.DirectoryName == "html";
+                    IsXmlReport = SelectedReport.ReportInfo.DirectoryName == "xml" || SelectedReport.ReportInfo.DirectoryName == "ufdr";
+                    CanProtect = SelectedReport.ReportInfo.DirectoryName == "pdf" || SelectedReport.ReportInfo.DirectoryName == "excel" || SelectedReport.ReportInfo.DirectoryName == "docx";
+                    IsWordReport = SelectedReport.ReportInfo.DirectoryName == "docx";
+                }
                 // TimeLineDisabled has no backing field, so its change is raised by hand after
                 // each selection.
                 OnPropertyChanged("TimeLineDisabled");
