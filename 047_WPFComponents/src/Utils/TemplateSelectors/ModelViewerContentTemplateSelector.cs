@@ -19,9 +19,9 @@ namespace WPFComponents.Utils.TemplateSelectors
                 return base.SelectTemplate(item, container);
             }
 
-            // A non-ModelVM item, including null, gets the "Empty.ViewerTemplate" resource.
+            // A non-ModelVM item, including null, or a ModelVM with null Data gets the "Empty.ViewerTemplate" resource.
             ModelVM modelVM = item as ModelVM;
-            if (modelVM == null)
+            if (modelVM == null || modelVM.Data == null)
             {
                 return (DataTemplate)element.TryFindResource("Empty.ViewerTemplate");
             }
