@@ -157,12 +157,12 @@ namespace WPFComponents.ViewModels
         public bool DisableTimeZoneSelection { get { return _disableTimeZoneSelection; } }
 
         /// <summary>
-        /// Computed on demand. OkCommand and ResetCurrentCommand query it through their CanExecute
-        /// delegates.
+        /// Computed on demand over every cached zone. OkCommand queries it through its CanExecute
+        /// delegate; ResetCurrentCommand asks only the rows of the selected zone.
         /// </summary>
         public bool IsDirty
         {
-            get { return DaylightSavings.Any(s => s.IsDirty); }
+            get { return _allSavingsDates.Values.Any(d => d.Values.Any(s => s.IsDirty)); }
         }
 
         public bool HasIntersection
@@ -375,7 +375,7 @@ namespace WPFComponents.ViewModels
             // OK is only possible with pending edits and no overlapping years.
             _okCommand = new ActionCommand(OkExecute, () => IsDirty && !HasIntersection);
             _cancelCommand = new ActionCommand(CancelExecute, () => true);
-            _resetCurrentCommand = new ActionCommand(ResetCurrentExecute, () => IsDirty);
+            _resetCurrentCommand = new ActionCommand(ResetCurrentExecute, () => DaylightSavings.Any(s => s.IsDirty));
             _resetToOriginCommand = new ActionCommand(ResetCurrentToOriginExecute, CanResetCurrentToOriginExecute);
         }
 
@@ -451,8 +451,24 @@ namespace WPFComponents.ViewModels
             if(reset == ResetTo.Origin)
             {
                 // Persists the restored years right away. The rows were just rebuilt, so Save sees
-                // only the WasResetFromOriginal flags.
-                Save();
+                // only the WasResetFromOriginal flags. Other zones are set aside meanwhile so their
+                // pending edits stay unsaved.
+                var otherZones = _allSavingsDates.Where(z => z.Key != SelectedZone.ZoneId).ToList();
+                foreach (var zone in otherZones)
+                {
+                    _allSavingsDates.Remove(zone.Key);
+                }
+                try
+                {
+                    Save();
+                }
+                finally
+                {
+                    foreach (var zone in otherZones)
+                    {
+                        _allSavingsDates[zone.Key] = zone.Value;
+                    }
+                }
             }
             SelectedSaving = DaylightSavings.FirstOrDefault(s => s.Year == lastSelectedYear);
             // Notified by hand because rows were replaced without going through a property setter.
