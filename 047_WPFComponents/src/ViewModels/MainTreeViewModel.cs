@@ -117,10 +117,10 @@ namespace WPFComponents.ViewModels
         public System.Windows.Input.ICommand CollapseAllCommand { get { return _collapseAllCommand; } }
 
         /// <summary>
-        /// Waits 1 ms on the event. If the event is free, this call consumes it, because an
-        /// AutoResetEvent resets itself on a successful wait.
+        /// Waits 1 ms on the event. If the event is free, the successful wait resets it, so it is
+        /// set again at once.
         /// </summary>
-        public bool IsTaskWorking { get { return !_isTaskDone.WaitOne(1); } }
+        public bool IsTaskWorking { get { if (_isTaskDone.WaitOne(1)) { _isTaskDone.Set(); return false; } return true; } }
         #endregion
 
         #region Private methods
