@@ -143,9 +143,12 @@ namespace WPFComponents.ViewModels
             base.Dispose(disposing);
             if (disposing)
             {
-                // Writes the size only to the in-memory settings; nothing here saves it to the
-                // config file.
-                ConfigurationManager.AppSettings["ThumbnailSize"] = ImageSize.ToString();
+                // Saves the size to the config file and refreshes the in-memory settings.
+                var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                config.AppSettings.Settings.Remove("ThumbnailSize");
+                config.AppSettings.Settings.Add("ThumbnailSize", ImageSize.ToString());
+                config.Save(ConfigurationSaveMode.Modified);
+                ConfigurationManager.RefreshSection("appSettings");
             }
         }
     }
