@@ -19,6 +19,7 @@ namespace WPFComponents.ViewModels.Tree
         private readonly Dictionary<string, System.Collections.IList> _categories;
         private PropertyInfo _propInfo;
         private BaseNode _uncategorizedNode;
+        private readonly Dictionary<string, BaseNode> _categoryNodes = new Dictionary<string, BaseNode>();
 
         private static readonly string UncategorizedCategory = ResourceService.GetString("DataModelsUncategorized");
 
@@ -78,6 +79,7 @@ namespace WPFComponents.ViewModels.Tree
             var node = OnAddCategoryItem(newItem, category);
             if (node != null)
             {
+                _categoryNodes[category] = node;
                 AddNewNode(node, category);
             }
             
@@ -136,10 +138,20 @@ namespace WPFComponents.ViewModels.Tree
             if (RemoveFromCategory(category, oldItem))
             {
                 //try remove the node
-                for (int i = 0; i < Nodes.Count; i++)
+                BaseNode node;
+                if (_categoryNodes.TryGetValue(category, out node))
                 {
-                    if (!Nodes[i].CanBeOpened)
-                        Nodes.RemoveAt(i);
+                    _categoryNodes.Remove(category);
+                    if (ReferenceEquals(node, _uncategorizedNode))
+                        _uncategorizedNode = null;
+                    for (int i = 0; i < Nodes.Count; i++)
+                    {
+                        if (ReferenceEquals(Nodes[i], node))
+                        {
+                            Nodes.RemoveAt(i);
+                            break;
+                        }
+                    }
                 }
             }
 
