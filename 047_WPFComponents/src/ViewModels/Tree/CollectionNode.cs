@@ -299,6 +299,7 @@ namespace WPFComponents.ViewModels.Tree
 
             if (disposing)
             {
+                UnregisterCollectionChanged();
                 _collection = null;
                 _sortingTable.Clear();
                 _sortingTable = null;
@@ -371,6 +372,27 @@ namespace WPFComponents.ViewModels.Tree
         {
             KeepNodesSorted = true;
             ModelType = modelType;
+
+            foreach (var item in collection)
+                OnAddItem(item);
+        }
+
+        protected override void BeforeReset()
+        {
+            _imagesNode = null;
+            _videosNode = null;
+            _images = null;
+            _videos = null;
+        }
+
+        protected override bool OnRemoveItem(object oldItem)
+        {
+            var evidence = (Data.Store.ManualEvidence) oldItem;
+            if (_videos != null)
+                _videos.Remove(evidence);
+            if (_images != null)
+                _images.Remove(evidence);
+            return true;
         }
 
         public Type ModelType { get; private set; }

@@ -40,6 +40,9 @@ namespace WPFComponents.ViewModels.Tree
 			ManualEvidenceType = type;
 
 			Title = LocalizedName = ManualEvidence.GetManualEvidenceTypeString(type);
+
+			foreach (var item in Collection)
+				OnAddItem(item);
 		}
 
         public ManualEvidenceType ManualEvidenceType { get; private set; }
@@ -139,6 +142,24 @@ namespace WPFComponents.ViewModels.Tree
                 collection.Add(newItem);
             }
 
+            return true;
+        }
+
+        protected override void BeforeReset()
+        {
+            _categories.Clear();
+            _uncategorizedNode = null;
+            _uncategorizedCollection = null;
+        }
+
+        protected override bool OnRemoveItem(object oldItem)
+        {
+            ManualEvidence oldEvidence = (ManualEvidence)oldItem;
+            IList collection = _uncategorizedCollection;
+            if (oldEvidence.ModelType != null)
+                _categories.TryGetValue(oldEvidence.ModelType, out collection);
+            if (collection != null)
+                collection.Remove(oldItem);
             return true;
         }
 
