@@ -285,9 +285,9 @@ namespace WPFComponents.ViewModels.Tree
                 return;
             }
 
-            // Handlers and references are released only when disposing is false. A call with
-            // disposing set to true passes straight to the base.
-            if(!disposing)
+            // Handlers and references are released only when disposing is true. A call with
+            // disposing set to false passes straight to the base.
+            if(disposing)
             {
                 _projectState = null;
                 if(_imagesCarver != null)

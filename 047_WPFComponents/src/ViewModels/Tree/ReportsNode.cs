@@ -147,7 +147,7 @@ namespace WPFComponents.ViewModels.Tree {
             if (IsDisposed) return;
             // Unsubscribing again is harmless if closing already did it, since removing an absent
             // delegate is a no-op.
-            if (!disposing)
+            if (disposing)
             {
                 ProjectService.ProjectClosing -= ProjectServiceProjectClosing;
                 ProjectService.ProjectLoaded -= ProjectServiceProjectLoaded;
