@@ -48,11 +48,12 @@ namespace WPFComponents.ViewModels.Tree
         {
             WatchListId = wlData.WatchListId;
             _watchListData = wlData;
+            _project = project;
 
             _watchListData.ResultsChanged += OnWatchListResultsChanged;
 
-            // When no stored watch list matches, construction stops here, leaving Terms,
-            // SelectedViews and _project null and Title unset.
+            // When no stored watch list matches, construction stops here, leaving Terms and
+            // SelectedViews null and Title unset.
             _watchListItem = WatchListsService.LoadByGuid(WatchListId);
 
             if (_watchListItem == null)
