@@ -14,7 +14,7 @@ namespace WPFComponents.Views
         #region IValueConverter Members
 
         /// <summary>
-        /// Returns an empty string when the parameter is empty. A null parameter or value throws
+        /// Returns an empty string when the parameter is empty. A null parameter throws
         /// inside the try block and also produces an empty string.
         /// </summary>
         public object Convert(object value, Type targetType, object formatParameter, CultureInfo culture)
@@ -26,7 +26,7 @@ namespace WPFComponents.Views
 
 				if (!string.IsNullOrEmpty(formatSyntax))
 				{
-					return string.Format(value.ToString(), value);
+					return string.Format(formatSyntax, value);
 				}
             }
             catch (Exception)
