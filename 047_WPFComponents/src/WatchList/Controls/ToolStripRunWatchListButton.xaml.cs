@@ -163,7 +163,7 @@ namespace WPFComponents.WatchList.Controls
 			// Ticks are rebuilt from the active project's watch lists on every click, so ticks
 			// changed without running the command do not survive to the next opening.
 			foreach (var watchList in WatchLists)
-				watchList.IsChecked = ProjectService.ActiveProject.ActiveWatchLists.Any(w=>w.WatchListId == watchList.Id);
+				watchList.IsChecked = ProjectService.ActiveProject != null && ProjectService.ActiveProject.ActiveWatchLists.Any(w=>w.WatchListId == watchList.Id);
 
 	        button.ContextMenu.PlacementTarget = button;
 	        // Clicking again while the menu is open closes it.
