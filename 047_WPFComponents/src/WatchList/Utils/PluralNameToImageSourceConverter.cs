@@ -6,6 +6,7 @@ using System.Windows.Media.Imaging; //Imaging
 using System.Windows.Interop; // Imaging.CreateBitmapSourceFromHBitmap()
 using Services.Logger;
 using System.Windows.Resources;
+using System.Runtime.InteropServices;
 
 namespace WPFComponents.WatchList.Utils
 {
@@ -99,10 +100,21 @@ namespace WPFComponents.WatchList.Utils
             if (bm != null)
             {
                 IntPtr hbitmap = bm.GetHbitmap();
-                bs = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hbitmap, IntPtr.Zero, Int32Rect.Empty,
-                                                                       BitmapSizeOptions.FromEmptyOptions());
+                try
+                {
+                    bs = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hbitmap, IntPtr.Zero, Int32Rect.Empty,
+                                                                           BitmapSizeOptions.FromEmptyOptions());
+                }
+                finally
+                {
+                    DeleteObject(hbitmap);
+                }
             }
             return bs;
         }
+
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
     }
 }
