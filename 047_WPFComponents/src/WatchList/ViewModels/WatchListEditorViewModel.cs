@@ -425,8 +425,9 @@ namespace WPFComponents.WatchList.ViewModels
                 MessageResponse.Yes)
             {
                 // Removal is deferred to Save through _deletedWatchLists, as in Delete.
-                _deletedWatchLists.Add(CurrentWatchList);
-                WatchLists.Remove(CurrentWatchList);
+                var listToRemove = sender as WatchListViewModel ?? CurrentWatchList;
+                _deletedWatchLists.Add(listToRemove);
+                WatchLists.Remove(listToRemove);
             }
 
             if (WatchLists.Count() > 0)
@@ -506,11 +507,13 @@ namespace WPFComponents.WatchList.ViewModels
                     {
                         return;
                     }
-                    foreach (WatchListViewModel watchList in dirtyWatchLists)
+                    foreach (WatchListViewModel watchList in dirtyWatchLists.ToList())
                     {
-                        watchList.Save();
+                        if (!watchList.Save())
+                            return;
+                        watchList.ResetIsDirty();
                     }
-                    ResetIsDirty();
+                    OnPropertyChanged("IsDirty");
                 }
 
                 // Every selected list is activated on checked projects and deactivated on
@@ -617,6 +620,7 @@ namespace WPFComponents.WatchList.ViewModels
                             BeforeNewWatchlist();
 
                             watchlist.RemoveListEvent += DeleteOne;
+                            watchlist.PropertyChanged += OnWatchListChanged;
                             WatchLists.Add(watchlist);
                             CurrentWatchList = watchlist;
                         }
@@ -642,6 +646,10 @@ namespace WPFComponents.WatchList.ViewModels
 
                             WatchLists.Add(watchlist);
                             CurrentWatchList = watchlist;
+                        }
+                        else
+                        {
+                            return;
                         }
 
                         // Imported lists are stored at once and start with clean flags instead of
@@ -703,6 +711,7 @@ namespace WPFComponents.WatchList.ViewModels
                 IsLoadAutomatic = false
             };
             newWatchList.RemoveListEvent += DeleteOne;
+            newWatchList.PropertyChanged += OnWatchListChanged;
 
             WatchLists.Add(newWatchList);
             foreach (WatchListViewModel watchListViewModel in WatchLists)
