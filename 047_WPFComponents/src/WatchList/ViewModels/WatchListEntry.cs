@@ -185,8 +185,11 @@ namespace WPFComponents.WatchList.ViewModels
 			{
 				_entryData = _backupData;
 				_inEditingMode = false;
-				// assume the entryval changed (may not have done)
+				// assume the values changed (may not have done)
 				OnPropertyChanged("EntryValue");
+				OnPropertyChanged("MatchCase");
+				OnPropertyChanged("FindWholeWordOnly");
+				OnPropertyChanged("MatchColor");
 				OnPropertyChanged("IsDirty");
 			}
 		}
