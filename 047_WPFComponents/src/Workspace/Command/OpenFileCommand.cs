@@ -618,8 +618,7 @@ namespace WPFComponents.Workspace.Command
 
         /// <summary>
         /// Skips leading comments and requires an XML declaration. Then, after skipping any further
-        /// comments, the first node must be a "project" element. Whitespace between nodes is not
-        /// skipped, so a newline after the declaration makes this return false.
+        /// comments and whitespace, the first node must be a "project" element.
         /// </summary>
         private static bool IsPAXmlReport(XmlReader reader)
         {
@@ -648,7 +647,7 @@ namespace WPFComponents.Workspace.Command
                     ServiceLog.Error("Failed reading XML while checking project name");
                     return false;
                 }
-            } while (reader.NodeType == XmlNodeType.Comment);
+            } while (reader.NodeType == XmlNodeType.Comment || reader.NodeType == XmlNodeType.Whitespace);
 
             if (reader.NodeType == XmlNodeType.Element && reader.Name == "project")
             {
