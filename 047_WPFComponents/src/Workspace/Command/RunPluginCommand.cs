@@ -96,8 +96,8 @@ namespace WPFComponents.Workspace.Command
 			var del = (Action<ProjectChainsRepository, ChainDefinition>)result.AsyncDelegate;
 			try
 			{
-				// Only unsupported-plugin errors are shown to the user; other exceptions from
-				// EndInvoke are not caught here.
+				// Unsupported-plugin errors are shown to the user with details; other exceptions
+				// from EndInvoke are shown with their message.
 				del.EndInvoke(ar);
 			}
 			catch (NotSupportedPluginsException ex)
@@ -115,6 +115,10 @@ namespace WPFComponents.Workspace.Command
 				var title = ResourceService.GetString("LogicServicesPluginsNotSupportedPluginsExceptionTitle");
 				// The message box is shown from the worker thread, owned by the main window.
 				System.Windows.Forms.MessageBox.Show(WorkspaceManager.MainOwner, message + System.Environment.NewLine + System.Environment.NewLine + details + ": " + System.Environment.NewLine + notSupportedPluginList, title);
+			}
+			catch (Exception ex)
+			{
+				System.Windows.Forms.MessageBox.Show(WorkspaceManager.MainOwner, ex.Message);
 			}
 		}
 
