@@ -574,7 +574,7 @@ namespace WPFComponents.Workspace
         {
             get
             {
-                return _workCount == 0;
+                return _workCount > 0;
             }
             set
             {
