@@ -265,12 +265,16 @@ namespace WPFComponents.ProjectTree
                     break;
                 case NotifyCollectionChangedAction.Reset:
                     // After a Reset the old items are not reported, so all handlers are dropped
-                    // and the store and every current collection are subscribed again.
+                    // and the store, every current collection and its models are subscribed again.
                     UnregisterModelCollections();
                     _project.DataStore.Models.CollectionChanged += ModelStoreCollectionChanged;
                     foreach (IModelCollection modelCollection in _project.DataStore.Models)
                     {
                         modelCollection.CollectionChanged += ModelCollectionCollectionChanged;
+                        foreach (Model model in modelCollection)
+                        {
+                            model.PropertyChanged += ModelPropertyChanged;
+                        }
                     }
                     break;
                 case NotifyCollectionChangedAction.Replace:
