@@ -124,9 +124,9 @@ namespace WPFComponents.ViewModels.Tree
         protected override void OnDispose(bool disposing)
         {
             if (IsDisposed) return;
-            // Unsubscribing happens only on the non-disposing path; on the disposing path the
-            // handlers stay attached unless the project closing event already ran.
-            if (!disposing)
+            // Unsubscribing happens on the disposing path, even if the project closing event
+            // already ran.
+            if (disposing)
             {
                 EventAggregator.GetEvent<TagActionEvent>().Unsubscribe(OnTagAction);
                 ProjectService.ProjectClosing -= OnProjectClosing;

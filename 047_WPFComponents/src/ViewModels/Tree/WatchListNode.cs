@@ -209,7 +209,7 @@ namespace WPFComponents.ViewModels.Tree
         {
             if (IsDisposed)
                 return;
-            if (!disposing)
+            if (disposing)
             {
                 _project = null;
 

@@ -187,10 +187,17 @@ namespace WPFComponents.ViewModels.Tree
                     break;
                 // On Reset the old collections are not listed, so every handler is detached first
                 // and then reattached to the current collections. UnregisterModelCollections also
-                // removes this store-level handler, so it is attached again.
+                // removes this store-level handler and the model handlers, so they are attached again.
                 case NotifyCollectionChangedAction.Reset:
                     UnregisterModelCollections();
                     RegisterModelCollections();
+                    foreach (var col in _project.DataStore.Models)
+                    {
+                        foreach (Model model in col)
+                        {
+                            model.PropertyChanged += ModelPropertyChanged;
+                        }
+                    }
                     break;
             }
         }
@@ -428,10 +435,11 @@ namespace WPFComponents.ViewModels.Tree
                 return;
             }
 
-            // Unsubscribing runs only when disposing is false.
-            if (!disposing)
+            // Unsubscribing runs only when disposing is true.
+            if (disposing)
             {
                 EventAggregator.GetEvent<TagActionEvent>().Unsubscribe(OnTagAction);
+                EventAggregator.GetEvent<global::Services.Translation.TranslationChangedEvent>().Unsubscribe(OnTranslationChanged);
                 WatchListSearchService.RemoveAllProjectWatchLists(_project);
                 ProjectService.ProjectClosing -= ProjectClosing;
                 _project.DataStore.Models.CollectionChanged -= ModelStoreCollectionChanged;
