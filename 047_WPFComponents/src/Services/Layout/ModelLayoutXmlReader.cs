@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Globalization;
 using System.Reflection;
 using System.Windows;
 using System.Xml;
@@ -393,7 +394,7 @@ namespace WPFComponents.Services.Layout
             double valueDouble = 1;
 
             // A bare "*" skips parsing and keeps valueDouble at 1.
-            if ((unitType == GridUnitType.Star && !string.IsNullOrWhiteSpace(length2) || unitType == GridUnitType.Pixel) && !double.TryParse(length2, out valueDouble))
+            if ((unitType == GridUnitType.Star && !string.IsNullOrWhiteSpace(length2) || unitType == GridUnitType.Pixel) && !double.TryParse(length2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out valueDouble))
             {
                 length = new GridLength(1, GridUnitType.Star);
                 return false;
