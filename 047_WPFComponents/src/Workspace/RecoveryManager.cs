@@ -931,11 +931,10 @@ namespace WPFComponents.Workspace
                                                    // captured inside the Loaded handler.
                                                    Task.Factory.StartNew(() =>
                                                    {
-                                                       // A null path skips the file-name comparison, but
-                                                       // ImportSession also returns at once when the path
-                                                       // is null. As called here, no recovered session gets
-                                                       // past that check.
-                                                       ImportSession(projectState, _dumpSession, null);
+                                                       // No session file path is known here, so an empty
+                                                       // path is passed; it only feeds the logged file-name
+                                                       // comparison and lets the import continue.
+                                                       ImportSession(projectState, _dumpSession, string.Empty);
                                                        SessionService.RemoveDirtyProject(ProjectService.ActiveProject);
                                                    })
                                                .ContinueWith(t =>
