@@ -6,7 +6,7 @@ using System.Windows.Media.Imaging; //Imaging
 using System.Windows.Interop; // Imaging.CreateBitmapSourceFromHBitmap()
 using Services.Logger;
 using System.Windows.Resources;
-using System.Runtime.InteropServices;
+using WPFComponents.Utils;
 
 namespace WPFComponents.WatchList.Utils
 {
@@ -96,25 +96,7 @@ namespace WPFComponents.WatchList.Utils
         /// </summary>
         private static BitmapSource ConvertGdiToWpf(global::System.Drawing.Bitmap bm)
         {
-            BitmapSource bs = null;
-            if (bm != null)
-            {
-                IntPtr hbitmap = bm.GetHbitmap();
-                try
-                {
-                    bs = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hbitmap, IntPtr.Zero, Int32Rect.Empty,
-                                                                           BitmapSizeOptions.FromEmptyOptions());
-                }
-                finally
-                {
-                    DeleteObject(hbitmap);
-                }
-            }
-            return bs;
+            return bm.GetBitmapSource();
         }
-
-        [DllImport("gdi32.dll")]
-        [return: MarshalAs(UnmanagedType.Bool)]
-        private static extern bool DeleteObject(IntPtr hObject);
     }
 }
