@@ -116,15 +116,11 @@ namespace WPFComponents.Services.SaveStreamProgressService
                     var buffer = new byte[0x2000];
                     long originalPosition = data.CanSeek ? data.Position : 0L;
 
-                    // The whole stream is saved from the start. A stream that cannot seek is
-                    // accepted only if it is already at position 0.
+                    // The whole stream is saved from the start. A stream that cannot seek has
+                    // no position to check, so it is read from where it stands.
                     if (data.CanSeek)
                     {
                         data.Seek(0L, SeekOrigin.Begin);
-                    }
-                    else if (originalPosition != 0)
-                    {
-                        throw new Exception("Stream must support seeking or be at position 0");
                     }
 
                     long length = data.CanSeek ? data.Length : 0L;
