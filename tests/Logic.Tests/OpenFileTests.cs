@@ -45,7 +45,7 @@ namespace Logic.Tests
     public class OpenFileTests : IDisposable
     {
         internal static readonly string ProgramDir = Path.GetFullPath(Path.Combine(
-            Path.GetDirectoryName(typeof(OpenFileTests).Assembly.Location), "..", "..", "..", "..", "045_UFEDReader", "bin", "Debug"));
+            Path.GetDirectoryName(typeof(OpenFileTests).Assembly.Location), "..", "..", "..", "..", "UFEDReader", "bin", "Debug"));
         private static readonly Guid UfdrLoader = new Guid("9F46EBD2-70CB-11E1-9526-FC984824019B");
         private static readonly Guid BinaryLoader = new Guid("665bf293-313b-4ced-bbf3-c45dd625c50f");
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "OpenFileTests." + Guid.NewGuid().ToString("N"));

@@ -101,7 +101,7 @@ namespace WPFComponents.Tests
             // The program's Plugins folder holds the module that every Python plug-in imports; PluginsService
             // points Python at RunPath\Plugins, here the test runner's, so the folder is set after it.
             PluginsService.Initialize();
-            PythonService.PluginsDirectory = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SignedPluginTests).Assembly.Location), "..", "..", "..", "..", "045_UFEDReader", "Plugins"));
+            PythonService.PluginsDirectory = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SignedPluginTests).Assembly.Location), "..", "..", "..", "..", "UFEDReader", "Plugins"));
             // A test plug-in as its maker packs it, unsigned: its definition and its Python module.
             var path = Path.Combine(folder, "ran.tplug");
             File.WriteAllBytes(path, Zip(
