@@ -38,10 +38,10 @@ namespace Office.Spreadsheet.AnalysisToolPak
                 this.table.Add(ch, i);
                 // Only letters have a distinct lowercase form. Adding the same digit twice would
                 // make Dictionary.Add throw.
-                char ch2 = ch.ToString().ToLower()[0];
-                if (ch2 != ch)
+                char lowerCh = ch.ToString().ToLower()[0];
+                if (lowerCh != ch)
                 {
-                    this.table.Add(ch2, i);
+                    this.table.Add(lowerCh, i);
                 }
             }
         }
@@ -89,45 +89,45 @@ namespace Office.Spreadsheet.AnalysisToolPak
         /// </summary>
         private static long[] GetDigits(int b, int count)
         {
-            long[] numArray = new long[count];
-            long num = 1L;
+            long[] placeValues = new long[count];
+            long placeValue = 1L;
             for (int i = 0; i < count; i++)
             {
-                numArray[i] = num;
-                num *= b;
+                placeValues[i] = placeValue;
+                placeValue *= b;
             }
-            return numArray;
+            return placeValues;
         }
 
         public object GetValue(double n, double places)
         {
             // The cast truncates toward zero, so 3.9 becomes 3 and -3.9 becomes -3.
-            long num = (long)n;
-            if (num > this.maxValue)
+            long value = (long)n;
+            if (value > this.maxValue)
             {
                 return Errors.NumError;
             }
-            if (num < this.minValue)
+            if (value < this.minValue)
             {
                 return Errors.NumError;
             }
-            if (num < 0L)
+            if (value < 0L)
             {
                 // Adds twice the top place value. In Base2, -1 becomes 1024 - 1 = 1023, which
                 // prints as ten 1s.
-                num = (-2L * this.minValue) + num;
+                value = (-2L * this.minValue) + value;
             }
-            long num2 = num;
+            long remainder = value;
             StringBuilder builder = new StringBuilder();
             for (int i = this.digits.Length - 1; i >= 0; i--)
             {
-                long num3 = num2 / this.digits[i];
+                long digit = remainder / this.digits[i];
                 // Leading zeros are skipped until the first nonzero digit.
-                if ((num3 > 0L) || (builder.Length > 0))
+                if ((digit > 0L) || (builder.Length > 0))
                 {
-                    builder.Append(this.symbols[(int)num3]);
+                    builder.Append(this.symbols[(int)digit]);
                 }
-                num2 -= num3 * this.digits[i];
+                remainder -= digit * this.digits[i];
             }
             if (builder.Length == 0)
             {
@@ -149,17 +149,17 @@ namespace Office.Spreadsheet.AnalysisToolPak
         /// </summary>
         internal double Parse(string number)
         {
-            double num = 0.0;
-            double num2 = 1.0;
+            double value = 0.0;
+            double placeValue = 1.0;
             int length = this.symbols.Length;
             for (int i = number.Length - 1; i >= 0; i--)
             {
                 char key = number[i];
-                int num5 = this.table[key];
-                num += num2 * num5;
-                num2 *= length;
+                int digit = this.table[key];
+                value += placeValue * digit;
+                placeValue *= length;
             }
-            return num;
+            return value;
         }
     }
 }
