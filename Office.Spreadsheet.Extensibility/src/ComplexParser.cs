@@ -48,8 +48,8 @@ namespace Office.Spreadsheet
                 this.text = sb.ToString();
                 this.position = 0;
                 // GetInverted returns a sign factor of +1 or -1 and consumes the sign if present.
-                double num1 = GetInverted();
-                double num2 = GetNumber();
+                double sign = GetInverted();
+                double first = GetNumber();
                 char imag = CurrentChar();
                 switch ( imag )
                 {
@@ -57,35 +57,35 @@ namespace Office.Spreadsheet
                     case 'j':
                         // A bare "i" or "-j" has no digits, so the coefficient defaults to 1; "-i"
                         // yields 0 - 1i.
-                        if ( double.IsNaN( num2 ) )
-                            num2 = 1.0;
-                        num2 = num1 * num2;
-                        result = new Complex( 0.0, num2, imag );
+                        if ( double.IsNaN( first ) )
+                            first = 1.0;
+                        first = sign * first;
+                        result = new Complex( 0.0, first, imag );
                         return HasNoMoreData();
 
                     // End of text after the first number means a purely real value, recorded with
                     // suffix 'i'.
                     case '\x0000':
-                        num2 = num1 * num2;
-                        result = new Complex( num2, 0.0, 'i' );
+                        first = sign * first;
+                        result = new Complex( first, 0.0, 'i' );
                         return HasNoMoreData();
                     // Otherwise the first number is the real part and a second signed number must
                     // follow; "3-4j" gives real 3 and imaginary -4 with suffix 'j'.
                     default:
-                        num2 *= num1;
-                        num1 = GetInverted();
-                        double num3 = GetNumber();
-                        if ( double.IsNaN( num3 ) )
-                            num3 = 1.0;
-                        num3 = num1 * num3;
+                        first *= sign;
+                        sign = GetInverted();
+                        double imaginary = GetNumber();
+                        if ( double.IsNaN( imaginary ) )
+                            imaginary = 1.0;
+                        imaginary = sign * imaginary;
                         switch ( CurrentChar() )
                         {
                             case 'i':
-                                result = new Complex( num2, num3, 'i' );
+                                result = new Complex( first, imaginary, 'i' );
                                 return HasNoMoreData();
 
                             case 'j':
-                                result = new Complex( num2, num3, 'j' );
+                                result = new Complex( first, imaginary, 'j' );
                                 return HasNoMoreData();
                         }
                         break;
