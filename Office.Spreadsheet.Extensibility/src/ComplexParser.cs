@@ -47,8 +47,8 @@ namespace Office.Spreadsheet
 
                 this.text = sb.ToString();
                 this.position = 0;
-                // GetInverted returns a sign factor of +1 or -1 and consumes the sign if present.
-                double sign = GetInverted();
+                // GetSign returns a sign factor of +1 or -1 and consumes the sign if present.
+                double sign = GetSign();
                 double first = GetNumber();
                 char imag = CurrentChar();
                 switch ( imag )
@@ -73,7 +73,7 @@ namespace Office.Spreadsheet
                     // follow; "3-4j" gives real 3 and imaginary -4 with suffix 'j'.
                     default:
                         first *= sign;
-                        sign = GetInverted();
+                        sign = GetSign();
                         double imaginary = GetNumber();
                         if ( double.IsNaN( imaginary ) )
                             imaginary = 1.0;
@@ -107,7 +107,7 @@ namespace Office.Spreadsheet
             return position >= text.Length - 1;
         }
 
-        private int GetInverted()
+        private int GetSign()
         {
             switch ( text[position] )
             {
