@@ -74,18 +74,18 @@ namespace Office.Spreadsheet.StandardAddIn.Statistics
 
         public override double CumulativeProbability(int x)
         {
-            int num = this.PopulationSize;
-            int num2 = this.NumberOfSuccesses;
-            int num3 = this.SampleSize;
-            int[] numArray = getDomain(num, num2, num3);
-            if (x < numArray[0])
+            int populationSize = this.PopulationSize;
+            int numberOfSuccesses = this.NumberOfSuccesses;
+            int sampleSize = this.SampleSize;
+            int[] domain = getDomain(populationSize, numberOfSuccesses, sampleSize);
+            if (x < domain[0])
                 return 0.0;
 
             // At or above the largest attainable count, all mass is included.
-            if (x >= numArray[1])
+            if (x >= domain[1])
                 return 1;
 
-            return innerCumulativeProbability(numArray[0], x, 1, num, num2, num3);
+            return innerCumulativeProbability(domain[0], x, 1, populationSize, numberOfSuccesses, sampleSize);
         }
 
         /// <summary>
@@ -124,17 +124,17 @@ namespace Office.Spreadsheet.StandardAddIn.Statistics
         }
         public override double Probability(int x)
         {
-            double num;
-            int num2 = this.PopulationSize;
-            int num3 = this.NumberOfSuccesses;
-            int num4 = this.SampleSize;
-            int[] numArray = getDomain(num2, num3, num4);
-            if ((x < numArray[0]) || (x > numArray[1]))
-                num = 0.0;
+            double result;
+            int populationSize = this.PopulationSize;
+            int numberOfSuccesses = this.NumberOfSuccesses;
+            int sampleSize = this.SampleSize;
+            int[] domain = getDomain(populationSize, numberOfSuccesses, sampleSize);
+            if ((x < domain[0]) || (x > domain[1]))
+                result = 0.0;
             else
-                num = probability(num2, num3, num4, x);
+                result = probability(populationSize, numberOfSuccesses, sampleSize, x);
 
-            return num;
+            return result;
         }
 
         private static double probability(int n, int m, int k, int x)
@@ -149,19 +149,19 @@ namespace Office.Spreadsheet.StandardAddIn.Statistics
         /// </summary>
         public double UpperCumulativeProbability(int x)
         {
-            double num;
-            int num2 = this.PopulationSize;
-            int num3 = this.NumberOfSuccesses;
-            int num4 = this.SampleSize;
-            int[] numArray = getDomain(num2, num3, num4);
-            if (x < numArray[0])
-                num = 1.0;
-            else if (x > numArray[1])
-                num = 0.0;
+            double result;
+            int populationSize = this.PopulationSize;
+            int numberOfSuccesses = this.NumberOfSuccesses;
+            int sampleSize = this.SampleSize;
+            int[] domain = getDomain(populationSize, numberOfSuccesses, sampleSize);
+            if (x < domain[0])
+                result = 1.0;
+            else if (x > domain[1])
+                result = 0.0;
             else
-                num = innerCumulativeProbability(numArray[1], x, -1, num2, num3, num4);
+                result = innerCumulativeProbability(domain[1], x, -1, populationSize, numberOfSuccesses, sampleSize);
 
-            return num;
+            return result;
         }
 
         /// <summary>
@@ -170,14 +170,14 @@ namespace Office.Spreadsheet.StandardAddIn.Statistics
         /// </summary>
         private double innerCumulativeProbability(int x0, int x1, int dx, int n, int m, int k)
         {
-            double num = probability(n, m, k, x0);
+            double sum = probability(n, m, k, x0);
             while (x0 != x1)
             {
                 x0 += dx;
-                num += probability(n, m, k, x0);
+                sum += probability(n, m, k, x0);
             }
 
-            return num;
+            return sum;
         }
 
         private int _numberOfSuccesses;
