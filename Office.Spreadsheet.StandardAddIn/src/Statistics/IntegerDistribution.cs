@@ -27,8 +27,8 @@ namespace Office.Spreadsheet.StandardAddIn.Statistics
         /// </summary>
         public double Probability(double x)
         {
-            double num = Math.Floor(x);
-            if (num == x)
+            double floor = Math.Floor(x);
+            if (floor == x)
                 return this.Probability((int)x);
             else
                 return 0.0;
@@ -42,44 +42,44 @@ namespace Office.Spreadsheet.StandardAddIn.Statistics
         /// </summary>
         public virtual int InverseCumulativeProbability(double probability)
         {
-            int num1;
-            int num2;
-            int num3;
-            double num4;
+            int low;
+            int high;
+            int mid;
+            double cumulative;
             Distribution.CheckValidProperty(probability);
-            num1 = this.DomainLowerBound(probability);
-            num2 = this.DomainUpperBound(probability);
-            while (num1 < num2)
+            low = this.DomainLowerBound(probability);
+            high = this.DomainUpperBound(probability);
+            while (low < high)
             {
                 // Writing the midpoint as low + (high - low) / 2 keeps it from overflowing near
                 // Int32.MaxValue.
-                num3 = num1 + (num2 - num1) / 2;
-                num4 = this.CumulativeProbability(num3);
-                if (num4 > probability)
+                mid = low + (high - low) / 2;
+                cumulative = this.CumulativeProbability(mid);
+                if (cumulative > probability)
                 {
                     // Integer division can leave the midpoint on a bound; the single-step moves
                     // here still shrink the interval, so the loop ends.
-                    if (num3 == num2)
-                        --num2;
+                    if (mid == high)
+                        --high;
                     else
-                        num2 = num3;
+                        high = mid;
                 }
-                else if (num3 == num1)
-                    ++num1;
+                else if (mid == low)
+                    ++low;
                 else
-                    num1 = num3;
+                    low = mid;
             }
 
-            num4 = this.CumulativeProbability(num1);
+            cumulative = this.CumulativeProbability(low);
             // After the search, step down until the cumulative value no longer exceeds the
             // probability.
-            while (num4 > probability)
+            while (cumulative > probability)
             {
-                --num1;
-                num4 = this.CumulativeProbability(num1);
+                --low;
+                cumulative = this.CumulativeProbability(low);
             }
 
-            return num1;
+            return low;
         }
     }
 }
