@@ -31,11 +31,11 @@ namespace Office.Spreadsheet.StandardAddIn {
     /// gives #VALUE!.
     /// </summary>
     public static object Choose(double index_num, params object[] values) {
-      int num = (int)System.Math.Floor(index_num);
-      if (num < 1 || num > values.Length)
+      int index = (int)System.Math.Floor(index_num);
+      if (index < 1 || index > values.Length)
         return Errors.ValueError;
 
-      return values[num - 1];
+      return values[index - 1];
     }
 
     [NoValueAccess]
@@ -108,22 +108,22 @@ namespace Office.Spreadsheet.StandardAddIn {
     }
 
     public static object Index([CellContext] ICell context, [AllowCellToRangeConversion] IRange array, [Optional] int? row_num, [Optional] int? column_num) {
-      int num1 = row_num.HasValue ? row_num.Value : 1;
-      int num2 = column_num.HasValue ? column_num.Value : 1;
-      if (num1 < 0 || num2 < 0)
+      int row = row_num.HasValue ? row_num.Value : 1;
+      int column = column_num.HasValue ? column_num.Value : 1;
+      if (row < 0 || column < 0)
         return Errors.ValueError;
       // A zero row means the row aligned with the calling cell. For example, with the context at
       // row index 5 and the array starting at row index 3, this gives array row 3.
-      if (num1 == 0)
-        num1 = context.RowIndex - array.RowIndex + 1;
-      if (num2 == 0)
-        num2 = context.ColumnIndex - array.ColumnIndex + 1;
-      if (num1 <= array.RowSpan && num2 <= array.ColumnSpan)
-        return array[num1 - 1, num2 - 1];
+      if (row == 0)
+        row = context.RowIndex - array.RowIndex + 1;
+      if (column == 0)
+        column = context.ColumnIndex - array.ColumnIndex + 1;
+      if (row <= array.RowSpan && column <= array.ColumnSpan)
+        return array[row - 1, column - 1];
       // A single-row array with only one number given treats it as a column, so INDEX(A1:E1, 3)
       // returns C1.
-      if (array.RowSpan == 1 && !column_num.HasValue && num1 <= array.ColumnSpan)
-        return array[0, num1 - 1];
+      if (array.RowSpan == 1 && !column_num.HasValue && row <= array.ColumnSpan)
+        return array[0, row - 1];
       return Errors.RefError;
     }
 
