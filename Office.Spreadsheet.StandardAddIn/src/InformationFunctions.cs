@@ -62,12 +62,12 @@ namespace Office.Spreadsheet.StandardAddIn
             // false.
             foreach (object item in value)
             {
-                var obj3 = item as Error;
-                if (obj3 == null)
+                var error = item as Error;
+                if (error == null)
                 {
                     continue;
                 }
-                if (obj3.Type != Office.Spreadsheet.ErrorType.NA)
+                if (error.Type != Office.Spreadsheet.ErrorType.NA)
                 {
                     return true;
                 }
@@ -101,8 +101,8 @@ namespace Office.Spreadsheet.StandardAddIn
 
         public static bool IsNa(object s)
         {
-            var obj2 = s as Error;
-            return ((obj2 != null) && (obj2.Type == Office.Spreadsheet.ErrorType.NA));
+            var error = s as Error;
+            return ((error != null) && (error.Type == Office.Spreadsheet.ErrorType.NA));
         }
 
         public static bool IsNonText(object value)
