@@ -526,10 +526,10 @@ namespace Office.Spreadsheet.StandardAddIn
             // Sample excess kurtosis: n(n+1)/((n-1)(n-2)(n-3)) times the sum of fourth powers of
             // the standardised values, minus 3(n-1)^2/((n-2)(n-3)); n must be at least 4 so that
             // neither denominator is zero.
-            double num1 = (double)(numbers.Length - 2) * (double)(numbers.Length - 3);
-            double num2 = (double)numbers.Length * (double)(numbers.Length + 1) / ((numbers.Length - 1) * num1);
-            double num3 = 3 * (numbers.Length - 1) * (numbers.Length - 1) / num1;
-            return num2 * sum - num3;
+            double denominator = (double)(numbers.Length - 2) * (double)(numbers.Length - 3);
+            double scale = (double)numbers.Length * (double)(numbers.Length + 1) / ((numbers.Length - 1) * denominator);
+            double correction = 3 * (numbers.Length - 1) * (numbers.Length - 1) / denominator;
+            return scale * sum - correction;
         }
 
         public static object Large([TreatArrayValueColumnAsDoubleArray, IgnoreNulls, IgnoreBooleans, IgnoreStrings]double[] array, int k)
@@ -718,19 +718,19 @@ namespace Office.Spreadsheet.StandardAddIn
             }
 
             //trunc to int
-            int num = (int)x;
-            if (num < 0)
+            int events = (int)x;
+            if (events < 0)
             {
                 return Errors.NumError;
             }
 
             if (cumulative)
             {
-                return new PoissonDistribution(mean).CumulativeProbability(num);
+                return new PoissonDistribution(mean).CumulativeProbability(events);
             }
             else
             {
-                return new PoissonDistribution(mean).Probability(num);
+                return new PoissonDistribution(mean).Probability(events);
             }
         }
 
@@ -926,17 +926,17 @@ namespace Office.Spreadsheet.StandardAddIn
                 sum5 += x * y;
             }
 
-            double num4 = size * sum5 - sum1 * sum2;
-            num4 *= num4;
-            double num5 = size * sum3 - sum1 * sum1;
-            if (num5 == 0)
+            double crossSpreadSquared = size * sum5 - sum1 * sum2;
+            crossSpreadSquared *= crossSpreadSquared;
+            double xSpread = size * sum3 - sum1 * sum1;
+            if (xSpread == 0)
             {
                 return Errors.NumError;
             }
 
-            // Standard error of y estimated from x, with n-2 degrees of freedom; num5 is n times
+            // Standard error of y estimated from x, with n-2 degrees of freedom; xSpread is n times
             // the spread of x and is zero when all x are equal.
-            return Math.Sqrt((size * sum4 - sum2 * sum2 - num4 / num5) / (size * (size - 2)));
+            return Math.Sqrt((size * sum4 - sum2 * sum2 - crossSpreadSquared / xSpread) / (size * (size - 2)));
         }
 
         [TreatNullsAsZero]
