@@ -20,7 +20,7 @@ namespace Office.Spreadsheet
         /// </summary>
         internal override int MaxIndex
         {
-            get { return 16383; }
+            get { return Column.MaxIndex; }
         }
 
         protected override double DefaultLength

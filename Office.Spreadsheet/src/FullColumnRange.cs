@@ -29,7 +29,7 @@ namespace Office.Spreadsheet {
 		/// </summary>
 		internal override string LabelForSelection =>
 			firstColumn.Label + "1:" +
-				lastColumn.Label + Worksheet.Rows [1048575].Label;
+				lastColumn.Label + Worksheet.Rows [Spreadsheet.Row.MaxIndex].Label;
 
 
 		/// <summary>
@@ -155,7 +155,7 @@ namespace Office.Spreadsheet {
 			}
 
 			if ((borderType & BorderType.BottomEdge) != 0) {
-				foreach (var cell in GetColumns ().Select (c => Worksheet [1048575, c.Index])) {
+				foreach (var cell in GetColumns ().Select (c => Worksheet [Spreadsheet.Row.MaxIndex, c.Index])) {
 					cell.SetBorder (border, BorderType.BottomEdge);
 				}
 			}
@@ -175,7 +175,7 @@ namespace Office.Spreadsheet {
 					if (cell.Row.Index != 0 && (cell.Borders.Top != null || cell.Row.Borders != null)) {
 						cell.SetBorder (border, BorderType.TopEdge);
 					}
-					if (cell.Row.Index != 1048575 && 
+					if (cell.Row.Index != Spreadsheet.Row.MaxIndex && 
 						(cell.Borders.Bottom != null || cell.Row.Borders != null)) {
 
 						cell.SetBorder (border, BorderType.BottomEdge);
@@ -307,7 +307,7 @@ namespace Office.Spreadsheet {
 					return topCells.Select (cell => cell.GetActualBorder (borderType));
 				}
 			case BorderType.BottomEdge: {
-					var bottomCells = GetColumns ().Select (column => column.Worksheet [1048575, column.Index]);
+					var bottomCells = GetColumns ().Select (column => column.Worksheet [Spreadsheet.Row.MaxIndex, column.Index]);
 					return bottomCells.Select (cell => cell.GetActualBorder (borderType));
 
 				}
@@ -378,7 +378,7 @@ namespace Office.Spreadsheet {
 		/// <summary>
 		/// Fixed worksheet row count, indexes 0 to 1048575.
 		/// </summary>
-		public override int RowSpan => 1048576;
+		public override int RowSpan => Spreadsheet.Row.MaxSpan;
 
 
 		public override bool IsFullRow => false;
@@ -389,7 +389,7 @@ namespace Office.Spreadsheet {
 
 		internal override RangeAddress Address => new RangeAddress (
 			new CellAddress (0, firstColumn.Index),
-			new CellAddress (1048575, lastColumn.Index));
+			new CellAddress (Spreadsheet.Row.MaxIndex, lastColumn.Index));
 
 
 		/// <summary>

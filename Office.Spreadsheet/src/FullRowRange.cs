@@ -27,7 +27,7 @@ namespace Office.Spreadsheet
             {
                 // Builds a label such as "A3:" followed by the last column's label and lastRow's
                 // label, the whole-row form used for a selection.
-                return "A" + firstRow.Label + ":" + Worksheet.Columns[16383].Label + lastRow.Label;
+                return "A" + firstRow.Label + ":" + Worksheet.Columns[Spreadsheet.Column.MaxIndex].Label + lastRow.Label;
             }
         }
 
@@ -142,7 +142,7 @@ namespace Office.Spreadsheet
 
         internal IEnumerable<Cell> GetRightCells()
         {
-            return GetRows().Select(c => Worksheet[c.Index, 16383]);
+            return GetRows().Select(c => Worksheet[c.Index, Spreadsheet.Column.MaxIndex]);
         }
 
         public override Cell TopLeft
@@ -272,7 +272,7 @@ namespace Office.Spreadsheet
 
         internal override RangeAddress Address
         {
-            get { return new RangeAddress(new CellAddress(firstRow.Index, 0), new CellAddress(lastRow.Index, 16383)); }
+            get { return new RangeAddress(new CellAddress(firstRow.Index, 0), new CellAddress(lastRow.Index, Spreadsheet.Column.MaxIndex)); }
         }
 
         #endregion
@@ -326,7 +326,7 @@ namespace Office.Spreadsheet
         internal override IEnumerable<Cell> GetAllCells()
         {
             for (int row = firstRow.Index; row <= lastRow.Index; row ++)
-                for (int column = 0; column <= 16383; column ++)
+                for (int column = 0; column <= Spreadsheet.Column.MaxIndex; column ++)
                     yield return Worksheet[row, column];
         }
 

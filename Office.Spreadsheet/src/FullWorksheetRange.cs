@@ -100,7 +100,7 @@ namespace Office.Spreadsheet
         {
             // Zero-based limits of 1048576 rows × 16384 columns. RowSpan, ColumnSpan and the
             // navigation bounds below use the same limits.
-            get { return new RangeAddress(new CellAddress(0, 0), new CellAddress(1048575, 16383)); }
+            get { return new RangeAddress(new CellAddress(0, 0), new CellAddress(Spreadsheet.Row.MaxIndex, Spreadsheet.Column.MaxIndex)); }
         }
 
         internal override Cell FirstCell
@@ -110,7 +110,7 @@ namespace Office.Spreadsheet
 
         public override int RowSpan
         {
-            get { return 1048576; }
+            get { return Spreadsheet.Row.MaxSpan; }
         }
 
         public override int ColumnSpan
@@ -178,7 +178,7 @@ namespace Office.Spreadsheet
         internal override void SetBorderNoUndo(Border border, BorderType borderType)
         {
             // Borders and styles go through a full-column range that spans every column.
-            FullColumnRange r = new FullColumnRange(this.Worksheet.Columns[0], this.Worksheet.Columns[16383]);
+            FullColumnRange r = new FullColumnRange(this.Worksheet.Columns[0], this.Worksheet.Columns[Spreadsheet.Column.MaxIndex]);
             r.SetBorderNoUndo(border, borderType);
         }
 
@@ -232,7 +232,7 @@ namespace Office.Spreadsheet
 
         internal override void SetStyleNoUndo(CellStyle s)
         {
-            var r = new FullColumnRange(Worksheet.Columns[0], Worksheet.Columns[16383]);
+            var r = new FullColumnRange(Worksheet.Columns[0], Worksheet.Columns[Spreadsheet.Column.MaxIndex]);
             r.SetStyleNoUndo(s);
         }
 
@@ -248,11 +248,11 @@ namespace Office.Spreadsheet
             switch (cur)
             {
                 case CellNavigationDirection.Forward:
-                    if (cell.Column.Index + cell.ColumnSpan <= 16383)
+                    if (cell.Column.Index + cell.ColumnSpan <= Spreadsheet.Column.MaxIndex)
                     {
                         return this.Worksheet[cell.Row.Index, cell.Column.Index + cell.ColumnSpan];
                     }
-                    else if (cell.Row.Index + cell.RowSpan <= 1048575)
+                    else if (cell.Row.Index + cell.RowSpan <= Spreadsheet.Row.MaxIndex)
                     {
                         return this.Worksheet[cell.Row.Index + cell.RowSpan, cell.Column.Index];
                     }
@@ -273,7 +273,7 @@ namespace Office.Spreadsheet
                     }
                     else
                     {
-                        return this.Worksheet[1048575, 16383];
+                        return this.Worksheet[Spreadsheet.Row.MaxIndex, Spreadsheet.Column.MaxIndex];
                     }
                 default:
                     throw new System.NotSupportedException();

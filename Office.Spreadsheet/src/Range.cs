@@ -786,9 +786,9 @@ namespace Office.Spreadsheet
 				// and fails.
 				if (row < 0 || column < 0)
 					throw new Extensibility.ErrorException(Errors.NaError);
-				if (row + Row > 1048575)
+				if (row + Row > Spreadsheet.Row.MaxIndex)
 					throw new Extensibility.ErrorException(Errors.NaError);
-				if (column + Column > 16383)
+				if (column + Column > Spreadsheet.Column.MaxIndex)
 					throw new Extensibility.ErrorException(Errors.NaError);
 				return this[row, column].Value;
 			}

@@ -22,13 +22,13 @@ namespace Office.Spreadsheet {
 		internal bool IsFullRow {
 			// 0x3fff is 16383, the last zero-based column, so a full row spans columns 0 to 16383.
 			get
-				{ return bottomRight.Column == 0x3fff && TopLeft.Column == 0; }
+				{ return bottomRight.Column == Column.MaxIndex && TopLeft.Column == 0; }
 		}
 		/// <summary>
 		/// 0xfffff is 1048575, the last zero-based row.
 		/// </summary>
 		internal bool IsFullColumn
-			{ get { return bottomRight.Row == 0xfffff && TopLeft.Row == 0; } }
+			{ get { return bottomRight.Row == Row.MaxIndex && TopLeft.Row == 0; } }
 
 		public CellRelativeAddress Offset
 			{ get { return new CellRelativeAddress(bottomRight, topLeft); } }

@@ -188,14 +188,14 @@ namespace Office.Spreadsheet {
 			double visibleWidth = Width;
 			// The index cap stops the walk at column 16383 even when Width is larger than the
 			// remaining columns.
-			while( cumulativeWidth < visibleWidth && columnIndex < 16383 ) {
+			while( cumulativeWidth < visibleWidth && columnIndex < Column.MaxIndex ) {
 				columnIndex++;
 				cumulativeWidth += _worksheet.Columns[ columnIndex ].ActualWidth;
 			}
 
 			int rowIndex = Top;
 			double cumulativeHeight = Worksheet.Rows[ rowIndex ].ActualHeight;
-			while( cumulativeHeight < _height && rowIndex < 1048575 ) {
+			while( cumulativeHeight < _height && rowIndex < Row.MaxIndex ) {
 				rowIndex++;
 				cumulativeHeight += _worksheet.Rows[ rowIndex ].ActualHeight;
 			}

@@ -98,13 +98,13 @@ namespace Office.Spreadsheet.Parsing
                     // Stops at the first non-letter. Success needs at least one letter read before
                     // it.
                     if (b)
-                        return columnIndex <= 16383;
+                        return columnIndex <= Column.MaxIndex;
                     return false;
                 }
                 b = true;
                 length++;
             }
-            return columnIndex <= 16383;
+            return columnIndex <= Column.MaxIndex;
         }
 
         public string ColumnName(int columnIndex)
