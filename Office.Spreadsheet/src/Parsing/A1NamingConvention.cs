@@ -67,9 +67,9 @@ namespace Office.Spreadsheet.Parsing
                 return false;
             }
 
-            char ch2 = s[0];
+            char current = s[0];
             length = 0;
-            if (ch2 == LockCharacter)
+            if (current == LockCharacter)
             {
                 length++;
                 if (length >= s.Length)
@@ -79,29 +79,29 @@ namespace Office.Spreadsheet.Parsing
                 }
             }
             columnIndex = -1;
-            bool b = false;
+            bool readLetter = false;
             while (length < s.Length)
             {
-                ch2 = s[length];
-                if (char.IsLower(ch2))
+                current = s[length];
+                if (char.IsLower(current))
                 {
-                    int num3 = columnIndex + 1;
-                    columnIndex = (26 * num3) + (ch2 - 'a');
+                    int columnNumber = columnIndex + 1;
+                    columnIndex = (26 * columnNumber) + (current - 'a');
                 }
-                if (char.IsUpper(ch2))
+                if (char.IsUpper(current))
                 {
-                    int num3 = columnIndex + 1;
-                    columnIndex = (26 * num3) + (ch2 - 'A');
+                    int columnNumber = columnIndex + 1;
+                    columnIndex = (26 * columnNumber) + (current - 'A');
                 }
                 else
                 {
                     // Stops at the first non-letter. Success needs at least one letter read before
                     // it.
-                    if (b)
+                    if (readLetter)
                         return columnIndex <= Column.MaxIndex;
                     return false;
                 }
-                b = true;
+                readLetter = true;
                 length++;
             }
             return columnIndex <= Column.MaxIndex;
