@@ -2460,12 +2460,11 @@ namespace Office.Spreadsheet {
 		/// Only "1" and "0" are accepted; any other text, including null, throws.
 		/// </summary>
 		internal static bool GetBooleanValue(string rawValue) {
-			string text1 = rawValue;
-			if (text1 != null) {
-				if (text1 == "1") {
+			if (rawValue != null) {
+				if (rawValue == "1") {
 					return true;
 				}
-				if (text1 == "0") {
+				if (rawValue == "0") {
 					return false;
 				}
 			}
