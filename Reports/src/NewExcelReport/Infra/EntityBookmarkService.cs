@@ -32,8 +32,7 @@ namespace Reports.NewExcelReport.Infra
         {
             if (BookmarkManager.IsExcluded(entity))
             {
-                EntityBookmark bookmark = ProjectService.ActiveProject.EntityBookmarks.Where(b => b.Entity.Id == ((Services.IIdentifiable)entity).Id).FirstOrDefault();
-                return bookmark;
+                return ProjectService.ActiveProject.EntityBookmarks.Where(b => b.Entity.Id == ((Services.IIdentifiable)entity).Id).FirstOrDefault();
             }
             return null;
         }

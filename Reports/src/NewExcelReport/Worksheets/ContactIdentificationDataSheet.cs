@@ -213,8 +213,7 @@ namespace Reports.NewExcelReport.Worksheets
 
         static Tuple<string, string, string> CreateTuple(string name, string data, string source)
         {
-            var tuple = new Tuple<string, string, string>(name, data, source);
-            return tuple;
+            return new Tuple<string, string, string>(name, data, source);
 
         }
 

@@ -54,8 +54,7 @@ namespace Reports.NewExcelReport.Worksheets
 
             // Rows come from the shared mail message builder, so their cells must line up with the
             // columns built above.
-            var rows = MailMessageModelSheet.GetMailMessageRows(items, Report == null || Report.ShowFullDeletedState);
-            return rows;
+            return MailMessageModelSheet.GetMailMessageRows(items, Report == null || Report.ShowFullDeletedState);
         }
 
         public override bool HasContent(ReportBase.ReportSet.Set set)

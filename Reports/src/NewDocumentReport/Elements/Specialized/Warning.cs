@@ -14,8 +14,7 @@ namespace Reports.NewDocumentReport.Elements.Specialized {
         public Warning(String warning) : this(new StringElement(warning)) { }
 
         private static IElement GetContent(IElement content) {
-            var couter = new IconElement(content, "warning-icon", IconElement.PositionType.Left);
-            return couter;
+            return new IconElement(content, "warning-icon", IconElement.PositionType.Left);
         }
     }
 }

@@ -37,8 +37,7 @@ namespace Reports.NewDocumentReport.Structure.ModelTables
 				// A call without a timestamp gets a blank cell instead of a two-line timestamp.
 				if (!s.TimeStamp.HasContent)
 				{
-					IElement str = new StringElement("");
-					return str;
+					return new StringElement("");
 				}
 				else
 				{

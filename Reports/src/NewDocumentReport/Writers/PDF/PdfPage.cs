@@ -29,8 +29,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
 		protected Font GetFont()
         {
             // A new font is created on every call, that is, once per page.
-            Font font = new Font(Repo.CreateBaseFont(), 9, Font.BOLD, new BaseColor(128, 128, 128));
-            return font;
+            return new Font(Repo.CreateBaseFont(), 9, Font.BOLD, new BaseColor(128, 128, 128));
         }
         /// <summary>
         /// For start page pdf report

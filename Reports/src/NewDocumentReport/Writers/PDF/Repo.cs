@@ -205,8 +205,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
 
         public PdfPCell CreateAbstractCell()
         {
-            var cell = new PdfPCell {Border = Rectangle.NO_BORDER, NoWrap = false, RunDirection = PdfWriter.RUN_DIRECTION_LTR};
-            return cell;
+            return new PdfPCell {Border = Rectangle.NO_BORDER, NoWrap = false, RunDirection = PdfWriter.RUN_DIRECTION_LTR};
         }
 
         public PdfPTable CreateNullTable()
@@ -258,8 +257,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
             double defWidth = (structurePageWidth - widths.Sum()) / (defCount > 0 ? defCount : 1);
             var sngWidths = widths.Select(w => (w > 1) ? w : defWidth);
             // Truncating to int can leave the total a little under 100.
-            var percents = sngWidths.Select(q => (int)((q * 100) / structurePageWidth)).ToArray();
-            return percents;
+            return sngWidths.Select(q => (int)((q * 100) / structurePageWidth)).ToArray();
         }
 
         /// <summary>
@@ -352,8 +350,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
             byte[] asciiBytes = Encoding.Convert(ascii, unicode, unicodeBytes);
             char[] asciiChars = new char[unicode.GetCharCount(asciiBytes, 0, asciiBytes.Length)];
             unicode.GetChars(asciiBytes, 0, asciiBytes.Length, asciiChars, 0);
-            string theUnicodeString = new string(asciiChars);
-            return theUnicodeString;
+            return new string(asciiChars);
         }
 
         /// <summary>
@@ -408,8 +405,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
                 correction += 2;
             }
 
-            var newText = sb.ToString();
-            return newText;
+            return sb.ToString();
         }
     }
 }

@@ -21,8 +21,7 @@ namespace Reports.NewDocumentReport.Writers.PDF
 
                 // Content that is not a Stack becomes null and is passed on as null.
                 var stack = element.Content as Stack;
-                var rpe = repo.Get(typeof (Stack)).Get(stack, repo, parentWidth);
-                return rpe;
+                return repo.Get(typeof (Stack)).Get(stack, repo, parentWidth);
             }
             catch (Exception ex)
             {
