@@ -40,28 +40,28 @@ namespace Reports.NewDocumentReport.Columns
 
         private static IElement GetBookmarkedElement(Model model)
         {
-            var isvalid = ReportService.EntityFavoritesManager.IsExcluded(model);
+            var isBookmarked = ReportService.EntityFavoritesManager.IsExcluded(model);
 
             IElement returnElement = new StringElement(" ");
 
 
             // A bookmark is looked up only when IsExcluded returns true; otherwise the cell is a
             // single space.
-            if (isvalid)
+            if (isBookmarked)
             {
                 var bm = _projectBookmarks.Where(b => b.Entity as Model == model).FirstOrDefault();
 
                 if (bm != null)
                 {
-                    var iconElement2 = new IconElement(null, "star") { Id = "goto_" + bm.BookmarkId };
+                    var starIcon = new IconElement(null, "star") { Id = "goto_" + bm.BookmarkId };
                     if (_disableLink)
                     {
-                        return iconElement2;
+                        return starIcon;
                     }
 
                     // The star carries Id "goto_N" and links to "entity_N", the reverse of
                     // GoToColumn, so the two columns link to each other.
-                    return new InternalReference(iconElement2, "entity_" + bm.BookmarkId) { Id = "goto_" + bm.BookmarkId };
+                    return new InternalReference(starIcon, "entity_" + bm.BookmarkId) { Id = "goto_" + bm.BookmarkId };
                 }
             }
 

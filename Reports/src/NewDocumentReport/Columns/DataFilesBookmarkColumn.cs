@@ -35,12 +35,12 @@ namespace Reports.NewDocumentReport.Columns
 
         private static IElement GetBookmarkedElement(ExportedNode enode)
         {
-            var isvalid = ReportService.EntityFavoritesManager.IsExcluded(enode.Node);
+            var isBookmarked = ReportService.EntityFavoritesManager.IsExcluded(enode.Node);
 
             IElement returnElement = new StringElement(" ");
 
 
-            if (isvalid)
+            if (isBookmarked)
             {
                 // The type check comes before the cast, so bookmarks on entities that are not
                 // nodes are skipped.
@@ -48,10 +48,10 @@ namespace Reports.NewDocumentReport.Columns
 
                 if (bm != null)
                 {
-                    var iconElement2 = new IconElement(null, "star") { Id = "goto_" + bm.BookmarkId };
+                    var starIcon = new IconElement(null, "star") { Id = "goto_" + bm.BookmarkId };
                     if (_disableLink)
                     {
-                        return iconElement2;
+                        return starIcon;
                     }
 
 

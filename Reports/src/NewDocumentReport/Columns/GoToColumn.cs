@@ -28,11 +28,11 @@ namespace Reports.NewDocumentReport.Columns
         {
             if (g != null)
             {
-                var iconElement2 = new IconElement(null, "goto");
+                var gotoIcon = new IconElement(null, "goto");
 
                 // Id "entity_N" is the target of the star's link, and the reference goes back to
                 // "goto_N"; PageIndex is fixed at 1.
-                var elem = new InternalReference(iconElement2, "goto_" + g.BookmarkId)
+                var elem = new InternalReference(gotoIcon, "goto_" + g.BookmarkId)
                     {
                         Id="entity_"+g.BookmarkId,
                         PageIndex = 1
