@@ -390,11 +390,11 @@ namespace Reports.NewExcelReport
                     {
                         var row = value.Area.StartRow;
                         var col = value.Area.StartColumn;
-                        var cell1 = _doc.Worksheets[_doc.Worksheets.Count - 1].Cells.Cast<Cell>().Where
+                        var targetCell = _doc.Worksheets[_doc.Worksheets.Count - 1].Cells.Cast<Cell>().Where
                             (c => c.Row == row && c.Column == col).FirstOrDefault();
-                        if (cell1 != null)
+                        if (targetCell != null)
                         {
-                            var link = string.Format("'{0}'!{1}", _doc.Worksheets[_doc.Worksheets.Count - 1].Name, cell1.Name);
+                            var link = string.Format("'{0}'!{1}", _doc.Worksheets[_doc.Worksheets.Count - 1].Name, targetCell.Name);
                             var index = sheet.Hyperlinks.Add(cell.Row, cell.Column, 1, 1, link);
                             // The trailing "  *" marks a counter cell that has a bookmark; the
                             // counter value is kept as the display text.
@@ -569,10 +569,10 @@ namespace Reports.NewExcelReport
                         {
                             case CellType.String:
                                 {
-                                    var cell2 = cell as StringCellValue;
-                                    if (cell2 != null && cell2.TextStyles != null)
+                                    var stringCell = cell as StringCellValue;
+                                    if (stringCell != null && stringCell.TextStyles != null)
                                     {
-                                        foreach (var style in cell2.TextStyles)
+                                        foreach (var style in stringCell.TextStyles)
                                         {
                                             excelCell.Characters(style.StartPosition, style.Length).Font.Color = style.Style.Font.Color;
                                             excelCell.Characters(style.StartPosition, style.Length).Font.Underline = style.Style.Font.Underline;
@@ -841,9 +841,9 @@ namespace Reports.NewExcelReport
                     if (modelTableAttribute != null)
                     {
                         var typeArgs = new[] { modelTableAttribute.ModelType };
-                        var modelSheetType2 = modelSheetGenericType.MakeGenericType(typeArgs);
+                        var closedModelSheetType = modelSheetGenericType.MakeGenericType(typeArgs);
 
-                        var modelSheet = (IModelSheet)Activator.CreateInstance(modelSheetType2, @params);
+                        var modelSheet = (IModelSheet)Activator.CreateInstance(closedModelSheetType, @params);
                         if (modelSheet.HasContent(Set))
                         {
                             sheets.Add(modelSheet);

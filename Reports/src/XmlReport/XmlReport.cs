@@ -880,21 +880,21 @@ namespace Reports.XmlReport
                 // example "Attachmentfile".
                 if (String.IsNullOrWhiteSpace(instance.Value.Name))
                 {
-                    string name2 = String.Empty;
+                    string fileName = String.Empty;
                     if (instance.Owner is SharedFile)
                     {
                         SharedFile sharedFile = (SharedFile)instance.Owner;
                         if (!string.IsNullOrWhiteSpace(sharedFile.Caption.Value))
                         {
-                            name2 = sharedFile.Caption.Value;
+                            fileName = sharedFile.Caption.Value;
                         }
                     }
-                    if (String.IsNullOrEmpty(name2))
+                    if (String.IsNullOrEmpty(fileName))
                     {
-                        name2 = instance.Owner.GetType().Name + "file";
+                        fileName = instance.Owner.GetType().Name + "file";
                     }
 
-                    exported = new ExportedNode(instance.Value, name2);
+                    exported = new ExportedNode(instance.Value, fileName);
                 }
                 else
                     exported = new ExportedNode(instance.Value);

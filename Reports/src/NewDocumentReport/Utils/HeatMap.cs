@@ -120,8 +120,8 @@ namespace Reports.NewDocumentReport.Utils
         /// </summary>
         private double Round(double val, double resolution)
         {
-            var val2 = val / resolution;
-            return Math.Round(val2) * resolution;
+            var steps = val / resolution;
+            return Math.Round(steps) * resolution;
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()

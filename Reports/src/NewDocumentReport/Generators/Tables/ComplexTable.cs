@@ -87,12 +87,12 @@ namespace Reports.NewDocumentReport.Generators.Tables
 				#region Extracted elements
                 if (extract != null)
                 {
-                    var t1 = extract(item);
+                    var extractedItems = extract(item);
                     // extract's result is enumerated several times, so it should be a materialized
                     // collection.
-                    if(t1.Count() != 0)
+                    if(extractedItems.Count() != 0)
                     {
-                        IModelTable newContent = ModelTablesGenerator.GetModelTable(t1.FirstOrDefault().GetType(), report);
+                        IModelTable newContent = ModelTablesGenerator.GetModelTable(extractedItems.FirstOrDefault().GetType(), report);
                         if (newContent != null)
                         {
                             newContent.UseSimpleStructure = UseSimpleStructure;
@@ -104,7 +104,7 @@ namespace Reports.NewDocumentReport.Generators.Tables
                             {
                                 var cs = new List<ITableColumn>(newContent.GetColumns(""));
 
-                                if (report.IsAnyBookmarked(t1.Cast<Services.IIdentifiable>()))
+                                if (report.IsAnyBookmarked(extractedItems.Cast<Services.IIdentifiable>()))
                                 {
                                     cs.Add(new BookmarkColumn(report.Set.Project, report.DisableBookmarkLinks));
                                 }
@@ -121,7 +121,7 @@ namespace Reports.NewDocumentReport.Generators.Tables
 
                             extractedElementTable.Headers.AddRange(secondHeaderTable.GenerateHeaders());
 
-                            foreach (var t in t1)
+                            foreach (var t in extractedItems)
                             {
                                 var row = TableHelper.GetRow(t, IncludeTranslations, _innerColumns);
                                 if (row != null)

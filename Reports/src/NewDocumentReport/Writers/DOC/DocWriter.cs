@@ -132,8 +132,8 @@ namespace Reports.NewDocumentReport.Writers.DOC
                 // their own widths.
                 foreach(var item in section.Body.Tables)
                 {
-                    var table1 = (Table)item;
-                    table1.PreferredWidth = PreferredWidth.FromPercent(100);
+                    var bodyTable = (Table)item;
+                    bodyTable.PreferredWidth = PreferredWidth.FromPercent(100);
                 }
                 section.PageSetup.DifferentFirstPageHeaderFooter = false;
                 section.PageSetup.HeaderDistance = 5;

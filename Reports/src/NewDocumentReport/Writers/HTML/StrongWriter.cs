@@ -10,8 +10,8 @@ namespace Reports.NewDocumentReport.Writers.HTML
         /// </summary>
         public override XElement Get(Strong element, Repo repo)
         {
-            var element1 = new StringWriter().Get(element, repo);
-            return new XElement("strong", element1);
+            var span = new StringWriter().Get(element, repo);
+            return new XElement("strong", span);
         }
     }
 }
