@@ -1581,28 +1581,28 @@ namespace ReportReader
 				var isTargetModel = isModelStr == "true";
 				var guidString = reader.ReadString();
                 var targetId = (Guid)StringToRealObject(guidString, typeof(Guid));
-				var idPaireById = new Pair<Guid, bool>(targetId, isTargetModel);
+				var jumpTarget = new Pair<Guid, bool>(targetId, isTargetModel);
 				if (isModel)
 				{
 					//It can be that this model was already added because there is a field in the model class that contain a reference to a simillar instance
 					if (_modelsWithJumpTargets.ContainsKey(savedEntityId))
 					{
-						_modelsWithJumpTargets[savedEntityId].Add(idPaireById);
+						_modelsWithJumpTargets[savedEntityId].Add(jumpTarget);
 					}
 					else
 					{
-						_modelsWithJumpTargets.Add(savedEntityId, new List<Pair<Guid, bool>>{idPaireById});
+						_modelsWithJumpTargets.Add(savedEntityId, new List<Pair<Guid, bool>>{jumpTarget});
 					}
 				}
 				else
 				{
 					if (_nodesWithJumpTargets.ContainsKey(savedEntityId))
 					{
-						_nodesWithJumpTargets[savedEntityId].Add(idPaireById);
+						_nodesWithJumpTargets[savedEntityId].Add(jumpTarget);
 					}
 					else
 					{
-						_nodesWithJumpTargets.Add(savedEntityId, new List<Pair<Guid, bool>> { idPaireById });
+						_nodesWithJumpTargets.Add(savedEntityId, new List<Pair<Guid, bool>> { jumpTarget });
 					}
 				}
 				ReadToNextNonWhiteSpace(reader);
