@@ -15,13 +15,10 @@ namespace Reports.NewDocumentReport.Columns
         public GoToColumn()
             : base(
                 ResourceService.GetString("GlobalBack"),
-                GetGotoElement, 50, CellAlignment.Center)
+                GetGotoElement, WIDTH, CellAlignment.Center)
         {
         }
 
-        /// <summary>
-        /// Matches the literal 50 passed to the base constructor; change both together.
-        /// </summary>
         public const int WIDTH = 50;
 
         private static IElement GetGotoElement(EntityBookmark g)
