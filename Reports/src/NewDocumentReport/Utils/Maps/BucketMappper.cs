@@ -60,10 +60,10 @@ namespace Reports.NewDocumentReport.Utils.Maps
 
         private double Round(double val, double resolution)
         {
-            var a = val/resolution;
+            var steps = val/resolution;
             // Snaps to the nearest multiple of the resolution, e.g. 10.3 at 0.8333 gives
             // round(12.36) = 12, so 10.0.
-            return Math.Round(a)*(resolution);
+            return Math.Round(steps)*(resolution);
         }
 
         IEnumerator IEnumerable.GetEnumerator()
