@@ -109,12 +109,12 @@ namespace Data.Models
             yield return new KeyValuePair<string, IField>("Source", Source);
         }
 
-        static Func<Party, bool> predicate1 = p => p.HasContent;
-        static Func<Party, bool> predicate2 = p => p.HasContent;
-        static Func<Party, bool> predicate3 = p => p.HasContent;
-        static Func<Party, string> function1 = (i) => string.Format("{0}{1}{2}", i.Identifier, i.Identifier.HasContent ? " " : "", i.Name);
-        static Func<Party, string> function2 = (i) => string.Format("{0}{1}{2}", i.Identifier, i.Identifier.HasContent ? " " : "", i.Name);
-        static Func<Party, string> function3 = (i) => string.Format("{0}{1}{2}", i.Identifier, i.Identifier.HasContent ? " " : "", i.Name);
+        static Func<Party, bool> toHasContent = p => p.HasContent;
+        static Func<Party, bool> ccHasContent = p => p.HasContent;
+        static Func<Party, bool> bccHasContent = p => p.HasContent;
+        static Func<Party, string> toPartyText = (i) => string.Format("{0}{1}{2}", i.Identifier, i.Identifier.HasContent ? " " : "", i.Name);
+        static Func<Party, string> ccPartyText = (i) => string.Format("{0}{1}{2}", i.Identifier, i.Identifier.HasContent ? " " : "", i.Name);
+        static Func<Party, string> bccPartyText = (i) => string.Format("{0}{1}{2}", i.Identifier, i.Identifier.HasContent ? " " : "", i.Name);
 
         public override string GetTimeLineField(TimeLineFields field)
         {
@@ -159,7 +159,7 @@ namespace Data.Models
                     {
                         // Recipients without content are dropped. The remaining recipients are
                         // joined with newlines under a single label.
-                        var tos = To.GetValues<Party>(true).Where(predicate1).Select(function1).ToList();
+                        var tos = To.GetValues<Party>(true).Where(toHasContent).Select(toPartyText).ToList();
 
                         if (tos.Count > 0)
                             partIds.Add(string.Format("{0}: {1}", ResourceService.GetString("GlobalTo"), string.Join("\n", tos)));
@@ -167,7 +167,7 @@ namespace Data.Models
 
                     if (Cc.HasContent)
                     {
-                        var ccs = Cc.GetValues<Party>(true).Where(predicate2).Select(function2).ToList();
+                        var ccs = Cc.GetValues<Party>(true).Where(ccHasContent).Select(ccPartyText).ToList();
 
                         // The "Cc" and "Bcc" labels are literal text, while "From" and "To" come
                         // from resources.
@@ -177,7 +177,7 @@ namespace Data.Models
 
                     if (Bcc.HasContent)
                     {
-                        var bccs = Bcc.GetValues<Party>(true).Where(predicate3).Select(function3).ToList();
+                        var bccs = Bcc.GetValues<Party>(true).Where(bccHasContent).Select(bccPartyText).ToList();
 
                         if (bccs.Count > 0)
                             partIds.Add(string.Format("Bcc: {0}", string.Join("\n", bccs)));
