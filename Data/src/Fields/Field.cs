@@ -444,17 +444,17 @@ namespace Data.Fields
             {
                 // The translated text has no source of its own, so the original value's source is
                 // attached below.
-                var result2 = Search(new SourceValuePair<string>(translated.TranslatedText), term);
+                var translatedResult = Search(new SourceValuePair<string>(translated.TranslatedText), term);
 
-                var first2 = result2.FirstOrDefault();
+                var translatedFirst = translatedResult.FirstOrDefault();
 
-                if (first2 != null)
+                if (translatedFirst != null)
                 {
-                    first2.Source = _value.Source;
-                    first2.Field = this;
-                    first2.MultiFieldIndex = -1;
+                    translatedFirst.Source = _value.Source;
+                    translatedFirst.Field = this;
+                    translatedFirst.MultiFieldIndex = -1;
 
-                    yield return first2;
+                    yield return translatedFirst;
                 }
             }
         }
