@@ -427,9 +427,9 @@ namespace Data.Models
                     int counter = 0;
                     foreach (var item in multiModelField.Items)
                     {
-                        foreach (var item2 in GetTranslations(item, prefix + "." + fieldName + "+" + counter))
+                        foreach (var translation in GetTranslations(item, prefix + "." + fieldName + "+" + counter))
                         {
-                            yield return item2;
+                            yield return translation;
                         }
 
                         counter++;
@@ -449,16 +449,16 @@ namespace Data.Models
                     foreach (var multiFieldItem in multiField.Items)
                     {
                         //*****************************************************************************************
-                        // item2 is the translation item
+                        // translation is the translation item
                         // item is not used for the case of IMultiField
                         //    because the source contain no translation (is not a model)
-                        //    but item2 is depenedant on item!!!
+                        //    but translation is depenedant on item!!!
                         string multiFieldItemName = TranslationService.GenerateOneBasedIndexedName(fieldName, counter);
-                        var item2 = TranslationService.GetTranslationData(model.Id, multiFieldItemName);
-                        if (item2 == null)
+                        var translation = TranslationService.GetTranslationData(model.Id, multiFieldItemName);
+                        if (translation == null)
                             break;
 
-                        yield return new KeyValuePair<string, TranslationData>(prefix + "." + multiFieldItemName, item2);
+                        yield return new KeyValuePair<string, TranslationData>(prefix + "." + multiFieldItemName, translation);
 
                         counter++;
                     }
@@ -469,10 +469,10 @@ namespace Data.Models
                 var singleField = field as ISingleField;
                 if (singleField != null)
                 {
-                    var item2 = TranslationService.GetTranslationData(model.Id, fieldName);
-                    if (item2 == null)
+                    var translation = TranslationService.GetTranslationData(model.Id, fieldName);
+                    if (translation == null)
                         continue;
-                    yield return new KeyValuePair<string, TranslationData>(prefix + "." + fieldName, item2);
+                    yield return new KeyValuePair<string, TranslationData>(prefix + "." + fieldName, translation);
                 }
             }
         }
