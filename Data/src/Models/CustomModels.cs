@@ -52,8 +52,7 @@ namespace Data.Models
 
             // The name is the Python class's __name__, which is what Register is keyed by.
             var pythonType = DynamicHelpers.GetPythonTypeFromType(t);
-            var typeName = PythonType.Get__name__(pythonType);
-            return typeName;
+            return PythonType.Get__name__(pythonType);
         }
     }
 }

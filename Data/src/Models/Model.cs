@@ -616,8 +616,7 @@ namespace Data.Models
             var type = TryGetType(typeFullName);
             if (type != null)
             {
-                var modelFields = GetFields(type);
-                return modelFields;
+                return GetFields(type);
             }
 
             return null;
@@ -1080,9 +1079,7 @@ namespace Data.Models
             string keyString = strBuilder.ToString();
             uint hashOfUnusedValues = MurmurHash2.GetHashCode(keyString);
 
-            var key = new EntityKey(this, Deleted.ToString(), null, IsCarved) { HashCode = hashOfUnusedValues };
-
-            return key;
+            return new EntityKey(this, Deleted.ToString(), null, IsCarved) { HashCode = hashOfUnusedValues };
         }
 
         /// <summary>
