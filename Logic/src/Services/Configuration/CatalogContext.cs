@@ -118,8 +118,8 @@ namespace Logic.Services.Configuration
         {
             // Stored plugins whose name is not in names are skipped. A name listed twice still
             // yields one plugin, and names that match nothing are dropped without error.
-            IEnumerable<PluginDef> chns = _chainRepositoryDataManager.GetPlugins().Where(c => names.Contains(c.Name)).Select(CreatePlugin);
-            return chns.OrderBy(p => p.Name);
+            IEnumerable<PluginDef> plugins = _chainRepositoryDataManager.GetPlugins().Where(c => names.Contains(c.Name)).Select(CreatePlugin);
+            return plugins.OrderBy(p => p.Name);
         }
 
         /// <summary>
