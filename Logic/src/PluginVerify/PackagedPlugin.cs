@@ -50,8 +50,7 @@ namespace Logic.PluginVerify {
         }
 
         private ZipFile OpenZipFile() {
-            var zf = new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(_data));
-            return zf;
+            return new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(_data));
         }
 
         public string ExtractCodeTo(string targetPath) {

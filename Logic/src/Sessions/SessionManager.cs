@@ -1982,8 +1982,7 @@ namespace Logic.Sessions
 		private static string GetSessionFullPath(string sessionFileName)
 		{
 			string dirPath = ServiceManager.Get<ApplicationService>().SessionsPath;
-			string sessionPath = Path.Combine(dirPath, sessionFileName + "." + EXTENSION);
-			return sessionPath;
+			return Path.Combine(dirPath, sessionFileName + "." + EXTENSION);
 		}
 
 		private static string GetPathMd5(string dumpPath)

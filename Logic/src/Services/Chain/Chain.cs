@@ -217,9 +217,7 @@ namespace Logic.Services.Chain
         {
             if (target is ChainComponentOfTypePluginDefinition)
             {
-                var pluginResult = PluginsService.LoadPlugin((target as ChainComponentOfTypePluginDefinition).PluginDefinition, debug) as IDataPlugin;
-
-                return pluginResult;
+                return PluginsService.LoadPlugin((target as ChainComponentOfTypePluginDefinition).PluginDefinition, debug) as IDataPlugin;
             }
             else
             {

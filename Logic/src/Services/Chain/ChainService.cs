@@ -243,8 +243,7 @@ namespace Logic.Services.Chain
 			// Since this is a legacy project or a decoding method for the given extraction type wans't found try to return the default decoding method
 			currentExtractionType = ExtractionTypeEnum.Legacy;
 			currentExtractionMethod = null;
-			DecodingMethodDefinition defaultMatchMaximumMethod = ChooseDecodingMethod(deviceMethods, currentExtractionType, currentExtractionMethod);
-			return defaultMatchMaximumMethod;
+			return ChooseDecodingMethod(deviceMethods, currentExtractionType, currentExtractionMethod);
 		}
 
 		private static DecodingMethodDefinition ChooseDecodingMethod(DeviceDecodingMethodConnector[] deviceMethods, 

@@ -1182,9 +1182,7 @@ namespace Logic.Services.Configuration
         /// <returns>A Script instance</returns>
         private PluginDef CreateScriptPlugin(PluginDefinition pluginDefinition)
         {
-            var retVal = new ScriptPluginDef { ScriptPath = (pluginDefinition as ScriptPluginDefinition).ScriptPath };
-
-            return retVal;
+            return new ScriptPluginDef { ScriptPath = (pluginDefinition as ScriptPluginDefinition).ScriptPath };
         }
 
         /// <summary>

@@ -116,15 +116,13 @@ namespace Logic.Services.Media
         private IEnumerable<ICodec> GetCodecsForNode(Node node)
         {
             var allCodecs = new[] { GetCodec(typeof(FallbackCodec)) };
-            var codecs = node.Tags.SelectMany(GetCodecsForTag).Concat(allCodecs);
-            return codecs;
+            return node.Tags.SelectMany(GetCodecsForTag).Concat(allCodecs);
         }
 
         public ICodec GetCodec(Node node)
         {
             var codecs = GetCodecsForNode(node);
-            var codec = codecs.FirstOrDefault(c => c.IsSupported(node.Data));
-            return codec;
+            return codecs.FirstOrDefault(c => c.IsSupported(node.Data));
         }
 
         private void BlockProcessNode(Node node)

@@ -174,8 +174,7 @@ namespace Logic.Services.Plugins
                         continue;
                     }
 
-                    var plugin = (assembly.CreateInstance(t.ToString()) as T);
-                    return plugin;
+                    return assembly.CreateInstance(t.ToString()) as T;
                 }
             }
 

@@ -65,8 +65,7 @@ namespace Logic.Services.Reports
 		{
 		    Type type = _items[key];
 		    CurrentReportType = type;
-		    var report = (Report)Activator.CreateInstance(type);
-		    return report;
+		    return (Report)Activator.CreateInstance(type);
 		}
 
 		public Type GetReportType(ReportInfoAttribute key)

@@ -401,8 +401,7 @@ namespace Logic.Services.TimeZone
             //specific
             var timeZoneInfo = GetTimeZoneById(zoneId);
             var specificDaylightDates = timeZoneInfo.GetDaylightSavingStartEndDateForYear(year);
-            var savedDaylights = new DayLightSaving(zoneId, year, specificDaylightDates.Item1, specificDaylightDates.Item2, defaultSavings.StartDate, defaultSavings.EndDate);
-            return savedDaylights;
+            return new DayLightSaving(zoneId, year, specificDaylightDates.Item1, specificDaylightDates.Item2, defaultSavings.StartDate, defaultSavings.EndDate);
         }
 
         /// <summary>
