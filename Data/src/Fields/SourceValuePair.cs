@@ -213,11 +213,10 @@ namespace Data.Fields
                 keySource = string.Format("[{0}]", strVal);
             }
             uint hashCode = MurmurHash2.GetHashCode(keySource);
-            var info = new EntityKey.EntityKey(this, "Unknown", null, false)
+            return new EntityKey.EntityKey(this, "Unknown", null, false)
                        {
                            HashCode = hashCode
                        };
-            return info;
         }
         #endregion
 
