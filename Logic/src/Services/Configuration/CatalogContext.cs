@@ -1130,15 +1130,13 @@ namespace Logic.Services.Configuration
         /// <returns>A TestPlugin instance</returns>
         private PluginDef CreateTestPlugin(PluginDefinition pluginDefinition)
         {
-            var retVal = new UserPluginDef()
+            return new UserPluginDef()
             {
                 Hash = (pluginDefinition as UserDefinedPluginDefinition).Hash,
                 PackagePath = (pluginDefinition as UserDefinedPluginDefinition).PackagePath,
                 ScriptPath = (pluginDefinition as UserDefinedPluginDefinition).ScriptPath,
                 IsTestPlugin = true
             };
-
-            return retVal;
         }
 
         /// <summary>
@@ -1148,15 +1146,13 @@ namespace Logic.Services.Configuration
         /// <returns>A UserPlugin instance</returns>
         private PluginDef CreateUserPlugin(PluginDefinition pluginDefinition)
         {
-            var retVal = new UserPluginDef()
+            return new UserPluginDef()
                              {
                                  Hash = (pluginDefinition as UserDefinedPluginDefinition).Hash,
                                  PackagePath = (pluginDefinition as UserDefinedPluginDefinition).PackagePath,
                                  ScriptPath = (pluginDefinition as UserDefinedPluginDefinition).ScriptPath,
                                  IsTestPlugin = false
                              };
-
-            return retVal;
         }
 
         /// <summary>
@@ -1166,13 +1162,11 @@ namespace Logic.Services.Configuration
         /// <returns>A ProjectPlugin instance</returns>
         private PluginDef CreateProjectPlugin(PluginDefinition pluginDefinition)
         {
-            var retVal = new ProjectPluginDef
+            return new ProjectPluginDef
                              {
                                  CodePath = (pluginDefinition as ProjectPluginDefinition).CodePath,
                                  ScriptPath = (pluginDefinition as ProjectPluginDefinition).ScriptPath
                              };
-
-            return retVal;
         }
 
         /// <summary>
@@ -1192,12 +1186,10 @@ namespace Logic.Services.Configuration
         /// <returns>A NativePlugin instance</returns>
         private PluginDef CreateNativePlugin(PluginDefinition pluginDefinition)
         {
-            var retVal = new NativePluginDef
+            return new NativePluginDef
                              {
                                  AssemblyName = (pluginDefinition as NativePluginDefinition).AssemblyName
                              };
-
-            return retVal;
         }
         #region IDisposable Members
 
