@@ -55,7 +55,7 @@ namespace Office.Chart
 		/// </value>
 		public bool InvertIfNegative { get { return this._invertIfNegative; } set { this._invertIfNegative = value; notifyPropertyChanged("InvertIfNegative"); } }
 
-		Marker _maker;
+		Marker _marker;
 		/// <summary>
 		/// Gets or sets the marker.
 		/// </summary>
@@ -64,11 +64,11 @@ namespace Office.Chart
 		{
 			get
 			{
-				return this._maker;
+				return this._marker;
 			}
 			set
 			{
-				this._maker = value; notifyPropertyChanged("Marker");
+				this._marker = value; notifyPropertyChanged("Marker");
 			}
 		}
 

@@ -10,7 +10,7 @@ namespace Office.Chart
 		#region Fields (3)
 
 		private bool? autoUpdate;
-		private string extervalValue;
+		private string externalTarget;
 		string RelationshipType;
 
 		#endregion Fields
@@ -25,7 +25,7 @@ namespace Office.Chart
 				// missing relationship fails here.
 				var relationshipId = xmlContext.GetString( OfficeConstants.RelationshipNamespace + "id" );
 				var relationship = xmlContext.Part.GetRelationship( relationshipId );
-				extervalValue = relationship.TargetUri.ToString();
+				externalTarget = relationship.TargetUri.ToString();
 				RelationshipType = relationship.RelationshipType;
 
 				// Null autoUpdate means the element was absent and is not written.
@@ -39,7 +39,7 @@ namespace Office.Chart
 			{
 				// A new external relationship is created on every write, and its fresh id is
 				// written in place of the one read.
-				var relationship = xmlContext.CreateExternalRelationship( extervalValue, RelationshipType );
+				var relationship = xmlContext.CreateExternalRelationship( externalTarget, RelationshipType );
 				xmlContext.SetString( OfficeConstants.RelationshipNamespace + "id", relationship.Id );
 
 				xmlContext.WriteOptionalElementBooleanAttribute( "autoUpdate", autoUpdate );

@@ -95,8 +95,8 @@ namespace Office.Vml
                 // emitted only when Data is set.
                 if (Data != null) 
                 {
-                    string relatetionship = element.WriteInlinePart(Data);
-                    element.SetOptionalString(VmlConstants.OfficeNamespace + "relid", relatetionship);
+                    string relationshipId = element.WriteInlinePart(Data);
+                    element.SetOptionalString(VmlConstants.OfficeNamespace + "relid", relationshipId);
                 }
                 if (_img != null)
                 {
