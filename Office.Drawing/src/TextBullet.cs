@@ -30,21 +30,21 @@ namespace Office.Drawing
 			switch (c.ReaderLocalName)
 			{
 				case "buNone":
-					TextNoBullet b0 = new TextNoBullet();
-					b0.ReadXmlCore(c);
-					return b0;
+					TextNoBullet noBullet = new TextNoBullet();
+					noBullet.ReadXmlCore(c);
+					return noBullet;
 				case "buChar":
-					TextCharBullet b1 = new TextCharBullet();
-					b1.ReadXmlCore(c);
-					return b1;
+					TextCharBullet charBullet = new TextCharBullet();
+					charBullet.ReadXmlCore(c);
+					return charBullet;
 				case "buAutoNum":
-					TextAutonumberBullet b2 = new TextAutonumberBullet();
-					b2.ReadXmlCore(c);
-					return b2;
+					TextAutonumberBullet autonumberBullet = new TextAutonumberBullet();
+					autonumberBullet.ReadXmlCore(c);
+					return autonumberBullet;
 				case "buBlip":
-					TextBlipBullet b3 = new TextBlipBullet();
-					b3.ReadXmlCore(c);
-					return b3;
+					TextBlipBullet blipBullet = new TextBlipBullet();
+					blipBullet.ReadXmlCore(c);
+					return blipBullet;
 				default:
 					return null;
 			}
