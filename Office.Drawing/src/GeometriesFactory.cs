@@ -92,8 +92,7 @@ namespace Office.Drawing
 
 	    public GlyphRun GetGlyph( int resourceId )
 	    {
-            GlyphRun glyphRun = new GlyphRun();
-            return glyphRun;
+            return new GlyphRun();
 	    }
 
         /// <summary>

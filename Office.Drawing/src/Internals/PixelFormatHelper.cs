@@ -10,8 +10,7 @@ namespace Office.Drawing.Internals
 		/// </summary>
 		public static BitmapEncoder GetEncoder(PixelFormat format)
 		{
-			var bitmapEncoder = new JpegBitmapEncoder();
-			return bitmapEncoder;
+			return new JpegBitmapEncoder();
 		}
 	}
 }
