@@ -144,7 +144,7 @@ namespace Office.Drawing
             // Width and Height are truncated to integers; a zero or negative result makes the
             // Bitmap constructor throw.
             System.Drawing.Bitmap imgBitmap = new System.Drawing.Bitmap((int)this.Width, (int)this.Height, pixelFormat);
-            System.Drawing.Graphics imageGraph = effectHelper.GetGraphics((System.Drawing.Bitmap)imgBitmap);
+            System.Drawing.Graphics imageGraph = effectHelper.GetGraphics(imgBitmap);
             // Always returns null; the bitmap and graphics created above are not disposed.
             return null;
         }

@@ -34,7 +34,7 @@ namespace Office.Drawing
 			{
 				// A missing "val" reads as Solid. Writing always emits "val", even when it is
 				// Solid.
-				Value = (PresetLineDashValue)r.GetOptionalEnum<PresetLineDashValue>("val", PresetLineDashValue.Solid);
+				Value = r.GetOptionalEnum<PresetLineDashValue>("val", PresetLineDashValue.Solid);
 			}
 		}
 
