@@ -25,7 +25,7 @@ namespace Office.Chart {
                 // Base axis children come first inside the element, before crossBetween.
                 this.ReadXmlBase(readContext);
                 // A missing element leaves the property null rather than setting a default.
-                this.CrossBetween = (CrossBetween?) readContext.ReadOptionalElementEnumAttribute<CrossBetween>("crossBetween", "val");
+                this.CrossBetween = readContext.ReadOptionalElementEnumAttribute<CrossBetween>("crossBetween", "val");
                 this.MajorUnit = readContext.ReadOptionalElementDoubleAttribute("majorUnit", "val");
                 this.MinorUnit = readContext.ReadOptionalElementDoubleAttribute("minorUnit", "val");
                 this.DisplayUnits = readContext.ReadOptionalElement<DisplayUnits>("dispUnits");
