@@ -95,7 +95,7 @@ namespace Office.Core
             {
                 if (item is DateTimeToken)
                 {
-                    DateTimeToken dtt = (DateTimeToken)(FormatToken)item;
+                    DateTimeToken dtt = (DateTimeToken)item;
                     if (dtt.DatePart != null && !dtt.DatePart.Value)
                     {
                         hasSecond = true;
