@@ -86,11 +86,11 @@ namespace Parser.Calendar
             EventType evType;
             try
             {
-                var xorator = entriesLst.GetEnumerator();
-                while (xorator.MoveNext())
+                var enumerator = entriesLst.GetEnumerator();
+                while (enumerator.MoveNext())
                 {
-                    string sKey = xorator.Current.Key;
-                    string sValue = xorator.Current.Value;
+                    string sKey = enumerator.Current.Key;
+                    string sValue = enumerator.Current.Value;
 
                     string sKey1 = null;
                     string sValue1 = null;
@@ -106,10 +106,10 @@ namespace Parser.Calendar
                     if (!string.IsNullOrEmpty(sKey))
                     {
                         //event type not found - data is misplaced, next pair
-                        if (xorator.MoveNext())
+                        if (enumerator.MoveNext())
                         {
-                            sKey1 = xorator.Current.Key;
-                            sValue1 = xorator.Current.Value;
+                            sKey1 = enumerator.Current.Key;
+                            sValue1 = enumerator.Current.Value;
 
                             //check on swapped spots
                             if (ProcessEventType(sKey1, sValue1, out evType))
@@ -119,11 +119,11 @@ namespace Parser.Calendar
 
                                 // An EventType pair in the partner slot pushes the partner one
                                 // step further; if nothing follows, the whole entry is rejected.
-                                if (!xorator.MoveNext())
+                                if (!enumerator.MoveNext())
                                     return false;
 
-                                sKey1 = xorator.Current.Key;
-                                sValue1 = xorator.Current.Value;
+                                sKey1 = enumerator.Current.Key;
+                                sValue1 = enumerator.Current.Value;
                             }
                             else
                                 if (String.IsNullOrEmpty(sKey1))
