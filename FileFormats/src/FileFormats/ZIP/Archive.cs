@@ -106,8 +106,7 @@ namespace FileFormats.ZIP {
 			Stream stream = node.Data;
 			// All entries share these streams, and every read here seeks first, so nothing relies
 			// on a stream's current position.
-			var synchronizedStream = new SynchronizedStream( stream );
-			return synchronizedStream;
+			return new SynchronizedStream( stream );
 		}
 
 		/// <summary>
@@ -119,8 +118,7 @@ namespace FileFormats.ZIP {
 			Stream stream = LongFile.OpenRead( filePath );
 			// One chunk spanning the whole file, from 0 to its length.
 			Stream memory = new MemoryRange( new Chunk[] { new Chunk( stream, 0, stream.Length ) } );
-			var synchronizedStream = new SynchronizedStream( memory );
-			return synchronizedStream;
+			return new SynchronizedStream( memory );
 		}
 
 		/// <summary>
