@@ -234,8 +234,7 @@ namespace Services.Application {
 		public static string OldVersionUserConfigurationPath {
 			get {
 				string specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-				string settingsDir = Path.Combine(specialFolder, OldVersionSetupSpecificPathString);
-				return settingsDir;
+				return Path.Combine(specialFolder, OldVersionSetupSpecificPathString);
 			}
 		}
 

@@ -87,8 +87,7 @@ namespace Services.IsolatedStorage
             }
 
             Directory.CreateDirectory(path);
-            IsolatedPath isolatedPath = new IsolatedPath(path);
-            return isolatedPath;
+            return new IsolatedPath(path);
         }
 
         public static IsolatedPath CreateIsolatedFilePath(IsolatedPath isolatedPath, String name)
