@@ -22,8 +22,7 @@ namespace Services.Configuration {
 			}
 			XmlSerializer serializer = new XmlSerializer(typeof(ApplicationSettingsStructure));
 			using (StreamReader reader = new StreamReader(SettingsFile)) {
-				object obj = serializer.Deserialize(reader.BaseStream);
-				ApplicationSettings = (ApplicationSettingsStructure)obj;
+				ApplicationSettings = (ApplicationSettingsStructure)serializer.Deserialize(reader.BaseStream);
 			}
 		}
 
