@@ -12,7 +12,7 @@ namespace Components.TraceView
         /// <summary>
         /// Lines defaults to 5000 and Threshold to Info.
         /// </summary>
-        [PropertySettings((object) 5000)]
+        [PropertySettings(5000)]
         public int Lines
         {
             get { return _lines; }
