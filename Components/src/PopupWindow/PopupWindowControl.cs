@@ -202,11 +202,10 @@ namespace Components.PopupWindow
 
 		protected virtual void OnMouseLeave(object sender, EventArgs e)
 		{
-			Point point1 = Cursor.Position;
-			Point point2 = point1;
+			Point cursorPosition = Cursor.Position;
 			// Ignores leave events raised when the mouse moves from a child control to the form
 			// itself.
-			if (!_popupForm.Bounds.Contains(point2))
+			if (!_popupForm.Bounds.Contains(cursorPosition))
 			{
 				// Resumes the fade that was interrupted by hovering, if any.
 				if (_previouseFadeStatus != FadeStatus.None)
