@@ -589,8 +589,8 @@ namespace Components.HexView
             // every glyph, which assumes a fixed-pitch font.
             using (var emgGraphics = Graphics.FromHwnd(Handle))
             {
-                var charSize1 = emgGraphics.MeasureString("x", _font, 50, _stringFormat);
-                return new SizeF((float)Math.Ceiling(charSize1.Width), (float)Math.Ceiling(charSize1.Height));
+                var measuredSize = emgGraphics.MeasureString("x", _font, 50, _stringFormat);
+                return new SizeF((float)Math.Ceiling(measuredSize.Width), (float)Math.Ceiling(measuredSize.Height));
             }
         }
 
