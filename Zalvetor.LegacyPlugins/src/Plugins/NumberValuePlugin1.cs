@@ -17,10 +17,10 @@ namespace Zalvetor.LegacyPlugins.Plugins
                 try
                 {
                     StringBuilder sb = new StringBuilder();
-                    int x = Buffer[0];
+                    int digitCount = Buffer[0];
                     // The first byte is a digit count of up to 32; zero yields an empty string
                     // when the type byte is valid.
-                    if (x <= 32)
+                    if (digitCount <= 32)
                     {
                         // International (+), National (no +)
                         if (Buffer[1] != 0x91 && Buffer[1] != 0x81)
@@ -29,7 +29,7 @@ namespace Zalvetor.LegacyPlugins.Plugins
                         if (Buffer[1] == 0x91)
                             sb.Append('+');
 
-                        for (int i = 0; i < x; i++)
+                        for (int i = 0; i < digitCount; i++)
                         {
                             // Digits start at byte 2, low nibble first; reading past the buffer is
                             // caught below and returns null.

@@ -21,10 +21,10 @@ namespace Zalvetor.LegacyPlugins.Plugins
                 {
                     StringBuilder sb = new StringBuilder();
                     // Every selected byte gives two digits, low nibble first.
-                    int x = SelectionLength * 2;
-                    if (x > 0)
+                    int digitCount = SelectionLength * 2;
+                    if (digitCount > 0)
                     {
-                        for (int i = 0; i < x; i++)
+                        for (int i = 0; i < digitCount; i++)
                         {
                             byte num = (byte)(Buffer[i / 2] >> ((i & 1) != 0 ? 4 : 0) & 0xF);
                             // The nibble 0xA is shown as the digit 0, and any nibble above 0xA

@@ -18,11 +18,11 @@ namespace Zalvetor.LegacyPlugins.Plugins
                 try
                 {
                     StringBuilder sb = new StringBuilder();
-                    // Here the first byte counts octets that include the type byte, so x - 1 digit
+                    // Here the first byte counts octets that include the type byte, so octetCount - 1 digit
                     // bytes follow.
-                    int x = Buffer[0];
+                    int octetCount = Buffer[0];
                     // ~32 characters
-                    if (x <= 16 && x >= 2)
+                    if (octetCount <= 16 && octetCount >= 2)
                     {
                         // International (+), National (no +)
                         if (Buffer[1] != 0x91 && Buffer[1] != 0x81)
@@ -31,12 +31,12 @@ namespace Zalvetor.LegacyPlugins.Plugins
                         if (Buffer[1] == 0x91)
                             sb.Append('+');
 
-                        // Takes two nibbles from each of the x - 1 digit bytes; 0xF in the last
+                        // Takes two nibbles from each of the octetCount - 1 digit bytes; 0xF in the last
                         // byte is filler for an odd digit count.
-                        for (int i = 0; i / 2 < x - 1; i++)
+                        for (int i = 0; i / 2 < octetCount - 1; i++)
                         {
                             byte num = (byte)(Buffer[2 + i / 2] >> ((i & 1) != 0 ? 4 : 0) & 0xF);
-                            if (num == 0xF && i / 2 == x - 2)
+                            if (num == 0xF && i / 2 == octetCount - 2)
                                 break;
                             if (num == 10)
                                 num = 0;

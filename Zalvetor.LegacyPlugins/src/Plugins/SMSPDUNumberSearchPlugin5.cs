@@ -36,9 +36,9 @@ namespace Zalvetor.LegacyPlugins.Plugins
                 try
                 {
                     // Unlike the SMSC field, this byte counts digits, not octets.
-                    int x = buffer[i]; // length in digit representation
+                    int digitCount = buffer[i]; // length in digit representation
                     // Zero and counts above 32 are rejected, so a lone header never matches.
-                    if (x > 0 && x <= 32)
+                    if (digitCount > 0 && digitCount <= 32)
                     {
                         bool keepGoing = true;
                         StringBuilder sb = new StringBuilder();
@@ -49,7 +49,7 @@ namespace Zalvetor.LegacyPlugins.Plugins
                         if (buffer[i + 1] == 0x91)
                             sb.Append('+');
 
-                        for (int j = 0; j < x; j++)
+                        for (int j = 0; j < digitCount; j++)
                         {
                             byte num = (byte)(buffer[i + 2 + j / 2] >> ((j & 1) != 0 ? 4 : 0) & 0xF);
                             // The nibble 0xA is taken as digit 0 and any higher nibble drops the
@@ -69,7 +69,7 @@ namespace Zalvetor.LegacyPlugins.Plugins
 
                         // Two header bytes plus the digits rounded up to bytes, so 11 digits take
                         // 8 bytes.
-                        int bytesLength = (x + 1) / 2 + 2;
+                        int bytesLength = (digitCount + 1) / 2 + 2;
                         string number = sb.ToString();
 
                         // The '+' is part of the string being compared, so an exact match on an
@@ -80,8 +80,8 @@ namespace Zalvetor.LegacyPlugins.Plugins
                         {
                             continue;
                         }
-                        SearchResult ICCIDSearchResult = new SearchResult(i, bytesLength, number);
-                        searchResults.Add(ICCIDSearchResult);
+                        SearchResult searchResult = new SearchResult(i, bytesLength, number);
+                        searchResults.Add(searchResult);
                     }
                 }
                 catch { }
