@@ -372,20 +372,20 @@ namespace Utils.Types
         public static DateTime? GetTimeStampSamsungSMS(byte[] buff)
         {
             int year = buff[0] + (buff[1] << 8);
-            int mounth = buff[2];
+            int month = buff[2];
             int days = buff[3];
             int hours = buff[4];
             int minutes = buff[5];
             int seconds = buff[6];
 
-            if (year > 9999 || mounth > 12 || days > 31 || hours > 23 || minutes > 59 || seconds > 59)
+            if (year > 9999 || month > 12 || days > 31 || hours > 23 || minutes > 59 || seconds > 59)
             {
                 return null;
             }
 
             try
             {
-                return new DateTime(year, mounth, days, hours, minutes, seconds, DateTimeKind.Local);
+                return new DateTime(year, month, days, hours, minutes, seconds, DateTimeKind.Local);
             }
             catch (ArgumentException)
             {
@@ -547,15 +547,15 @@ namespace Utils.Types
         /// </summary>
         public static DateTime? GetTimeStampYYYYMMDDHHMMSS(byte[] buffer, int offset, Endianity yearEndianity)
         {
-            int year = 0, mouth, day, hour, min, sec;
+            int year = 0, month, day, hour, min, sec;
 
             if (yearEndianity == Endianity.BigEndian)
                 year = (((int)buffer[offset]) * 256 + ((int)buffer[offset + 1]));
             else
                 year = ((int)buffer[offset] + ((int)buffer[offset + 1]) * 256);
 
-            mouth = (int)buffer[offset + 2];
-            if (mouth <= 0 || mouth > 12) return null;
+            month = (int)buffer[offset + 2];
+            if (month <= 0 || month > 12) return null;
 
             day = (int)buffer[offset + 3];
             if (day <= 0 || day > 31) return null;
@@ -573,7 +573,7 @@ namespace Utils.Types
             // here as null.
             try
             {
-                return new DateTime(year, mouth, day, hour, min, sec);
+                return new DateTime(year, month, day, hour, min, sec);
             }
             catch (ArgumentException)
             {
@@ -599,8 +599,8 @@ namespace Utils.Types
             int year = (int)buffer[offset] + 2000;
             if (year >= 2099) return null;
             if (year < 0) return null;
-            int mouth = (int)buffer[offset + 1];
-            if (mouth <= 0 || mouth > 12) return null;
+            int month = (int)buffer[offset + 1];
+            if (month <= 0 || month > 12) return null;
             int day = (int)buffer[offset + 2];
             if (day <= 0 || day > 31) return null;
             int hour = (int)buffer[offset + 3];
@@ -611,7 +611,7 @@ namespace Utils.Types
             if (sec < 0 || sec > 60) return null;
             try
             {
-                return new DateTime(year, mouth, day, hour, min, sec);
+                return new DateTime(year, month, day, hour, min, sec);
             }
             catch (ArgumentException)
             {
@@ -703,8 +703,8 @@ namespace Utils.Types
             if (year < 0)
                 return null;
 
-            int mouth = bcdBytes[buffer[offset + 1]];
-            if (mouth <= 0 || mouth > 12)
+            int month = bcdBytes[buffer[offset + 1]];
+            if (month <= 0 || month > 12)
                 return null;
 
             int days = bcdBytes[buffer[offset + 2]];
@@ -726,7 +726,7 @@ namespace Utils.Types
             // Day 31 in a short month, and any other value the constructor rejects, becomes null.
             try 
             { 
-                return new DateTime(year + 2000, mouth, days, hours, mins, secs); 
+                return new DateTime(year + 2000, month, days, hours, mins, secs); 
             }
             catch (ArgumentException) 
             { 
