@@ -75,23 +75,23 @@ namespace EmbeddedFilesID
                     
                     // Reads at most one buffer. The value fits in an int because it is capped at
                     // BUFFER_SIZE.
-                    int bytesRead = (int)(BUFFER_SIZE < (actualEndOffset - startingPosition) ? BUFFER_SIZE : (actualEndOffset - startingPosition));
+                    int bytesToRead = (int)(BUFFER_SIZE < (actualEndOffset - startingPosition) ? BUFFER_SIZE : (actualEndOffset - startingPosition));
 
-                    var bytesReadd = bufferedStream.Read(buffer, 0, bytesRead);
+                    var bytesRead = bufferedStream.Read(buffer, 0, bytesToRead);
 
-                    if (bytesReadd < MIN_JPEG_LEN)
+                    if (bytesRead < MIN_JPEG_LEN)
                     {
                         break;
                     }
 
                     int j = 0;
-                    while (j < (bytesReadd - 1))
+                    while (j < (bytesRead - 1))
                     {
                         bool haveHeaderStart = false;
                         int k;
                         // Stops one byte short so that buffer[k + 1] stays inside the bytes that
                         // were read.
-                        for (k = j; k < (bytesReadd - 1); k++)
+                        for (k = j; k < (bytesRead - 1); k++)
                         {
                             if (buffer[k] == 0xFF && buffer[k + 1] == 0xD8)
                             {
@@ -102,10 +102,10 @@ namespace EmbeddedFilesID
                         }
                         if (!haveHeaderStart)
                         {
-                            // If no marker is found, the window moves forward by bytesReadd - 1.
+                            // If no marker is found, the window moves forward by bytesRead - 1.
                             // The last byte is kept so an FF D8 pair split across windows is still
                             // found.
-                            j = (int)(bytesReadd - 1);
+                            j = (int)(bytesRead - 1);
                             break;
                         }
 
