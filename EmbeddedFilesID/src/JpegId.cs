@@ -105,7 +105,7 @@ namespace EmbeddedFilesID
                             // If no marker is found, the window moves forward by bytesRead - 1.
                             // The last byte is kept so an FF D8 pair split across windows is still
                             // found.
-                            j = (int)(bytesRead - 1);
+                            j = bytesRead - 1;
                             break;
                         }
 
