@@ -59,7 +59,7 @@ namespace EmbeddedFilesID
         public static List<EmbeddedFileIdResult> GetEmbeddedJPEGs(Stream source, long startOffset, long totalLength, byte[] buffer, byte[] secondaryBuffer = null)
         {
             //if the window length is bigger than what´s left in the available space
-            var actualEndOffset = (long)(startOffset + totalLength < source.Length ? startOffset + totalLength : source.Length);
+            var actualEndOffset = startOffset + totalLength < source.Length ? startOffset + totalLength : source.Length;
 
             using (Stream bufferedStream = new BufferedStreamPlus(source, secondaryBuffer))
             {
