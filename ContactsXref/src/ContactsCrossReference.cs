@@ -45,16 +45,16 @@ namespace ContactsXref
         {
             // The same normalization runs on lookup in FindMatch, so both sides compare on equal
             // terms.
-            var intKey = NormalizeKey(key);
+            var normalKey = NormalizeKey(key);
 
             Contact contactInDict;
 
             // When two contacts share a key, the newcomer wins only if BetterContact ranks it
             // higher. On a tie in deleted state, the contact added first stays.
-            if (_contactsDict.TryGetValue(intKey, out contactInDict) && !BetterContact(contact, contactInDict))
+            if (_contactsDict.TryGetValue(normalKey, out contactInDict) && !BetterContact(contact, contactInDict))
                 return;
 
-            _contactsDict[intKey] = contact;
+            _contactsDict[normalKey] = contact;
         }
 
         /// <summary>
@@ -97,10 +97,10 @@ namespace ContactsXref
         /// <returns>The contact if found, otherwise null</returns>
         public virtual Contact FindMatch(string key)
         {
-            var intKey = NormalizeKey(key);
+            var normalKey = NormalizeKey(key);
 
             // A miss returns null, never throws, so callers can try the next collection.
-            if (_contactsDict.TryGetValue(intKey, out var contact))
+            if (_contactsDict.TryGetValue(normalKey, out var contact))
                 return contact;
 
             return null;
