@@ -89,13 +89,13 @@ namespace Services.Helpers
                 return safetName;
             }
 
-            String ftx = Path.GetFileNameWithoutExtension(safetName);
+            String nameWithoutExt = Path.GetFileNameWithoutExtension(safetName);
             String ext = Path.GetExtension(safetName);
             Int32 i = 2;
             // There is no upper bound. The loop ends at the first free number.
             while (true)
             {
-                String newFileName = ftx + "(" + i + ")" + ext;
+                String newFileName = nameWithoutExt + "(" + i + ")" + ext;
                 if (!File.Exists(Path.Combine(folder, newFileName)))
                 {
                     return newFileName;
