@@ -55,8 +55,7 @@ namespace Zalvetor.Physical.Chains
 
         public IEnumerable<T> GetAllEntities<T>() where T : Entity
         {
-            var result = Session.Query<T>().ToList();
-            return result;
+            return Session.Query<T>().ToList();
         }
 
         public long AddEntity<T>(T entity) where T : Entity
@@ -80,26 +79,22 @@ namespace Zalvetor.Physical.Chains
         {
             // Gives null when no name matches. Names are not shown to be unique, so with
             // duplicates this returns whichever row comes first.
-            var plugin = Session.QueryOver<PluginDefinition>().And(c => c.Name == name).List().FirstOrDefault();
-            return plugin;
+            return Session.QueryOver<PluginDefinition>().And(c => c.Name == name).List().FirstOrDefault();
         }
 
         public ChainDefinition GetChainByName(string name)
         {
-            var plugin = Session.QueryOver<ChainDefinition>().And(c => c.Name == name).List().FirstOrDefault();
-            return plugin;
+            return Session.QueryOver<ChainDefinition>().And(c => c.Name == name).List().FirstOrDefault();
         }
 
         public DeviceDefinition GetDeviceByName(string name)
         {
-            var device = Session.QueryOver<DeviceDefinition>().And(c => c.Name == name).List().FirstOrDefault();
-            return device;
+            return Session.QueryOver<DeviceDefinition>().And(c => c.Name == name).List().FirstOrDefault();
         }
 
         public IEnumerable<DeviceDefinition> GetDevicesUsingDecodingMethod(DecodingMethodDefinition decodingMethodDefinition)
         {
-            var decodingMethods = Session.Query<DeviceDefinition>().Where(c => c.DecodingMethods.FirstOrDefault(d => d.DecodingMethodDefinition == decodingMethodDefinition) != null).ToList();
-            return decodingMethods;
+            return Session.Query<DeviceDefinition>().Where(c => c.DecodingMethods.FirstOrDefault(d => d.DecodingMethodDefinition == decodingMethodDefinition) != null).ToList();
         }
 
         public void DeleteEntity<T>(T entity) where T : Entity
