@@ -94,8 +94,7 @@ namespace Zalvetor.Physical.Chains.Domain
         /// </summary>
         public virtual ChainDefinition CopyEntity()
         {
-            var copy = new ChainDefinition();
-            return copy;
+            return new ChainDefinition();
 
         }
 
