@@ -92,8 +92,7 @@ namespace DraroVex
             if (!cancellationToken.IsCancellationRequested)
             {
                 results.Add(new TranslationResultItem(tanslation, -1));
-                var translationResult = new TranslationResult(results, detectedLanguage, resultState);
-                return translationResult;
+                return new TranslationResult(results, detectedLanguage, resultState);
             }
             return null;
         }
@@ -458,8 +457,7 @@ namespace DraroVex
             {
                 return null;
             }
-            var url = String.Format(@"http://localhost:{0}/{1}", port, command);
-            return url;
+            return String.Format(@"http://localhost:{0}/{1}", port, command);
         }
 
         /// <summary>
