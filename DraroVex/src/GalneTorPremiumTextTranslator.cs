@@ -104,10 +104,10 @@ namespace DraroVex
         /// </summary>
         public MultiRequestResult<TranslationResult> Translate(CancellationToken cancellationToken, IProgress<double> progress, IEnumerable<ItemWithRequestId<string>> texts, CultureInfo sourceLanguage, CultureInfo targetLanguage)
         {
-            ItemWithRequestId<string>[] args = texts.ToArray();
-            List<ItemWithRequestId<TranslationResult>> list = new List<ItemWithRequestId<TranslationResult>>();
-            int num = 1;
-            foreach (var item in args)
+            ItemWithRequestId<string>[] textItems = texts.ToArray();
+            List<ItemWithRequestId<TranslationResult>> results = new List<ItemWithRequestId<TranslationResult>>();
+            int itemNumber = 1;
+            foreach (var item in textItems)
             {
                 if (cancellationToken.IsCancellationRequested)
                 {
@@ -126,12 +126,12 @@ namespace DraroVex
                 }
                 if (translationResult != null)
                 {
-                    list.Add(new ItemWithRequestId<TranslationResult>(item.RequestId, translationResult));
+                    results.Add(new ItemWithRequestId<TranslationResult>(item.RequestId, translationResult));
                 }
-                progress.Report((double)num / (double)(args.Length + 1));
-                num++;
+                progress.Report((double)itemNumber / (double)(textItems.Length + 1));
+                itemNumber++;
             }
-            return new MultiRequestResult<TranslationResult>(list);
+            return new MultiRequestResult<TranslationResult>(results);
         }
 
         public LanguageCheckResult CheckLanguage(CancellationToken cancellationToken, String text)
@@ -224,13 +224,13 @@ namespace DraroVex
                 text = text.Replace('\"', ' ');
                 text = text.Replace('&', ' ');
                 envelope = GetSoapEnvelope(text, sourceLng, targetLng);
-                HttpWebRequest webRequest2 = CreateWebRequest(url);
-                InsertSoapEnvelopeIntoWebRequest(webRequest2, envelope);
+                HttpWebRequest retryRequest = CreateWebRequest(url);
+                InsertSoapEnvelopeIntoWebRequest(retryRequest, envelope);
                 if (cancellationToken.IsCancellationRequested)
                 {
                     return null;
                 }
-                resultDoc = GetResponseDocument(webRequest2, cancellationToken);
+                resultDoc = GetResponseDocument(retryRequest, cancellationToken);
             }
             if (resultDoc == null)
             {
@@ -246,10 +246,10 @@ namespace DraroVex
             // Sentence elements joined with newlines.
             if (envelope.OptionsDef.HTML == 1)
             {
-                XmlNode n = resultDoc.GetElementsByTagName("return").Cast<XmlNode>().FirstOrDefault();
-                if (n != null)
+                XmlNode returnNode = resultDoc.GetElementsByTagName("return").Cast<XmlNode>().FirstOrDefault();
+                if (returnNode != null)
                 {
-                    builder.Append(n.InnerText);
+                    builder.Append(returnNode.InnerText);
                 }
             }
             else
@@ -466,16 +466,16 @@ namespace DraroVex
         /// </summary>
         private static int? FindServicePort()
         {
-            RegistryKey hModule = Registry.LocalMachine.OpenSubKey(LECServerRegistryKey);
-            if (hModule == null)
+            RegistryKey serverKey = Registry.LocalMachine.OpenSubKey(LECServerRegistryKey);
+            if (serverKey == null)
             {
-                hModule = Registry.LocalMachine.OpenSubKey(LECServerRegistryKey64);
-                if (hModule == null)
+                serverKey = Registry.LocalMachine.OpenSubKey(LECServerRegistryKey64);
+                if (serverKey == null)
                 {
                     return null;
                 }
             }
-            var proxyPortAsObject = hModule.GetValue(ProxyPortRegistryValueName);
+            var proxyPortAsObject = serverKey.GetValue(ProxyPortRegistryValueName);
             if (proxyPortAsObject != null)
             {
                 return (int)proxyPortAsObject;
