@@ -194,7 +194,7 @@ namespace Common.WPF.Services.Thumbnail
 
             // Reads the new frame geometry only when the reader reports that the output type
             // changed.
-            if ((flags & (int)MF_SOURCE_READER_FLAG.CurrentMediaTypeChanged) != (int)0)
+            if ((flags & (int)MF_SOURCE_READER_FLAG.CurrentMediaTypeChanged) != 0)
             {
                 var format = GetVideoFormat(sourceReader);
 
