@@ -93,14 +93,14 @@ namespace LorroTix.UI.Prism.Interaction
                 // is.
                 if (!string.Equals(value, this._filter, StringComparison.Ordinal))
                 {
-                    var str = value;
-                    if (!string.IsNullOrEmpty(str))
+                    var filter = value;
+                    if (!string.IsNullOrEmpty(filter))
                     {
-                        var strArray = str.Split('|');
+                        var filterParts = filter.Split('|');
                         // The filter must alternate description and pattern, so it needs an even
                         // number of parts: "Text|*.txt|All|*.*" splits into 4 and passes, while
                         // "Text|*.txt|All" splits into 3 and throws.
-                        if ((strArray.Length%2) != 0)
+                        if ((filterParts.Length%2) != 0)
                         {
                             throw new ArgumentException("The filter is invalid.");
                         }
@@ -109,9 +109,9 @@ namespace LorroTix.UI.Prism.Interaction
                     {
                         // An empty string is stored as null; the getter still returns an empty
                         // string.
-                        str = null;
+                        filter = null;
                     }
-                    this._filter = str;
+                    this._filter = filter;
                 }
             }
         }
