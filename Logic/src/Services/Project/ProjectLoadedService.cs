@@ -56,7 +56,7 @@ namespace Logic.Services.Project
             {
                 HandleUncategorizedFiles(fileSystem, tagUncategorized);
 
-                #region Software version 3.14 release, fixed bug #4500/#4519, invalid guid owner in source events
+                #region Software version 3.14 release, invalid guid owner in source events
 
                 HandleInvalidSourceEvents(fileSystem, modelGuids);
 
@@ -88,7 +88,7 @@ namespace Logic.Services.Project
         }
 
         /// <summary>
-        /// Software version 3.14 release, fixed bug #4500/#4519, invalid guid owner in source events
+        /// Software version 3.14 release, invalid guid owner in source events
         /// In this method, some source events are being removed because they refer to model which they shoudn't
         /// . for example: mms attachment in gsm tap
         /// </summary>
