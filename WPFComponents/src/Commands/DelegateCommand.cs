@@ -1,4 +1,3 @@
-// Moved from 040's older copy (Presentation.Commands.DelegateCommand), namespace changed to 047's.
 using System;
 using System.Windows.Input;
 

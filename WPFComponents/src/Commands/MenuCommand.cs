@@ -1,5 +1,3 @@
-// Moved from 040's older copy (Presentation.Commands.MenuCommand), namespace changed to 047's;
-// ToolTip added for 047's callers.
 using System;
 using System.Windows.Input;
 using System.ComponentModel;

@@ -1,5 +1,3 @@
-// Moved from 040's older copy (Presentation.Core.AbstractAsyncViewContent), namespace changed to 047's;
-// the load's cancellation source is protected, as 047's views read it.
 using System;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,4 +1,3 @@
-// Moved from 040's older copy (Presentation.Core.AbstractController), namespace changed to 047's.
 namespace WPFComponents.Core
 {
     /// <summary>

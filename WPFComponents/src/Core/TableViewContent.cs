@@ -1,4 +1,3 @@
-// Moved from 040's older copy (Presentation.Core.TableViewContent), namespace changed to 047's.
 using System.Windows;
 using Infrastructure.Interfaces.Data;
 using Logic.DataContent;

@@ -1,4 +1,3 @@
-// Moved from 040's older copy (Presentation.Debugger.PythonDebuggerViewModel), namespace changed to 047's; IronPython 3 names (the hosting Python class, f_lineno as object).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

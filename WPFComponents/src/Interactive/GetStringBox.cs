@@ -1,4 +1,3 @@
-// Moved from 040's older copy.
 using System.Windows.Forms;
 using Common.Resources;
 using Control = System.Windows.Forms.Control;

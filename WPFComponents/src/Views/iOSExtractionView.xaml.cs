@@ -1,4 +1,3 @@
-// Moved from 040's older copy (Presentation.Views.iOSExtractionView), namespace changed to 047's.
 using System.Windows.Controls;
 
 namespace WPFComponents.Views

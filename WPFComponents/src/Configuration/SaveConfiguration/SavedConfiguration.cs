@@ -1,4 +1,3 @@
-// Moved from 040's older copy (Presentation.Configuration.SaveConfiguration.SavedConfiguration), namespace changed to 047's.
 using System;
 
 namespace WPFComponents.Configuration.SaveConfiguration

@@ -1,4 +1,3 @@
-// Moved from 040's older copy (Presentation.ConfigurationSettings.ViewModels.HexViewConfigurationViewModel), namespace changed to 047's.
 using System;
 using Common.Resources;
 using WPFComponents.DataDisplay.Hex.HexView;

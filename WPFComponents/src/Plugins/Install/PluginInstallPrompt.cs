@@ -1,4 +1,3 @@
-// Moved from 040's older copy.
 using Components.AutoStrings;
 
 namespace WPFComponents.Plugins.Install

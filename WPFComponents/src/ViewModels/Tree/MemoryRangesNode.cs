@@ -1,4 +1,3 @@
-// Moved from 040's older copy.
 using System;
 using Common.Resources;
 using Data.Memory;

@@ -1,4 +1,3 @@
-// Moved from 040's older copy (the second class of its CategorizedCollectionNode.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-// Moved from 040's older copy (Presentation.ViewModels.Tree.ModelTypeToImage), namespace, image assembly and method name (GetModelType, the 16-pixel icon) changed to 047's.
 using Services.Logger;
 
 

@@ -1,4 +1,3 @@
-// Moved from 040's older copy: its child nodes are 047's.
 using System.ComponentModel;
 using Zalvetor.Common.Services.Infrastructure;
 using Common.Resources;

@@ -1,4 +1,3 @@
-// Moved from 040's older copy.
 using Common.Resources;
 using Infrastructure;
 using WPFComponents.Core;

@@ -1,4 +1,3 @@
-// Moved from 040's older copy (Presentation.Services.USBDumper.Util.DriveDetectorEventArgs), namespace changed to 047's.
 using System;
 namespace WPFComponents.Services.USBDumper.Util
 {
