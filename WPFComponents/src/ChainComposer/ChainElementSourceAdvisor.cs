@@ -34,8 +34,7 @@ namespace WPFComponents.ChainComposer
 
             // The payload is stored under the "ChainCallDef" format name, so a drop target must
             // ask for that same name to read it.
-            DataObject dataObject = new DataObject(_supportedFormat.Name, chainCallDef);
-            return dataObject;
+            return new DataObject(_supportedFormat.Name, chainCallDef);
         }
 
         public void FinishDrag(UIElement draggedElt, DragDropEffects finalEffects)

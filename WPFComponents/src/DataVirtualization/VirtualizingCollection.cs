@@ -438,8 +438,7 @@ namespace WPFComponents.DataVirtualization
                 return ItemsProvider.FetchRange(pageOffset + _pages[pageIndex].Count, PageSize - _pages[pageIndex].Count);
             }
             // page wasn't created, fetch it for the first time.
-            var page = ItemsProvider.FetchRange(pageOffset, PageSize);
-            return page;
+            return ItemsProvider.FetchRange(pageOffset, PageSize);
         }
 
         protected int FetchCount()

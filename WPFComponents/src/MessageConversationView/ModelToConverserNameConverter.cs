@@ -142,8 +142,7 @@ namespace WPFComponents.MessageConversationView
                                                          .Distinct()
                                                          .ToArray());
                             }
-                            string chatTitle = string.Format(ResourceService.GetString("WPFComponentsConversationViewConversationWindowTitle"), visibleUsers);
-                            return chatTitle;
+                            return string.Format(ResourceService.GetString("WPFComponentsConversationViewConversationWindowTitle"), visibleUsers);
                             
                         }
                     

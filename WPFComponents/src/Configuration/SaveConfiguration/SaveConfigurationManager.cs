@@ -264,8 +264,7 @@ namespace WPFComponents.Configuration.SaveConfiguration
         {
             try
             {
-                var conf = (SavedConfiguration)formatter.Deserialize(stream);
-                return conf;
+                return (SavedConfiguration)formatter.Deserialize(stream);
             }
             catch (Exception e)
             {

@@ -398,8 +398,7 @@ namespace WPFComponents.Services.Document
                 var controller = view.Controller as DockContainerController;
                 if (controller != null)
                 {
-                    var ret = controller.CanDisplay(collection, DisplayMethod.CurrentlySelected);
-                    return ret;
+                    return controller.CanDisplay(collection, DisplayMethod.CurrentlySelected);
                 }
             }
 

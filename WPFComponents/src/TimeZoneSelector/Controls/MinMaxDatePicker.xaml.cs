@@ -245,15 +245,13 @@ namespace WPFComponents.TimeZoneSelector.Controls
         {
             MinMaxDatePicker datePicker = (MinMaxDatePicker)sender;
             Popup popup = (Popup)datePicker.Template.FindName("PART_Popup", datePicker);
-            System.Windows.Controls.Calendar cal = (System.Windows.Controls.Calendar)popup.Child;
-            return cal;
+            return (System.Windows.Controls.Calendar)popup.Child;
         }
 
         private static TextBox GetTextBox(object sender)
         {
             MinMaxDatePicker datePicker = (MinMaxDatePicker)sender;
-            TextBox textBox = (TextBox)datePicker.Template.FindName("PART_TextBox", datePicker);
-            return textBox;
+            return (TextBox)datePicker.Template.FindName("PART_TextBox", datePicker);
         }
 
         #region helpers for DateFormat property

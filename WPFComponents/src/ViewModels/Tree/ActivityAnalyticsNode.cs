@@ -87,8 +87,7 @@ namespace WPFComponents.ViewModels.Tree
             }
 
             // Now lets Bind the model to a table
-            var tableData = ModelBinder.BindAnalyticsActivityTable(projectState.Guid, modelList);
-            return tableData;
+            return ModelBinder.BindAnalyticsActivityTable(projectState.Guid, modelList);
         }
 
         /// <summary>
@@ -107,8 +106,7 @@ namespace WPFComponents.ViewModels.Tree
             }
 
             // Now lets Bind the model to a table
-            var tableData = ModelBinder.BindAnalyticsActivityFilterTable(projectState.Guid, modelList);
-            return tableData;
+            return ModelBinder.BindAnalyticsActivityFilterTable(projectState.Guid, modelList);
         }
         #endregion
 

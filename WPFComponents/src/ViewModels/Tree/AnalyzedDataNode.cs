@@ -62,8 +62,7 @@ namespace WPFComponents.ViewModels.Tree
             }
             else
             {
-                var result = new ModelCategorizedCollectionNode(ProjectId, modelCollection, this, modelCollection.ModelType, categorizedProperties.Properties, null, recoveryNodeId);
-                return result;
+                return new ModelCategorizedCollectionNode(ProjectId, modelCollection, this, modelCollection.ModelType, categorizedProperties.Properties, null, recoveryNodeId);
             }
         }
 
