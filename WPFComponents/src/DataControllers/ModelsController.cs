@@ -92,7 +92,7 @@ namespace WPFComponents.DataControllers
             if (field is ISingleField)
             {
                 ISingleField singleField = (ISingleField)field;
-                foreach (var highlight in Highlights.FromMemoryRange(((IReadOnlySourceValuePair)singleField).Source))
+                foreach (var highlight in Highlights.FromMemoryRange(singleField.Source))
                 {
                     yield return highlight;
                 }
@@ -145,7 +145,7 @@ namespace WPFComponents.DataControllers
                         continue;
                     }
 
-                    foreach (var highlight in Highlights.FromMemoryRange(((ISourceValuePair)sourceValuePair).Source))
+                    foreach (var highlight in Highlights.FromMemoryRange(sourceValuePair.Source))
                     {
                         yield return highlight;
                     }

@@ -420,7 +420,7 @@ namespace WPFComponents.Configuration.SaveConfiguration
                         var typeConverter = TypeDescriptor.GetConverter(type);
                         if (typeConverter != null && typeConverter.CanConvertFrom(typeof(string)))
                         {
-                            configlet.Value = typeConverter.ConvertFromInvariantString((string)item.Value);
+                            configlet.Value = typeConverter.ConvertFromInvariantString(item.Value);
                         }
                         else
                         {

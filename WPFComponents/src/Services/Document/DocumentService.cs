@@ -163,7 +163,7 @@ namespace WPFComponents.Services.Document
 
                 if (!projectViewCollection.TryGetValue(document.Guid, out view))
                 {
-                    var controller = ViewControllerFactory.Create<DockContainerWorkItem, DockContainerController>((IWorkItem)WorkspaceManager.DefaultWorkItem);
+                    var controller = ViewControllerFactory.Create<DockContainerWorkItem, DockContainerController>(WorkspaceManager.DefaultWorkItem);
 
                     view = controller.ViewContent;
                     view.Guid = document.Guid;

@@ -54,7 +54,7 @@ namespace WPFComponents.ViewModels.Tree
         /// </summary>
         protected virtual BaseCollectionNode CreateNewNode(IModelCollection modelCollection)
         {
-            var categorizedProperties = (CategorizeByPropertiesAttribute)((Type)modelCollection.ModelType).GetCustomAttributes(typeof(CategorizeByPropertiesAttribute), true).FirstOrDefault();
+            var categorizedProperties = (CategorizeByPropertiesAttribute)modelCollection.ModelType.GetCustomAttributes(typeof(CategorizeByPropertiesAttribute), true).FirstOrDefault();
             Guid recoveryNodeId = Model.GetGuid(modelCollection.ModelType);
             if (categorizedProperties == null)
             {
@@ -83,7 +83,7 @@ namespace WPFComponents.ViewModels.Tree
         /// </summary>
         protected virtual bool AddNewItemType(IModelCollection modelCollection)
         {
-            switch (((Type)modelCollection.ModelType).Name)
+            switch (modelCollection.ModelType.Name)
             {
                 case "Coordinate":
                 case "Location":

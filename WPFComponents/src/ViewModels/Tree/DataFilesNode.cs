@@ -165,7 +165,7 @@ namespace WPFComponents.ViewModels.Tree
 
             // The same file can sit in several groups; Distinct keeps ToDictionary from failing on
             // a duplicate key when saving parents.
-            IEnumerable<Node> nodes = (IEnumerable<Node>)DataFileNodes.SelectMany(d => (IEnumerable<Node>)d.Data).Distinct();
+            IEnumerable<Node> nodes = DataFileNodes.SelectMany(d => (IEnumerable<Node>)d.Data).Distinct();
             var parentsMapping = nodes.ToDictionary(n => n, n => n.Parent);
             try
             {
