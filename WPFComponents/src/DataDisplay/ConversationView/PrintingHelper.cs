@@ -116,16 +116,15 @@ namespace WPFComponents.DataDisplay.ConversationView
                 // Absolute viewbox selects the strip starting at viewPosY; the last strip may
                 // extend past the content.
                 vb.Viewbox = new Rect(0.0, viewPosY, toPrint.ActualWidth, pageSize.Height);
-                VisualBrush vb2 = vb;
                 DrawingVisual dv = new DrawingVisual();
                 DrawingContext dc = dv.RenderOpen();
-                dc.DrawRectangle(vb2, null, new Rect(0, 0, vb2.Viewbox.Width, vb2.Viewbox.Height));
+                dc.DrawRectangle(vb, null, new Rect(0, 0, vb.Viewbox.Width, vb.Viewbox.Height));
                 dc.Close();
 
-                Rect viewer = vb2.Viewbox;
+                Rect viewer = vb.Viewbox;
                 // Width and height are truncated to whole pixels, so fractional sizes lose up to
                 // one pixel.
-                RenderTargetBitmap bmp = new RenderTargetBitmap((int)viewer.Width, (int)vb2.Viewbox.Height, 96, 96, PixelFormats.Pbgra32); // 96是截图的分辨率
+                RenderTargetBitmap bmp = new RenderTargetBitmap((int)viewer.Width, (int)vb.Viewbox.Height, 96, 96, PixelFormats.Pbgra32); // 96是截图的分辨率
                 bmp.Render(dv);
 
                 PageContent pageContent = new PageContent();
