@@ -246,8 +246,7 @@ namespace WPFComponents.DataDisplay.Hex.Search
                  if (SearchParams.FindAll)
                  {
                      EndUpdate();
-                    var c = ViewContent;
-                    SetResultsCount(c.OutputName);
+                    SetResultsCount(ViewContent.OutputName);
                  }
              }
              } catch (ObjectDisposedException)
