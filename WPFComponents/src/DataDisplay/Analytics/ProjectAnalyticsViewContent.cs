@@ -41,9 +41,8 @@ namespace WPFComponents.DataDisplay.Analytics
             foreach (var activity in top5Activities)
             {
                 var name = activity.Name;
-                string value = name;
-                dictionary[value]++;
-                var i = dictionary[value];
+                dictionary[name]++;
+                var i = dictionary[name];
                 if (i > 1)
                     name = name + " (" + i + ")";
                 dashboardVM.Data.Add(new ChartItem(phoneLegend, name, activity.PhoneCount));
