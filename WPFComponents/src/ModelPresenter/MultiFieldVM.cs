@@ -21,10 +21,10 @@ namespace WPFComponents.ModelPresenter
 
         protected override void RefreshCollection()
         {
-            var t = (IMultiField)Instance;
+            var multiField = (IMultiField)Instance;
             // The collection is rebuilt when the count or any of the values differs.
-            if (t.Count == Items.Count
-                && t.Items.Zip(Items, (p, i) => object.Equals(p.Value, i.OriginalValue)).All(e => e))
+            if (multiField.Count == Items.Count
+                && multiField.Items.Zip(Items, (p, i) => object.Equals(p.Value, i.OriginalValue)).All(e => e))
             {
                 return;
             }
