@@ -49,8 +49,8 @@ namespace WPFComponents.ModelPresenter
         {
             get
             {
-                var vmlue = Instance as ISingleModelField;
-                if (vmlue != null)
+                var singleModelField = Instance as ISingleModelField;
+                if (singleModelField != null)
                 {
                     return ((ISingleModelField)Instance).Value;
                 }
