@@ -1396,9 +1396,9 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
                     {
                         var entityBookmark = new EntityBookmarkWindow.EntityBookmarkWindow(selectedObject);
                         WorkspaceManager.SetMainFormAsOwner(entityBookmark);
-                        var retVal1 = entityBookmark.ShowDialog();
+                        var editDialogResult = entityBookmark.ShowDialog();
 
-                        if (retVal1 == true)
+                        if (editDialogResult == true)
                         {
                             var bookmark = item.Bookmark ?? project.EntityBookmarks.FirstOrDefault(b => b.Entity != null && b.Entity.Id == selectedObject.Id);
                             EditBookmark(entityBookmark.Name, entityBookmark.Description, entityBookmark.LastModifiedDate, bookmark);
