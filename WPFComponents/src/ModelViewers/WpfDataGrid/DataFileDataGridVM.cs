@@ -1188,18 +1188,18 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
 			// and 2.
 			var eventGroups = spList.GroupBy(a => a.Owner.GetType());
 
-			foreach (var event2Type in eventGroups)
+			foreach (var typeGroup in eventGroups)
 			{
-				if (event2Type.Key == typeof(InstantMessage))
+				if (typeGroup.Key == typeof(InstantMessage))
 				{
-					foreach (var e in event2Type.GroupBy(s => ((InstantMessage)s.Owner).SourceApplication.Value))
+					foreach (var e in typeGroup.GroupBy(s => ((InstantMessage)s.Owner).SourceApplication.Value))
 					{
-						yield return new RelatedEventType(event2Type.Key, e.Count(), e.Key);
+						yield return new RelatedEventType(typeGroup.Key, e.Count(), e.Key);
 					}
 				}
 				else
 				{
-					yield return new RelatedEventType(event2Type.Key, event2Type.Count(), null);
+					yield return new RelatedEventType(typeGroup.Key, typeGroup.Count(), null);
 				}
 			}
 		}
