@@ -106,11 +106,11 @@ namespace WPFComponents.DataDisplay.Hex
 			{
 				// Each using chunk is paired with its file-tree node, or null, so the sort below
 				// can rank ranges by source.
-				var uglyList = memoryRange.GetUsingChunks(offset, offset + length, false).Select(pair => new Pair<MemoryRange, object>(pair.A, GetRangeSource(pair.A))).ToList();
+				var rangesWithSource = memoryRange.GetUsingChunks(offset, offset + length, false).Select(pair => new Pair<MemoryRange, object>(pair.A, GetRangeSource(pair.A))).ToList();
 				// Node-owned ranges come before the others, and among them longer absolute paths
 				// come first. For example, "/a/b/c.db" sorts before "/a/b". Ranges without a node
 				// compare equal.
-				uglyList.Sort((p1, p2) =>
+				rangesWithSource.Sort((p1, p2) =>
 				              	{
 				              		if((p1.B is Node) && (p2.B is Node))
 				              		{
@@ -126,7 +126,7 @@ namespace WPFComponents.DataDisplay.Hex
 				              		}
 				              		return 0;
 				              	});
-				return uglyList.Select(p => p.A).ToArray();
+				return rangesWithSource.Select(p => p.A).ToArray();
 			}
 			return null;
 		}
