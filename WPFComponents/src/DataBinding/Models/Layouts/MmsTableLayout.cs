@@ -72,12 +72,12 @@ namespace WPFComponents.DataBinding.Models.Layouts
 				var attachment = attachments[multiValueIndex];
 
 				// A null part is filtered out below, so no stray separator appears.
-				var metaInfo = attachment.Filename.HasContent ? attachment.Filename.Value : null;
+				var nameInfo = attachment.Filename.HasContent ? attachment.Filename.Value : null;
 
 				// Data.Source.Length is shown as the size, read only when Data has content.
-				var metaInfo2 = attachment.Data.HasContent ? string.Format("({0} {1})", attachment.Data.Source.Length,ResourceService.GetString("GlobalBytes")) : null;
+				var sizeInfo = attachment.Data.HasContent ? string.Format("({0} {1})", attachment.Data.Source.Length,ResourceService.GetString("GlobalBytes")) : null;
 
-				text = string.Join(" ", new[] {metaInfo, metaInfo2}.Where(i => !String.IsNullOrEmpty(i)).ToArray());
+				text = string.Join(" ", new[] {nameInfo, sizeInfo}.Where(i => !String.IsNullOrEmpty(i)).ToArray());
 				imagekey = "attachment";
 			}
 		}
