@@ -101,11 +101,11 @@ namespace WPFComponents.DataDisplay.ConversationView
             // layout.
             toPrint.Arrange(new Rect(new Point(0, 0), new Size(pageSize.Width, toPrint.DesiredSize.Height)));
 
-            Size _viewsrc = toPrint.DesiredSize;
+            Size contentSize = toPrint.DesiredSize;
 
             double viewPosY = 0;
             // An element with zero desired height produces an empty document with no pages.
-            while (viewPosY < _viewsrc.Height)
+            while (viewPosY < contentSize.Height)
             {
                 VisualBrush vb = new VisualBrush(toPrint);
                 vb.Stretch = Stretch.UniformToFill;
