@@ -44,23 +44,19 @@ namespace WPFComponents.DataDisplay.ResultList
         {
             ResultsList.ItemsChanged += (o, e) =>
             {
-                var controller = Controller;
-                controller.OnResultListItemsChanged(e);
+                Controller.OnResultListItemsChanged(e);
             };
             ResultsList.SelectedIndexChanged += (o, e) =>
             {
-                var controller = Controller;
-                controller.OnSelectedItemIndexChanged();
+                Controller.OnSelectedItemIndexChanged();
             };
             ResultsList.ItemClicked += (o, e) =>
             {
-                var controller = Controller;
-                controller.OnResultsListItemClicked(e);
+                Controller.OnResultsListItemClicked(e);
             };
             ResultsList.DoubleClick += (o, e) =>
             {
-                var controller = Controller;
-                controller.OnResultsListDoubleClick();
+                Controller.OnResultsListDoubleClick();
             };
             // Filtered count changes go through the controller so the title can show filtered out
             // of total.

@@ -26,9 +26,8 @@ namespace WPFComponents.DataDisplay.Hex.ResultsOutput
         {
             if (disposing)
             {
-                var controller = Controller;
                 // Clears this panel's highlights in the hex view before the panel goes away.
-                controller.OnClose();
+                Controller.OnClose();
                 ApplicationConfigurationService.ConfigurationUpdated -= OnConfigurationUpdate;
             }
             base.Dispose(disposing);
@@ -73,19 +72,16 @@ namespace WPFComponents.DataDisplay.Hex.ResultsOutput
 
         private void OnConfigurationUpdate(ConfigurationUpdateEventArgs configurationUpdateEventArgs)
         {
-            var config = Controller;
-            config.UpdateResults();
+            Controller.UpdateResults();
         }
 
         public override void OnSelected()
         {
-            var controller = Controller;
-            controller.OnSelected();
+            Controller.OnSelected();
         }
         public override void OnDeselected()
         {
-            var controller = Controller;
-            controller.OnDeselected();
+            Controller.OnDeselected();
         }
     }
 }
