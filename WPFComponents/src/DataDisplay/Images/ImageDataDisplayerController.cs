@@ -21,8 +21,7 @@ namespace WPFComponents.DataDisplay.Images
             // are ignored.
             if (image != null && displayMethod == DisplayMethod.DataChange)
             {
-                var displayCtrl = ViewContent;
-                displayCtrl.SetImage(image);
+                ViewContent.SetImage(image);
                 // ContentSet stays false until an image has been shown.
                 ContentSet = true;
             }

@@ -140,21 +140,18 @@ namespace WPFComponents.DataDisplay.Hex.Values
                     valueDisplayer.UpdateValue(buffer, (int)_selectionLength);
                 }
 
-                var valuesViewCtrl = ViewContent;
-                valuesViewCtrl.UpdateValues();
+                ViewContent.UpdateValues();
             }
         }
 
         public void ExpandAll()
         {
-            var ctrl = ViewContent;
-            ctrl.ExpandAll();
+            ViewContent.ExpandAll();
         }
 
         public void CollapseAll()
         {
-            var ctrl = ViewContent;
-            ctrl.CollapseAll();
+            ViewContent.CollapseAll();
         }
     }
 }
