@@ -789,8 +789,7 @@ namespace WPFComponents.WatchList.ViewModels
 
         public void InvokeAddedWatchlist()
         {
-            var handler = AddedWatchlist;
-            handler?.Invoke(this, EventArgs.Empty);
+            AddedWatchlist?.Invoke(this, EventArgs.Empty);
         }
     }
 }
