@@ -121,8 +121,7 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
         DateTimeOffset time = tlItem.TimeStamp;    
             // The time of day is dropped, giving one group per day. The offset is not converted,
             // so the grouping uses the timestamp's own local date.
-            DateTime date = new DateTime(time.Year,tlItem.TimeStamp.Month,tlItem.TimeStamp.Day);
-        return date;
+        return new DateTime(time.Year,tlItem.TimeStamp.Month,tlItem.TimeStamp.Day);
     }
 
     protected override int SortHandler(string name, object x, object y)
