@@ -55,8 +55,7 @@ namespace WPFComponents.ProjectTree {
                 return null;
             }
 
-            ITableData tableData = ModelBinder.BindAnalyticsActivityTable(projectState.Guid, model);
-            return tableData;
+            return ModelBinder.BindAnalyticsActivityTable(projectState.Guid, model);
         }
 
         /// <summary>
@@ -70,8 +69,7 @@ namespace WPFComponents.ProjectTree {
                 return null;
             }
 
-            ITableData tableData = ModelBinder.BindAnalyticsActivityFilterTable(projectState.Guid, model);
-            return tableData;
+            return ModelBinder.BindAnalyticsActivityFilterTable(projectState.Guid, model);
         }
         public override Guid Guid {
             get { return _id; }
