@@ -149,8 +149,7 @@ namespace WPFComponents.WatchList.Utils
                     return null;
                 }
 
-                var comboBox = itemsPresenter.TemplatedParent as ComboBox;
-                parentCandidate = comboBox;
+                parentCandidate = itemsPresenter.TemplatedParent as ComboBox;
             }
             else
             {
