@@ -1,4 +1,3 @@
-// Moved from 040's older copy.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

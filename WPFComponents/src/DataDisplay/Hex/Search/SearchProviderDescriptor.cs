@@ -1,4 +1,3 @@
-// Moved from 040's older copy.
 namespace WPFComponents.DataDisplay.Hex.Search
 {
     /// <summary>

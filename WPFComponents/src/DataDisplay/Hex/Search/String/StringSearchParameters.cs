@@ -1,4 +1,3 @@
-// Moved from 040's older copy.
 using System.Collections.Generic;
 
 namespace WPFComponents.DataDisplay.Hex.Search.String

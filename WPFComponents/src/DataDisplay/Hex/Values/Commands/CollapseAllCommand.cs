@@ -1,4 +1,3 @@
-// Moved from 040's older copy.
 using WPFComponents.Core;
 
 namespace WPFComponents.DataDisplay.Hex.Values.Commands
