@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using Services.Application;
 using Services.Configuration;
 using TableExport;
@@ -73,6 +74,41 @@ namespace WPFComponents.Tests
             Assert.Equal("Examiner", loaded.Name);
             Assert.Equal(AdditionalFieldType.ExaminerName, loaded.FieldType);
             Assert.True(loaded.IsSystem);
+        }
+
+        [Fact]
+        public void AConfigurationFileHoldingATypeThatIsNotSavedIsRefusedAndChangesNoSetting()
+        {
+            var views = ConfigurationHelper.ViewsConfiguration;
+            views.AnalyticsPhoneDigits = 8;
+            ConfigurationHelper.SaveAllConfigurations();
+            string file = Path.Combine(Root, "other.cnf");
+            SaveConfigurationManager.SaveCurrentSettings(file);
+            // The same file, with one post-chain plug-in entry of a type that the program does not save.
+            var formatter = new BinaryFormatter();
+            SavedConfiguration saved;
+            using (var stream = File.OpenRead(file))
+            {
+                formatter.Deserialize(stream);
+                saved = (SavedConfiguration)formatter.Deserialize(stream);
+            }
+            saved.PostChainPluginsConfigurationSavings.PostChainPluginConfigletsSavings.Add(new OtherPluginEntry());
+            using (var stream = File.Create(file))
+            {
+                formatter.Serialize(stream, 1);
+                formatter.Serialize(stream, saved);
+            }
+            views.AnalyticsPhoneDigits = 3;
+            ConfigurationHelper.SaveAllConfigurations();
+
+            SaveConfigurationManager.LoadConfigurationSettings(file);
+
+            Assert.Equal(3, ConfigurationHelper.ViewsConfiguration.AnalyticsPhoneDigits);
+        }
+
+        [Serializable]
+        public class OtherPluginEntry : IPostChainPluginConfigletSavings
+        {
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -244,7 +245,7 @@ namespace Presentation.Configuration.SaveConfiguration
             Stream stream = null;
             try
             {
-                IFormatter formatter = new BinaryFormatter();
+                IFormatter formatter = new BinaryFormatter { Binder = new SavedConfigurationBinder() };
                 stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.None);
                 var version = (int) formatter.Deserialize(stream);
                 if (version != VERSION)
@@ -565,5 +566,40 @@ namespace Presentation.Configuration.SaveConfiguration
                     "PhoneDataTypeTimestamp",
                     "PhoneDataTypeOther"
                 };
+
+        /// <summary>
+        /// Admits only the types that SaveConfiguration writes, so a file from elsewhere builds no other
+        /// object: any other type fails the load as a file that cannot be read does.
+        /// </summary>
+        private sealed class SavedConfigurationBinder : SerializationBinder
+        {
+            private static readonly Type[] SavedTypes =
+            {
+                typeof(int), typeof(Guid), typeof(Color), typeof(Font), typeof(FontStyle), typeof(GraphicsUnit),
+                typeof(SavedConfiguration), typeof(GeneralConfigurationSavings),
+                typeof(DataFilesConfigurationSavings), typeof(DataFilesConfigurationSavingsEntry), typeof(SignatureConfigletSavingsEntry),
+                typeof(HexViewConfigurationSavings), typeof(HexViewModelsConfigurationSavings), typeof(HexColorConfigletSavings),
+                typeof(AdditionalFieldsConfigurationSavings), typeof(AdditonalFieldConfigletSavings),
+                typeof(ReportDefaultsConfigurationSavings), typeof(ReportDefaultConfigletSavings),
+                typeof(PostChainPluginsConfigurationSavings), typeof(IPostChainPluginConfigletSavings), typeof(PostChainPluginConfigletSavingsV2)
+            };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !IsSaved(type))
+                    throw new SerializationException("A saved configuration holds no " + typeName);
+                return type;
+            }
+
+            private static bool IsSaved(Type type)
+            {
+                if (type.IsArray)
+                    return IsSaved(type.GetElementType());
+                if (type.IsGenericType)
+                    return type.GetGenericTypeDefinition() == typeof(List<>) && IsSaved(type.GetGenericArguments()[0]);
+                return SavedTypes.Contains(type);
+            }
+        }
     }
 }
