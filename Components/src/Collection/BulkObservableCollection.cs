@@ -74,7 +74,7 @@ namespace Components.Collection
 				throw new ArgumentNullException("collection");
 			}
 
-			// When the input is already an IList it is reported as the added items directly;
+			// When the input is already an IList it is the Add event's item list directly;
 			// otherwise items are collected while being added.
 			IList changedItems = collection as IList;
 			try
@@ -100,9 +100,10 @@ namespace Components.Collection
 			finally
 			{
 				// Raised while the count is still above zero, so it only sets the changed flag;
-				// the closing call then sends Count and Item[] but no collection event.
+				// the closing call then sends one Reset with Count and Item[], which views bound
+				// to the collection take where they would refuse an Add of several items.
 				OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, changedItems));
-				EndBulkOperationWithoutNotifyingCollectionChanged();
+				EndBulkOperation();
 			}
 		}
 
@@ -123,9 +124,9 @@ namespace Components.Collection
 			}
 			finally
 			{
-				// Reports the requested items even when some were absent and not removed.
+				// Only sets the changed flag, as in AddRange; the closing call sends the Reset.
 				OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, collection.AsList()));
-				EndBulkOperationWithoutNotifyingCollectionChanged();
+				EndBulkOperation();
 			}
 		}
 
