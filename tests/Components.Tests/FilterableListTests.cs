@@ -70,6 +70,22 @@ namespace Components.Tests
         }
 
         [Fact]
+        public void SelectedItems_FollowTheSelectedRows()
+        {
+            using (var list = NewList(new[] { "one" }, new[] { "two" }, new[] { "three" }))
+            {
+                list.CreateControl(); // the list keeps a selection once it has a window
+                list.SelectedIndices.Add(0);
+                list.SelectedIndices.Add(2);
+                Assert.Equal(new[] { list[0], list[2] }, list.SelectedItems);
+                Assert.True(list.SelectedItems.Contains(list[2]));
+
+                list.SelectedIndices.Remove(0);
+                Assert.Equal(new[] { list[2] }, list.SelectedItems);
+            }
+        }
+
+        [Fact]
         public void SubstringFilter_IgnoresCaseAndSurroundingSpaces_AndNeverMatchesNull()
         {
             Assert.True(Filters.SubstringFilter(" ell ", "HELLO"));

@@ -58,6 +58,7 @@ namespace Components.VirtualListView
 			_selectedItems = new FastSelectedListViewItemCollection(this);
 			RetrieveVirtualItem += OnRetrieveVirtualItem;
 			ItemSelectionChanged += OnItemSelectionChanged;
+			VirtualItemsSelectionRangeChanged += OnItemSelectionChanged;
 			base.DoubleClick += OnDoubleClick;
 			MouseClick += OnMouseClick;
 			base.SelectedIndexChanged += OnSelectedIndexChanged;
@@ -280,9 +281,12 @@ namespace Components.VirtualListView
 
 		private void OnItemSelectionChanged(object sender, EventArgs e)
 		{
-			// Drops the cached selection so it is rebuilt from the current selection when next
-			// read.
+			// Rebuilds the mirror from the current selection, for one item or a range of them.
 			_selectedItems.InternalClear();
+			foreach (int index in SelectedIndices)
+			{
+				_selectedItems.InternalAdd(_items[index]);
+			}
 		}
 
 		private void OnDoubleClick(object sender, EventArgs e)
