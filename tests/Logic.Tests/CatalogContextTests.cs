@@ -96,6 +96,17 @@ namespace Logic.Tests
         }
 
         [Fact]
+        public void ANewCallIsAnInputCallOnlyWhenItsTargetTakesADumpName()
+        {
+            var dumpContract = new Contract();
+            dumpContract.Input.Add(new ParamDef("Dump", typeof(string)) { IsDumpName = true });
+
+            Assert.True(new ChainCallDef(new NativePluginDef("Reader", "Reader", dumpContract)).IsInputCall);
+            Assert.False(new ChainCallDef(new NativePluginDef("Carver", "Carver", new Contract())).IsInputCall);
+            Assert.False(new ChainCallDef(new ChainDef("Inner")).IsInputCall);
+        }
+
+        [Fact]
         public void ChainIsReportedAsUsedByTheDevicesAndChainsThatCallIt()
         {
             var context = new CatalogContext();

@@ -45,10 +45,10 @@ namespace Logic.Chains
             Id = Guid.NewGuid();
             Parameters = new ObservableList<IParam>();
             // Parameters must exist before Target is set, because the setter reconciles them.
-            // IsInputCall is still false during that reconcile, so the narrowing step there is
-            // skipped and every new call starts as an input call.
-            Target = target;
+            // IsInputCall is set first, so that reconcile narrows it: a new call starts as an
+            // input call only when its target can be one. A call without a target stays one.
             IsInputCall = true;
+            Target = target;
         }
 
         public ChainCallDef(Guid id, IChainElement target)
