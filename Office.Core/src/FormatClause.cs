@@ -57,6 +57,9 @@ namespace Office.Core
 		internal static FormatClause Parse(Format owner, string s)
 		{
 			FormatClause result = new	FormatClause(owner);
+			// The currency bracket is replaced first, so it is not taken for the leading element.
+			const string currency = "[$$-409]";
+			s = s.Replace(currency, "$");
 			if (s[0] == '[')
 			{
 				int j = s.IndexOf(']', 1);
@@ -116,8 +119,6 @@ namespace Office.Core
 					throw new System.NotSupportedException();
 				}
 			}
-			const string currency = "[$$-409]";
-			s = s.Replace(currency, "$");
 			result.SetFormats(s);
 			return result;
 		}
