@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.IO.Packaging;
+using System.Xml;
+using System.Xml.Linq;
 using Office.Core.Serialization;
+using Office.Drawing.Media;
 using Office.Drawing.Serialization;
 using Xunit;
 
@@ -78,6 +81,29 @@ namespace Office.Drawing.Tests
                 Assert.Null(properties.HyperlinkClick.Target);
                 Assert.Empty(part.GetRelationships());
                 XmlAssert.SameXml(xml, written);
+            }
+        }
+
+        [Fact]
+        public void EmbeddedWavAudio_BuiltInClip_StaysBuiltInWhenWritten()
+        {
+            using (Package package = Package.Open(new MemoryStream(), FileMode.Create, FileAccess.ReadWrite))
+            {
+                PackagePart part = package.CreatePart(new Uri("/drawing.xml", UriKind.Relative), "application/xml");
+                PackagePart wav = package.CreatePart(new Uri("/media/chime.wav", UriKind.Relative), "audio/wav");
+                using (Stream stream = wav.GetStream())
+                    stream.Write(new byte[] { 1, 2, 3 }, 0, 3);
+                part.CreateRelationship(wav.Uri, TargetMode.Internal, "http://schemas.openxmlformats.org/officeDocument/2006/relationships/audio", "rId1");
+                // The clip type is internal; it is made by name, as MediaObject.ReadOptionalMedia does for wavAudioFile.
+                Type type = typeof(MediaObject).Assembly.GetType("Office.Drawing.Media.EmbeddedWavAudioFile");
+                string xml = "<a:wavAudioFile xmlns:a='" + A + "' xmlns:r='" + R + "' r:embed='rId1' name='chime' builtIn='1'/>";
+
+                MediaObject clip;
+                using (XmlReader reader = new XmlTextReader(new StringReader(xml)))
+                    clip = new ReadContext(reader, part).ReadElement(() => (MediaObject)Activator.CreateInstance(type, true));
+                XElement written = XElement.Parse(XmlAssert.Write(clip, DrawingConstants.DrawingNamespace, part));
+
+                Assert.Equal("1", (string)written.Attribute("builtIn"));
             }
         }
     }

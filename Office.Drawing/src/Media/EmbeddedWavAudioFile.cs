@@ -44,7 +44,7 @@ namespace Office.Drawing.Media
 			using (var w = context.Write(xmlName))
 			{
 				w.SetOptionalString("name", _name);
-				w.SetOptionalBoolean("builtIn", false, builtIn);
+				w.SetOptionalBoolean("builtIn", builtIn, false);
 
 				// Every write creates a new part under a free /media/wav{0}.wav name and a new
 				// relationship, so writing the same object twice stores the clip in two parts.
@@ -84,7 +84,7 @@ namespace Office.Drawing.Media
 			using (var w = context.Write(name))
 			{
 				w.SetOptionalString("name", _name);
-				w.SetOptionalBoolean("builtIn", false, builtIn);
+				w.SetOptionalBoolean("builtIn", builtIn, false);
 
 				var audioPart = context.Part.Package.CreatePart(w.GetAvailableUri("/media/wav{0}.wav"), "audio/wav");
 				using (var stream = audioPart.GetStream())
