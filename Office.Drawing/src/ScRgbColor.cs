@@ -25,6 +25,7 @@ namespace Office.Drawing
                 r = c.GetFloat("r");
                 g = c.GetFloat("g");
                 b = c.GetFloat("b");
+                ReadTransforms(c);
             }
         }
 
@@ -35,6 +36,7 @@ namespace Office.Drawing
                 c.SetFloat("r", r);
                 c.SetFloat("g", g);
                 c.SetFloat("b", b);
+                WriteTransforms(c);
             }
         }
     }
