@@ -173,13 +173,13 @@ namespace Office.Chart
                 // Assigns the field directly, so no InvertIfNegative notification is raised on
                 // load.
                 _invertIfNegative = ctx.ReadOptionalElementBooleanAttribute("invertIfNegative", "val", false, true);
+                PictureOptions = ctx.ReadOptionalElement<PictureOptions>("pictureOptions");
                 // Cleared first so that reading again replaces points instead of appending to
                 // them.
                 DataPoints.Clear();
                 // Reads consecutive dPt elements and stops at the first element with another name.
                 while (ctx.ReaderLocalName == "dPt")
                     DataPoints.Add(ctx.ReadElement<DataPoint>());
-                PictureOptions = ctx.ReadOptionalElement<PictureOptions>("pictureOptions");
                 DataLabels = ctx.ReadOptionalElement<DataLabels>("dLbls");
                 // Cleared for the same reason as DataPoints; consecutive trendline elements
                 // follow.
@@ -204,9 +204,9 @@ namespace Office.Chart
             {
                 WriteXmlBase(ctx);
                 ctx.WriteOptionalElementBooleanAttribute("invertIfNegative", _invertIfNegative, false);
+                ctx.WriteOptionalElement(PictureOptions);
                 foreach (IOfficeXmlSerializable pt in _dPts)
                     ctx.WriteElement(pt);
-                ctx.WriteOptionalElement(PictureOptions);
                 ctx.WriteOptionalElement(DataLabels);
                 foreach (TrendLine tl in TrendLines)
                     ctx.WriteElement(tl);

@@ -75,6 +75,21 @@ namespace Office.Drawing.Tests
         }
 
         [Fact]
+        public void BarSeries_PictureOptionsBeforeTheDataPoints_AreReadWithTheDataAndWrittenInThatOrder()
+        {
+            const string options = "<c:pictureOptions><c:pictureFormat val='stack'/></c:pictureOptions>" +
+                                   "<c:dPt><c:idx val='0'/><c:invertIfNegative val='0'/><c:bubble3D val='0'/></c:dPt>";
+            BarSeries series = XmlAssert.Read<BarSeries>("<c:ser xmlns:c='" + C + "'><c:idx val='0'/><c:order val='0'/>" + options + References + "</c:ser>");
+
+            Assert.Single(series.DataPoints);
+            Assert.IsAssignableFrom<StringReference>(series.Categories);
+            XNamespace c = C;
+            XElement written = XElement.Parse(XmlAssert.Write(series, new XmlNamespace("c", C, false)));
+            XmlAssert.SameXml("<c:data xmlns:c='" + C + "'>" + options + References + "</c:data>",
+                              "<c:data xmlns:c='" + C + "'>" + string.Concat(written.Elements().Where(e => e.Name != c + "idx" && e.Name != c + "order" && e.Name != c + "tx" && e.Name != c + "spPr")) + "</c:data>");
+        }
+
+        [Fact]
         public void NumericLiteral_WithAMissingValue_CountsEveryPosition()
         {
             string written = XmlAssert.Write(new NumericLiteral(new double?[] { 1, null, 4 }), new XmlNamespace("c", C, false));
