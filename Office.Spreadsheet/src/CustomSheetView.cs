@@ -12,11 +12,29 @@ namespace Office.Spreadsheet
     {
 		void IOfficeXmlSerializable.ReadXml(ReadContext context)
 		{
-            // Only the guid attribute and the child elements are read; the boolean, scale, color,
-            // state and view properties keep their field defaults after a read.
+            // Each read default matches the default passed to the matching Set call in WriteXml.
             using (ReadContext c = context.Read("customSheetView"))
             {
                 this.Guid = c.GetString("guid");
+                this.Scale = c.GetOptionalInteger("scale", 100);
+                this.ColorId = c.GetOptionalInteger("colorId", 64);
+                this.ShowPageBreaks = c.GetOptionalBoolean("showPageBreaks", false);
+                this.ShowFormulas = c.GetOptionalBoolean("showFormulas", false);
+                this.GridLinesVisible = c.GetOptionalBoolean("showGridLines", true);
+                this.ShowRowCol = c.GetOptionalBoolean("showRowCol", true);
+                this.OutlineSymbols = c.GetOptionalBoolean("outlineSymbols", true);
+                this.ZeroValues = c.GetOptionalBoolean("zeroValues", true);
+                this.FitToPage = c.GetOptionalBoolean("fitToPage", false);
+                this.PrintArea = c.GetOptionalBoolean("printArea", false);
+                this.Filter = c.GetOptionalBoolean("filter", false);
+                this.ShowAutoFilter = c.GetOptionalBoolean("showAutoFilter", false);
+                this.HiddenRows = c.GetOptionalBoolean("hiddenRows", false);
+                this.HiddenColumns = c.GetOptionalBoolean("hiddenColumns", false);
+                this.State = c.GetOptionalEnum<SheetState>("state", SheetState.Visible);
+                this.FilterUnique = c.GetOptionalBoolean("filterUnique", false);
+                this.View = c.GetOptionalEnum<SheetViewType>("view", SheetViewType.Normal);
+                this.ShowRuler = c.GetOptionalBoolean("showRuler", true);
+                this.TopLeftCell = c.GetOptionalString("topLeftCell");
                 this.Pane = c.ReadOptionalElement<Pane>("pane");
                 this.selection = c.ReadOptionalElement<InternalSelection>("selection");
                 // Both break lists are cleared before refilling, so reading into a reused instance
@@ -47,13 +65,31 @@ namespace Office.Spreadsheet
 
 		void IOfficeXmlSerializable.WriteXml(WriteContext context)
 		{
-            // Only the guid and child elements are written, so the flag properties set on this
-            // object do not survive a write and read.
+            // The attributes other than guid are left out when equal to their defaults.
             using (WriteContext c = context.Write("customSheetView"))
             {
                 // Pane and selection come first, then row and column breaks, then the print
                 // settings, the filter and the extension list; this order matches ReadXml.
                 c.SetString("guid", this.Guid);
+                c.SetOptionalInteger("scale", this.Scale, 100);
+                c.SetOptionalInteger("colorId", this.ColorId, 64);
+                c.SetOptionalBoolean("showPageBreaks", this.ShowPageBreaks, false);
+                c.SetOptionalBoolean("showFormulas", this.ShowFormulas, false);
+                c.SetOptionalBoolean("showGridLines", this.GridLinesVisible, true);
+                c.SetOptionalBoolean("showRowCol", this.ShowRowCol, true);
+                c.SetOptionalBoolean("outlineSymbols", this.OutlineSymbols, true);
+                c.SetOptionalBoolean("zeroValues", this.ZeroValues, true);
+                c.SetOptionalBoolean("fitToPage", this.FitToPage, false);
+                c.SetOptionalBoolean("printArea", this.PrintArea, false);
+                c.SetOptionalBoolean("filter", this.Filter, false);
+                c.SetOptionalBoolean("showAutoFilter", this.ShowAutoFilter, false);
+                c.SetOptionalBoolean("hiddenRows", this.HiddenRows, false);
+                c.SetOptionalBoolean("hiddenColumns", this.HiddenColumns, false);
+                c.SetOptionalEnum("state", this.State, SheetState.Visible);
+                c.SetOptionalBoolean("filterUnique", this.FilterUnique, false);
+                c.SetOptionalEnum("view", this.View, SheetViewType.Normal);
+                c.SetOptionalBoolean("showRuler", this.ShowRuler, true);
+                c.SetOptionalString("topLeftCell", this.TopLeftCell);
                 c.WriteOptionalElement(this.Pane);
                 c.WriteOptionalElement(this.selection);
                 // The rowBreaks and colBreaks elements are produced by PageBreaks.WriteBreaks,
@@ -85,7 +121,7 @@ namespace Office.Spreadsheet
             set { this.guid = value; }
         }
 
-        int scale;
+        int scale = 100;
 
         public int Scale
         {
@@ -93,7 +129,7 @@ namespace Office.Spreadsheet
             set { this.scale = value; }
         }
 
-        int colorId;
+        int colorId = 64;
 
         public int ColorId
         {

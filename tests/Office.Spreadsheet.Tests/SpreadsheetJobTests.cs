@@ -100,6 +100,21 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void CustomSheetView_ReadThenWritten_KeepsItsScaleFlagsStateAndView()
+        {
+            CustomSheetView view = new CustomSheetView();
+            ((IOfficeXmlSerializable)view).ReadXml(Reader("<customSheetView xmlns=\"" + MainNs + "\" guid=\"{00000000-0000-0000-0000-000000000001}\" scale=\"80\" showGridLines=\"0\" state=\"hidden\" view=\"pageLayout\"/>"));
+            StringWriter text = new StringWriter();
+            using (XmlTextWriter writer = new XmlTextWriter(text))
+                ((IOfficeXmlSerializable)view).WriteXml(new WriteContext(new XmlNamespace(null, MainNs, false), writer, null));
+            Assert.Contains("scale=\"80\"", text.ToString());
+            Assert.Contains("showGridLines=\"0\"", text.ToString());
+            Assert.Contains("state=\"hidden\"", text.ToString());
+            Assert.Contains("view=\"pageLayout\"", text.ToString());
+            Assert.DoesNotContain("colorId", text.ToString());
+        }
+
+        [Fact]
         public void SumAndMax_OverARangeAndACell_TakeTheirNumbersAndSkipTheirText()
         {
             object[] range = { new ValueCell(1.0), new ValueCell("x"), new ValueCell(2.0) };
