@@ -115,6 +115,16 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void MultiWorksheetRange_IsLabelledWithItsSheetsAndRange()
+        {
+            // A workbook's constructor needs PresentationCore; the sheets need only its name prefix.
+            Workbook book = (Workbook)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Workbook));
+            List<Worksheet> sheets = new List<Worksheet> { new Worksheet(book, "Jan"), new Worksheet(book, "Feb") };
+            Expressions.RangeReferenceInfo range = new Expressions.RangeReferenceInfo(new List<Expressions.ReferenceToken> { new Parsing.CellReferenceToken(0, false, 0, false), new Parsing.CellReferenceToken(1, false, 1, false) });
+            Assert.Equal("Jan:Feb!A1:B2", new Expressions.MultiWorksheetRangeReference(sheets, range).Label);
+        }
+
+        [Fact]
         public void SumAndMax_OverARangeAndACell_TakeTheirNumbersAndSkipTheirText()
         {
             object[] range = { new ValueCell(1.0), new ValueCell("x"), new ValueCell(2.0) };

@@ -8,9 +8,10 @@ namespace Office.Spreadsheet.Expressions
         private readonly List<Worksheet> _worksheets;
         private readonly RangeReferenceInfo _info;
 
-        public MultiWorksheetRangeReference(List<Worksheet> worksheets)
+        public MultiWorksheetRangeReference(List<Worksheet> worksheets, RangeReferenceInfo info)
         {
             _worksheets = worksheets;
+            _info = info;
         }
 
         /// <summary>
@@ -43,7 +44,7 @@ namespace Office.Spreadsheet.Expressions
 
         public override RangeReference Offset(CellRelativeAddress address)
         {
-            return new MultiWorksheetRangeReference(_worksheets);
+            return new MultiWorksheetRangeReference(_worksheets, _info);
         }
 
         internal override RangeReference Transposed(Cell target)
