@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Packaging;
 using System.Linq;
 using System.Reflection;
 using System.Xml;
@@ -104,6 +105,31 @@ namespace Office.Spreadsheet.Tests
             finally
             {
                 System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void PivotTableDefinition_AutoFormatAttributes_AreWrittenBack()
+        {
+            string xml = "<pivotTableDefinition xmlns=\"" + MainNs + "\" name=\"Pivot\" cacheId=\"3\" dataCaption=\"Values\" " +
+                         "autoFormatId=\"4096\" applyNumberFormats=\"0\" applyAlignmentFormats=\"1\" applyWidthHeightFormats=\"1\">" +
+                         "<location ref=\"A3:B5\" firstHeaderRow=\"1\" firstDataRow=\"1\" firstDataCol=\"1\"/>" +
+                         "<pivotFields count=\"1\"><pivotField showAll=\"0\"/></pivotFields></pivotTableDefinition>";
+            using (Package package = Package.Open(new MemoryStream(), FileMode.Create))
+            {
+                PackagePart part = package.CreatePart(new System.Uri("/xl/pivotTables/pivotTable1.xml", System.UriKind.Relative), "application/xml");
+                PivotTableDefinition definition = new PivotTableDefinition();
+                definition.ReadXml(new ReadContext(new XmlTextReader(new StringReader(xml)), part, MainNs));
+
+                XElement written = XElement.Parse(Write(w =>
+                {
+                    w.SetData(typeof(PivotCacheManager), new PivotCacheManager());
+                    definition.WriteXml(w);
+                }));
+                Assert.Equal("4096", (string)written.Attribute("autoFormatId"));
+                Assert.Equal("1", (string)written.Attribute("applyAlignmentFormats"));
+                Assert.Equal("1", (string)written.Attribute("applyWidthHeightFormats"));
+                Assert.Null(written.Attribute("applyNumberFormats"));
             }
         }
 

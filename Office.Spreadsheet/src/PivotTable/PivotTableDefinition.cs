@@ -267,6 +267,13 @@ namespace Office.Spreadsheet.PivotTable
                 childContext.SetInteger("cacheId", _cacheId);
                 childContext.SetOptionalBoolean("dataOnRows", _dataOnRows, false);
                 childContext.SetOptionalInteger("dataPosition", _dataPosition);
+                childContext.SetOptionalUIntegerAsInteger("autoFormatId", agAutoFormat.AutoFormatId);
+                childContext.SetOptionalBoolean("applyNumberFormats", agAutoFormat.ApplyNumberFormats, false);
+                childContext.SetOptionalBoolean("applyBorderFormats", agAutoFormat.ApplyBorderFormats, false);
+                childContext.SetOptionalBoolean("applyFontFormats", agAutoFormat.ApplyFontFormats, false);
+                childContext.SetOptionalBoolean("applyPatternFormats", agAutoFormat.ApplyPatternFormats, false);
+                childContext.SetOptionalBoolean("applyAlignmentFormats", agAutoFormat.ApplyAlignmentFormats, false);
+                childContext.SetOptionalBoolean("applyWidthHeightFormats", agAutoFormat.ApplyWidthHeightFormats, false);
                 childContext.SetString("dataCaption", _dataCaption);
                 childContext.SetOptionalString("grandTotalCaption", _grandTotalCaption);
                 childContext.SetOptionalString("errorCaption", _errorCaption);
