@@ -757,14 +757,14 @@ namespace Office.Spreadsheet
 
 		/// <summary>
 		/// Writes only values set on this record, not inherited ones. The alignment element is
-		/// written only when horizontal, vertical or wrapping is set; rotation and indent go inside
+		/// written only when horizontal, vertical, wrapping or a rotation is set; indent goes inside
 		/// it.
 		/// </summary>
 		void IOfficeXmlSerializable.WriteXml(WriteContext context)
 		{
 			WriteContext styleContext = context;
 
-			if (_horizontalAlignment != null || _verticalAlignment != null || _textWrapping != null)
+			if (_horizontalAlignment != null || _verticalAlignment != null || _textWrapping != null || _textRotation != 0)
 			{
 				using (WriteContext alignmentContext = styleContext.Write("alignment"))
 				{
