@@ -326,5 +326,23 @@ namespace Reports.Tests
                 Assert.Contains(texts, t => t.Contains("Key message"));
             }
         }
+
+        [Fact]
+        public void AnUnbookmarkedEntityAfterABookmarkedOneHasNoBoldRuns()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+            ProjectService.ActiveProject = project;
+            project.EntityBookmarks.Add(new EntityBookmark { Entity = sms, Name = "Key message" });
+            ServiceManager.Get<ReportService>().EntityFavoritesManager.SetExcluded(sms.Id, true);
+
+            var bookmarked = new NewExcelReport.Infra.EntityBookmarkInfoCellValue(sms);
+            var plain = new NewExcelReport.Infra.EntityBookmarkInfoCellValue(new SMS());
+
+            Assert.Equal(4, bookmarked.TextStyles.Count);
+            Assert.Equal("", plain.Value);
+            Assert.Empty(plain.TextStyles);
+        }
     }
 }

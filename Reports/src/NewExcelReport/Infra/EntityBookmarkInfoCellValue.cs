@@ -24,13 +24,13 @@ namespace Reports.NewExcelReport.Infra
 
         private static string ExtractTtextFromBookmark(object entity)
         {
+            // Reset for every entity, so an unbookmarked one gets an empty list and not the
+            // previous entity's.
+            _styles = new List<CellRichTextStyle>();
             var bookmark = EntityBookmarkService.GetBookmark(entity);
             if (null == bookmark)
                 return "";
 
-            // Only reset when a bookmark exists; for an unbookmarked entity the previous entity's
-            // list is still assigned.
-            _styles = new List<CellRichTextStyle>();
             string value = "";
 
             Aspose.Cells.Style boldStyle = new Aspose.Cells.Style();
