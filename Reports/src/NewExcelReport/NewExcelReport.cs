@@ -325,9 +325,9 @@ namespace Reports.NewExcelReport
                 SaveFormat saveFormat = FileFormat == OutputFileFormat.Excel ? SaveFormat.Xlsx
                                      : FileFormat == OutputFileFormat.ExcelXls ? SaveFormat.Excel97To2003
                                      : SaveFormat.Ods;
-                // OoxmlSaveOptions are used whenever this flag is set, whatever saveFormat was
-                // chosen.
-                if (OpenOfficeComplaint)
+                // OoxmlSaveOptions are used when this flag is set for an xlsx; xls and ods, not
+                // Office Open XML formats, are saved in their own format.
+                if (OpenOfficeComplaint && saveFormat == SaveFormat.Xlsx)
                 {
                     OoxmlSaveOptions options = new OoxmlSaveOptions(saveFormat) { ExportCellName = true };
                     _doc.Save(path, options);
