@@ -239,6 +239,20 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void AContactWithoutPhonesOrEmailsKeepsItsNotesAndOrganizationsInTheIdentificationSheet()
+        {
+            var contact = new Data.Models.ContactModels.Contact();
+            contact.Name.Value = "Dana";
+            contact.Notes.Add("met at the fair");
+            contact.Organizations.Add(new Data.Models.ContactModels.Organization { Name = { Value = "Acme" } });
+            var set = new Set(new ProjectState(Guid.NewGuid()), new ISetGroup[] { new SetGroup<Data.Models.ContactModels.Contact>("Contact", new[] { contact }, 1) });
+
+            var rows = new NewExcelReport.Worksheets.ContactIdentificationDataSheet(false, true).GetRows(set);
+
+            Assert.Equal(new[] { "met at the fair", "Acme" }, rows.Select(r => r.Cells[1].Value));
+        }
+
+        [Fact]
         public void FilesAreCopiedOnceEachUnderTheirTagWithTheHashesTheSetAsksFor()
         {
             SMS sms;

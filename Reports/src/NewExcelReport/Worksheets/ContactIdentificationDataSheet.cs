@@ -41,9 +41,9 @@ namespace Reports.NewExcelReport.Worksheets
             {
                 foreach (var contact in contacts)
                 {
-                    // A contact with no entries gets one row with empty data, and its addresses,
-                    // notes and organizations are skipped.
-                    if (!contact.Entries.Any())
+                    // A contact with no entries, addresses, notes or organizations gets one row
+                    // with empty data.
+                    if (!contact.Entries.Any() && !contact.Addresses.Any() && !contact.Notes.Any() && !contact.Organizations.Any())
                     {
                         allContactNameAndData.Add(CreateTuple(contact.Name.ToString(), string.Empty, "Contacts"));
                         continue;
