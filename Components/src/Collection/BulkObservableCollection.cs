@@ -164,23 +164,6 @@ namespace Components.Collection
 			}
 		}
 
-		private void EndBulkOperationWithoutNotifyingCollectionChanged()
-		{
-			if (_bulkOperationCount > 0)
-			{
-				if (--_bulkOperationCount == 0)
-				{
-					if (_collectionChangedDuringRangeOperation)
-					{
-						_collectionChangedDuringRangeOperation = false;
-
-						OnPropertyChanged(new PropertyChangedEventArgs("Count"));
-						OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
-					}
-				}
-			}
-		}
-
 		#endregion
 
 		#region Overriden Methods
