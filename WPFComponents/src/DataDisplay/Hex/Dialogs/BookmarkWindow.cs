@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using Common.Resources;
 using Data.Memory;
@@ -17,11 +16,6 @@ namespace WPFComponents.DataDisplay.Hex.Dialogs
     /// </summary>
     partial class BookmarkWindow
     {
-        private delegate void SetControlPropertyThreadSafeDelegate(
-                Control control,
-                string propertyName,
-                object propertyValue);
-
         private readonly MemoryRange _source;
         private string _description;
         private string _notes;
@@ -349,30 +343,5 @@ namespace WPFComponents.DataDisplay.Hex.Dialogs
             if (colorDialog.ShowDialog() == DialogResult.OK)
                 pictureBoxTextColor.BackColor = colorDialog.Color;
         }
-
-        #region SetControlPropertyThreadSafe
-
-        public static void SetControlPropertyThreadSafe(
-            Control control, 
-            string propertyName,
-            object propertyValue)
-        {
-            // Invoke calls this same method again on the UI thread, where the else branch then
-            // runs.
-            if (control.InvokeRequired)
-            {
-                control.Invoke(new SetControlPropertyThreadSafeDelegate(SetControlPropertyThreadSafe),
-                    new object[] { control, propertyName, propertyValue });
-            }
-            else
-            {
-                // The property is found by name at run time, so a misspelt name fails only when
-                // this runs.
-                control.GetType().InvokeMember(propertyName, BindingFlags.SetProperty, null, control,
-                    new object[] { propertyValue });
-            }
-        }
-
-        #endregion
     }
 }
