@@ -82,14 +82,7 @@ namespace WPFComponents.DataDisplay.Hex
             // Only memory ranges owned by a file node can be located in the tree.
             bool isFileRange = memoryRange != null && memoryRange.Owner != null && memoryRange.Owner is Data.Files.Node;
 
-            if (!isFileRange)
-            {
-                _showFileInTree.Visible = false;
-            }
-            else
-            {
-                _showFileInTree.Visible = true;
-            }
+            _showFileInTree.Visible = isFileRange;
         }
        
         private void GotoAddress(object sender, EventArgs e)
