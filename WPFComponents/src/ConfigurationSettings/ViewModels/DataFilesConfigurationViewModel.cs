@@ -414,8 +414,8 @@ namespace WPFComponents.ConfigurationSettings.ViewModels
 
                 foreach (DataSignatureDescriptor ds in c.DataSignatures)
                 {
-                    string header = ds.Header != null ? ds.Header.ToString() : string.Empty;
-                    string footer = ds.Footer != null ? ds.Footer.ToString() : string.Empty;
+                    string header = SignaturePartText(ds.Header);
+                    string footer = SignaturePartText(ds.Footer);
                     var ssig = new Signature
                     {
                         Active = ds.Active,
