@@ -35,11 +35,7 @@ namespace WPFComponents.DataDisplay.PropertiesView
                 {
                     _metaData.CollectionChanged -= MetaDataCollectionChanged;
                 }
-                foreach (MetaDataField field in _propertiesDictionary.Keys)
-                {
-                    field.PropertyChanged -= FieldPropertyChanged;
-                }
-                _propertiesDictionary.Clear();
+                DetachFields();
                 _metaData = dataContent.Data as MetaData;
 
                 if (_metaData != null)
@@ -56,6 +52,18 @@ namespace WPFComponents.DataDisplay.PropertiesView
                     ContentSet = true;
                 }
             }
+        }
+
+        /// <summary>
+        /// Detaches the handler from every followed field and empties the lookup.
+        /// </summary>
+        private void DetachFields()
+        {
+            foreach (MetaDataField field in _propertiesDictionary.Keys)
+            {
+                field.PropertyChanged -= FieldPropertyChanged;
+            }
+            _propertiesDictionary.Clear();
         }
 
         private void SetPropertyStore(MetaData metaData)
@@ -110,11 +118,7 @@ namespace WPFComponents.DataDisplay.PropertiesView
             {
 			    // Handlers of the old fields are detached before the store is rebuilt, otherwise
 			    // every rebuild would add another subscription per field.
-			    foreach (MetaDataField field in _propertiesDictionary.Keys)
-                {
-				    field.PropertyChanged -= FieldPropertyChanged;
-			    }
-			    _propertiesDictionary.Clear();
+			    DetachFields();
                 SetPropertyStore(metaData);
                 ViewContent.SetProperties(_propertyStore);
             }
