@@ -37,17 +37,11 @@ namespace WPFComponents.ChainComposer
             int oldNndx = Collection.IndexOf(dragItem) + 1;
             Collection.Remove(dragItem);
             bool wasBeforeGap = oldNndx > 0 && oldNndx <= newNdx;
+            int insertNdx = wasBeforeGap ? newNdx - 1 : newNdx;
             // A miss (-1) or a gap, shifted for the removal, at or past the shortened list's end appends the item.
-            if (newNdx >= 0 && newNdx - (wasBeforeGap ? 1 : 0) < Collection.Count)
+            if (newNdx >= 0 && insertNdx < Collection.Count)
             {
-                if (!wasBeforeGap)
-                {
-                    Collection.Insert(newNdx, dragItem);
-                }
-                else
-                {
-                    Collection.Insert(newNdx - 1, dragItem);
-                }
+                Collection.Insert(insertNdx, dragItem);
             }
             else
             {
