@@ -18,10 +18,8 @@ namespace WPFComponents.ProjectTree {
         /// </summary>
         public ProjectTreeControl() {
             #region [.embedded images.]
-            IconImageList = new ImageList {ColorDepth = ColorDepth.Depth32Bit};
 
             this.Dock = DockStyle.Fill;
-            IconImageList = new ImageList();
             // Twenty pixels per row leaves room for the 16 pixel icons.
             this.ItemHeight = 20;
             // The selected node stays highlighted while focus is in a docked view.
