@@ -42,11 +42,9 @@ namespace WPFComponents.ProjectTree
             _terms = from t in _watchListItem.Entries
                      where !string.IsNullOrEmpty(t.EntryValue)
                      select new SearchTerm(t.EntryValue, Boolean.Parse(t.MatchCase), Boolean.Parse(t.FindWholeWordOnly));
-            _project = project;
             // A fresh Guid on every construction, so a rebuilt node does not find the view its
             // predecessor opened.
             _guid = Guid.NewGuid();
-            _project = project;
             var views = _watchListItem.SelectedViewTags.Split(',');
             // The query is deferred, so the lower-casing runs again on each enumeration.
             _selectedViews = from s in views

@@ -66,8 +66,6 @@ namespace WPFComponents.ViewModels.Tree
             _terms = _watchListItem.Entries
                 .Where(t => !string.IsNullOrEmpty(t.EntryValue))
                 .Select(e => new SearchTerm(e.EntryValue, bool.Parse(e.MatchCase), bool.Parse(e.FindWholeWordOnly)));
-           
-            _project = project;
 
             // Split keeps empty entries, so an empty tag string yields one empty view name.
             string[] viewnamesArray = _watchListItem.SelectedViewTags.Split(',');
