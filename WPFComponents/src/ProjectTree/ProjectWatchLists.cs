@@ -83,15 +83,7 @@ namespace WPFComponents.ProjectTree
             // take back. Add any new subscription to those methods too, or the handlers keep this
             // node alive after the project closes.
             _eventAggregator.GetEvent<TagActionEvent>().Subscribe(OnTagAction);
-            _project.DataStore.Models.CollectionChanged += ModelStoreCollectionChanged;
-            foreach (IModelCollection modelCollection in _project.DataStore.Models)
-            {
-                modelCollection.CollectionChanged += ModelCollectionCollectionChanged;
-                foreach (Model model in modelCollection)
-                {
-                    model.PropertyChanged += ModelPropertyChanged;
-                }
-            }
+            RegisterModelCollections();
             ProjectService.ProjectClosing += ProjectClosing;
 
             _watchLists = project.ActiveWatchLists;
@@ -267,15 +259,7 @@ namespace WPFComponents.ProjectTree
                     // After a Reset the old items are not reported, so all handlers are dropped
                     // and the store, every current collection and its models are subscribed again.
                     UnregisterModelCollections();
-                    _project.DataStore.Models.CollectionChanged += ModelStoreCollectionChanged;
-                    foreach (IModelCollection modelCollection in _project.DataStore.Models)
-                    {
-                        modelCollection.CollectionChanged += ModelCollectionCollectionChanged;
-                        foreach (Model model in modelCollection)
-                        {
-                            model.PropertyChanged += ModelPropertyChanged;
-                        }
-                    }
+                    RegisterModelCollections();
                     break;
                 case NotifyCollectionChangedAction.Replace:
                 case NotifyCollectionChangedAction.Move:
@@ -367,6 +351,22 @@ namespace WPFComponents.ProjectTree
             }
             catch (Exception)
             {
+            }
+        }
+
+        /// <summary>
+        /// Hooks the store-level event, each collection now in the store and each of its models.
+        /// </summary>
+        private void RegisterModelCollections()
+        {
+            _project.DataStore.Models.CollectionChanged += ModelStoreCollectionChanged;
+            foreach (IModelCollection modelCollection in _project.DataStore.Models)
+            {
+                modelCollection.CollectionChanged += ModelCollectionCollectionChanged;
+                foreach (Model model in modelCollection)
+                {
+                    model.PropertyChanged += ModelPropertyChanged;
+                }
             }
         }
 
