@@ -69,7 +69,7 @@ namespace WPFComponents.Reports.MultipleReportWindow.Controls
                 combo.ListSource = new ObservableCollection<string>();
                 return;
             }
-            if (combo != null && collection.Count() > 0)
+            if (combo != null)
             {
                 if (!string.IsNullOrEmpty(combo.PathToDisplay))
                 {
