@@ -216,9 +216,10 @@ namespace WPFComponents.ViewModels
         /// <summary>
         /// Builds the full configuration for every zone, not just the selected one. Each zone
         /// starts from its stored list and has its changed years merged in. The whole set is then
-        /// handed to SaveConfiguration.
+        /// handed to SaveConfiguration. With selectedZoneOnly, the years of every other zone are
+        /// left out, so those zones keep their stored lists and their pending edits stay unsaved.
         /// </summary>
-        private void Save()
+        private void Save(bool selectedZoneOnly = false)
         {
             var list = new List<TimeZoneDaylightConfiglet>();
 
@@ -226,7 +227,8 @@ namespace WPFComponents.ViewModels
             {
                 var dbList = new List<TimeZoneDaylightConfiglet>(TimeZoneService.GetSavedDaylights(timeZone.ZoneId));
                 Dictionary<int, DayLightSaving> values;
-                if (_allSavingsDates.TryGetValue(timeZone.ZoneId, out values))
+                if (_allSavingsDates.TryGetValue(timeZone.ZoneId, out values)
+                    && (!selectedZoneOnly || timeZone.ZoneId == SelectedZone.ZoneId))
                 {
                     foreach (var kvp in _allSavingsDates[timeZone.ZoneId])
                     {
@@ -451,24 +453,9 @@ namespace WPFComponents.ViewModels
             if(reset == ResetTo.Origin)
             {
                 // Persists the restored years right away. The rows were just rebuilt, so Save sees
-                // only the WasResetFromOriginal flags. Other zones are set aside meanwhile so their
-                // pending edits stay unsaved.
-                var otherZones = _allSavingsDates.Where(z => z.Key != SelectedZone.ZoneId).ToList();
-                foreach (var zone in otherZones)
-                {
-                    _allSavingsDates.Remove(zone.Key);
-                }
-                try
-                {
-                    Save();
-                }
-                finally
-                {
-                    foreach (var zone in otherZones)
-                    {
-                        _allSavingsDates[zone.Key] = zone.Value;
-                    }
-                }
+                // only the WasResetFromOriginal flags. Other zones are left out so their pending
+                // edits stay unsaved.
+                Save(true);
             }
             SelectedSaving = DaylightSavings.FirstOrDefault(s => s.Year == lastSelectedYear);
             // Notified by hand because rows were replaced without going through a property setter.
