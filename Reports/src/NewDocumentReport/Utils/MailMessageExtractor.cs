@@ -105,11 +105,9 @@ namespace Reports.NewDocumentReport.Utils
             if (_isEmail && _extractionPath != null)
             {
                 var exportMessageData = new ExportMessageData((Email)email);
-                var failedBefore = _failed;
-                _failed = false;
 
                 var success = CreateMailExtension.SaveMail(exportMessageData, Path.Combine(_extractionPath, string.Format("mes-{0}.eml", _id)));
-                _failed = failedBefore || !success;
+                _failed = _failed || !success;
             }
         }
 
