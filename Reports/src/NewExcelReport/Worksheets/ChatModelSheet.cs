@@ -109,7 +109,7 @@ namespace Reports.NewExcelReport.Worksheets
                         if (attachments != null && attachments.Length > 0)
                             row.AddCells(attachments);
                         for (var k = attachments == null ? 0 : attachments.Length; k < _attachmentsCount; k++)
-                            row.AddCells(new StringCellValue((object)string.Empty));
+                            row.AddCells(StringCellValue.Empty);
                         // For each message row, the deleted and bookmark cells follow the
                         // attachment cells, matching the column order that ends with the message's
                         // deleted and note columns.
