@@ -26,15 +26,14 @@ namespace Reports.NewDocumentReport.Writers.HTML
                 element.WithoutGridlines ? new XAttribute("border", "0") : new XAttribute("border", "1"),
                 noHeaders ? new XAttribute("class", "no-headers") : null,
                 GetHeader(element, repo),
-                new XElement("tbody", GetRows(element, repo))
+                new XElement("tbody", GetRows(element, repo, noHeaders))
                 );
         }
 
-        private static IEnumerable<XElement> GetRows(TableElement element, Repo repo)
+        private static IEnumerable<XElement> GetRows(TableElement element, Repo repo, bool noHeaders)
         {
             List<XElement> elementsList = new List<XElement>();
             var odd = true;
-            var noHeaders = element.IsSplittedTable || element.NoHeaders;
            
             // Both branches build identical rows; this one only adds progress reporting through
             // the report task.
