@@ -109,12 +109,8 @@ namespace Data.Models
             yield return new KeyValuePair<string, IField>("Source", Source);
         }
 
-        static Func<Party, bool> toHasContent = p => p.HasContent;
-        static Func<Party, bool> ccHasContent = p => p.HasContent;
-        static Func<Party, bool> bccHasContent = p => p.HasContent;
-        static Func<Party, string> toPartyText = (i) => string.Format("{0}{1}{2}", i.Identifier, i.Identifier.HasContent ? " " : "", i.Name);
-        static Func<Party, string> ccPartyText = (i) => string.Format("{0}{1}{2}", i.Identifier, i.Identifier.HasContent ? " " : "", i.Name);
-        static Func<Party, string> bccPartyText = (i) => string.Format("{0}{1}{2}", i.Identifier, i.Identifier.HasContent ? " " : "", i.Name);
+        static Func<Party, bool> partyHasContent = p => p.HasContent;
+        static Func<Party, string> partyText = (i) => string.Format("{0}{1}{2}", i.Identifier, i.Identifier.HasContent ? " " : "", i.Name);
 
         public override string GetTimeLineField(TimeLineFields field)
         {
@@ -159,7 +155,7 @@ namespace Data.Models
                     {
                         // Recipients without content are dropped. The remaining recipients are
                         // joined with newlines under a single label.
-                        var tos = To.GetValues<Party>(true).Where(toHasContent).Select(toPartyText).ToList();
+                        var tos = To.GetValues<Party>(true).Where(partyHasContent).Select(partyText).ToList();
 
                         if (tos.Count > 0)
                             partIds.Add(string.Format("{0}: {1}", ResourceService.GetString("GlobalTo"), string.Join("\n", tos)));
@@ -167,7 +163,7 @@ namespace Data.Models
 
                     if (Cc.HasContent)
                     {
-                        var ccs = Cc.GetValues<Party>(true).Where(ccHasContent).Select(ccPartyText).ToList();
+                        var ccs = Cc.GetValues<Party>(true).Where(partyHasContent).Select(partyText).ToList();
 
                         // The "Cc" and "Bcc" labels are literal text, while "From" and "To" come
                         // from resources.
@@ -177,7 +173,7 @@ namespace Data.Models
 
                     if (Bcc.HasContent)
                     {
-                        var bccs = Bcc.GetValues<Party>(true).Where(bccHasContent).Select(bccPartyText).ToList();
+                        var bccs = Bcc.GetValues<Party>(true).Where(partyHasContent).Select(partyText).ToList();
 
                         if (bccs.Count > 0)
                             partIds.Add(string.Format("Bcc: {0}", string.Join("\n", bccs)));
