@@ -57,11 +57,11 @@ namespace Office.Drawing.Tests
                 return ReadDrawing(new ReadContext(reader, null));
         }
 
-        private static string WriteDrawing(IEnumerable<IOfficeXmlSerializable> items)
+        private static string WriteDrawing(IEnumerable<IOfficeXmlSerializable> items, PackagePart part = null)
         {
             var text = new StringWriter();
             using (var writer = new XmlTextWriter(text))
-            using (var root = new WriteContext("xml", null, null, writer, null))
+            using (var root = new WriteContext("xml", null, null, writer, part))
             {
                 foreach (var item in items)
                     item.WriteXml(root);
@@ -203,9 +203,7 @@ namespace Office.Drawing.Tests
                     items = ReadDrawing(new ReadContext(reader, drawing));
 
                 PackagePart written = package.CreatePart(new Uri("/xl/drawings/vmlDrawing2.vml", UriKind.Relative), VmlConstants.VmlContentType);
-                using (var writer = new XmlTextWriter(new StringWriter()))
-                using (var root = new WriteContext("xml", null, null, writer, written))
-                    items[1].WriteXml(root);
+                WriteDrawing(new[] { items[1] }, written);
                 foreach (PackageRelationship relationship in written.GetRelationships())
                     Assert.Equal(oleObjectType, relationship.RelationshipType);
                 Assert.Single(written.GetRelationships());
