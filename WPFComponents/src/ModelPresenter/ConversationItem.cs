@@ -134,14 +134,14 @@ namespace WPFComponents.ModelPresenter
 
                 case "SMS":
                     var sms = (SMS)this.Data;
-                    // Sending counts as Incoming here. Known statuses return at once, and any
-                    // other status falls back to the timeline direction.
+                    // Known statuses return at once, and any other status falls back to the
+                    // timeline direction.
                     switch (sms.Status.Value)
                     {
                         case MessageStatus.Received:
-                        case MessageStatus.Sending:
                             this.Direction = ConversationMessageDirection.Incoming;
                             return;
+                        case MessageStatus.Sending:
                         case MessageStatus.SendFailed:
                         case MessageStatus.Sent:
                             this.Direction = ConversationMessageDirection.Outgoing;
