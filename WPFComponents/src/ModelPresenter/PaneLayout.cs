@@ -25,7 +25,7 @@ namespace WPFComponents.ModelPresenter
             _size = size;
         }
 
-        public Boolean HasChanges { get; private set; }
+        public Boolean HasChanges { get; internal set; }
 
         public static GridLength GetDefaultSize()
         {

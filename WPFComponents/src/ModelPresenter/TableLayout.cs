@@ -196,6 +196,10 @@ namespace WPFComponents.ModelPresenter
 
         public void ResetChanges()
         {
+            foreach (var pane in Panes.Values)
+            {
+                pane.HasChanges = false;
+            }
             HasChanges = false;
         }
 
