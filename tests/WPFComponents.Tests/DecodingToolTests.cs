@@ -141,5 +141,28 @@ namespace WPFComponents.Tests
             Assert.False(table.ApplyDecodingFunctionCommand.CanExecute(true));
             Assert.Empty(sent.Model.DecodingFunctions);
         }
+
+        [Fact]
+        public void AFunctionRemovedInTheEditorLeavesTheColumnAndStaysGone()
+        {
+            var model = new DecodingModel();
+            var db = Open(model, _dbPath);
+            var tree = new DataTreeViewModel(db);
+            var catalog = new FunctionCatalogViewModel(db);
+            var editor = new FunctionEditorViewModel(db);
+
+            var sent = tree.Databases.Single().Children.First().Children.Single(c => c.Model.Name == "sent");
+            tree.DataSourceSelectedCommand.Execute(sent);
+            catalog.SelectedFunction = catalog.Functions.First();
+            DecodingCommands.AddFunctionCommand.Execute(null);
+
+            // The user removes the function shown between the column and the picker.
+            editor.SelectedFunction = editor.Items[1];
+            Assert.True(DecodingCommands.RemoveFunctionCommand.CanExecute(null));
+            DecodingCommands.RemoveFunctionCommand.Execute(null);
+
+            Assert.Empty(sent.Model.DecodingFunctions);
+            Assert.Empty(editor.Items.OfType<DecodingFunctionEditorItemViewModel>());
+        }
     }
 }

@@ -42,7 +42,13 @@ namespace WPFComponents.DecodingTool.UI.ViewModels.Decoding
         DecodingCommands.RemoveFunctionCommand, 
         () =>
         {
+          // The column drops the function too (item i shows function i - 1); its changed event
+          // rebuilds the items with the later values decoded anew.
+          var functions = _selectedColumn.DecodingFunctions.ToList();
+          functions.RemoveAt(_items.IndexOf(SelectedFunction) - 1);
           _items.Remove(SelectedFunction);
+          _selectedColumn.ClearDecodingFunctions();
+          functions.ForEach(_selectedColumn.AppendDecodingFunction);
           SelectedFunction = null;
         }, 
         () => SelectedFunction != null && !_items.First().Equals(SelectedFunction) && !_items.Last().Equals(SelectedFunction));
