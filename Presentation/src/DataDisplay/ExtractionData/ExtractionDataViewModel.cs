@@ -561,8 +561,8 @@ namespace Presentation.DataDisplay.ExtractionData
 
         private void DataFilesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // Only Add and Remove are supported. Reset, Replace and Move throw
-            // ArgumentOutOfRangeException.
+            // Add and Remove follow the changed items. Reset, Replace and Move, a Clear among them,
+            // rebuild the list from the collection's contents.
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
@@ -578,6 +578,18 @@ namespace Presentation.DataDisplay.ExtractionData
                     {
                         node.PropertyChanged -= DataFileChanged;
                         _nodes.Remove(node);
+                    }
+                    
+                    break;
+                case NotifyCollectionChangedAction.Replace:
+                case NotifyCollectionChangedAction.Move:
+                case NotifyCollectionChangedAction.Reset:
+                    _nodes.ForEach(n => n.PropertyChanged -= DataFileChanged);
+                    _nodes.Clear();
+                    foreach (var node in _dataFilesCollection)
+                    {
+                        node.PropertyChanged += DataFileChanged;
+                        _nodes.Add(node);
                     }
                     
                     break;

@@ -34,7 +34,8 @@ namespace WPFComponents.DataDisplay.ExtractionData
 {
     /// <summary>
     /// Presents the extracted files of one media category. _nodes is its own list, seeded from the
-    /// tagged files and then kept in step with adds and removes on the category's collection.
+    /// tagged files and then kept in step with adds and removes on the category's collection, and
+    /// rebuilt from it on any other change.
     /// </summary>
     public class DataFileViewModel : IModelElementViewModel, IDocument, INamed, INotifyPropertyChanged
     {
@@ -92,8 +93,8 @@ namespace WPFComponents.DataDisplay.ExtractionData
 
         private void DataFilesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // Only Add and Remove are handled. Replace, Move and Reset, including a Clear on the
-            // source collection, throw from inside the handler.
+            // Add and Remove follow the changed items. Replace, Move and Reset, a Clear on the
+            // source collection among them, rebuild the list from the collection's contents.
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
@@ -110,6 +111,17 @@ namespace WPFComponents.DataDisplay.ExtractionData
                         // List.Remove drops only the first match and does nothing if the node is
                         // absent.
                         _nodes.Remove(node);
+                    }
+                    break;
+                case NotifyCollectionChangedAction.Replace:
+                case NotifyCollectionChangedAction.Move:
+                case NotifyCollectionChangedAction.Reset:
+                    _nodes.ForEach(n => n.PropertyChanged -= DataFileChanged);
+                    _nodes.Clear();
+                    foreach (var node in _dataFilesCollection)
+                    {
+                        node.PropertyChanged += DataFileChanged;
+                        _nodes.Add(node);
                     }
                     break;
                 default:
