@@ -42,11 +42,11 @@ namespace Office.Chart {
                 // Axis ids are resolved later through the resolver, because the axis elements may
                 // not have been read yet; the setters run once the id is matched.
                 var axisResolver = ReadContextData.GetAxisResolver( thisContext );
-                // Three axId elements are read unconditionally, in order first, second, third; a
-                // file with only two would fail on the third read.
+                // The axId elements are read in order first, second, third; the first two are
+                // required and the third is optional, as WriteXmlCore writes it.
                 axisResolver.AddAction( thisContext.ReadElementUIntegerAttribute( "axId" ), a => FirstAxis = a );
                 axisResolver.AddAction( thisContext.ReadElementUIntegerAttribute( "axId" ), a => SecondAxis = a );
-                axisResolver.AddAction( thisContext.ReadElementUIntegerAttribute( "axId" ), a => ThirdAxis = a );
+                axisResolver.AddAction( thisContext.ReadOptionalElementUIntegerAttribute( "axId" ), a => ThirdAxis = a );
 
                 extLst = thisContext.ReadOptionalElement<ExtensionList>( "extLst" );
             }

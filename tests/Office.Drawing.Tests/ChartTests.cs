@@ -9,7 +9,7 @@ namespace Office.Drawing.Tests
 {
     /// <summary>
     /// The data of chart series: categories and values given as cell references with their
-    /// cached values, or as literal data.
+    /// cached values, or as literal data; and the axes that a chart names.
     /// </summary>
     public class ChartTests
     {
@@ -96,6 +96,22 @@ namespace Office.Drawing.Tests
 
             XmlAssert.SameXml("<c:numLit xmlns:c='" + C + "'><c:formatCode>General</c:formatCode><c:ptCount val='3'/>" +
                               "<c:pt idx='0'><c:v>1</c:v></c:pt><c:pt idx='2'><c:v>4</c:v></c:pt></c:numLit>", written);
+        }
+
+        [Fact]
+        public void SurfaceChart_WithoutAThirdAxis_IsReadBackAfterItIsWritten()
+        {
+            PlotArea plotArea = new PlotArea();
+            plotArea.Charts.Add(new SurfaceChart { FirstAxis = new CategoryAxis(), SecondAxis = new ValueAxis() });
+            // The shape properties, which need WPF types to be read, are taken out.
+            XElement written = XElement.Parse(XmlAssert.Write(plotArea, new XmlNamespace("c", C, false)));
+            written.Descendants(XName.Get("spPr", C)).Remove();
+
+            SurfaceChart chart = Assert.IsType<SurfaceChart>(Assert.Single(XmlAssert.Read<PlotArea>(written.ToString()).Charts));
+
+            Assert.IsType<CategoryAxis>(chart.FirstAxis);
+            Assert.IsType<ValueAxis>(chart.SecondAxis);
+            Assert.Null(chart.ThirdAxis);
         }
 
         [Fact]
