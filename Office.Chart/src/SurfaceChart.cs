@@ -67,12 +67,12 @@ namespace Office.Chart {
         #region Axes
 
         /// <summary>
-        /// Yields only the first two axes, so the third is not reported to callers enumerating
-        /// axes.
+        /// Yields the three axes in the order they are written; the third may be null.
         /// </summary>
         internal override IEnumerable<Axis> GetAxes() {
             yield return FirstAxis;
             yield return SecondAxis;
+            yield return ThirdAxis;
         }
 
         #endregion

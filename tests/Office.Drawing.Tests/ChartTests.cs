@@ -115,6 +115,21 @@ namespace Office.Drawing.Tests
         }
 
         [Fact]
+        public void SurfaceChart_WithASeriesAxis_IsWrittenWithThatAxisAndReadBack()
+        {
+            ValueAxis values = new ValueAxis();
+            PlotArea plotArea = new PlotArea();
+            plotArea.Charts.Add(new SurfaceChart { FirstAxis = new CategoryAxis(), SecondAxis = values, ThirdAxis = new SeriesAxis { CrossAxis = values } });
+            // The shape properties, which need WPF types to be read, are taken out.
+            XElement written = XElement.Parse(XmlAssert.Write(plotArea, new XmlNamespace("c", C, false)));
+            written.Descendants(XName.Get("spPr", C)).Remove();
+
+            SurfaceChart chart = Assert.IsType<SurfaceChart>(Assert.Single(XmlAssert.Read<PlotArea>(written.ToString()).Charts));
+
+            Assert.IsType<SeriesAxis>(chart.ThirdAxis);
+        }
+
+        [Fact]
         public void Series_CategoriesOfAnUnknownKind_AreRefused()
         {
             Assert.Throws<NotSupportedException>(() => ReadSeries("<c:cat><c:dateRef/></c:cat>"));
