@@ -17,11 +17,24 @@ namespace Office.Drawing
         /// </summary>
         internal static ColorTransform ReadOptionalColorTransform(ReadContext c)
         {
-            // The switch covers complement, inverse, grayscale, alpha, and the set, offset and
-            // modulation forms of hue, saturation, luminance, red, green and blue.
+            // The switch covers tint, shade, complement, inverse, grayscale, alpha, the set, offset
+            // and modulation forms of hue, saturation, luminance, red, green and blue, and gamma
+            // and inverse gamma.
             string type = c.ReaderLocalName;
             switch (type)
             {
+                case "tint":
+                    {
+                        TintTransform ct = new TintTransform();
+                        ct.ReadXmlCore(c);
+                        return ct;
+                    }
+                case "shade":
+                    {
+                        ShadeTransform ct = new ShadeTransform();
+                        ct.ReadXmlCore(c);
+                        return ct;
+                    }
                 case "comp":
                     {
                         ComplementTransform ct = new ComplementTransform();
@@ -163,6 +176,18 @@ namespace Office.Drawing
                 case "blueMod":
                     {
                         BlueModulationTransform ct = new BlueModulationTransform();
+                        ct.ReadXmlCore(c);
+                        return ct;
+                    }
+                case "gamma":
+                    {
+                        GammaTransform ct = new GammaTransform();
+                        ct.ReadXmlCore(c);
+                        return ct;
+                    }
+                case "invGamma":
+                    {
+                        InverseGammaTransform ct = new InverseGammaTransform();
                         ct.ReadXmlCore(c);
                         return ct;
                     }
