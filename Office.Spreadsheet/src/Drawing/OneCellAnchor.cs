@@ -189,13 +189,13 @@ namespace Office.Spreadsheet.Drawing {
             // This stops at row or column 0, so a negative offset can remain on the first row or
             // column.
             while(Cell.Row > 0 && RowOffset < 0) {
-                RowOffset += Worksheet.Rows[Cell.Row].ActualHeight;
+                RowOffset += Worksheet.Rows[Cell.Row - 1].ActualHeight;
                 Cell = new CellAddress(Cell.Row - 1,Cell.Column);
             }
 
             while(Cell.Column > 0 && ColumnOffset < 0) {
                 if(Worksheet != null)
-                    ColumnOffset += Worksheet.Columns[Cell.Column].ActualWidth;
+                    ColumnOffset += Worksheet.Columns[Cell.Column - 1].ActualWidth;
                 Cell = new CellAddress(Cell.Row, Cell.Column - 1);
             }
 
