@@ -291,15 +291,15 @@ namespace Office.Spreadsheet.Internals
         {
             using (var cFonts = context.Write("font"))
             {
-                // The stored name wins over the family. A family set only through FontFamily is
-                // written under its Source name.
-                if (Name != null)
-                {
-                    cFonts.WriteOptionalElementStringAttribute("name", Name);
-                }
-                else if (FontFamily != null)
+                // The family wins over the stored name, which is only the name read and goes stale
+                // when code sets another family. A name set without a family is written as it is.
+                if (FontFamily != null)
                 {
                     cFonts.WriteOptionalElementStringAttribute("name", FontFamily.Source);
+                }
+                else if (Name != null)
+                {
+                    cFonts.WriteOptionalElementStringAttribute("name", Name);
                 }
 
                 cFonts.WriteOptionalElementIntegerAttribute("charset", Charset);
