@@ -102,15 +102,16 @@ namespace Office.Spreadsheet.StandardAddIn {
             return returnValue;
         }
         /// <summary>
-        /// Solves FutureValue(rate) = futureValue for the rate across the whole double range,
-        /// starting from guess.
+        /// Solves FutureValue(rate) = futureValue for the rate, in a bracket widened from guess
+        /// over rates from -1 up.
         /// </summary>
         internal static double Rate(double periodCount, double payment,
              double presentValue, double futureValue, PaymentType type, double guess) {
             Statistics.BrentSolver bs = new Statistics.BrentSolver(
                 x => FutureValue(x, periodCount, payment, presentValue, type) - futureValue
             );
-            return bs.Solve(double.MinValue, double.MaxValue,guess);
+            double[] bracket = Statistics.SolverUtils.bracket(bs.f, guess, -1, double.MaxValue);
+            return bs.Solve(bracket[0], bracket[1],guess);
             
 
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Office.Spreadsheet.StandardAddIn;
 using Xunit;
 
@@ -44,6 +45,14 @@ namespace Office.Spreadsheet.Tests
             Assert.Equal(0.01, (double)StatisticalFunctions.FDist(15.2068649, 6, 4), 7);
             Assert.Equal(15.2068649, (double)StatisticalFunctions.FInv(0.01, 6, 4), 4);
             Assert.Equal(Errors.NumError, StatisticalFunctions.FDist(1, 0.5, 4));
+        }
+
+        [Fact]
+        public void Rate_OfALoanRepaidInEqualPayments_IsItsPeriodRate()
+        {
+            MethodInfo rate = typeof(LoanFunctions).GetMethod("Rate", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.Equal(0.0151308, (double)rate.Invoke(null, new object[] { 24.0, -100.0, 2000.0, 0.0, PaymentType.EndOfPeriod, 0.1 }), 6);
+            Assert.Equal(0.0151308, (double)rate.Invoke(null, new object[] { 24.0, -100.0, 2000.0, 0.0, PaymentType.EndOfPeriod, 0.01 }), 6);
         }
 
         [Fact]
