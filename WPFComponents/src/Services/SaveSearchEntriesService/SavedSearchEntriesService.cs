@@ -42,8 +42,8 @@ namespace WPFComponents.Services.SaveSearchEntriesService
         }
 
         /// <summary>
-        /// The result is lazy: nothing is saved until the caller enumerates it, and stopping early
-        /// saves only the entries already yielded.
+        /// The result is lazy: nothing is saved until the caller enumerates it, and the whole
+        /// history is saved before the first entry is yielded.
         /// </summary>
         public IEnumerable<string> SaveSearchString(string searchText, SavedSearchEntryCategory category = SavedSearchEntryCategory.TableSearch, string field = null)
         {
@@ -143,8 +143,11 @@ namespace WPFComponents.Services.SaveSearchEntriesService
                     for (int i = 0; i < popCount; i++)
                     {
                         var entry = restSearchValues.Pop();
-                        yield return entry.SearchValue;
                         _savedEntries[category].Insert(0, entry);
+                    }
+                    foreach (string searchValue in GetSearchStrings(category, field))
+                    {
+                        yield return searchValue;
                     }
                 }
             }
