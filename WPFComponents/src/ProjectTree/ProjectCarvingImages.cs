@@ -168,6 +168,14 @@ namespace WPFComponents.ProjectTree
 
 		private void ProjectServiceProjectClosing(object sender, Infrastructure.Events.Project.ProjectEventArgs e)
 		{
+			// Only the closing of this node's own project detaches its handlers.
+			if (e.ProjectState == _projectState)
+			{
+				CarvingService.ImageCarverAdded -= CarvingServiceImageCarvingAdded;
+				CarvingService.ImageCarverRemoved -= CarvingServiceImageCarvingRemoved;
+				Logic.Services.Project.ProjectService.ProjectClosing -= ProjectServiceProjectClosing;
+				Logic.Services.Project.ProjectService.ProjectLoaded -= ProjectServiceProjectLoaded;
+			}
 		}
 
 		/// <summary>
