@@ -28,6 +28,25 @@ namespace WPFComponents.Tests
             Assert.DoesNotContain(node, Handlers(typeof(ProjectService), "ProjectLoaded"));
         }
 
+        [Fact]
+        public void ClosingItsProjectDetachesTheReportsNodeFromTheCarvingAndProjectEvents()
+        {
+            ProgramServices.Register();
+            var project = ProjectService.CreateNewProject();
+            var node = Activator.CreateInstance(typeof(ProjectNode).Assembly.GetType("WPFComponents.ProjectTree.ProjectReports"),
+                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { project, project.Reports }, null);
+            Assert.Contains(node, Handlers(typeof(CarvingService), "StringCarverAdded"));
+
+            ProjectService.CloseProject(project.Guid);
+
+            Assert.DoesNotContain(node, Handlers(typeof(CarvingService), "ImageCarverAdded"));
+            Assert.DoesNotContain(node, Handlers(typeof(CarvingService), "StringCarverAdded"));
+            Assert.DoesNotContain(node, Handlers(typeof(CarvingService), "ImageCarverRemoved"));
+            Assert.DoesNotContain(node, Handlers(typeof(CarvingService), "StringCarverRemoved"));
+            Assert.DoesNotContain(node, Handlers(typeof(ProjectService), "ProjectClosing"));
+            Assert.DoesNotContain(node, Handlers(typeof(ProjectService), "ProjectLoaded"));
+        }
+
         private static IEnumerable<object> Handlers(Type service, string eventName)
         {
             var handlers = (Delegate)service.GetField(eventName, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);

@@ -38,8 +38,8 @@ namespace WPFComponents.ProjectTree
             _projectState = projectState;
             _reportInfos = reportInfos;
 
-            // These handlers are static service events, so this node stays reachable from them for
-            // as long as the services live.
+            // These handlers are static service events, so this node stays reachable from them until
+            // its own project closes.
             ProjectService.ProjectClosing += ProjectServiceProjectClosing;
             ProjectService.ProjectLoaded += ProjectServiceProjectLoaded;
 
@@ -92,6 +92,16 @@ namespace WPFComponents.ProjectTree
 
         private void ProjectServiceProjectClosing(object sender, ProjectEventArgs e)
         {
+            // Only the closing of this node's own project detaches its handlers.
+            if (e.ProjectState == _projectState)
+            {
+                ProjectService.ProjectClosing -= ProjectServiceProjectClosing;
+                ProjectService.ProjectLoaded -= ProjectServiceProjectLoaded;
+                CarvingService.ImageCarverAdded -= CarvingServiceImageCarverAdded;
+                CarvingService.StringCarverAdded -= CarvingServiceStringCarverAdded;
+                CarvingService.ImageCarverRemoved -= CarvingServiceImageCarverRemoved;
+                CarvingService.StringCarverRemoved -= CarvingServiceStringCarverRemoved;
+            }
         }
 
         private void ReportInfosOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs notifyCollectionChangedEventArgs)
