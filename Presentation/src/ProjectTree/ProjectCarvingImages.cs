@@ -165,7 +165,14 @@ namespace Presentation.ProjectTree
 
         void ProjectServiceProjectClosing(object sender, ProjectEventArgs e)
         {
-
+            // Only the closing of this node's own project detaches its handlers.
+            if (e.ProjectState == _projectState)
+            {
+                CarvingService.ImageCarverAdded -= CarvingServiceImageCarvingAdded;
+                CarvingService.ImageCarverRemoved -= CarvingServiceImageCarvingRemoved;
+                ProjectService.ProjectClosing -= ProjectServiceProjectClosing;
+                ProjectService.ProjectLoaded -= ProjectServiceProjectLoaded;
+            }
         }
 
         /// <summary>

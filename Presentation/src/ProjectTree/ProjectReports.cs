@@ -84,6 +84,16 @@ namespace Presentation.ProjectTree
 
         private void ProjectServiceProjectClosing(object sender, ProjectEventArgs e)
         {
+            // Only the closing of this node's own project detaches its handlers.
+            if (e.ProjectState == _projectState)
+            {
+                ProjectService.ProjectClosing -= ProjectServiceProjectClosing;
+                ProjectService.ProjectLoaded -= ProjectServiceProjectLoaded;
+                CarvingService.ImageCarverAdded -= CarvingServiceImageCarverAdded;
+                CarvingService.StringCarverAdded -= CarvingServiceStringCarverAdded;
+                CarvingService.ImageCarverRemoved -= CarvingServiceImageCarverRemoved;
+                CarvingService.StringCarverRemoved -= CarvingServiceStringCarverRemoved;
+            }
         }
 
         private void ReportInfosOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs notifyCollectionChangedEventArgs)
