@@ -98,16 +98,22 @@ namespace Office.Drawing.Tests
                               "<c:pt idx='0'><c:v>1</c:v></c:pt><c:pt idx='2'><c:v>4</c:v></c:pt></c:numLit>", written);
         }
 
+        /// <summary>Writes the chart in a plot area and reads the one chart back.</summary>
+        private static SurfaceChart WrittenAndReadBack(SurfaceChart chart)
+        {
+            PlotArea plotArea = new PlotArea();
+            plotArea.Charts.Add(chart);
+            // The shape properties, which need WPF types to be read, are taken out.
+            XElement xml = XElement.Parse(XmlAssert.Write(plotArea, new XmlNamespace("c", C, false)));
+            xml.Descendants(XName.Get("spPr", C)).Remove();
+
+            return Assert.IsType<SurfaceChart>(Assert.Single(XmlAssert.Read<PlotArea>(xml.ToString()).Charts));
+        }
+
         [Fact]
         public void SurfaceChart_WithoutAThirdAxis_IsReadBackAfterItIsWritten()
         {
-            PlotArea plotArea = new PlotArea();
-            plotArea.Charts.Add(new SurfaceChart { FirstAxis = new CategoryAxis(), SecondAxis = new ValueAxis() });
-            // The shape properties, which need WPF types to be read, are taken out.
-            XElement written = XElement.Parse(XmlAssert.Write(plotArea, new XmlNamespace("c", C, false)));
-            written.Descendants(XName.Get("spPr", C)).Remove();
-
-            SurfaceChart chart = Assert.IsType<SurfaceChart>(Assert.Single(XmlAssert.Read<PlotArea>(written.ToString()).Charts));
+            SurfaceChart chart = WrittenAndReadBack(new SurfaceChart { FirstAxis = new CategoryAxis(), SecondAxis = new ValueAxis() });
 
             Assert.IsType<CategoryAxis>(chart.FirstAxis);
             Assert.IsType<ValueAxis>(chart.SecondAxis);
@@ -118,13 +124,7 @@ namespace Office.Drawing.Tests
         public void SurfaceChart_WithASeriesAxis_IsWrittenWithThatAxisAndReadBack()
         {
             ValueAxis values = new ValueAxis();
-            PlotArea plotArea = new PlotArea();
-            plotArea.Charts.Add(new SurfaceChart { FirstAxis = new CategoryAxis(), SecondAxis = values, ThirdAxis = new SeriesAxis { CrossAxis = values } });
-            // The shape properties, which need WPF types to be read, are taken out.
-            XElement written = XElement.Parse(XmlAssert.Write(plotArea, new XmlNamespace("c", C, false)));
-            written.Descendants(XName.Get("spPr", C)).Remove();
-
-            SurfaceChart chart = Assert.IsType<SurfaceChart>(Assert.Single(XmlAssert.Read<PlotArea>(written.ToString()).Charts));
+            SurfaceChart chart = WrittenAndReadBack(new SurfaceChart { FirstAxis = new CategoryAxis(), SecondAxis = values, ThirdAxis = new SeriesAxis { CrossAxis = values } });
 
             Assert.IsType<SeriesAxis>(chart.ThirdAxis);
         }

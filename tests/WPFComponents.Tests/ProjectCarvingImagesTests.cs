@@ -16,8 +16,7 @@ namespace WPFComponents.Tests
         {
             ProgramServices.Register();
             var project = ProjectService.CreateNewProject();
-            var node = Activator.CreateInstance(typeof(ProjectNode).Assembly.GetType("WPFComponents.ProjectTree.ProjectCarvingImages"),
-                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { project }, null);
+            var node = CreateNode("ProjectCarvingImages", project);
             Assert.Contains(node, Handlers(typeof(CarvingService), "ImageCarverAdded"));
 
             ProjectService.CloseProject(project.Guid);
@@ -33,8 +32,7 @@ namespace WPFComponents.Tests
         {
             ProgramServices.Register();
             var project = ProjectService.CreateNewProject();
-            var node = Activator.CreateInstance(typeof(ProjectNode).Assembly.GetType("WPFComponents.ProjectTree.ProjectReports"),
-                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { project, project.Reports }, null);
+            var node = CreateNode("ProjectReports", project, project.Reports);
             Assert.Contains(node, Handlers(typeof(CarvingService), "StringCarverAdded"));
 
             ProjectService.CloseProject(project.Guid);
@@ -45,6 +43,13 @@ namespace WPFComponents.Tests
             Assert.DoesNotContain(node, Handlers(typeof(CarvingService), "StringCarverRemoved"));
             Assert.DoesNotContain(node, Handlers(typeof(ProjectService), "ProjectClosing"));
             Assert.DoesNotContain(node, Handlers(typeof(ProjectService), "ProjectLoaded"));
+        }
+
+        /// <summary>The project tree's nodes are internal, so they are made through reflection.</summary>
+        private static object CreateNode(string name, params object[] args)
+        {
+            return Activator.CreateInstance(typeof(ProjectNode).Assembly.GetType("WPFComponents.ProjectTree." + name),
+                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
         }
 
         private static IEnumerable<object> Handlers(Type service, string eventName)
