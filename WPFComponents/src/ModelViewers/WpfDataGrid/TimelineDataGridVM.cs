@@ -338,7 +338,7 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
                 return ((TimelineDirectionSearchField)searchField).Filter(timelineVm.LocalizedDirection);
                 
             if (searchField.Name == "TL_Attachments")
-                return ((AttachmentsSearchField)searchField).Filter(timelineVm.Attachments.Select(a => a.Filename.Value));
+                return ((AttachmentsSearchField)searchField).Filter(timelineVm.Attachments == null ? null : timelineVm.Attachments.Select(a => a.Filename.Value));
 
             if(searchField.Name == "TL_Position")
             {
