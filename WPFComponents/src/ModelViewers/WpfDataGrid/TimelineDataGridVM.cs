@@ -35,7 +35,7 @@ namespace WPFComponents.ModelViewers.WpfDataGrid
             ShowHasAttachmentFilter = true;
             ShowHasPositionFilter = true;
            
-            _isGroupBy = false;
+            _isGroupBy = true;
             IsTimelineView = true;
             ShowExportToXml = false;
             ShowBookmarkButtons = true;
