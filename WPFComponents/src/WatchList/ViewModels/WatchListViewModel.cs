@@ -760,19 +760,19 @@ namespace WPFComponents.WatchList.ViewModels
         }
 
         /// <summary>
-        /// Each query resets _isValid, and only an empty name clears it. A non-unique name is
-        /// reported here but enters IsValid through _isNameUnique.
+        /// Each query sets _isValid from whether the name is empty, whatever the column. A
+        /// non-unique name is reported here but enters IsValid through _isNameUnique.
         /// </summary>
         public string this[string columnName]
         {
             get
             {
-                _isValid = true;
+                _isValid = !HasEmptyName;
                 if (columnName == "Name")
                 {
                     if (string.IsNullOrEmpty(Name))
                     {
-                        _isValid = false;
+                        OnPropertyChanged("IsValid");
                         return ResourceService.GetString("WatchListEditorViewModelEmptyNameError");
                     }
                     if (!_isNameUnique)
