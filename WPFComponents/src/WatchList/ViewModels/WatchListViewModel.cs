@@ -452,8 +452,9 @@ namespace WPFComponents.WatchList.ViewModels
                     return;
                 }
 
-                // Only IsDirty changes on top-level tree nodes are relayed to this model.
-                _treeIsDirty = model.IsDirty;
+                // Only IsDirty changes on top-level tree nodes are relayed to this model. The
+                // tree is dirty while any of its top-level nodes is.
+                _treeIsDirty = _selectedViewsTree.Any(t => t.IsDirty);
 
                 OnPropertyChanged("IsDirty");
             }
