@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Windows.Threading;
 using Data.Files;
 using Data.Memory;
@@ -6,6 +7,8 @@ using Data.Models.ContactModels;
 using Devart.Data.SQLite;
 using Logic.Services.Project;
 using Microsoft.Scripting;
+using Services.Python;
+using WPFComponents.PythonShell.Language;
 using Utils.Streams;
 using WPFComponents.Utils.MVVM;
 using Xunit;
@@ -54,6 +57,19 @@ namespace WPFComponents.Tests
                 Assert.Equal(1, scope.GetVariable<int>("contacts"));
                 Assert.Equal(3L, scope.GetVariable<long>("calls"));
             }
+        }
+
+        [Fact]
+        public void CompletingAMethodOfASecondClassShowsThatClassesOwnDocumentation()
+        {
+            var wrapper = new ScriptWrapper(IronPython.Hosting.Python.CreateEngine());
+            wrapper.RunScriptString("class A:\n def run(self): 'Runs A.'\nclass B:\n def run(self): 'Runs B.'\na = A(); b = B()");
+            var provider = new PythonCompletionProvider(wrapper, null);
+
+            provider.GetMemberNames(new PythonCompletionProvider.CompletionCode(".", "a")).ToList();
+            var run = provider.GetMemberNames(new PythonCompletionProvider.CompletionCode(".", "b")).Single(i => i.Name == "run");
+
+            Assert.Contains("Runs B.", run.Description);
         }
     }
 }

@@ -21,7 +21,7 @@ namespace WPFComponents.PythonShell.Language
         private readonly ScriptWrapper _scriptWrapper;
         private readonly PythonContext _context;
         private readonly ScriptEngine _engine;        
-        private static Dictionary<KeyValuePair<Type, string>, string> _memberDocs = new Dictionary<KeyValuePair<Type, string>, string>();
+        private static Dictionary<Tuple<object, Type, string>, string> _memberDocs = new Dictionary<Tuple<object, Type, string>, string>();
 
         /// <summary>
         /// Only the engine is taken from the wrapper here; the context is stored but none of the
@@ -233,7 +233,7 @@ namespace WPFComponents.PythonShell.Language
                     var memberObj = _engine.Operations.GetMember(targetObj, member);
                     if (memberObj == null)
                         continue;
-                    item = new ItemCompletionResult(member, GetMemberDoc(memberObj, member), memberObj);
+                    item = new ItemCompletionResult(member, GetMemberDoc(targetObj, memberObj, member), memberObj);
                 }
                 catch
                 {
@@ -246,12 +246,14 @@ namespace WPFComponents.PythonShell.Language
         }
 
         /// <summary>
-        /// Docs are cached by runtime type plus member name, and the cache is static, so it is
-        /// shared by every provider instance. A null doc is cached as well.
+        /// Docs are cached by owner (the Python type of an instance, or the class or module itself),
+        /// the member's runtime type and the member name, and the cache is static, so it is shared
+        /// by every provider instance. A null doc is cached as well.
         /// </summary>
-        private string GetMemberDoc(object target, string member)
+        private string GetMemberDoc(object owner, object target, string member)
         {
-            var key = new KeyValuePair<Type, string>(target.GetType(), member);
+            var ownerKey = owner is PythonType || owner is PythonModule ? owner : DynamicHelpers.GetPythonType(owner);
+            var key = Tuple.Create(ownerKey, target.GetType(), member);
             string doc;
             if (_memberDocs.TryGetValue(key, out doc))
                 return doc;
