@@ -210,11 +210,12 @@ namespace WPFComponents.MessageConversationView
                 if (compareBy == ComparePartyBy.Identifier)
                 {
                     listOfConvPrties.AddRange(extractParties(converser).Where(p => p.Identifier.HasContent));
-                    foreach (Data.Models.Party t in listOfConvPrties)
+                    for (int i = 0; i < listOfConvPrties.Count; i++)
                     {
-                        // This overwrites the converser's party identifiers in place with the
-                        // digits-only form, so the models' own data changes too.
-                        t.Identifier.Value = String.Join("", ValidateNumber(t.Identifier.Value));
+                        // The digits-only form goes into a copy, so the converser's own party keeps
+                        // its identifier as it was.
+                        Data.Models.Party t = listOfConvPrties[i];
+                        listOfConvPrties[i] = new Data.Models.Party(String.Join("", ValidateNumber(t.Identifier.Value)), t.Role.Value) { Name = { Value = t.Name.Value } };
                     }
                 }
                 else
