@@ -16,13 +16,13 @@ namespace WPFComponents.BookMarks
                 new FrameworkPropertyMetadata(null, OnButtonClickSet));
 
 
-        public static Action<string> GetButtonClicked(DependencyObject d)
+        public static FileOperationData GetButtonClicked(DependencyObject d)
         {
-            return (Action<string>)d.GetValue(ButtonClickedProperty);
+            return (FileOperationData)d.GetValue(ButtonClickedProperty);
         }
 
 
-        public static void SetButtonClicked(DependencyObject d, Action<string> value)
+        public static void SetButtonClicked(DependencyObject d, FileOperationData value)
         {
             d.SetValue(ButtonClickedProperty, value);
         }
