@@ -225,8 +225,9 @@ namespace WPFComponents.DataVirtualization
 
 		/// <summary>
 		/// Row positions are shared with the collection indexer, including any GroupItem rows.
+		/// Step is the direction a GroupItem row is skipped in: 1 forward, -1 back.
 		/// </summary>
-		private bool InternalMoveCurrentToPosition(int position, bool withEvents)
+		private bool InternalMoveCurrentToPosition(int position, bool withEvents, int step = 1)
 		{
 			bool oldIsCurrentBeforeFirst = this.IsCurrentBeforeFirst;
 			bool oldIsCurrentAfterLast = this.IsCurrentAfterLast;
@@ -249,11 +250,11 @@ namespace WPFComponents.DataVirtualization
 			else
 			{
 				object item = this.Collection[position];
-				// GroupItem rows are never made current. The move recurses to the next position
-				// until it reaches a data item or reaches Count.
+				// GroupItem rows are never made current. The move recurses one step further in its
+				// direction until it reaches a data item, Count, or -1.
 				if (this.groupItemType.IsAssignableFrom(item.GetType()))
 				{
-					this.InternalMoveCurrentToPosition(position + 1, withEvents);
+					this.InternalMoveCurrentToPosition(position + step, withEvents, step);
 				}
 				else
 				{
@@ -288,7 +289,7 @@ namespace WPFComponents.DataVirtualization
 			int min = -1;
 			this.CurrentPosition--;
 			int index = Math.Max(min, this.CurrentPosition);
-			return MoveCurrentToPosition(index);
+			return this.InternalMoveCurrentToPosition(index, true, -1);
 		}
 
 		public void Refresh()
