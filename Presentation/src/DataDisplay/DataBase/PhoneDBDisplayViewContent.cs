@@ -178,8 +178,8 @@ namespace Presentation.DataDisplay.DataBase
       }
       catch (Exception ex)
       {
-        // Export failures are only traced, and the user gets no message.
         Trace.WriteLine(ex.ToString());
+        System.Windows.MessageBox.Show(ex.Message, TITLE, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
       }
     }
 
