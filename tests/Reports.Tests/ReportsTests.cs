@@ -211,6 +211,21 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void APdfReportWhoseModelTablesCannotBeBuiltIsReportedFailed()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+            // Two groups of one name: their tables cannot both be filed under it.
+            var set = new Set(project, new ISetGroup[] { new SetGroup<SMS>("SMS", new[] { sms }, 1), new SetGroup<SMS>("SMS", new[] { sms }, 1) });
+            var report = new TablesPdfReport { TargetPath = _dir, FileName = "report", Set = set, IsSingleReport = true };
+
+            report.Save();
+
+            Assert.True(report.IsFailed);
+        }
+
+        [Fact]
         public void AReportTakesItsSavedOptionsAsTheyCameBackAsText()
         {
             SMS sms;

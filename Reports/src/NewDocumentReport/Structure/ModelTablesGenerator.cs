@@ -301,13 +301,13 @@ namespace Reports.NewDocumentReport.Structure
                 // Groups are emitted ordered by the name of the first group of their type, then in
                 // generation order, not by category iteration order. A
                 // duplicate group name would make result.Add throw, and the catch below would then
-                // return an empty list.
+                // pass the failure on to the report.
                 return result.OrderBy(o => resultOrder[o.Key].Item1).ThenBy(o => resultOrder[o.Key].Item2).SelectMany(l => l.Value);
             }
             catch (Exception ex)
             {
                 ServiceLog.Error(String.Format("ModelTablesGenerator.Generate: {0}", ex.StackTrace));
-                return new List<IElement>();
+                throw;
             }
         }
 
