@@ -173,6 +173,31 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void EachExcelSheetsTableEndsAtItsLastDataRow()
+        {
+            SMS sms;
+            Node photo;
+            var project = NewCase(out sms, out photo);
+            var report = new NewExcelReport.NewExcelReport
+            {
+                TargetPath = _dir, FileName = "report", Set = NewSet(project, sms, photo),
+                ReportInfo = new ReportInfoAttribute("Excel", "excel")
+            };
+
+            report.Save();
+
+            using (var stream = File.OpenRead(Path.Combine(_dir, "report.xlsx")))
+            {
+                var workbook = new NPOI.XSSF.UserModel.XSSFWorkbook(stream);
+                for (int i = 0; i < workbook.NumberOfSheets; i++)
+                {
+                    var sheet = (NPOI.XSSF.UserModel.XSSFSheet)workbook.GetSheetAt(i);
+                    Assert.Equal(sheet.LastRowNum, sheet.GetTables().Single().EndCellReference.Row);
+                }
+            }
+        }
+
+        [Fact]
         public void AWordReportHoldsTheTableOfTheReportedModels()
         {
             SMS sms;

@@ -667,10 +667,9 @@ namespace Reports.NewExcelReport
             foreach (Worksheet sheet in _doc.Worksheets)
             {
                 int minRowIndex = _startContentRowIndex - 1;
-                // The row count is added to the start offset to give the last data row; AddTables
-                // only handles sheets with a header row and at least one column besides the
-                // counter.
-                int maxRowIndex = sheet.Cells.Rows.Count - 1 + _startContentRowIndex;
+                // The last row holding a cell is the last data row; AddTables only handles sheets
+                // with a header row and at least one column besides the counter.
+                int maxRowIndex = sheet.Cells.Cast<Cell>().Select(c => c.Row).DefaultIfEmpty(minRowIndex).Max();
                 int maxColIndex = sheet.Cells.Columns.Count - 1;
 
                 if ((maxRowIndex > minRowIndex) && (maxColIndex > 0))
