@@ -358,7 +358,7 @@ namespace Office.Spreadsheet
                 // Assigned to the field, so reading raises no WindowProtection notification. The
                 // attributes below go through the setters and notify subscribers during the read.
                 this._windowProtection = reader.GetOptionalBoolean("windowProtection", false);
-                this.FormulasVisible = reader.GetOptionalBoolean("showFormulas", true);
+                this.FormulasVisible = reader.GetOptionalBoolean("showFormulas", false);
                 this.GridLinesVisible = reader.GetOptionalBoolean("showGridLines", true);
                 this.RowColumnHeadersVisible = reader.GetOptionalBoolean("showRowColHeaders", true);
                 // Written only on the selected sheet by other writers; WriteXml always writes it.
@@ -443,7 +443,7 @@ namespace Office.Spreadsheet
             using (var writer = context.Write("sheetView"))
             {
                 writer.SetOptionalBoolean("windowProtection", this._windowProtection, false);
-                writer.SetOptionalBoolean("showFormulas", this.FormulasVisible, true);
+                writer.SetOptionalBoolean("showFormulas", this.FormulasVisible, false);
                 writer.SetOptionalBoolean("showGridLines", this.GridLinesVisible, true);
                 writer.SetOptionalBoolean("showRowColHeaders", this.RowColumnHeadersVisible, true);
                 writer.SetBoolean("tabSelected", this.TabSelected);
@@ -499,7 +499,7 @@ namespace Office.Spreadsheet
         internal Sheet _sheet;
         private bool _showZeros = true;
         private bool _windowProtection;
-        private bool _showFormulas = true;
+        private bool _showFormulas;
         private bool _tabSelected;
         private bool _rightToLeft;
         private bool _showRuler = true;

@@ -100,6 +100,18 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void SheetView_WithoutShowFormulas_ShowsValues_AndIsSavedSo()
+        {
+            SheetView view = new SheetView(null);
+            ((IOfficeXmlSerializable)view).ReadXml(Reader("<sheetView xmlns=\"" + MainNs + "\" workbookViewId=\"0\"/>"));
+            Assert.False(view.FormulasVisible);
+            StringWriter text = new StringWriter();
+            using (XmlTextWriter writer = new XmlTextWriter(text))
+                ((IOfficeXmlSerializable)new SheetView(null)).WriteXml(new WriteContext(new XmlNamespace(null, MainNs, false), writer, null));
+            Assert.DoesNotContain("showFormulas", text.ToString());
+        }
+
+        [Fact]
         public void CustomSheetView_ReadThenWritten_KeepsItsScaleFlagsStateAndView()
         {
             CustomSheetView view = new CustomSheetView();
