@@ -43,15 +43,15 @@ namespace Office.Spreadsheet
 			remove { cellAddedHandlers.Remove(value); }
 		}
 
+		private List<KeyValuePair<EventHandler, EventHandler>> cellValueChangedWrappers;
 		internal event EventHandler CellValueChanged
 		{
 			add
 			{
-				// Each add wraps the handler in a new lambda. The sender must be a Cell, and
-				// exceptions from the handler are swallowed so they do not reach the worksheet's
-				// raise.
-				Worksheet.CellValueChanged
-				                 	+=
+				// Each add wraps the handler in a new lambda, kept so that removal can take the
+				// same lambda off the worksheet. The sender must be a Cell, and exceptions from
+				// the handler are swallowed so they do not reach the worksheet's raise.
+				EventHandler wrapper =
 				                 		(sender, args) =>
 				                 		{
 				                 			Cell cell = (Cell)sender;
@@ -65,24 +65,18 @@ namespace Office.Spreadsheet
 				                 			{
 				                 			}
 				                 		};
+				if (cellValueChangedWrappers == null)
+					cellValueChangedWrappers = new List<KeyValuePair<EventHandler, EventHandler>>();
+				cellValueChangedWrappers.Add(new KeyValuePair<EventHandler, EventHandler>(value, wrapper));
+				Worksheet.CellValueChanged += wrapper;
 			}
 			remove
 			{
-				Worksheet.CellValueChanged
-					-=
-					(sender, args) =>
-					{
-						Cell cell = (Cell)sender;
-						if (!Contains(cell))
-							return;
-						try
-						{
-							value(cell, args);
-						}
-						catch (Exception)
-						{
-						}
-					};
+				int index = cellValueChangedWrappers == null ? -1 : cellValueChangedWrappers.FindLastIndex(p => p.Key == value);
+				if (index < 0)
+					return;
+				Worksheet.CellValueChanged -= cellValueChangedWrappers[index].Value;
+				cellValueChangedWrappers.RemoveAt(index);
 			}
 		}
 
