@@ -185,20 +185,28 @@ namespace Office.Spreadsheet
         }
 
         /// <summary>
-        /// Stops at the first part that reports mixed values. If every part is uniform, the value
-        /// of the last part is returned.
+        /// Stops at the first part that reports mixed values, or whose value differs from the
+        /// parts before it. If every part is uniform with the same value, that value is returned.
         /// </summary>
         internal override object GetCellValue(CellProperty p, out bool uniform)
         {
             object result = null;
             uniform = true;
+            bool first = true;
             foreach (Range r in Ranges)
             {
-                result = r.GetCellValue(p, out uniform);
+                object value = r.GetCellValue(p, out uniform);
                 if (!uniform)
                 {
-                    return result;
+                    return value;
                 }
+                if (!first && !object.Equals(value, result))
+                {
+                    uniform = false;
+                    return value;
+                }
+                first = false;
+                result = value;
             }
             return result;
         }
