@@ -361,8 +361,8 @@ namespace Office.Spreadsheet
 			}
 			set
 			{
-				if (Font == null)
-					_font = new Font();
+				if (_font == null)
+					_font = Font == null ? new Font() : Font.Clone();
 				_font.Foreground = value;
 				ResetHashCode();
 			}
