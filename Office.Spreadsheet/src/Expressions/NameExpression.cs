@@ -154,7 +154,7 @@ namespace Office.Spreadsheet.Expressions
 			}
 			else
 			{
-				return (ICellEnumerator)value;
+				return value as ICellEnumerator ?? new CellError(value as Error ?? Errors.ValueError);
 			}
 		}
 
