@@ -216,7 +216,7 @@ namespace Office.Core.Formatting
                         if (closeQuoteIndex == -1)
                             closeQuoteIndex = _currentText.Length;
                         var literal = _currentText.Substring(_currentPosition+1, closeQuoteIndex - _currentPosition - 1);
-                        Tokens.Add( new LiteralToken(literal) );
+                        Tokens.Add( new LiteralToken(literal) { IsQuoted = true } );
                         _currentPosition = closeQuoteIndex + 1;
                         continue;
                     case '\\':
@@ -398,8 +398,9 @@ namespace Office.Core.Formatting
                     hasString = true;
                 }
 
-                // Once a literal containing E is found, later literals are not checked.
-                if( token is LiteralToken && !hasLiteral)
+                // Once a literal containing E is found, later literals are not checked. Quoted text
+                // is shown as is, so an E in it marks no exponent.
+                if( token is LiteralToken && !((LiteralToken)token).IsQuoted && !hasLiteral)
                 {
                     hasLiteral = token.Code.ToUpper().Contains("E");
                 }

@@ -7,6 +7,11 @@ namespace Office.Core.Formatting
 	{
 		public readonly string Value;
 
+		/// <summary>
+		/// True for text written in quotes, which is shown as is and never marks an exponent.
+		/// </summary>
+		internal bool IsQuoted;
+
 		public LiteralToken(string v)
 		{
 			Value = v;
