@@ -92,6 +92,16 @@ namespace FileFormats.Tests
         }
 
         [Fact]
+        public void ADeflatedEntryWithABrokenLocalHeaderFailsToReadInsteadOfComingBackEmpty()
+        {
+            byte[] zip = MakeZip();
+            var packed = new Archive(new Node("x.zip", NodeType.File) { Data = Range(zip) }, Path.GetTempPath()).Entries[2];
+            zip[packed.Offset] = 0;
+
+            Assert.Contains("local header signature", Assert.Throws<ZipException>(() => packed.Memory).Message);
+        }
+
+        [Fact]
         public void DataWithoutAnEndRecordOrWithAMissingSplitPartIsNoArchive()
         {
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));

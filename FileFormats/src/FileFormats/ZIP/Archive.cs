@@ -198,8 +198,8 @@ namespace FileFormats.ZIP {
 					return new MemoryRange( new Chunk[] { chunkOut } );
 				} catch( Exception ) {
 					// Any failure in the deflated path, including the ZipExceptions thrown above,
-					// yields an empty range. The stored path below lets exceptions propagate.
-					return new MemoryRange( new System.Collections.Generic.List<Chunk>() );
+					// reaches the caller, as in the stored path below.
+					throw;
 				}
 			}
 			// Stored data is returned in place as chunks of the archive streams, without copying.
