@@ -87,6 +87,14 @@ namespace Office.Drawing.Tests
         }
 
         [Fact]
+        public void ShapeDefaults_WithAnUnknownChild_FailToReadInsteadOfHanging()
+        {
+            string xml = "<xml " + Namespaces + "><o:shapedefaults v:ext='edit' spidmax='1026'><o:unknown/></o:shapedefaults></xml>";
+
+            Assert.Equal("unknown", Assert.Throws<NotImplementedException>(() => ReadDrawing(xml)).Message);
+        }
+
+        [Fact]
         public void Shape_BeforeItsShapeType_GetsItOnceTheTypeIsRead()
         {
             List<IOfficeXmlSerializable> items = ReadDrawing("<xml " + Namespaces + ">" + CommentShape + CommentType + "</xml>");

@@ -1,3 +1,4 @@
+using System;
 using Office.Core.Serialization;
 using Office.Vml.Serialization;
 
@@ -49,8 +50,6 @@ namespace Office.Vml.Drawing
                 // child.
                 while (element.ReaderLocalName != null)
                 {
-                    // A child with a name not listed here is not consumed, so the loop would never
-                    // end.
                     switch (element.ReaderLocalName)
                     {
                         case "fill":
@@ -86,7 +85,10 @@ namespace Office.Vml.Drawing
                             _colormenu = element.ReadElement<ColorMenu>();
 
                             break;
-
+                        default:
+                            // Any other child ends the whole read with an exception, as in
+                            // shapelayout.
+                            throw new NotImplementedException(element.ReaderLocalName);
 
                     }
 
