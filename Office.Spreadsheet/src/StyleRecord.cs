@@ -574,7 +574,7 @@ namespace Office.Spreadsheet
 		internal Font EnsureFont()
 		{
 			if (_font == null)
-				_font = _parent != null ? _parent.Font.Clone() : new Font();
+				_font = Font == null ? new Font() : Font.Clone();
 			return _font;
 		}
 
