@@ -435,7 +435,7 @@ namespace Office.Spreadsheet
 			{
 				if (_background != null)
 					return _background;
-				return _parent == null ? _background : _parent._background;
+				return _parent == null ? _background : _parent.Background;
 			}
 			set
 			{
