@@ -266,7 +266,7 @@ namespace Office.Spreadsheet
 		{
 			get
 			{
-				if (Font == null && _parent != null)
+				if (_font == null && _parent != null)
 					return _parent.FontFamily;
 				return _font != null ? _font.FontFamily : null;
 			}
