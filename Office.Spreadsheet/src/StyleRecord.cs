@@ -588,6 +588,7 @@ namespace Office.Spreadsheet
 			{
 				case CellProperty.Indentation:
 					_indentation = null;
+					ResetHashCode();
 					break;
 				default:
 					throw new System.NotImplementedException();
