@@ -446,7 +446,7 @@ namespace Office.Spreadsheet
 
 		public double FontSize
 		{
-			get { return _font == null ? 11 : _font.Size; }
+			get { return Font == null ? 11 : Font.Size; }
 			set
 			{
 				// EnsureFont first copies the parent's font, so inherited font values survive this
