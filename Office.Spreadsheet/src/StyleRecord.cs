@@ -385,8 +385,8 @@ namespace Office.Spreadsheet
 			if (_background != null)
 				ret.Background = Background.Clone();
 
-			if (this.Borders != null)
-				ret.Borders = this.Borders.Clone();
+			if (_borders != null)
+				ret.Borders = _borders.Clone();
 
 			ret._horizontalAlignment = this._horizontalAlignment;
 			ret._verticalAlignment = this._verticalAlignment;
