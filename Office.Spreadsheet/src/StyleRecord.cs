@@ -158,7 +158,7 @@ namespace Office.Spreadsheet
 				case CellProperty.FontFamily:
 					{
 						if (_font == null)
-							_font = new Font();
+							_font = Font == null ? new Font() : Font.Clone();
 						if (value == null)
 							_font.FontFamily = null;
 						else
@@ -172,22 +172,22 @@ namespace Office.Spreadsheet
 					break;
 				case CellProperty.FontSize:
 					if (_font == null)
-						_font = new Font();
+						_font = Font == null ? new Font() : Font.Clone();
 					_font.Size = (double)value;
 					break;
 				case CellProperty.FontStyle:
 					if (_font == null)
-						_font = new Font();
+						_font = Font == null ? new Font() : Font.Clone();
 					_font.FontStyle = (FontStyle)value;
 					break;
 				case CellProperty.FontUnderline:
 					if (_font == null)
-						_font = new Font();
+						_font = Font == null ? new Font() : Font.Clone();
 					_font.Underline = (UnderlineType)value;
 					break;
 				case CellProperty.FontWeight:
 					if (_font == null)
-						_font = new Font();
+						_font = Font == null ? new Font() : Font.Clone();
 					_font.FontWeight = (System.Windows.FontWeight)value;
 					break;
 				case CellProperty.HorizontalAlignment:
