@@ -600,8 +600,8 @@ namespace Office.Spreadsheet
 		public StyleRecord Parent { get { return _parent; } set { _parent = value; } }
 
 		/// <summary>
-		/// Font members come from this record's own Font with built-in defaults. The other
-		/// properties go through the inheriting getters.
+		/// Every property goes through its inheriting getter, so a font member comes from the font
+		/// this record owns or inherits, with built-in defaults.
 		/// </summary>
 		internal object GetCellValue(CellProperty property)
 		{
@@ -612,15 +612,15 @@ namespace Office.Spreadsheet
 				case CellProperty.Background:
 					return Background;
 				case CellProperty.FontFamily:
-					return _font == null ? null : _font.FontFamily;
+					return FontFamily;
 				case CellProperty.FontSize:
-					return _font == null ? 11 : _font.Size;
+					return FontSize;
 				case CellProperty.FontStyle:
-					return _font == null ? FontStyles.Normal : _font.FontStyle;
+					return FontStyle;
 				case CellProperty.FontUnderline:
-					return _font == null ? UnderlineType.None : _font.Underline;
+					return FontUnderline;
 				case CellProperty.FontWeight:
-					return _font == null ? FontWeights.Normal : _font.FontWeight;
+					return FontWeight;
 				case CellProperty.HorizontalAlignment:
 					return HorizontalAlignment;
 				case CellProperty.Indentation:
