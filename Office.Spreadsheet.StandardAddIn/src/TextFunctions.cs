@@ -210,8 +210,7 @@ namespace Office.Spreadsheet.StandardAddIn {
         }
 
         /// <summary>
-        /// Strings pass through unchanged and null gives "". Any other value is returned in double
-        /// quotes.
+        /// Strings pass through unchanged; null and any other value give "".
         /// </summary>
         public static string T([AccessCellValue]object o) {
             if (o is ICell)
@@ -219,7 +218,7 @@ namespace Office.Spreadsheet.StandardAddIn {
 
             if (null == o) return "";
 
-            return o is string ? (string)o : "\"" + o + "\"";
+            return o is string ? (string)o : "";
         }
 
 

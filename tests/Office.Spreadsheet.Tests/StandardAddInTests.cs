@@ -73,6 +73,14 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void T_OfANumberOrABoolean_IsEmptyText()
+        {
+            Assert.Equal("", TextFunctions.T(5.0));
+            Assert.Equal("", TextFunctions.T(true));
+            Assert.Equal("ab", TextFunctions.T("ab"));
+        }
+
+        [Fact]
         public void IsNaAndIsErr_TellNaFromOtherErrors()
         {
             Assert.True(InformationFunctions.IsNa(Errors.NaError));
