@@ -239,7 +239,7 @@ namespace Office.Spreadsheet
 
         public override int ColumnSpan
         {
-            get { return 1; }
+            get { return Spreadsheet.Column.MaxIndex + 1; }
         }
 
         internal bool Intersects(FullRowRange r)
@@ -287,9 +287,9 @@ namespace Office.Spreadsheet
             switch (direction)
             {
                 case CellNavigationDirection.Forward:
-                    // With ColumnSpan at 1, moving past column 1 wraps to the next row. At the
-                    // last row it goes back to the top left.
-                    if (cell.Column.Index == ColumnSpan)
+                    // Moving past the last column wraps to the next row. At the last row it goes
+                    // back to the top left.
+                    if (cell.Column.Index == ColumnSpan - 1)
                         if (cell.Row.Index == firstRow.Index + RowSpan - 1)
                             return Worksheet[firstRow.Index, 0];
                         else
@@ -301,7 +301,7 @@ namespace Office.Spreadsheet
                         if (cell.Row.Index == firstRow.Index)
                             return Worksheet[firstRow.Index + RowSpan - 1, 0];
                         else
-                            return Worksheet[cell.Row.Index - 1, ColumnSpan];
+                            return Worksheet[cell.Row.Index - 1, ColumnSpan - 1];
                     else
                         return Worksheet[cell.Row.Index, cell.Column.Index - 1];
                 default:
