@@ -299,7 +299,7 @@ namespace Office.Spreadsheet
                 case CellNavigationDirection.Backward:
                     if (cell.Column.Index == 0)
                         if (cell.Row.Index == firstRow.Index)
-                            return Worksheet[firstRow.Index + RowSpan - 1, 0];
+                            return Worksheet[firstRow.Index + RowSpan - 1, ColumnSpan - 1];
                         else
                             return Worksheet[cell.Row.Index - 1, ColumnSpan - 1];
                     else
