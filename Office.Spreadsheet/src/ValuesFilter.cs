@@ -50,8 +50,11 @@ namespace Office.Spreadsheet {
             // A cell with no value passes only when blanks are included.
             if (val == null)
                 return Blank;
-            if (val is String)
+            // Errors compare as their code, such as #N/A, and booleans as TRUE or FALSE.
+            if (val is String || val is Error)
                 return Filters.Contains(val.ToString());
+            if (val is bool)
+                return Filters.Contains((bool)val ? "TRUE" : "FALSE");
             // Numbers are compared through double.ToString, so the stored strings must match that
             // text exactly.
             if (val is double)

@@ -208,5 +208,20 @@ namespace Office.Spreadsheet.Tests
             Assert.Contains(cellStyles, s => (string)s.Attribute("name") == "Normal" && (string)s.Attribute("builtinId") == "0");
             Assert.Equal(cellStyles.Count, styles.Descendants(ns + "cellStyleXfs").Elements().Count());
         }
+
+        [Fact]
+        public void ValuesFilter_MatchesABooleanOrAnErrorByItsText()
+        {
+            // A cell's constructor needs a workbook, which needs PresentationCore; the filter reads only its value.
+            Cell cell = (Cell)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Cell));
+            FieldInfo value = typeof(Cell).GetField("_value", BindingFlags.NonPublic | BindingFlags.Instance);
+            ValuesFilter filter = new ValuesFilter();
+            filter.Filters.Add("TRUE");
+            filter.Filters.Add("#N/A");
+            value.SetValue(cell, true);
+            Assert.True(filter.GetValue(cell));
+            value.SetValue(cell, Errors.NaError);
+            Assert.True(filter.GetValue(cell));
+        }
     }
 }
