@@ -56,14 +56,13 @@ namespace Office.Spreadsheet.StandardAddIn {
 
 
         /// <summary>
-        /// Keeps letters, digits, whitespace and punctuation and drops everything else, for example
-        /// control characters and symbols.
+        /// Drops control characters, such as line breaks and tabs, and keeps everything else.
         /// </summary>
         public static string Clean(string text) {
 
             StringBuilder sb = new StringBuilder();
             foreach (char c in text)
-                if (char.IsLetterOrDigit(c) || char.IsNumber(c) || char.IsWhiteSpace(c) || char.IsPunctuation(c))
+                if (!char.IsControl(c))
                     sb.Append(c);
 
             return sb.ToString();

@@ -81,6 +81,12 @@ namespace Office.Spreadsheet.Tests
         }
 
         [Fact]
+        public void Clean_DropsControlCharactersAndKeepsSymbols()
+        {
+            Assert.Equal("Price: $5+1", TextFunctions.Clean("Price:\t $5+1\n"));
+        }
+
+        [Fact]
         public void IsNaAndIsErr_TellNaFromOtherErrors()
         {
             Assert.True(InformationFunctions.IsNa(Errors.NaError));
