@@ -171,7 +171,7 @@ namespace Office.Spreadsheet.StandardAddIn {
         /// occurrence is replaced, and the other separators are put back as they were.
         /// </summary>
         public static string Substitute(string text, string old_text, string new_text, [Optional(-1)]int instance_num) {
-            if (instance_num == -1)
+            if (instance_num == -1 && old_text.Length > 0)
                 return text.Replace(old_text, new_text);
 
             StringBuilder sb = new StringBuilder();

@@ -70,6 +70,7 @@ namespace Office.Spreadsheet.Tests
             var call = System.Threading.Tasks.Task.Run(() => TextFunctions.Substitute("abc", "", "x", 1));
             Assert.True(call.Wait(10000));
             Assert.Equal("abc", call.Result);
+            Assert.Equal("abc", TextFunctions.Substitute("abc", "", "x", -1));
         }
 
         [Fact]
