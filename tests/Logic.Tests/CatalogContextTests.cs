@@ -70,6 +70,12 @@ namespace Logic.Tests
         }
 
         [Fact]
+        public void ADeviceNameNotStoredHasNoChains()
+        {
+            Assert.Empty(new CatalogContext().GetChainsByDeviceName("Unknown"));
+        }
+
+        [Fact]
         public void SavedChainIsFoundByNameAndStoredWithItsCalls()
         {
             var context = new CatalogContext();

@@ -81,11 +81,11 @@ namespace Logic.Services.Configuration
         /// Gets all the chains for a specific device. 
         /// </summary>
         /// <param name="name">The name of the device</param>
-        /// <returns>All the chains for a specific device</returns>
+        /// <returns>All the chains for a specific device; empty when no device has this name</returns>
         public virtual IEnumerable<ChainDef> GetChainsByDeviceName(string name)
         {
             DeviceDefinition dalDevice = _chainRepositoryDataManager.GetDeviceByName(name);
-            return CreateDevice(dalDevice).Chains;
+            return dalDevice == null ? new List<ChainDef>() : CreateDevice(dalDevice).Chains;
         }
 
         /// <summary>
