@@ -76,6 +76,17 @@ namespace Logic.Tests
         }
 
         [Fact]
+        public void ALaterDecodingMethodWithoutASelectedChainKeepsTheDefaultChain()
+        {
+            var device = _catalog.GetDeviceByName("Phone");
+            device.AddDecodingMethod(new DecodingMethodDefinition { Name = "Phone - Logical", ExtractionType = ExtractionTypeEnum.Logical });
+            _catalog.UpdateEntity(device);
+            ReopenCatalog();
+
+            Assert.Equal("Phone chain", new CatalogContext().GetDeviceByName("Phone").DefaultChain.Name);
+        }
+
+        [Fact]
         public void SavedChainIsFoundByNameAndStoredWithItsCalls()
         {
             var context = new CatalogContext();

@@ -611,9 +611,9 @@ namespace Logic.Services.Configuration
 
         /// <summary>
         /// Null in gives null out. Chains from all decoding methods go into one flat list, and each
-        /// method with chains reassigns DefaultChain, so the last such method wins. Example: method
-        /// A has chains X and Y with Y selected, method B has Z with Z selected; Chains is [X, Y,
-        /// Z] and DefaultChain ends as Z.
+        /// method with a selected chain reassigns DefaultChain, so the last such method wins.
+        /// Example: method A has chains X and Y with Y selected, method B has Z with Z selected;
+        /// Chains is [X, Y, Z] and DefaultChain ends as Z.
         /// </summary>
         protected Device CreateDevice(DeviceDefinition deviceDefinition)
         {
@@ -634,14 +634,14 @@ namespace Logic.Services.Configuration
                     if (retVal.Chains.Count > 0)
                     {
                         // Because the count is cumulative, this runs for every method after the
-                        // first chain is found. First throws InvalidOperationException unless that
-                        // method's SelectedChain names one of the chains collected so far.
-                        retVal.DefaultChain = retVal.Chains.First(delegate(ChainDef c)
+                        // first chain is found. A method whose SelectedChain names none of the
+                        // chains collected so far keeps the DefaultChain it found.
+                        retVal.DefaultChain = retVal.Chains.FirstOrDefault(delegate(ChainDef c)
                         {
                             return ((decodingMethodConnector.DecodingMethodDefinition != null) &&
                                     (decodingMethodConnector.DecodingMethodDefinition.SelectedChain != null)) &&
                                    (c.Name == decodingMethodConnector.DecodingMethodDefinition.SelectedChain.Name);
-                        });
+                        }) ?? retVal.DefaultChain;
                     }
                 }
             }
