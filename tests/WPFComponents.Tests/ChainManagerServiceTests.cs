@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using WPFComponents.ChainComposer;
+using WPFComponents.Utils.MVVM;
 using Xunit;
 using Zalvetor.Common.Services.Infrastructure;
 using Zalvetor.Physical.Chains;
@@ -58,6 +59,29 @@ namespace WPFComponents.Tests
             Assert.Equal(new[] { "Alpha", "Beta" }, listed);
             Assert.True(runningWhileOpen);
             Assert.False(chainManager.IsRunning);
+        }
+
+        [Fact]
+        public void RunningTheChainOfASelectedDeviceGivesThatDevicesChain()
+        {
+            string connection = string.Format(ChainRepositoryService.SQLITE_DB_CONNECTIONSTRING, _catalogPath);
+            using (var catalog = new ChainRepositoryService(connection, false, true))
+            {
+                var chain = new ZalvetorChainDefinition { Name = "Phone chain" };
+                var method = new DecodingMethodDefinition { Name = "Phone", ExtractionType = ExtractionTypeEnum.Legacy };
+                method.AddChain(chain);
+                method.SelectedChain = chain;
+                var device = new DeviceDefinition { Name = "Phone", UniqueId = Guid.NewGuid() };
+                device.AddDecodingMethod(method);
+                catalog.UpdateEntity(device);
+            }
+            ServiceManager.Register(() => new ChainRepositoryService(connection, false, false));
+            ProgramServices.Register();
+            var openDevice = new OpenDeviceViewModel { SelectedDevice = new Logic.Chains.Device { Name = "Phone" } };
+
+            openDevice.RunChainCommand.Execute(null);
+
+            Assert.Equal("Phone chain", openDevice.Chain.Name);
         }
     }
 }

@@ -46,6 +46,7 @@ namespace WPFComponents.Utils.MVVM
         {
             // Chain is assigned before OnClose is raised, so handlers of OnClose can already read
             // the resolved chain.
+            Project = new ProjectState(Guid.NewGuid()) { Device = SelectedDevice.Name };
             Chain = ChainService.GetChain(Project);
             if (OnClose != null)
             {
