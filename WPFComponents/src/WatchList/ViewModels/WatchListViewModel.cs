@@ -16,6 +16,7 @@ using WPFComponents.Utils.MVVM;
 using WPFComponents.WatchList.Utils;
 using WPFComponents.WatchList.ViewModels;
 using Services;
+using Services.Messages;
 using Services.WatchLists;
 using Utils.Types;
 
@@ -538,11 +539,12 @@ namespace WPFComponents.WatchList.ViewModels
                 try
                 {
                     string fullFileCsvPath = filePath;
-                    // Errors while writing the file are discarded.
+                    // An error while writing the file is shown to the user.
                     CsvHelper.WriteToFile(fullFileCsvPath, this);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageService.Show(ex.Message, ResourceService.GetString("GlobalError"), MessageInput.Ok, MessageType.Error);
                 }
             }
         }
