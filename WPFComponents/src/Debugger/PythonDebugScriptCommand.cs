@@ -45,9 +45,10 @@ namespace WPFComponents.Debugger
                 var win = new PythonDebuggerWindow { DataContext = debugger };
 
                 // The script starts on a pool thread before the window opens; ShowDialog then
-                // blocks this thread until the window closes.
+                // blocks this thread until the window closes, which releases a paused script.
                 ThreadPool.QueueUserWorkItem(debugger.RunScript);
                 win.ShowDialog();
+                debugger.Release();
             }
             catch (Exception ex)
             {

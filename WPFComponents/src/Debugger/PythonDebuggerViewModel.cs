@@ -35,6 +35,7 @@ namespace WPFComponents.Debugger
         private static AutoResetEvent _event;
         private int _lastLine;
         private string _methodName;
+        private volatile bool _released;
         private PythonDebuggerWatcherViewModel _pythonDebuggerWatcher;
         enum OperationHandleEnum
         {
@@ -142,7 +143,7 @@ namespace WPFComponents.Debugger
 
         /// <summary>
         /// Runs on the script thread for every trace event and blocks on the shared event until a
-        /// step command sets it. One Set releases only one wait.
+        /// step command or Release sets it. One Set releases only one wait.
         /// </summary>
         private TracebackDelegate OnTracebackReceived(TraceBackFrame frame, string result, object payload)
         {
@@ -204,7 +205,7 @@ namespace WPFComponents.Debugger
             // Scope changes are posted to the UI thread without blocking the script thread.
             Application.Current.Dispatcher.BeginInvoke(new Action(() => { _pythonDebuggerWatcher.ScriptScope = _scriptWrapper.Scope; }));
 
-            if (_lastLine != currentLine)
+            if (_lastLine != currentLine && !_released)
             {
                 if (_CurrentState == OperationHandleEnum.StepIn)
                 {
@@ -219,6 +220,15 @@ namespace WPFComponents.Debugger
             }
             // Returning the callback keeps tracing events inside the new frame.
             return new TracebackDelegate(OnTracebackReceived);
+        }
+
+        /// <summary>
+        /// Called when the window closes: the script pauses no more and, if paused, runs on to its end.
+        /// </summary>
+        public void Release()
+        {
+            _released = true;
+            _event.Set();
         }
 
         private static void StepInOperation()
