@@ -157,8 +157,7 @@ namespace Office.Spreadsheet
 					break;
 				case CellProperty.FontFamily:
 					{
-						if (_font == null)
-							_font = Font == null ? new Font() : Font.Clone();
+						EnsureFont();
 						if (value == null)
 							_font.FontFamily = null;
 						else
@@ -171,23 +170,19 @@ namespace Office.Spreadsheet
 					}
 					break;
 				case CellProperty.FontSize:
-					if (_font == null)
-						_font = Font == null ? new Font() : Font.Clone();
+					EnsureFont();
 					_font.Size = (double)value;
 					break;
 				case CellProperty.FontStyle:
-					if (_font == null)
-						_font = Font == null ? new Font() : Font.Clone();
+					EnsureFont();
 					_font.FontStyle = (FontStyle)value;
 					break;
 				case CellProperty.FontUnderline:
-					if (_font == null)
-						_font = Font == null ? new Font() : Font.Clone();
+					EnsureFont();
 					_font.Underline = (UnderlineType)value;
 					break;
 				case CellProperty.FontWeight:
-					if (_font == null)
-						_font = Font == null ? new Font() : Font.Clone();
+					EnsureFont();
 					_font.FontWeight = (System.Windows.FontWeight)value;
 					break;
 				case CellProperty.HorizontalAlignment:
@@ -361,8 +356,7 @@ namespace Office.Spreadsheet
 			}
 			set
 			{
-				if (_font == null)
-					_font = Font == null ? new Font() : Font.Clone();
+				EnsureFont();
 				_font.Foreground = value;
 				ResetHashCode();
 			}
